@@ -1,0 +1,17 @@
+using UnityEngine;
+using SelraraInterfaces;
+using LansaNix;
+using System.Xml.Serialization;
+
+/// <summary>
+/// Empty virtual hooks, so listeners override only the game begin and end events they need.
+/// </summary>
+public class AppEventAdapter : AppEventListener
+{
+    public AppEventAdapter()
+    {
+    }
+
+    public virtual void OnGameBegin() { }
+    public virtual void OnGameEnd() { }
+}

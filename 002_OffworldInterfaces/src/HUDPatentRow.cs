@@ -1,0 +1,16 @@
+using OffworldInterfaces;
+using UnityEngine;
+
+/// <summary>
+/// Row for one patent with title, description and buy button.
+/// </summary>
+public class HUDPatentRow : HUDFlyoutOrderRow
+{
+	public MohawkText textTitle;
+	public MohawkText textDescription;
+	public TextButton buttonBuyPatent;
+	
+	//Dynamic data
+	[HideInInspector]
+	public OffworldInterfaces.PatentType patentType;
+}

@@ -1,0 +1,381 @@
+using OffworldInterfaces;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Shows the name, picture and action buttons for whatever is on the tile the player has selected.
+/// </summary>
+public class HUDSelectedBuildingPanel : HUDPanel
+{
+    public Image imageSelectedBuilding;
+
+    public Text textSelectedBuildingName;
+
+    public Text textSubheading;
+
+    public Text textDesc;
+
+    public GameObject prefabGenericActionButton;
+
+    public GameObject stackGenericActionButtons;
+
+    public Sprite spritePowerOnIcon;
+
+    public Sprite spritePowerOffIcon;
+
+    public Sprite spriteSupplyIcon;
+
+    public Sprite spriteStartAutoSupplyIcon;
+
+    public Sprite spriteStopAutoSupplyIcon;
+
+    public Sprite spriteShipResources;
+
+    public Sprite spriteScrapIcon;
+
+    public Sprite spriteCancelIcon;
+
+    public Sprite spriteUpgradeIcon;
+
+    public Sprite spriteRepairIcon;
+
+    public TextButton buttonContextualActionButton;
+
+    private OffworldInterfaces.IGameClient mGame;
+
+    private IInfos mInfo;
+
+    private TextButton buttonPower;
+
+    private TextButton buttonSupply;
+
+    private TextButton buttonAutoSupply;
+
+    private TextButton buttonShipResources;
+
+    private TextButton buttonScrap;
+
+    private CanvasGroup canvasGroup;
+
+    /// <summary>
+    /// mGame, mInfo and canvasGroup are set here and used by every later update, so UpdateLayout
+    /// must not run before this.
+    /// </summary>
+    protected override void DoFirstUpdate()
+    {
+        mGame = APP.gameClient();
+        mInfo = APP.infos();
+        canvasGroup = GetComponent<CanvasGroup>();
+        CreateGenericButtons();
+    }
+
+    protected override void Update()
+    {
+        base.Update();
+        UpdateLayout();
+    }
+
+    /// <summary>
+    /// The five generic buttons are cloned once, in this order, into the same stack; afterwards
+    /// only their icons, actions and interactable state change.
+    /// </summary>
+    private void CreateGenericButtons()
+    {
+        buttonPower = IxretecUI.CloneUI(prefabGenericActionButton, stackGenericActionButtons)
+            .GetComponent<TextButton>();
+        buttonSupply = IxretecUI.CloneUI(prefabGenericActionButton, stackGenericActionButtons)
+            .GetComponent<TextButton>();
+        buttonAutoSupply = IxretecUI.CloneUI(prefabGenericActionButton, stackGenericActionButtons)
+            .GetComponent<TextButton>();
+        buttonShipResources = IxretecUI.CloneUI(prefabGenericActionButton, stackGenericActionButtons)
+            .GetComponent<TextButton>();
+        buttonScrap = IxretecUI.CloneUI(prefabGenericActionButton, stackGenericActionButtons)
+            .GetComponent<TextButton>();
+        buttonPower.SetIcon(spritePowerOnIcon);
+        buttonSupply.SetIcon(spriteSupplyIcon);
+        buttonAutoSupply.SetIcon(spriteStartAutoSupplyIcon);
+        buttonShipResources.SetIcon(spriteShipResources);
+        buttonScrap.SetIcon(spriteScrapIcon);
+    }
+
+    /// <summary>
+    /// The panel is hidden unless the selected tile belongs to the active player. An HQ ends the
+    /// update early, and so does a construction; in those two cases Toggle(true) is not called
+    /// here.
+    /// </summary>
+    private void UpdateLayout()
+    {
+        var selectedTile = APP.HUDDirector.mainGameScreen.GetSelectedTile();
+        if (selectedTile == null || selectedTile.getOwner() != APP.getActivePlayer())
+        {
+            Toggle(false);
+            return;
+        }
+        if (selectedTile.getOwner() == OffworldInterfaces.PlayerType.NONE)
+        {
+            UpdateTileOptionList(selectedTile);
+        }
+        var ihqclient = selectedTile.hqClient();
+        if (ihqclient != null)
+        {
+            UpdateHQOptionList(ihqclient);
+            return;
+        }
+        var ibuildingClient = selectedTile.buildingClient();
+        if (ibuildingClient != null)
+        {
+            UpdateBuildingOptionList(ibuildingClient);
+        }
+        var iconstructionClient = selectedTile.constructionClient();
+        if (iconstructionClient != null)
+        {
+            UpdateConstructionOptionList(iconstructionClient);
+            return;
+        }
+        UpdateEmptyTileOptionList(selectedTile);
+        Toggle(true);
+    }
+
+    private void UpdateBuildingOptionList(OffworldInterfaces.IBuildingClient building)
+    {
+        // Holding either Shift key switches several buttons to their alternate action code.
+        bool flag = (UnityEngine.Input.GetKey(KeyCode.RightShift) ||
+                     UnityEngine.Input.GetKey(KeyCode.LeftShift));
+        var infoBuilding = APP.infos().building(building.getType());
+        imageSelectedBuilding.sprite = APP.HUDDirector.GetBuildingIcon(building.getType());
+        textSelectedBuildingName.text = HUDPanel.TEXT(infoBuilding.meName);
+        // The icon shows the building's current power state, not the action the click will
+        // perform.
+        Sprite icon = (!building.isOff()) ? spritePowerOnIcon : spritePowerOffIcon;
+        bool flag2 = false;
+        GuiActionInfo guiActionInfo = null;
+        if (!flag)
+        {
+            guiActionInfo = new GuiActionInfo(20, building.getID(), 0);
+        }
+        else
+        {
+            guiActionInfo = new GuiActionInfo(21, building.getID(), -1);
+        }
+        if (!building.canToggleOff())
+        {
+            flag2 = true;
+        }
+        buttonPower.SetIcon(icon);
+        buttonPower.SetData(APP.HUDDirector.GetMainEventHandler(), guiActionInfo);
+        buttonPower.SetInteractable(flag2);
+        if (building.canSupplyBuilding())
+        {
+            GuiActionInfo guiActionInfo2 = new GuiActionInfo(19, building.getID(), -1);
+            bool flag3 = false;
+            bool flag4 = false;
+            // Goes through every resource type by index, from 0 up to resourcesNum() - 1.
+            for (OffworldInterfaces.ResourceType resourceType = (OffworldInterfaces.ResourceType) 0;
+                resourceType < mInfo.resourcesNum();
+                resourceType++)
+            {
+                // Supply is offered only if some wanted input is below the amount needed and no
+                // resupply of that resource is already on its way.
+                if (building.wantsInput(resourceType) &&
+                    mGame.resourceInput(building.getType(), resourceType, building.tileClient(), building.getOwner(), false) >
+                    building.getResourceStockpile(resourceType) &&
+                    !Utils.isBuildingBeingResupplied(building, resourceType, APP.gameClient()))
+                {
+                    flag4 = true;
+                }
+            }
+            if (flag4)
+            {
+                flag3 = true;
+            }
+            buttonSupply.SetData(APP.HUDDirector.GetMainEventHandler(), guiActionInfo2);
+            buttonSupply.SetInteractable(flag3);
+        }
+        // Auto-supply is a setting for the whole building type, so the action carries the type
+        // rather than this building's ID.
+        if (building.wantsAnyInput())
+        {
+            GuiActionInfo guiActionInfo3 = new GuiActionInfo(23, (int) building.getType(), 0);
+            Sprite icon2 = (!building.ownerClient().isAutoSupplyBuildingsInput(building.getType()))
+                ? spriteStartAutoSupplyIcon
+                : spriteStopAutoSupplyIcon;
+            bool value = true;
+            buttonAutoSupply.SetIcon(icon2);
+            buttonAutoSupply.SetData(APP.HUDDirector.GetMainEventHandler(), guiActionInfo3);
+            buttonAutoSupply.SetInteractable(value);
+        }
+        if (building.canSendResourcesManual())
+        {
+            GuiActionInfo guiActionInfo4;
+            bool flag5 = true;
+            // Without Shift, shipping is disabled when every whole stockpile is zero; with Shift
+            // it stays enabled whatever the stockpile.
+            if (!flag)
+            {
+                guiActionInfo4 = new GuiActionInfo(17, building.getID(), 0);
+                bool flag6 = false;
+                for (OffworldInterfaces.ResourceType resourceType2 = (OffworldInterfaces.ResourceType) 0;
+                    resourceType2 < mInfo.resourcesNum();
+                    resourceType2++)
+                {
+                    if (building.getWholeResourceStockpile(resourceType2) > 0)
+                    {
+                        flag6 = true;
+                        break;
+                    }
+                }
+                if (!flag6)
+                {
+                    flag5 = false;
+                }
+            }
+            else
+            {
+                guiActionInfo4 = new GuiActionInfo(18, building.getID(), 0);
+            }
+            buttonShipResources.SetData(APP.HUDDirector.GetMainEventHandler(), guiActionInfo4);
+            buttonShipResources.SetInteractable(flag5);
+        }
+        if (building.canScrap())
+        {
+            GuiActionInfo guiActionInfo5;
+            bool value2 = true;
+            if (flag)
+            {
+                guiActionInfo5 = new GuiActionInfo(16, building.getID(), 0);
+            }
+            else
+            {
+                guiActionInfo5 = new GuiActionInfo(15, building.getID(), 0);
+            }
+            buttonScrap.SetData(APP.HUDDirector.GetMainEventHandler(), guiActionInfo5);
+            buttonScrap.SetInteractable(value2);
+        }
+    }
+
+    /// <summary>
+    /// The contextual button shows cancel-claim first; cancel-construct is used only when no claim
+    /// can be cancelled. With neither, the button is hidden.
+    /// </summary>
+    private void UpdateTileOptionList(OffworldInterfaces.ITileClient tile)
+    {
+        bool flag = APP.activePlayerClient().canCancelClaim(tile);
+        bool flag2 = APP.activePlayerClient().canCancelConstruct(tile);
+        if (flag)
+        {
+            GuiActionInfo guiActionInfo = new GuiActionInfo(10, tile.getID(), 0);
+            buttonContextualActionButton.SetText(HUDPanel.TEXT("TEXT_HUDINFO_CANCEL_CLAIM"));
+            buttonContextualActionButton.SetData(APP.HUDDirector.GetMainEventHandler(), guiActionInfo);
+            buttonContextualActionButton.SetInteractable(true);
+        }
+        else if (flag2)
+        {
+            GuiActionInfo guiActionInfo2 = new GuiActionInfo(11, tile.getID(), 0);
+            buttonContextualActionButton.SetText(HUDPanel.TEXT("TEXT_HUDINFO_CANCEL_CONSTRUCT"));
+            buttonContextualActionButton.SetData(APP.HUDDirector.GetMainEventHandler(), guiActionInfo2);
+            buttonContextualActionButton.SetInteractable(true);
+        }
+        buttonContextualActionButton.gameObject.SetActive(flag || flag2);
+    }
+
+    /// <summary>
+    /// At maximum level the upgrade button is hidden; below it the button is shown but greyed out
+    /// while the upgrade is not possible.
+    /// </summary>
+    private void UpdateHQOptionList(OffworldInterfaces.IHQClient hq)
+    {
+        GuiActionInfo guiActionInfo = new GuiActionInfo(9, hq.getID(), 0);
+        buttonContextualActionButton.SetInteractable(hq.canUpgrade(true));
+        buttonContextualActionButton.gameObject.SetActive(!hq.isMaxUpgrade());
+        buttonContextualActionButton.SetText(HUDPanel.TEXT("TEXT_HUDINFO_UPGRADE_HQ"));
+        buttonContextualActionButton.SetData(APP.HUDDirector.GetMainEventHandler(), guiActionInfo);
+        imageSelectedBuilding.sprite = APP.HUDDirector.GetHQIcon(hq.getOriginalType());
+        textSelectedBuildingName.text = HUDPanel.TEXT("TEXT_HUDINFO_HQ_LEVEL_TYPE",
+            TextExtensions.ToText(mInfo.HQLevel(hq.getLevel()).meName),
+            TextExtensions.ToText(mInfo.HQ(hq.getOriginalType()).meName));
+    }
+
+    /// <summary>
+    /// If both abandon and repair apply, repair replaces abandon because it is checked second.
+    /// Abandon alone leaves the button visible but not interactable. With neither, the action is
+    /// null and the button is hidden.
+    /// </summary>
+    private void UpdateConstructionOptionList(OffworldInterfaces.IConstructionClient construction)
+    {
+        textSelectedBuildingName.text = HUDPanel.TEXT("TEXT_HUDINFO_CONSTRUCTION_OF_BUILDING",
+            TextExtensions.ToText(mInfo.building(construction.getType()).meName));
+        GuiActionInfo guiActionInfo = null;
+        string text = null;
+        bool flag = false;
+        bool flag2 = false;
+        if (construction.canAbandon())
+        {
+            guiActionInfo = new GuiActionInfo(13, construction.getID(), 0);
+            text = HUDPanel.TEXT("TEXT_HUDINFO_ABANDON_CONSTRUCTION");
+            flag = true;
+        }
+        if (construction.canRepair(false))
+        {
+            guiActionInfo = new GuiActionInfo(14, construction.getID(), 0);
+            // canRepair(false) decides whether repair is offered; canRepair(true) decides whether
+            // it can be clicked now.
+            flag2 = construction.canRepair(true);
+            text = HUDPanel.TEXT("TEXT_HUDINFO_REPAIR");
+            flag = true;
+        }
+        buttonContextualActionButton.SetText(text);
+        buttonContextualActionButton.SetData(APP.HUDDirector.GetMainEventHandler(), guiActionInfo);
+        buttonContextualActionButton.SetInteractable(flag2);
+        buttonContextualActionButton.gameObject.SetActive(flag);
+    }
+
+    /// <summary>
+    /// Builds a multi-line description: owner and owner's HQ if claimed, then each resource with a
+    /// nonzero level, a vent line if present, and last height and wind with no trailing newline.
+    /// </summary>
+    private void UpdateEmptyTileOptionList(OffworldInterfaces.ITileClient tile)
+    {
+        string text = string.Empty;
+        if (tile.isClaimed())
+        {
+            text = text + tile.ownerClient().getNameText().Evaluate(TextManager.CurrentLanguage, 0) + "\n";
+            if (tile.ownerClient().getHQ() != OffworldInterfaces.HQType.NONE)
+            {
+                OffworldInterfaces.InfoHQ infoHQ = mInfo.HQ(tile.ownerClient().getHQ());
+                text = text +
+                       HUDPanel.TEXT("TEXT_HUDINFO_OWNER_NAME", TextExtensions.ToText(infoHQ.meName)) + "\n";
+            }
+        }
+        for (OffworldInterfaces.ResourceType resourceType = (OffworldInterfaces.ResourceType) 0;
+            resourceType < mInfo.resourcesNum();
+            resourceType++)
+        {
+            OffworldInterfaces.ResourceLevelType resourceLevel = tile.getResourceLevel(resourceType, false);
+            if ((int) resourceLevel > 0)
+            {
+                text = text + HUDPanel.TEXT("TEXT_HUDINFO_RESOURCE_LEVEL",
+                    TextExtensions.ToText(mInfo.resourceLevel(resourceLevel).meName),
+                    TextExtensions.ToText(mInfo.resource(resourceType).meName)) + "\n";
+            }
+        }
+        if (tile.isGeothermal())
+        {
+            text = text + HUDPanel.TEXT("TEXT_HUDINFO_GEOTHERMAL_VENT") + "\n";
+        }
+        text += HUDPanel.TEXT("TEXT_HUDINFO_HEIGHT_WIND_TITLE",
+            TextExtensions.ToText(mInfo.height(tile.getHeight()).meName),
+            TextExtensions.ToText(mInfo.wind(tile.getWind()).meName));
+        textSelectedBuildingName.text = text;
+    }
+
+    /// <summary>
+    /// Hides by alpha and blocks input instead of deactivating the object, so Update keeps running
+    /// and can show the panel again.
+    /// </summary>
+    private void Toggle(bool isOn)
+    {
+        canvasGroup.alpha = ((!isOn) ? 0 : 1);
+        canvasGroup.interactable = isOn;
+        canvasGroup.blocksRaycasts = isOn;
+    }
+}
