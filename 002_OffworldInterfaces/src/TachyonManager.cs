@@ -2,9 +2,9 @@ using System;
 using System.Linq;
 using System.Net;
 using Jalmetro.TachyonNET;
-using Jalmetro.TachyonNET.Leaderboard;
-using Jalmetro.TachyonNET.Matchmaking;
-using Jalmetro.TachyonNET.Server;
+using static Jalmetro.TachyonNET.Leaderboard;
+using static Jalmetro.TachyonNET.Matchmaking;
+using static Jalmetro.TachyonNET.Server;
 using UnityEngine;
 
 /// <summary>

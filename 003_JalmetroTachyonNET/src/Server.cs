@@ -86,6 +86,8 @@ namespace Jalmetro.TachyonNET
                 AgentConnectionFailed = 0,
                 Match = 1,
                 Shutdown = 2,
+                AgentConnectionLost = AgentConnectionFailed,
+                MatchNotification = Match,
             }
 
             ServerNotification_t.MatchData_t _match = null;
