@@ -1,0 +1,59 @@
+// Stand-in for the Unity engine's GUI (immediate-mode GUI). Nothing is drawn and no input reaches it, so no
+// button is ever pressed and every control hands back the value it was given; colour, enabled, the skin and
+// the focus are kept.
+namespace UnityEngine
+{
+	public static class GUI
+	{
+		private static GUISkin s_Skin;
+		private static string s_NextControlName = string.Empty;
+
+		public static Color color { get; set; } = Color.white;
+		public static bool enabled { get; set; } = true;
+
+		public static GUISkin skin
+		{
+			get
+			{
+				if (s_Skin == null)
+					s_Skin = new GUISkin();
+				return s_Skin;
+			}
+			set { s_Skin = value; }
+		}
+
+		// The name given to the next control, and the name of the focused one.
+		internal static string focusedControl { get; private set; } = string.Empty;
+
+		public static void SetNextControlName(string name) { s_NextControlName = name; }
+		public static void FocusControl(string name) { focusedControl = name; }
+
+		public static void Label(Rect position, string text) { }
+		public static void Label(Rect position, GUIContent content) { }
+		public static void Label(Rect position, string text, GUIStyle style) { }
+		public static void Label(Rect position, GUIContent content, GUIStyle style) { }
+
+		public static void Box(Rect position, string text) { }
+		public static void Box(Rect position, GUIContent content) { }
+
+		public static bool Button(Rect position, string text) { return false; }
+		public static bool Button(Rect position, GUIContent content) { return false; }
+
+		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend) { }
+
+		public static void BeginGroup(Rect position) { }
+		public static void EndGroup() { }
+
+		public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect, bool alwaysShowHorizontal, bool alwaysShowVertical)
+		{
+			return scrollPosition;
+		}
+
+		public static void EndScrollView() { }
+
+		public static float HorizontalScrollbar(Rect position, float value, float size, float leftValue, float rightValue) { return value; }
+		public static float VerticalScrollbar(Rect position, float value, float size, float topValue, float bottomValue) { return value; }
+
+		public static int SelectionGrid(Rect position, int selected, GUIContent[] contents, int xCount) { return selected; }
+	}
+}

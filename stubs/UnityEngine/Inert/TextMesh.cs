@@ -1,0 +1,8 @@
+// Stand-in for the Unity engine's TextMesh (3D text): the text is kept, nothing is drawn.
+namespace UnityEngine
+{
+	public sealed class TextMesh : Component
+	{
+		public string text { get; set; }
+	}
+}
