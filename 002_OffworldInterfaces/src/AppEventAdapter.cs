@@ -1,5 +1,5 @@
 using UnityEngine;
-using SelraraInterfaces;
+using OffworldInterfaces;
 using LansaNix;
 using System.Xml.Serialization;
 

@@ -12,6 +12,12 @@ using System.Security.Cryptography;
 
 public class AppMain : MonoBehaviour
 {
+	// Bytes per message field in the hand-built network messages.
+	public const int SIZE_OF_BYTE = sizeof(byte);
+	// data1 of a special-building queue button: the main HUD handler's CONSTRUCT item (data2 the
+	// building).
+	public const int OPEN_FLYOUT_BUILDING_INFO = (int)ItemType.CONSTRUCT;
+
 	/// <summary>
 	/// Runs once per scene load for each AppMain in the scene. The first instance becomes gApp and
 	/// persists; later ones are destroyed, but they still run the create-game block below with
@@ -102,7 +108,7 @@ public class AppMain : MonoBehaviour
 			}
 		}
 
-		if(mCreateGame && GameOptions != null && GameOptions.playerOptions [ (int)PlayerOptions.NewGameScreen ])
+		if(mCreateGame && GameOptions != null && GameOptions.playerOptions [ (int)PlayerOptionType.NewGameScreen ])
 		{
 			Application.LoadLevelAdditive("NewGameScreen");
 		}
@@ -231,7 +237,7 @@ public class AppMain : MonoBehaviour
 		settings.miNumObservers = numObservers;
 		settings.miNumHumans = numPlayers;
 		
-		if(lobby.GameOptions(GameOptionType.DAILY_CHALLENGE))
+		if(lobby.GameOptions((int)GameOptionType.DAILY_CHALLENGE))
 		{
 			settings.miSeed = getDailyChallengeSeed();
 		}
@@ -314,7 +320,7 @@ public class AppMain : MonoBehaviour
 			
 			if(lobby.Latitude == gApp.infos().latitudesNum())
 			{
-				settings.meLatitude = (LatitudeType)seedStepper.Next(mInfos.latitudesNum());
+				settings.meLatitude = (LatitudeType)seedStepper.Next((int)mInfos.latitudesNum());
 			}
 			else
 			{
@@ -324,7 +330,7 @@ public class AppMain : MonoBehaviour
 		
 		for(int i = 0; i < (int)GameOptionType.NUM_GAME_OPTIONS; i++)
 		{
-			settings.mabGameOptions.Add(lobby.GameOptions((GameOptionType)i));
+			settings.mabGameOptions.Add(lobby.GameOptions(i));
 		}
 		
 		//Set up the Names
@@ -345,7 +351,7 @@ public class AppMain : MonoBehaviour
 			settings.mastrPlayerNames.Add(eachReadyObserverName);
 		}
 		
-		for(int i = settings.mastrPlayerNames.Count; i < (int)MFnd.Globals.INT_MAX_PLAYERS_IN_GAME; i++)
+		for(int i = settings.mastrPlayerNames.Count; i < (int)gApp.infos().Globals.INT_MAX_PLAYERS_IN_GAME; i++)
 		{
 			string random = string.Empty;
 			
@@ -394,7 +400,7 @@ public class AppMain : MonoBehaviour
 		
 		settings.miNumUniqueTeams = teams.Count;
 		
-		for(int i = settings.playerTeams.Count; i < (int)MFnd.Globals.INT_MAX_PLAYERS_IN_GAME; i++)
+		for(int i = settings.playerTeams.Count; i < (int)gApp.infos().Globals.INT_MAX_PLAYERS_IN_GAME; i++)
 		{
 			settings.playerTeams.Add(0);
 		}
@@ -419,7 +425,7 @@ public class AppMain : MonoBehaviour
 			settings.playerHandicaps.Add((sbyte)(-2));
 		}
 		
-		for(int i = settings.playerHandicaps.Count; i < (int)MFnd.Globals.INT_MAX_PLAYERS_IN_GAME; i++)
+		for(int i = settings.playerHandicaps.Count; i < (int)gApp.infos().Globals.INT_MAX_PLAYERS_IN_GAME; i++)
 		{
 			settings.playerHandicaps.Add(aiDefaultHandicap);
 		}
@@ -438,7 +444,7 @@ public class AppMain : MonoBehaviour
 		}
 
 		// Everyone else is defaulted as male
-		for(int i = settings.playerGender.Count; i < (int)MFnd.Globals.INT_MAX_PLAYERS_IN_GAME; i++)
+		for(int i = settings.playerGender.Count; i < (int)gApp.infos().Globals.INT_MAX_PLAYERS_IN_GAME; i++)
 		{
 			settings.playerGender.Add(defaultAIGender);
 		}
@@ -591,7 +597,7 @@ public class AppMain : MonoBehaviour
 	/// <summary>
 	/// Checks only the version header; the rest of the file is not validated.
 	/// </summary>
-	public bool ValidSaveGame(bool campaignGame, int slot)
+	public bool ValidSaveGame(bool campaignGame, int slot = 0)
 	{
 		string filename = BuildFileName(campaignGame, slot);
 		
@@ -1382,7 +1388,7 @@ public class AppMain : MonoBehaviour
 		this.mCampaign.init(playerName);
 	}
 	
-	public void SaveCampaign(bool inGame)
+	public void SaveCampaign(bool inGame = false)
 	{
 		this.mCampaign.Serialize(inGame);
 	}
@@ -1530,7 +1536,7 @@ public class AppMain : MonoBehaviour
 	/// Loading is deferred to the next Awake that has mCreateGame set, and this peer is made the
 	/// server so that the load path runs.
 	/// </summary>
-	public void SetToLoadOnStart(bool campaignMode, int slot)
+	public void SetToLoadOnStart(bool campaignMode, int slot = 0)
 	{
 		LoadCampaignGame = campaignMode;
 		LoadGameSlot = slot;

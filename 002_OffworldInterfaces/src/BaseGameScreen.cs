@@ -1,7 +1,7 @@
 using UnityEngine;
 
 public abstract class BaseGameScreen : HUDPanel {
-    protected IMohawkEventHandler eventHandler;
+    protected IIxretecEventHandler eventHandler;
     public abstract ScreenType GetScreenType();
     public abstract bool WantsToPauseGame();
 
@@ -17,7 +17,7 @@ public abstract class BaseGameScreen : HUDPanel {
         return false;
     }
 
-    public IMohawkEventHandler GetEventHandler() {
+    public IIxretecEventHandler GetEventHandler() {
         return eventHandler;
     }
 }

@@ -1,51 +1,8 @@
 using LansaNix.Binding;
-using Ikari;
 using OffworldInterfaces;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-
-/// <summary>
-/// Each member's int value is sent as the action id, so reordering members changes the ids the
-/// screen reports back. NUM counts the entries.
-/// </summary>
-public enum CampaignUIItem
-{
-	EXIT,
-	START,
-	RESULTS,
-	LOG,
-	PURCHASE_PERK,
-	PURCHASED_PERK,
-	FUNDS,
-	INCOME,
-	SCORE,
-	PLAYER,
-	PERK,
-	ROTATE_LEFT,
-	ROTATE_RIGHT,
-	GAME_PHASE,
-	DATA_DEBT,
-	DATA_FUNDS,
-	DATA_INCOME,
-	RESULTS_PREV,
-	RESULTS_NEXT,
-	RESULTS_BACK,
-	NUM
-}
-
-/// <summary>
-/// Same scheme as CampaignUIItem, for the campaign start screen.
-/// </summary>
-public enum CampaignUIStartItem
-{
-	EXIT,
-	START,
-	CEO_PERK,
-	CEO,
-	DIFFICULTY,
-	NUM
-}
 
 public class CampaignInfoBuilder : TextHelpers
 {

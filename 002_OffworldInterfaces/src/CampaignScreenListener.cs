@@ -47,7 +47,7 @@ public class CampaignPlanet
 
                 GameObject textObj = APP.RenderManager.SpawnAsset(APP.infos().Globals.ASSET_PATH_CAMPAIGN_PLANET_TEXT, Vector3.zero);
                 textObj.transform.SetParent(levelPoint.transform, false);
-                textObj.GetComponent<MohawkText>().text = buildLevelString(level.meType);
+                textObj.GetComponent<IxretecText>().text = buildLevelString(level.meType);
                 mLevelTexts.Add(Pair.Create(level.meType, textObj));
             }
         }
@@ -108,7 +108,7 @@ public class CampaignPlanet
         foreach (var pair in mLevelTexts)
         {
             var labelObj = pair.Second;
-            var label = labelObj.GetComponent<MohawkText>();
+            var label = labelObj.GetComponent<IxretecText>();
             Color textColor = GetTextColor(pair.First);
             // Label alpha rises linearly with how closely the label faces along the camera's
             // forward axis. A dot product of 1 gives alpha 1. A dot product of 1/3 or less gives
@@ -617,9 +617,9 @@ public class CampaignScreenListener : BaseScreenListener
         OffworldInterfaces.EventTurnType eEventType = appMain.Campaign.getEventTurn();
         if (eEventType != OffworldInterfaces.EventTurnType.NONE)
         {
-            string zTitle = MohawkEventHandlerMonoBehavior.TEXT(appMain.infos().eventTurn(eEventType).meTextTitle);
-            string zDesc  = MohawkEventHandlerMonoBehavior.TEXT(appMain.infos().eventTurn(eEventType).meText);
-            List<string> kButtons = new List<string>(); kButtons.Add(MohawkEventHandlerMonoBehavior.TEXT(appMain.infos().eventTurn(eEventType).meTextOption1)); kButtons.Add(MohawkEventHandlerMonoBehavior.TEXT(appMain.infos().eventTurn(eEventType).meTextOption2));
+            string zTitle = IxretecEventHandlerMonoBehavior.TEXT(appMain.infos().eventTurn(eEventType).meTextTitle);
+            string zDesc  = IxretecEventHandlerMonoBehavior.TEXT(appMain.infos().eventTurn(eEventType).meText);
+            List<string> kButtons = new List<string>(); kButtons.Add(IxretecEventHandlerMonoBehavior.TEXT(appMain.infos().eventTurn(eEventType).meTextOption1)); kButtons.Add(IxretecEventHandlerMonoBehavior.TEXT(appMain.infos().eventTurn(eEventType).meTextOption2));
             List<PopupDefault.OnClickCallback> calls = new List<PopupDefault.OnClickCallback>(); calls.Add(eventOption1); calls.Add(eventOption2);
             PopupManager.addPopup(zTitle, zDesc, kButtons, calls);
         }
@@ -644,17 +644,17 @@ public class CampaignScreenListener : BaseScreenListener
         {
             if (APP.Campaign.getCampaignState() == CampaignState.LOST)
             {
-                string                          zTitle   = MohawkEventHandlerMonoBehavior.TEXT("TEXT_CAMPAIGN_LOST_TITLE");
-                string                          zDesc    = MohawkEventHandlerMonoBehavior.TEXT("TEXT_CAMPAIGN_LOST_DESC");
-                List<string>                    kButtons = new List<string>(){ MohawkEventHandlerMonoBehavior.TEXT("TEXT_GENERIC_OK") };
+                string                          zTitle   = IxretecEventHandlerMonoBehavior.TEXT("TEXT_CAMPAIGN_LOST_TITLE");
+                string                          zDesc    = IxretecEventHandlerMonoBehavior.TEXT("TEXT_CAMPAIGN_LOST_DESC");
+                List<string>                    kButtons = new List<string>(){ IxretecEventHandlerMonoBehavior.TEXT("TEXT_GENERIC_OK") };
                 List<PopupDefault.OnClickCallback> calls    = new List<PopupDefault.OnClickCallback> { PopupManager.removeTopPopup };
                 PopupManager.addPopup(zTitle, zDesc, kButtons, calls);
             }
             else if (APP.Campaign.getCampaignState() == CampaignState.WON)
             {
-                string                          zTitle   = MohawkEventHandlerMonoBehavior.TEXT("TEXT_CAMPAIGN_WON_TITLE");
-                string                          zDesc    = MohawkEventHandlerMonoBehavior.TEXT("TEXT_CAMPAIGN_WON_DESC");
-                List<string>                    kButtons = new List<string>(){ MohawkEventHandlerMonoBehavior.TEXT("TEXT_GENERIC_OK") };
+                string                          zTitle   = IxretecEventHandlerMonoBehavior.TEXT("TEXT_CAMPAIGN_WON_TITLE");
+                string                          zDesc    = IxretecEventHandlerMonoBehavior.TEXT("TEXT_CAMPAIGN_WON_DESC");
+                List<string>                    kButtons = new List<string>(){ IxretecEventHandlerMonoBehavior.TEXT("TEXT_GENERIC_OK") };
                 List<PopupDefault.OnClickCallback> calls    = new List<PopupDefault.OnClickCallback> { PopupManager.removeTopPopup };
                 PopupManager.addPopup(zTitle, zDesc, kButtons, calls);
             }
@@ -664,9 +664,9 @@ public class CampaignScreenListener : BaseScreenListener
                 // queued. Turn 0 shows only the intro.
                 if (APP.Campaign.getTurn() > 0)
                 {
-                    string                          zTitle = MohawkEventHandlerMonoBehavior.TEXT("TEXT_CAMPAIGN_TURN_TITLE", TextExtensions.ToText(APP.Campaign.getTurn()));
+                    string                          zTitle = IxretecEventHandlerMonoBehavior.TEXT("TEXT_CAMPAIGN_TURN_TITLE", TextExtensions.ToText(APP.Campaign.getTurn()));
                     string                          zDesc  = APP.Campaign.getEventText();
-                    List<string>                    kButtons = new List<string> { MohawkEventHandlerMonoBehavior.TEXT("TEXT_GENERIC_OK") };
+                    List<string>                    kButtons = new List<string> { IxretecEventHandlerMonoBehavior.TEXT("TEXT_GENERIC_OK") };
                     List<PopupDefault.OnClickCallback> calls = new List<PopupDefault.OnClickCallback> { doEvent };
                     PopupManager.addPopup(zTitle, zDesc, kButtons, calls);
 
@@ -674,17 +674,17 @@ public class CampaignScreenListener : BaseScreenListener
 
                 if (APP.Campaign.getTurn() == 0)
                 {
-                    string                          zTitle   = MohawkEventHandlerMonoBehavior.TEXT("TEXT_CAMPAIGN_INTRO_TITLE");
-                    string                          zDesc    = MohawkEventHandlerMonoBehavior.TEXT("TEXT_CAMPAIGN_INTRO_DESC");
-                    List<string>                    kButtons = new List<string>(){ MohawkEventHandlerMonoBehavior.TEXT("TEXT_GENERIC_OK") };
+                    string                          zTitle   = IxretecEventHandlerMonoBehavior.TEXT("TEXT_CAMPAIGN_INTRO_TITLE");
+                    string                          zDesc    = IxretecEventHandlerMonoBehavior.TEXT("TEXT_CAMPAIGN_INTRO_DESC");
+                    List<string>                    kButtons = new List<string>(){ IxretecEventHandlerMonoBehavior.TEXT("TEXT_GENERIC_OK") };
                     List<PopupDefault.OnClickCallback> calls    = new List<PopupDefault.OnClickCallback> { PopupManager.removeTopPopup };
                     PopupManager.addPopup(zTitle, zDesc, kButtons, calls);
                 }
                 else if (APP.Campaign.getTurn() == 1)
                 {
-                    string                          zTitle   = MohawkEventHandlerMonoBehavior.TEXT("TEXT_CAMPAIGN_ROUND_TITLE");
-                    string                          zDesc    = MohawkEventHandlerMonoBehavior.TEXT("TEXT_CAMPAIGN_ROUND_DESC");
-                    List<string>                    kButtons = new List<string>(){ MohawkEventHandlerMonoBehavior.TEXT("TEXT_GENERIC_OK") };
+                    string                          zTitle   = IxretecEventHandlerMonoBehavior.TEXT("TEXT_CAMPAIGN_ROUND_TITLE");
+                    string                          zDesc    = IxretecEventHandlerMonoBehavior.TEXT("TEXT_CAMPAIGN_ROUND_DESC");
+                    List<string>                    kButtons = new List<string>(){ IxretecEventHandlerMonoBehavior.TEXT("TEXT_GENERIC_OK") };
                     List<PopupDefault.OnClickCallback> calls    = new List<PopupDefault.OnClickCallback> {PopupManager.removeTopPopup };
                     PopupManager.addPopup(zTitle, zDesc, kButtons, calls);
                 }

@@ -1,22 +1,6 @@
 using OffworldInterfaces;
 
 /// <summary>
-/// Values double as the first user-data integer sent by the web UI in clicks and hovers, so they
-/// must match the page's numbering.
-/// </summary>
-public enum CampaignUIStartItem {
-    EXECUTIVE = 0,
-    DIFFICULTY = 1,
-    START = 2,
-    EXIT = 3,
-    /// <summary>
-    /// Count and "nothing highlighted" marker; onButtonClick ignores it and any other unlisted
-    /// value.
-    /// </summary>
-    NUM_ITEMS = 4,
-};
-
-/// <summary>
 /// This handles all the behavior for the Campaign start screen. Executive selection and difficulty selection.
 /// </summary>
 public class CampaignStartScreenListener : BaseScreenListener

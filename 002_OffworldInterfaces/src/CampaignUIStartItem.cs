@@ -7,9 +7,21 @@ using LansaNix.Binding;
 using OffworldInterfaces;
 
 
+/// <summary>
+/// Values double as the first user-data integer sent by the web UI in clicks and hovers, so they
+/// must match the page's numbering.
+/// </summary>
 public enum CampaignUIStartItem {
+    EXECUTIVE = 0,
+    DIFFICULTY = 1,
+    START = 2,
+    EXIT = 3,
     /// <summary>
-    /// Items number 0 to 4 in order, so NUM_ITEMS equals 5.
+    /// Count and "nothing highlighted" marker; onButtonClick ignores it and any other unlisted
+    /// value.
     /// </summary>
-    EXIT, START, PERK, EXECUTIVE, DIFFICULTY, NUM_ITEMS
+    NUM_ITEMS = 4,
+    // The names the info builder uses: an executive entry, and an executive's perk (shown only).
+    CEO = EXECUTIVE,
+    CEO_PERK = 5
 }

@@ -228,10 +228,10 @@ public class DebugMenu
         GUILayout.BeginHorizontal();
         GUILayout.Label("Fog Offset", GUILayout.Width(100.0f));
         // The fog offset can be set from -75 to 75, and Reset puts it back to 0.
-        MohawkFog.DebugFogOffset = GUILayout.HorizontalSlider(MohawkFog.DebugFogOffset, -75.0f, 75.0f);
+        IxretecFog.DebugFogOffset = GUILayout.HorizontalSlider(IxretecFog.DebugFogOffset, -75.0f, 75.0f);
         if (GUILayout.Button("Reset"))
         {
-            MohawkFog.DebugFogOffset = 0.0f;
+            IxretecFog.DebugFogOffset = 0.0f;
         }
         GUILayout.EndHorizontal();
 

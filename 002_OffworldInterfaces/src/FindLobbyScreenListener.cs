@@ -253,8 +253,8 @@ public class FindLobbyScreenListener : BaseScreenListener
         for (int i = 1; i < 8; i++)
             optionsMap.Add(new DropdownOption((i + 1).ToString(), new GuiActionInfo((int)FindCreateLobbyUIItem.MAX_PLAYERS_FILTER, i)));
         
-        MohawkUI.createLabel(TEXT("TEXT_FINDLOBBY_MAX_PLAYERS_FILTER"), filterOptionsGrid.gameObject);
-        MohawkUI.createDropdownControl(this, new GuiActionInfo((int)FindCreateLobbyUIItem.MAX_PLAYERS_FILTER), optionsMap, lobbyFilter.maxPlayers, filterOptionsGrid.gameObject);
+        IxretecUI.createLabel(TEXT("TEXT_FINDLOBBY_MAX_PLAYERS_FILTER"), filterOptionsGrid.gameObject);
+        IxretecUI.createDropdownControl(this, new GuiActionInfo((int)FindCreateLobbyUIItem.MAX_PLAYERS_FILTER), optionsMap, lobbyFilter.maxPlayers, filterOptionsGrid.gameObject);
 
         // Build AI Players Filter
         {
@@ -264,8 +264,8 @@ public class FindLobbyScreenListener : BaseScreenListener
             options.Add(new DropdownOption(TEXT("TEXT_GENERIC_NO"), new GuiActionInfo((int)FindCreateLobbyUIItem.AI_PLAYERS_FILTER, 1)));
             options.Add(new DropdownOption(TEXT("TEXT_GENERIC_YES"), new GuiActionInfo((int)FindCreateLobbyUIItem.AI_PLAYERS_FILTER, 2)));
 
-            MohawkUI.createLabel(TEXT("TEXT_FINDLOBBY_AI_PLAYERS_FILTER"), filterOptionsGrid.gameObject);
-            MohawkUI.createDropdownControl(this, new GuiActionInfo((int)FindCreateLobbyUIItem.AI_PLAYERS_FILTER), options, lobbyFilter.wantAIPlayers, filterOptionsGrid.gameObject);
+            IxretecUI.createLabel(TEXT("TEXT_FINDLOBBY_AI_PLAYERS_FILTER"), filterOptionsGrid.gameObject);
+            IxretecUI.createDropdownControl(this, new GuiActionInfo((int)FindCreateLobbyUIItem.AI_PLAYERS_FILTER), options, lobbyFilter.wantAIPlayers, filterOptionsGrid.gameObject);
         }
 
         // Build Map Size Filter
@@ -280,8 +280,8 @@ public class FindLobbyScreenListener : BaseScreenListener
             options.AddRange(APP.infos().mapSizes()
                 .Select(info => new DropdownOption(TEXT(info.meName), new GuiActionInfo((int)FindCreateLobbyUIItem.MAP_SIZE_FILTER, startOffset + info.miType))));
         
-            MohawkUI.createLabel(TEXT("TEXT_FINDLOBBY_MAP_SIZE_FILTER"), filterOptionsGrid.gameObject);
-            MohawkUI.createDropdownControl(this, new GuiActionInfo((int)FindCreateLobbyUIItem.AI_PLAYERS_FILTER), options, lobbyFilter.mapSize, filterOptionsGrid.gameObject);
+            IxretecUI.createLabel(TEXT("TEXT_FINDLOBBY_MAP_SIZE_FILTER"), filterOptionsGrid.gameObject);
+            IxretecUI.createDropdownControl(this, new GuiActionInfo((int)FindCreateLobbyUIItem.AI_PLAYERS_FILTER), options, lobbyFilter.mapSize, filterOptionsGrid.gameObject);
         }
 
         // Build Terrain Type Filter
@@ -297,8 +297,8 @@ public class FindLobbyScreenListener : BaseScreenListener
             options.AddRange(APP.infos().terrainClasses()
                 .Select(info => new DropdownOption(TEXT(info.meName), new GuiActionInfo((int)FindCreateLobbyUIItem.TERRAIN_TYPE_FILTER, startOffset + info.miType))));
         
-            MohawkUI.createLabel(TEXT("TEXT_FINDLOBBY_TERRAIN_TYPE_FILTER"), filterOptionsGrid.gameObject);
-            MohawkUI.createDropdownControl(this, new GuiActionInfo((int)FindCreateLobbyUIItem.TERRAIN_TYPE_FILTER, lobbyFilter.terrainClass), options, lobbyFilter.terrainClass, filterOptionsGrid.gameObject);
+            IxretecUI.createLabel(TEXT("TEXT_FINDLOBBY_TERRAIN_TYPE_FILTER"), filterOptionsGrid.gameObject);
+            IxretecUI.createDropdownControl(this, new GuiActionInfo((int)FindCreateLobbyUIItem.TERRAIN_TYPE_FILTER, lobbyFilter.terrainClass), options, lobbyFilter.terrainClass, filterOptionsGrid.gameObject);
         }
 
         // Build Resource Minimum Filter
@@ -311,8 +311,8 @@ public class FindLobbyScreenListener : BaseScreenListener
             options.AddRange(APP.infos().resourceMinimums()
                 .Select(info => new DropdownOption(TEXT(info.meName), new GuiActionInfo((int)FindCreateLobbyUIItem.RESOURCE_MIN_FILTER, startOffset + info.miType))));
 
-            MohawkUI.createLabel(TEXT("TEXT_FINDLOBBY_RESOURCE_MIN_FILTER"), filterOptionsGrid.gameObject);
-            MohawkUI.createDropdownControl(this, new GuiActionInfo((int)FindCreateLobbyUIItem.RESOURCE_MIN_FILTER, lobbyFilter.resourceMinimum), options, lobbyFilter.resourceMinimum, filterOptionsGrid.gameObject);
+            IxretecUI.createLabel(TEXT("TEXT_FINDLOBBY_RESOURCE_MIN_FILTER"), filterOptionsGrid.gameObject);
+            IxretecUI.createDropdownControl(this, new GuiActionInfo((int)FindCreateLobbyUIItem.RESOURCE_MIN_FILTER, lobbyFilter.resourceMinimum), options, lobbyFilter.resourceMinimum, filterOptionsGrid.gameObject);
         }
 
         // Build Resource Presence Filter
@@ -325,8 +325,8 @@ public class FindLobbyScreenListener : BaseScreenListener
             options.AddRange(APP.infos().resourcePresences()
                 .Select(info => new DropdownOption(TEXT(info.meName), new GuiActionInfo((int)FindCreateLobbyUIItem.RESOURCE_PRESENCE_FILTER, startOffset + info.miType))));
 
-            MohawkUI.createLabel(TEXT("TEXT_FINDLOBBY_RESOURCE_PRESENCE_FILTER"), filterOptionsGrid.gameObject);
-            MohawkUI.createDropdownControl(this, new GuiActionInfo((int)FindCreateLobbyUIItem.RESOURCE_PRESENCE_FILTER, lobbyFilter.resourcePresence), options, lobbyFilter.resourceMinimum, filterOptionsGrid.gameObject);
+            IxretecUI.createLabel(TEXT("TEXT_FINDLOBBY_RESOURCE_PRESENCE_FILTER"), filterOptionsGrid.gameObject);
+            IxretecUI.createDropdownControl(this, new GuiActionInfo((int)FindCreateLobbyUIItem.RESOURCE_PRESENCE_FILTER, lobbyFilter.resourcePresence), options, lobbyFilter.resourceMinimum, filterOptionsGrid.gameObject);
         }
 
         // Build Latitude Filter
@@ -339,8 +339,8 @@ public class FindLobbyScreenListener : BaseScreenListener
             options.AddRange(APP.infos().latitudes()
                 .Select(info => new DropdownOption(TEXT(info.meName), new GuiActionInfo((int)FindCreateLobbyUIItem.LATITUDE_FILTER, startOffset + info.miType))));
 
-            MohawkUI.createLabel(TEXT("TEXT_FINDLOBBY_LATITUDE_FILTER"), filterOptionsGrid.gameObject);
-            MohawkUI.createDropdownControl(this, new GuiActionInfo((int)FindCreateLobbyUIItem.LATITUDE_FILTER, lobbyFilter.latitude), options, lobbyFilter.latitude, filterOptionsGrid.gameObject);
+            IxretecUI.createLabel(TEXT("TEXT_FINDLOBBY_LATITUDE_FILTER"), filterOptionsGrid.gameObject);
+            IxretecUI.createDropdownControl(this, new GuiActionInfo((int)FindCreateLobbyUIItem.LATITUDE_FILTER, lobbyFilter.latitude), options, lobbyFilter.latitude, filterOptionsGrid.gameObject);
         }
 
         // Build Game Speed Filter
@@ -353,8 +353,8 @@ public class FindLobbyScreenListener : BaseScreenListener
             options.AddRange(APP.infos().gameSpeeds()
                 .Select(info => new DropdownOption(TEXT(info.meName), new GuiActionInfo((int)FindCreateLobbyUIItem.GAME_SPEED_FILTER, startOffset + info.miType))));
 
-            MohawkUI.createLabel(TEXT("TEXT_FINDLOBBY_GAME_SPEED_FILTER"), filterOptionsGrid.gameObject);
-            MohawkUI.createDropdownControl(this, new GuiActionInfo((int)FindCreateLobbyUIItem.GAME_SPEED_FILTER, lobbyFilter.gameSpeed), options, lobbyFilter.resourceMinimum, filterOptionsGrid.gameObject);
+            IxretecUI.createLabel(TEXT("TEXT_FINDLOBBY_GAME_SPEED_FILTER"), filterOptionsGrid.gameObject);
+            IxretecUI.createDropdownControl(this, new GuiActionInfo((int)FindCreateLobbyUIItem.GAME_SPEED_FILTER, lobbyFilter.gameSpeed), options, lobbyFilter.resourceMinimum, filterOptionsGrid.gameObject);
         }
 
         // Build Game Option Filters
@@ -369,8 +369,8 @@ public class FindLobbyScreenListener : BaseScreenListener
             options.Add(new DropdownOption(TEXT("TEXT_GENERIC_NO"), new GuiActionInfo((int)FindCreateLobbyUIItem.GAME_OPTIONS_FILTER, gameOption.miType, 1)));
             options.Add(new DropdownOption(TEXT("TEXT_GENERIC_YES"), new GuiActionInfo((int)FindCreateLobbyUIItem.GAME_OPTIONS_FILTER, gameOption.miType, 2)));
 
-            MohawkUI.createLabel(TEXT(gameOption.meName), filterOptionsGrid.gameObject);
-            MohawkUI.createDropdownControl(this, new GuiActionInfo((int)FindCreateLobbyUIItem.GAME_OPTIONS_FILTER, gameOption.miType), options, lobbyFilter.gameOptions[gameOption.miType], filterOptionsGrid.gameObject);
+            IxretecUI.createLabel(TEXT(gameOption.meName), filterOptionsGrid.gameObject);
+            IxretecUI.createDropdownControl(this, new GuiActionInfo((int)FindCreateLobbyUIItem.GAME_OPTIONS_FILTER, gameOption.miType), options, lobbyFilter.gameOptions[gameOption.miType], filterOptionsGrid.gameObject);
         }
 
         // Build LobbyType Filter
@@ -381,8 +381,8 @@ public class FindLobbyScreenListener : BaseScreenListener
             options.Add(new DropdownOption(TEXT("TEXT_FINDLOBBY_LOBBY_TYPE_PUBLIC"), new GuiActionInfo((int)FindCreateLobbyUIItem.LOBBY_TYPE_FILTER, 1)));
             options.Add(new DropdownOption(TEXT("TEXT_FINDLOBBY_LOBBY_TYPE_FRIEND"), new GuiActionInfo((int)FindCreateLobbyUIItem.LOBBY_TYPE_FILTER, 2)));
 
-            MohawkUI.createLabel(TEXT("TEXT_FINDLOBBY_LOBBY_TYPE_FILTER"), filterOptionsGrid.gameObject);
-            MohawkUI.createDropdownControl(this, new GuiActionInfo((int)FindCreateLobbyUIItem.LOBBY_TYPE_FILTER, lobbyFilter.lobbyType), options, lobbyFilter.lobbyType, filterOptionsGrid.gameObject);
+            IxretecUI.createLabel(TEXT("TEXT_FINDLOBBY_LOBBY_TYPE_FILTER"), filterOptionsGrid.gameObject);
+            IxretecUI.createDropdownControl(this, new GuiActionInfo((int)FindCreateLobbyUIItem.LOBBY_TYPE_FILTER, lobbyFilter.lobbyType), options, lobbyFilter.lobbyType, filterOptionsGrid.gameObject);
         }
         
     }

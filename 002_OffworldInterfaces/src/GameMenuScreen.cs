@@ -4,7 +4,7 @@ using OffworldInterfaces;
     /// <summary>
     /// data1 of the clicked action selects the menu item. Values outside ItemType are ignored.
     /// </summary>
-    public class GameMenuEventHandler : MohawkEventHandlerAdapter
+    public class GameMenuEventHandler : IxretecEventHandlerAdapter
     {
         public enum ItemType
         {
@@ -92,7 +92,7 @@ using OffworldInterfaces;
         
         private TextButton AddButton (string buttonTitle, GameMenuEventHandler.ItemType itemType)
         {
-            return MohawkUI.createButtonControl (MohawkUI.ButtonType.NORMAL, 
+            return IxretecUI.createButtonControl (IxretecUI.ButtonType.NORMAL, 
                                                  GetEventHandler (),
                                                  buttonTitle, 
                                                  new GuiActionInfo ((int) itemType, 0, 0),

@@ -12,5 +12,9 @@ public enum GameModeType {
     CAMPAIGN,
     MULTIPLAYER,
     STAND_ALONE_SERVER,
-    SCENARIOS
+    SCENARIOS,
+    /// <summary>
+    /// A single-player game on a random map.
+    /// </summary>
+    RANDOM = SKIRMISH
 }

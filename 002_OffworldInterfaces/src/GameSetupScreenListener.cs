@@ -6,7 +6,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
 using OffworldInterfaces;
-using RelativeLocomotion;
 
 public class GameSetupScreenListener : BaseScreenListener
 {

@@ -11,7 +11,7 @@ public class GuiActionInfo : EqualityComparer<GuiActionInfo> {
 	public int data2;
 	public int data3;
 	
-	public GuiActionInfo(int data1, int data2, int data3) {
+	public GuiActionInfo(int data1, int data2 = 0, int data3 = 0) {
 		Set( data1, data2, data3 );
 	}
 	

@@ -3,14 +3,14 @@ using OffworldInterfaces;
 
     public class HUDAuction : HUDPanel
     {
-        public MohawkText auctionLabelText;
-        public MohawkText auctionNameText;
-        public MohawkText countdownText;
-        public MohawkText descriptionText;
-        public MohawkText winningAmountLabelText;
-        public MohawkText winningAmountText;
-        public MohawkText winningPlayerLabelText;
-        public MohawkText winningPlayerText;
+        public IxretecText auctionLabelText;
+        public IxretecText auctionNameText;
+        public IxretecText countdownText;
+        public IxretecText descriptionText;
+        public IxretecText winningAmountLabelText;
+        public IxretecText winningAmountText;
+        public IxretecText winningPlayerLabelText;
+        public IxretecText winningPlayerText;
         public TextButton minimizeButton;
         public TextButton findPlotButton;
         public TextButton bidButton;
@@ -88,7 +88,7 @@ using OffworldInterfaces;
             game = APP.gameClient ();
             info = APP.infos ();
 
-            IMohawkEventHandler eventHandler = APP.HUDDirector.GetMainEventHandler ();
+            IIxretecEventHandler eventHandler = APP.HUDDirector.GetMainEventHandler ();
             // The auction data is read once here. For tile auctions it serves as the plot the
             // button points to, so a later auction keeps the first value until this runs again.
             findPlotButton.SetData (eventHandler, TEXT("TEXT_HUDINFO_VIEW_PLOT"),new GuiActionInfo(70, game.getAuctionData(), 0),true);

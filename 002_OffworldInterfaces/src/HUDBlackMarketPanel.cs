@@ -6,7 +6,7 @@ using OffworldInterfaces;
 public class HUDBlackMarketPanel : HUDPanel {
     public GameObject prefabBlackMarketButton;
     public GameObject stackButtons;
-    public MohawkText textTimer;
+    public IxretecText textTimer;
 
     private IGameClient mGame;
     private IInfos mInfo;
@@ -70,8 +70,8 @@ public class HUDBlackMarketPanel : HUDPanel {
 						// price colour separately shows whether the player can afford it.
 						textButton.SetInteractable( isAvailable && isMarketEnabled );
 						textButton.SetData(APP.HUDDirector.GetMainEventHandler(), guiActionInfo);
-						textButton.label.mohawkFontColor = hasEnoughMoney ? MohawkText.FontColor.VALUE_POS : MohawkText.FontColor.VALUE_NEG;
-						textButton.label.mohawkFontStyle = MohawkText.FontStyle.NUMERIC;
+						textButton.label.ixretecFontColor = hasEnoughMoney ? IxretecText.FontColor.VALUE_POS : IxretecText.FontColor.VALUE_NEG;
+						textButton.label.ixretecFontStyle = IxretecText.FontStyle.NUMERIC;
 					}
 					if( isSabotage ) {
 						var guiActionInfo = new GuiActionInfo(GUIActionType.BLACK_MARKET_SABOTAGE, (int)sabotageType);
@@ -83,8 +83,8 @@ public class HUDBlackMarketPanel : HUDPanel {
 						textButton.SetIcon(sprite);
 						textButton.SetInteractable( true );
 						textButton.SetText( "x" + playerClient.getSabotageCount(sabotageType) );
-						textButton.label.mohawkFontColor = MohawkText.FontColor.HEADING;
-						textButton.label.mohawkFontStyle = MohawkText.FontStyle.HEADING;
+						textButton.label.ixretecFontColor = IxretecText.FontColor.HEADING;
+						textButton.label.ixretecFontStyle = IxretecText.FontStyle.HEADING;
 					}
 				} else {
 					// The button is hidden but kept in the dictionary, so no new clone is made for
@@ -96,7 +96,7 @@ public class HUDBlackMarketPanel : HUDPanel {
     }
 
 	private void AddBlackMarketButton(BlackMarketType blackMarketType) {
-		var clone = MohawkUI.CloneUI(prefabBlackMarketButton, stackButtons);
+		var clone = IxretecUI.CloneUI(prefabBlackMarketButton, stackButtons);
 		var textButton = clone.GetComponent<TextButton>();
 		var sprite = APP.HUDDirector.GetBlackMarketIcon(blackMarketType);
 		textButton.SetIcon(sprite);

@@ -66,7 +66,7 @@ public class HUDBuildQueue : HUDPanel {
 
 	private ResetPool<HUDFlyoutOrderButton> CreatePool()
 	{
-		System.Func<HUDFlyoutOrderButton> createNewOrderButton = () => { return MohawkUI.CloneUI( this.prefabButtonOrder, this.gameObject ).GetComponent<HUDFlyoutOrderButton>(); };
+		System.Func<HUDFlyoutOrderButton> createNewOrderButton = () => { return IxretecUI.CloneUI( this.prefabButtonOrder, this.gameObject ).GetComponent<HUDFlyoutOrderButton>(); };
 		// Moving each acquired button to the end makes the display order match the acquisition
 		// order. The queue text is hidden for build entries.
 		System.Action<HUDFlyoutOrderButton> acquire = (x) => { x.transform.SetAsLastSibling(); x.gameObject.SetActive(true); x.queueText.gameObject.SetActive(false); };

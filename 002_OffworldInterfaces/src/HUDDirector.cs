@@ -8,6 +8,17 @@ using OffworldInterfaces;
 /// </summary>
 public class HUDDirector : HUDPanel
 {
+    // The HUD panels' names for the ItemType values the main event handler reads.
+    public enum ItemType
+    {
+        TRADE = (int)global::ItemType.TRADE,
+        CLAIM_PLOT = (int)global::ItemType.CLAIM,
+        HQ_UPGRADE = (int)global::ItemType.UPGRADE,
+        SHOW_BUILD_FLYOUT = (int)global::ItemType.RESOURCE_BUILDING_FLYOUT,
+        START_BUILDING = (int)global::ItemType.CONSTRUCT,
+        TOGGLE_TABS = (int)global::ItemType.TAB
+    }
+
     IGameClient game;
     HUDAudio HUDAudio;
     MMainCamera mainCamera;
@@ -377,6 +388,6 @@ public class HUDDirector : HUDPanel
     /// <summary>
     /// Both calls pass through to mainGameScreen, so they need the inspector reference to be set.
     /// </summary>
-    public IMohawkEventHandler GetMainEventHandler() { return mainGameScreen.GetEventHandler(); }
+    public IIxretecEventHandler GetMainEventHandler() { return mainGameScreen.GetEventHandler(); }
     public MSelectionManager GetSelectionManager() { return mainGameScreen.GetSelectionManager(); }
 }

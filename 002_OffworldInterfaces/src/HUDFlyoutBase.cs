@@ -58,7 +58,7 @@ public abstract class HUDFlyoutBase : HUDPanel
 	{
 		// Every flyout gets a subflyout, so mSubflyoutPrefab and mParentSubflyout must be assigned
 		// even if the subclass never uses the clone.
-		mSubflyout = MohawkUI.CloneUI(mSubflyoutPrefab, mParentSubflyout);
+		mSubflyout = IxretecUI.CloneUI(mSubflyoutPrefab, mParentSubflyout);
 	}
 
 	/// <summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Mohawk.SystemCore;
 using OffworldInterfaces;
 
 /// <summary>
@@ -26,7 +25,7 @@ public class HUDFlyoutBuild : HUDFlyoutBase
 		{
 			// A row is cloned for every resource even if no building fills it, so rows may be
 			// empty.
-			GameObject o = MohawkUI.CloneUI( this.mRowPrefab, this.gameObject );
+			GameObject o = IxretecUI.CloneUI( this.mRowPrefab, this.gameObject );
 			for( BuildingType building = (BuildingType)0; building < this.info.buildingsNum(); building++ )
 			{
 				if( playerClient.canEverConstruct( building, false, null) )
@@ -36,7 +35,7 @@ public class HUDFlyoutBuild : HUDFlyoutBase
 					// which is why the dictionary holds a list.
 					if( infoBuilding.maiResourceMining[(int)resource] > 0 || infoBuilding.maiResourceOutput[(int)resource] > 0 )
 					{
-						TextButton button = MohawkUI.CloneUI(buildButtonPrefab, o).GetComponent<TextButton>();
+						TextButton button = IxretecUI.CloneUI(buildButtonPrefab, o).GetComponent<TextButton>();
 						button.SetData(APP.HUDDirector.GetMainEventHandler(), new GuiActionInfo(EventCode.INPUT_BUILD, (int)building));
 						button.SetIcon(APP.HUDDirector.GetBuildingIcon(building));
 
@@ -98,7 +97,7 @@ public class HUDFlyoutBuild : HUDFlyoutBase
 			{
 				// Unlike CreateFlyout, this ignores canEverConstruct, so special buildings always
 				// get a button.
-				TextButton button = MohawkUI.CloneUI( this.buildButtonPrefab, this.subflyoutConstruct.gridButtons ).GetComponent<TextButton>();
+				TextButton button = IxretecUI.CloneUI( this.buildButtonPrefab, this.subflyoutConstruct.gridButtons ).GetComponent<TextButton>();
 				button.SetData(APP.HUDDirector.GetMainEventHandler(), new GuiActionInfo(EventCode.INPUT_BUILD, (int)building));
 				button.SetIcon(APP.HUDDirector.GetBuildingIcon(building));
 				specialBuildingDictionary[building] = button;

@@ -19,7 +19,7 @@ public class HUDFlyoutEspionage : HUDFlyoutBase
 
 		foreach(OffworldInterfaces.InfoResource resource in this.info.resources())
 		{
-			HUDEspionageRow row = MohawkUI.CloneUI( this.mRowPrefab, this.gameObject ).GetComponent<HUDEspionageRow>();
+			HUDEspionageRow row = IxretecUI.CloneUI( this.mRowPrefab, this.gameObject ).GetComponent<HUDEspionageRow>();
 			row.resourceType = resource.meType;
 			
 			foreach( OffworldInterfaces.InfoEspionage espionage in this.info.espionages() )

@@ -14,7 +14,7 @@ public class HUDFlyoutOffworld : HUDFlyoutBase
 		
         for (ResourceType resource = (ResourceType)0; resource < this.info.resourcesNum(); resource++)
 		{
-			HUDOffworldRow row = MohawkUI.CloneUI( this.mRowPrefab, this.gameObject ).GetComponent<HUDOffworldRow>();
+			HUDOffworldRow row = IxretecUI.CloneUI( this.mRowPrefab, this.gameObject ).GetComponent<HUDOffworldRow>();
 			OffworldInterfaces.InfoResource infoResource = AppMain.gApp.infos().resource(resource);
 			row.resourceType = resource;
 			row.buttonLaunch.SetData(APP.HUDDirector.GetMainEventHandler(), new GuiActionInfo(EventCode.INPUT_LAUNCH, (int)resource));
@@ -43,7 +43,7 @@ public class HUDFlyoutOffworld : HUDFlyoutBase
 			row.textOffworldPrice.text = Utils.makeMoney( marketClient.getWholeOffworldPrice(row.resourceType) / 10, true ) + "k";
 			int profit = GameHelpers.GetOffworldProfit(playerClient.getPlayer(), row.resourceType);
 			row.textOffworldProfit.text = Utils.makeMoney( profit, true, true, true );
-			row.textOffworldProfit.mohawkFontColor = profit >= 0 ? MohawkText.FontColor.POSITIVE : MohawkText.FontColor.NEGATIVE;
+			row.textOffworldProfit.ixretecFontColor = profit >= 0 ? IxretecText.FontColor.POSITIVE : IxretecText.FontColor.NEGATIVE;
 			row.buttonLaunch.SetInteractable( playerClient.canLaunch(row.resourceType, shiftHeld, true) );
 		}
 		

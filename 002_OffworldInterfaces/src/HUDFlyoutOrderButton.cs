@@ -7,7 +7,7 @@ using UnityEngine.UI;
 /// </summary>
 public class HUDFlyoutOrderButton : TextButton
 {
-	public MohawkText queueText;
+	public IxretecText queueText;
 	public Image percentImage;
 	public Image infinityBackgroundImage;
 	public Image infinityImage;
@@ -16,7 +16,7 @@ public class HUDFlyoutOrderButton : TextButton
 	{
 		base.Start();
 		SetInfinity(false);
-		MohawkUI.assignDefaultSounds(this);
+		IxretecUI.assignDefaultSounds(this);
 	}
 	
 	public void SetQueueNum(int value)

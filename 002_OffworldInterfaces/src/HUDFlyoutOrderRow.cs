@@ -17,7 +17,7 @@ public class HUDFlyoutOrderRow : MonoBehaviour
 		// Without a queue prefab the row has no pool, and getOrderButton returns null.
 		if (this.rowOrderQueuePrefab != null)
 		{
-			this.queue = MohawkUI.CloneUI(this.rowOrderQueuePrefab, this.gameObject).GetComponent<HUDFlyoutRowOrderQueue>();
+			this.queue = IxretecUI.CloneUI(this.rowOrderQueuePrefab, this.gameObject).GetComponent<HUDFlyoutRowOrderQueue>();
 			this.orderButtonPool = GuiUtils.CreateUIGameObjectResourcePool(AppMain.gApp.infos().Globals.ASSET_PATH_UI_HUD_FLYOUT_ORDER, this.queue.gameObject);
 		}
 	}

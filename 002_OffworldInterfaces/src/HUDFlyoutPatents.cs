@@ -14,7 +14,7 @@ public class HUDFlyoutPatents : HUDFlyoutBase
 
 		for (PatentType patent = (PatentType)0; patent < this.info.patentsNum(); patent++)
 		{
-			HUDPatentRow row = MohawkUI.CloneUI( this.mRowPrefab, this.gameObject ).GetComponent<HUDPatentRow>();
+			HUDPatentRow row = IxretecUI.CloneUI( this.mRowPrefab, this.gameObject ).GetComponent<HUDPatentRow>();
 			OffworldInterfaces.InfoPatent infoPatent = this.info.patent(patent);
 			row.patentType = patent;
 			// Title and description are set once at creation, not per frame.

@@ -15,7 +15,7 @@ public class HUDFlyoutResearch : HUDFlyoutBase
 		
 		foreach(OffworldInterfaces.InfoTechnology technology in this.info.technologies())
 		{
-			HUDResearchRow row = MohawkUI.CloneUI( this.mRowPrefab, this.gameObject ).GetComponent<HUDResearchRow>();
+			HUDResearchRow row = IxretecUI.CloneUI( this.mRowPrefab, this.gameObject ).GetComponent<HUDResearchRow>();
 			row.buttonResearch.SetData(APP.HUDDirector.GetMainEventHandler(), new GuiActionInfo(EventCode.INPUT_RESEARCH, (int)technology.meType));
 
 			this.rows.Add(row);

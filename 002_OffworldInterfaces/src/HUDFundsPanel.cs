@@ -7,8 +7,8 @@ using UnityEngine.UI;
 public class HUDFundsPanel : HUDPanel
 {
 	public Text textFunds;
-	public MohawkText textDebt;
-	public MohawkText textDebtLabel;
+	public IxretecText textDebt;
+	public IxretecText textDebtLabel;
 	public TextButton buttonPayDebt;
 	
 	protected override void Start()
@@ -32,8 +32,8 @@ public class HUDFundsPanel : HUDPanel
 		textFunds.text = Utils.makeMoney( playerClient.getMoney(), false, true, false );
 		textDebt.text = Utils.makeMoney( -debt, false, true, false );
 		buttonPayDebt.SetInteractable( indebt );
-		textDebt.mohawkFontColor = indebt ? MohawkText.FontColor.NEGATIVE : MohawkText.FontColor.GENERIC_3;
-		textDebtLabel.mohawkFontColor = indebt ? MohawkText.FontColor.NEGATIVE : MohawkText.FontColor.GENERIC_4;
+		textDebt.ixretecFontColor = indebt ? IxretecText.FontColor.NEGATIVE : IxretecText.FontColor.GENERIC_3;
+		textDebtLabel.ixretecFontColor = indebt ? IxretecText.FontColor.NEGATIVE : IxretecText.FontColor.GENERIC_4;
 	}
 	
 	protected override void DoFirstUpdate()

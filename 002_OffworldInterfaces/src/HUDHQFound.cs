@@ -13,7 +13,7 @@ public class HUDHQFound : HUDPanel
     [HideInInspector()]
     public ToggleGroup toggleGroup;
 
-    List<MohawkUIMaterial> hqIconMasks = new List<MohawkUIMaterial>();
+    List<IxretecUIMaterial> hqIconMasks = new List<IxretecUIMaterial>();
     Dictionary<HQType, HQButtonData> buttonDictionary;
     /// <summary>
     /// The last type applied, so button states are only rewritten when the selection changes.
@@ -51,7 +51,7 @@ public class HUDHQFound : HUDPanel
             this.lastHQType = currentFoundHQ;
         }
 
-        foreach(MohawkUIMaterial material in this.hqIconMasks)
+        foreach(IxretecUIMaterial material in this.hqIconMasks)
         {
             // Team color is reapplied every frame, so a change of active player updates the icons.
             material.teamColor = BorderRenderer.GetTileColor(APP.getActivePlayer());
@@ -90,7 +90,7 @@ public class HUDHQFound : HUDPanel
         toggle.setData(APP.HUDDirector.GetMainEventHandler(), TEXT(hqInfo.meName), new GuiActionInfo(GUIActionType.FOUND_HQ_TYPE, (int)hq, -1), this.toggleGroup);
 
         // extract team color masking components, to be set as appropriate
-        MohawkUIMaterial[] materials = toggle.GetComponentsInChildren<MohawkUIMaterial>(true);
+        IxretecUIMaterial[] materials = toggle.GetComponentsInChildren<IxretecUIMaterial>(true);
 
         // extract components of the button for modification
         Image[] buttonComponents = toggle.GetComponentsInChildren<Image>(true);
@@ -125,7 +125,7 @@ public class HUDHQFound : HUDPanel
         }
 
         // assign buttons sounds
-        MohawkUI.assignDefaultSounds(toggle);
+        IxretecUI.assignDefaultSounds(toggle);
 
         toggle.isOn = false;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using OffworldInterfaces;
-using Offworld.OffworldInterfaces;
 using System;
 
 /// <summary>

@@ -7,11 +7,6 @@ using System.Text;
 
 public partial class HUDInfoBuilder : TextHelpers {
 
-    private AppMain APP;
-    private HUDListener mListener;
-    private IGameClient mGame;
-    private IInfos mInfo;
-
     private UIObjectCostInfo buildResourceRateInfo() {
         string unitInfo = null, description = null;
         StringBuilder sbDescription = APP.PoolManager.AcquireScratchStringBuilder();
@@ -455,9 +450,9 @@ public partial class HUDInfoBuilder : TextHelpers {
         description = TEXT("TEXT_HUDINFO_REPAIR_BUILDING_DESCRIPTION", buildingName);
 
         // Builds one repair cost per resource, in resource-type order. buildResourceRequirements
-        // fills costClass and unavailableMessage through its out parameters.
+        // fills costClass and unavailableMessage through its ref parameters.
         List<int> resourceCosts = Enumerable.Range(0, (int)mInfo.resourcesNum()).Select(x => construction.getRepairResourceCost((ResourceType)x)).ToList();
-        var resourceUIRequirements = buildResourceRequirements(resourceCosts, out costClass, out unavailableMessage);
+        var resourceUIRequirements = buildResourceRequirements(resourceCosts, ref costClass, ref unavailableMessage);
         uiRequirements.AddRange(resourceUIRequirements);
 
         var objectCostInfo = new UIObjectCostInfo(
@@ -599,7 +594,7 @@ public partial class HUDInfoBuilder : TextHelpers {
 
         // COSTS
         List<int> resourceCosts = Enumerable.Range(0, (int)mInfo.resourcesNum()).Select(i => moduleInfo.maiResourceCost[i]).ToList();
-        var resourceUIRequirements = buildResourceRequirements(resourceCosts, out costClass, out unavailableMessage);
+        var resourceUIRequirements = buildResourceRequirements(resourceCosts, ref costClass, ref unavailableMessage);
         uiRequirements.AddRange(resourceUIRequirements);
 
         // Share Arrival cost

@@ -3,7 +3,6 @@ using UnityEngine;
 
 using OffworldInterfaces;
 
-using TextMap;
 
 public partial class HUDInfoBuilder : TextHelpers
 {

@@ -535,7 +535,7 @@ public partial class HUDInfoBuilder : TextHelpers
 
         // Three conditions must all hold: a tile selection mode, a hovered tile, and tile hover
         // tips enabled.
-        if (mListener.getSelectionManager().GetSelectionType() == SelectionManager.iSelectionTypes.eTILE
+        if (mListener.getSelectionManager().GetSelectionType() == MSelectionManager.SelectionType.NONE
             && mListener.getHighlightItemType() == ItemType.TILE
             && mListener.isTileHoverShow())
         {

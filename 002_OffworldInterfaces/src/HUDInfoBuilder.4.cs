@@ -1,9 +1,7 @@
 using System;
-using Base;
 using System.Collections.Generic;
 using System.Linq;
 using OffworldInterfaces;
-using OffworldInterfaces.Tutorial;
 
 public partial class HUDInfoBuilder: TextHelpers
 {

@@ -906,7 +906,7 @@ public class HUDListener : MonoBehaviour, IGameEventListener, ISelectionDirector
     /// Choosing a tile turns the building panel off; clearing or choosing a non-tile item leaves it
     /// as it is.
     /// </summary>
-    public void setSelectedItem(ItemType eNewType, int iNewData1, int iNewData2)
+    public void setSelectedItem(ItemType eNewType, int iNewData1, int iNewData2 = -1)
     {
         ItemType eOldType = getSelectedItemType();
         int iOldData1 = getSelectedItemData1();

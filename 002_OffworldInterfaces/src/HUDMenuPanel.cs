@@ -37,9 +37,9 @@ public class HUDMenuPanel : HUDPanel
         buttonSlowDown.SetData(APP.HUDDirector.GetMainEventHandler(), new GuiActionInfo(45));
 		
 		// Mouseover handlers are added at runtime, so they are not present on the prefab.
-		MohawkMouseover speedMouseover = textSpeed.gameObject.AddComponent<MohawkMouseover>();
+		IxretecMouseover speedMouseover = textSpeed.gameObject.AddComponent<IxretecMouseover>();
 		speedMouseover.SetData(APP.HUDDirector.GetMainEventHandler(), new GuiActionInfo(46));
-		MohawkMouseover timeMouseover = textTime.gameObject.AddComponent<MohawkMouseover>();
+		IxretecMouseover timeMouseover = textTime.gameObject.AddComponent<IxretecMouseover>();
 		timeMouseover.SetData(APP.HUDDirector.GetMainEventHandler(), new GuiActionInfo(47));
     }
 

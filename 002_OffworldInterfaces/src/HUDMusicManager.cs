@@ -122,9 +122,9 @@ public class HUDMusicManager
 				}
 				else if (transitionCondition == MusicNode.Transition.COLONY_UPGRADED)
 				{
-					// transitionData is cast to HQType and compared by enum order, so the values
+					// transitionData is cast to HQLevelType and compared by enum order, so the values
 					// 2, 3 and 4 below depend on that order.
-					transitionEvaluatesTrue = APP.activePlayerClient().getHQHighest() >= (HQType)musicNodes[activeMusicNodeIndex].transitionData;
+					transitionEvaluatesTrue = APP.activePlayerClient().getHQHighest() >= (HQLevelType)musicNodes[activeMusicNodeIndex].transitionData;
 				}
 
 				if (transitionEvaluatesTrue)

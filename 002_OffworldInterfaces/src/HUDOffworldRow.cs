@@ -3,8 +3,8 @@ using OffworldInterfaces;
 
 public class HUDOffworldRow : HUDFlyoutOrderRow
 {
-	public MohawkText textOffworldPrice;
-	public MohawkText textOffworldProfit;
+	public IxretecText textOffworldPrice;
+	public IxretecText textOffworldProfit;
 	public TextButton buttonLaunch;
 	
 	//Dynamic data

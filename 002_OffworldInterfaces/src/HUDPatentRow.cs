@@ -6,8 +6,8 @@ using UnityEngine;
 /// </summary>
 public class HUDPatentRow : HUDFlyoutOrderRow
 {
-	public MohawkText textTitle;
-	public MohawkText textDescription;
+	public IxretecText textTitle;
+	public IxretecText textDescription;
 	public TextButton buttonBuyPatent;
 	
 	//Dynamic data

@@ -104,13 +104,13 @@ public class HUDPlayerListController : HUDPanel
             // later teammates reuse it.
             if (!teamDictionary.ContainsKey(team))
             {
-                HUDTeamListing teamListing = MohawkUI.CloneUI(prefabTeamListing, gameObject).GetComponent<HUDTeamListing>();
+                HUDTeamListing teamListing = IxretecUI.CloneUI(prefabTeamListing, gameObject).GetComponent<HUDTeamListing>();
                 teamDictionary.Add(team, teamListing);
                 teamListing.textTeamName.gameObject.SetActive(mGame.isTeamGame());
                 teamListing.textTeamName.text = title;
             }
 
-            HUDPlayerListing playerListing = MohawkUI.CloneUI(prefabPlayerListing, teamDictionary[team].gameObject).GetComponent<HUDPlayerListing>();
+            HUDPlayerListing playerListing = IxretecUI.CloneUI(prefabPlayerListing, teamDictionary[team].gameObject).GetComponent<HUDPlayerListing>();
 
             playerListing.playerType = p.getPlayer();
             playerListing.stockInfo.player = playerListing.playerType;
@@ -131,7 +131,7 @@ public class HUDPlayerListController : HUDPanel
             // these ticks and assumes their count never needs to grow.
             for (int i = 0; i < p.getSharesAvailable(); i++)
             {
-                playerListing.stockTicks.Add(MohawkUI.CloneUI(prefabStockTick, playerListing.stackStockTicks).GetComponent<Image>());
+                playerListing.stockTicks.Add(IxretecUI.CloneUI(prefabStockTick, playerListing.stackStockTicks).GetComponent<Image>());
             }
 
             // create any nessecary placeholders for special buildings
@@ -139,7 +139,7 @@ public class HUDPlayerListController : HUDPanel
 
             foreach (BuildingType type in buildingsToSelect)
             {
-                SpecialBuildingIcon specialBuildingIcon = MohawkUI.CloneUI(prefabSpecialBuildingIcon, playerListing.stackBuildingIcons).GetComponent<SpecialBuildingIcon>();
+                SpecialBuildingIcon specialBuildingIcon = IxretecUI.CloneUI(prefabSpecialBuildingIcon, playerListing.stackBuildingIcons).GetComponent<SpecialBuildingIcon>();
                 specialBuildingIcon.imageIcon.sprite = APP.HUDDirector.GetBuildingIcon(type);
 
                 playerListing.specialBuildingDictionary.Add(type, specialBuildingIcon);
@@ -240,7 +240,7 @@ public class HUDPlayerListController : HUDPanel
         }
 
         // A CCC bond rating adds no suffix; every other rating is appended in brackets.
-        if (player.getBondRating() != BondRating.CCC)
+        if (player.getBondRating() != BondType.CCC)
         {
             result += " [" + TEXT(mInfo.bond(player.getBondRating()).meName) + "]";
         }
@@ -379,7 +379,7 @@ public class HUDPlayerListController : HUDPanel
                     // if not generated, generate HUDBoughtPlayerListing for this HQ
                     if (!playerListing.boughtPlayerDictionary.ContainsKey(founder))
                     {
-                        HUDBoughtPlayerListing boughtPlayerListing = MohawkUI.CloneUI(prefabBoughtPlayerListing, playerListing.stackBoughtPlayers).GetComponent<HUDBoughtPlayerListing>();
+                        HUDBoughtPlayerListing boughtPlayerListing = IxretecUI.CloneUI(prefabBoughtPlayerListing, playerListing.stackBoughtPlayers).GetComponent<HUDBoughtPlayerListing>();
                         playerListing.boughtPlayerDictionary.Add(founder, boughtPlayerListing);
 
                         // setup click action

@@ -12,9 +12,9 @@ public class HUDPlayerListing : HUDPanel
     public PlayerType playerType { get; set; }
     public Color playerColor { get; set; }
     public Image iconHQ;
-    public MohawkText textPlayerLevel;
-    public MohawkText textPlayerName;
-    public MohawkText textStockPrice;
+    public IxretecText textPlayerLevel;
+    public IxretecText textPlayerName;
+    public IxretecText textStockPrice;
     public GameObject stackBuildingIcons;
     public GameObject stackStockTicks;
     public GameObject stackBoughtPlayers;

@@ -4,7 +4,7 @@ using OffworldInterfaces;
 /// <summary>
 /// Sends a stock-hover action for its player when the mouse is over it.
 /// </summary>
-public class HUDPlayerListingStockInfo : MohawkMouseover
+public class HUDPlayerListingStockInfo : IxretecMouseover
 {
     [HideInInspector()]
     public PlayerType player;

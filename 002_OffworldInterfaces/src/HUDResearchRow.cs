@@ -6,8 +6,8 @@ using OffworldInterfaces;
 /// </summary>
 public class HUDResearchRow : HUDFlyoutOrderRow
 {
-	public MohawkText textResearchTitle;
-	public MohawkText textResearchStatus;
+	public IxretecText textResearchTitle;
+	public IxretecText textResearchStatus;
 	public TextButton buttonResearch;
 	
 	//Dynamic data

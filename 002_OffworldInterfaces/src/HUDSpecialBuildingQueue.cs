@@ -50,7 +50,7 @@ using OffworldInterfaces;
                 {
                     if (mInfo.buildingClass(building.meClass).meOrderType == eOrder)
                     {
-                        GameObject item = MohawkUI.CloneUI (prefabButtonSpecBuildingQueue, gameObject);
+                        GameObject item = IxretecUI.CloneUI (prefabButtonSpecBuildingQueue, gameObject);
                         HUDFlyoutOrderButton button = item.GetComponent<HUDFlyoutOrderButton> ();
                         button.SetData (APP.HUDDirector.GetMainEventHandler (), new GuiActionInfo(AppMain.OPEN_FLYOUT_BUILDING_INFO, (int) eBuilding, 0));
                         button.SetIcon(APP.HUDDirector.GetBuildingIcon(eBuilding));
@@ -165,7 +165,7 @@ using OffworldInterfaces;
             UIOrderInfo order = new UIOrderInfo();
             if (iCount > 0) 
             {
-                List<OrderInfo> orderList = player.getOrderInfos (eOrder);
+                LinkedList<OrderInfo> orderList = player.getOrderInfos (eOrder);
                 foreach (var orderInfo in orderList) 
                 {
                     //convert data back into something that makes sense based on type

@@ -6,8 +6,8 @@ using OffworldInterfaces;
 /// </summary>
 public class HUDSubFlyoutSpecial : MonoBehaviour
 {
-	public MohawkText textTitle;
-	public MohawkText textNumOwned;
+	public IxretecText textTitle;
+	public IxretecText textNumOwned;
 	public TextButton buttonConstruct;
 	
 	AppMain APP;

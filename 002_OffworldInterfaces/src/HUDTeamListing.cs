@@ -7,7 +7,7 @@ using OffworldInterfaces;
 /// </summary>
 public class HUDTeamListing : HUDPanel
 {
-    public MohawkText textTeamName;
+    public IxretecText textTeamName;
 
     [HideInInspector()]
     public List<HUDPlayerListing> playerListing = new List<HUDPlayerListing>();

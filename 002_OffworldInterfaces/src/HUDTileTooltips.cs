@@ -119,11 +119,11 @@ public class HUDTileTooltips : HUDPanel {
         ITileClient client = lastUpdateTile;
 
         StringBuilder sb = APP.PoolManager.AcquireScratchStringBuilder();
-        sb.AppendLineMohawk(TEXT("TEXT_HUDINFO_TERRAIN_TITLE", info.terrain(client.getTerrain()).meName.ToText()));
+        sb.AppendLineIxretec(TEXT("TEXT_HUDINFO_TERRAIN_TITLE", info.terrain(client.getTerrain()).meName.ToText()));
 
-        sb.AppendLineMohawk(TEXT("TEXT_HUDINFO_HEIGHT_TITLE", info.height(client.getHeight()).meName.ToText()));
+        sb.AppendLineIxretec(TEXT("TEXT_HUDINFO_HEIGHT_TITLE", info.height(client.getHeight()).meName.ToText()));
 
-        sb.AppendLineMohawk(TEXT("TEXT_HUDINFO_WIND_TITLE", info.wind(client.getWind()).meName.ToText()));
+        sb.AppendLineIxretec(TEXT("TEXT_HUDINFO_WIND_TITLE", info.wind(client.getWind()).meName.ToText()));
 
         IPlayerClient playerClient = null;
         if (client.getOwner() != PlayerType.NONE)
@@ -132,13 +132,13 @@ public class HUDTileTooltips : HUDPanel {
             // Ownership is shown only once the owner has an HQ.
             if (playerClient.getHQ() != HQType.NONE)
             {
-                sb.AppendLineMohawk(TEXT("TEXT_HUDINFO_PLAYER_OWNED", playerClient.getNameText().Evaluate(TextManager.CurrentLanguage).ToText()));
+                sb.AppendLineIxretec(TEXT("TEXT_HUDINFO_PLAYER_OWNED", playerClient.getNameText().Evaluate(TextManager.CurrentLanguage).ToText()));
             }
         }
 
         if (client.getIce() != IceType.NONE)
         {
-            sb.AppendLineMohawk(TEXT("TEXT_HUDINFO_ICE_TITLE", info.ice(client.getIce()).meName.ToText()));
+            sb.AppendLineIxretec(TEXT("TEXT_HUDINFO_ICE_TITLE", info.ice(client.getIce()).meName.ToText()));
         }
 
         textDesc.text = sb.ToString();

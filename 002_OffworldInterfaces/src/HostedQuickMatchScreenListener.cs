@@ -4,9 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using OffworldInterfaces;
-using Streaming;
-using TxLib.TextMarkup;
-using RelativeLocomotion;
 
 /// <summary>
 /// Quick match screen that polls the matchmaker status every frame, accepts a formed match,

@@ -14,8 +14,8 @@ public static class IxretecUI
         TUTORIAL_CHECK
     };
 
-    private static IxretecFontSettings _fontSettings;
-    public static IxretecFontSettings fontSettings
+    private static MohawkFontSettings _fontSettings;
+    public static MohawkFontSettings fontSettings
     {
         get
         {
@@ -23,7 +23,7 @@ public static class IxretecUI
             // retried on each access.
             if (_fontSettings == null)
             {
-                _fontSettings = Resources.Load<IxretecFontSettings>("HUDFontSettings");
+                _fontSettings = Resources.Load<MohawkFontSettings>("HUDFontSettings");
             }
             return _fontSettings;
         }
@@ -187,7 +187,7 @@ public static class IxretecUI
     /// <summary>
     /// Returns null when parent is null. Options are applied after interactable is set.
     /// </summary>
-    public static DropdownControl createDropdownControl(IIxretecEventHandler eventHandler, GuiActionInfo baseControlActionInfo, List<DropdownOption> options, int selectedIndex, GameObject parent, bool isInteractable)
+    public static DropdownControl createDropdownControl(IIxretecEventHandler eventHandler, GuiActionInfo baseControlActionInfo, List<DropdownOption> options, int selectedIndex, GameObject parent, bool isInteractable = true)
     {
         if (parent == null)
         {
@@ -228,7 +228,7 @@ public static class IxretecUI
     /// Whole-number sliders use the notched asset and others the plain one; returns null without a
     /// parent.
     /// </summary>
-    public static SliderControl createSliderControl(IIxretecEventHandler eventHandler, GuiActionInfo actionInfo, GameObject parent, int minValue, int maxValue, bool wholeNumbersOnly, float defaultValue, bool isInteractive)
+    public static SliderControl createSliderControl(IIxretecEventHandler eventHandler, GuiActionInfo actionInfo, GameObject parent, float minValue, float maxValue, bool wholeNumbersOnly, float defaultValue, bool isInteractive)
     {
         if (parent == null)
         {

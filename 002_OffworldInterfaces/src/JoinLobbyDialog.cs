@@ -1,10 +1,8 @@
-using Offworld.SystemCore;
 
 using Steamworks;
 
 using UnityEngine;
 
-using Logger = Offworld.SystemCore.Logger;
 
 /// <summary>
 /// Immediate-mode prompt for joining a friend's lobby. It draws only while displayDialog is set,

@@ -134,7 +134,7 @@ public class LobbyPlayerListing : MonoBehaviour, IPointerClickHandler
         if (isEmpty)
         {
             List<DropdownOption> list = new List<DropdownOption>();
-            list.Add(new DropdownOption(IxretecEventHandler.TEXT("TEXT_LOBBYSCREEN_CONTEXT_MENU_INVITE_FRIENDS"), new GuiActionInfo((int)LobbyScreenListener.LobbyUIEvent.LOBBY_EVENT_INVITE_FRIENDS, 0, 0)));
+            list.Add(new DropdownOption(IxretecEventHandler.TEXT("TEXT_LOBBYSCREEN_CONTEXT_MENU_INVITE_FRIENDS"), new GuiActionInfo((int)LobbyScreenListener.LobbyUIItem.INVITE_FRIENDS, 0, 0)));
 
             createContextMenu(eventData.position, list);
         }
@@ -144,7 +144,7 @@ public class LobbyPlayerListing : MonoBehaviour, IPointerClickHandler
             if (steamID != AppMain.gApp.SteamManager.GetSteamID.m_SteamID)
             {
                 List<DropdownOption> list = new List<DropdownOption>();
-                list.Add(new DropdownOption(IxretecEventHandler.TEXT("TEXT_LOBBYSCREEN_CONTEXT_MENU_KICK"), new GuiActionInfo((int)LobbyScreenListener.LobbyUIEvent.LOBBY_EVENT_KICK_PLAYER, (int)steamID, 0)));
+                list.Add(new DropdownOption(IxretecEventHandler.TEXT("TEXT_LOBBYSCREEN_CONTEXT_MENU_KICK"), new GuiActionInfo((int)LobbyScreenListener.LobbyUIItem.KICK, (int)steamID, 0)));
 
                 createContextMenu(eventData.position, list);
             }

@@ -240,8 +240,8 @@ public class LobbyScreenListener : GameSetupScreenListener
         List<DropdownOption> infoMapSizes = new List<DropdownOption>();
 
         infoMapSizes.AddRange(APP.infos().mapSizes().Select(info => new DropdownOption(TEXT(info.meName), new GuiActionInfo((int)LobbyUIItem.MAP_SIZE, (int)info.miType, 0))));
-        MohawkUI.createLabel(TEXT("TEXT_GAMESETUP_MAP_SIZE"), stackGameOptions);
-        dropdownMapSize = MohawkUI.createDropdownControl(this, new GuiActionInfo((int)LobbyUIItem.MAP_SIZE, -1, -1), infoMapSizes, 0, stackGameOptions, isLobbyOwner);
+        IxretecUI.createLabel(TEXT("TEXT_GAMESETUP_MAP_SIZE"), stackGameOptions);
+        dropdownMapSize = IxretecUI.createDropdownControl(this, new GuiActionInfo((int)LobbyUIItem.MAP_SIZE, -1, -1), infoMapSizes, 0, stackGameOptions, isLobbyOwner);
 
         List<DropdownOption> TerrainTypes = new List<DropdownOption>();
         // The first terrain entry uses the class count as its type value, one past every real
@@ -250,19 +250,19 @@ public class LobbyScreenListener : GameSetupScreenListener
         TerrainTypes.Add(new DropdownOption(getTerrainTypeName(APP.infos().terrainClassesNum()), new GuiActionInfo((int)LobbyUIItem.TERRAIN_TYPE, (int)APP.infos().terrainClassesNum(), 0)));
         TerrainTypes.AddRange(APP.infos().terrainClasses().Select(info => new DropdownOption(TEXT(info.meName), new GuiActionInfo((int)LobbyUIItem.TERRAIN_TYPE, (int)info.miType, 0))).ToList());
         terrainClassIndexes = TerrainTypes.Select(value => (TerrainClassType)value.actionInfo.data2).ToList();
-        MohawkUI.createLabel(TEXT("TEXT_GAMESETUP_TERRAIN_TYPE"), stackGameOptions);
-        dropdownTerrainType = MohawkUI.createDropdownControl(this, new GuiActionInfo((int)LobbyUIItem.TERRAIN_TYPE, -1, -1), TerrainTypes, 0, stackGameOptions, isLobbyOwner);
+        IxretecUI.createLabel(TEXT("TEXT_GAMESETUP_TERRAIN_TYPE"), stackGameOptions);
+        dropdownTerrainType = IxretecUI.createDropdownControl(this, new GuiActionInfo((int)LobbyUIItem.TERRAIN_TYPE, -1, -1), TerrainTypes, 0, stackGameOptions, isLobbyOwner);
 
-        MohawkUI.createLabel(TEXT("TEXT_GAMESETUP_GAME_RULES"), stackGameOptions);
-        gameRulesButton = MohawkUI.createButtonControl(MohawkUI.ButtonType.SMALL, this, string.Empty, new GuiActionInfo((int)LobbyUIItem.CHANGE_GAME_OPTIONS, -1, -1), stackGameOptions, true);
+        IxretecUI.createLabel(TEXT("TEXT_GAMESETUP_GAME_RULES"), stackGameOptions);
+        gameRulesButton = IxretecUI.createButtonControl(IxretecUI.ButtonType.SMALL, this, string.Empty, new GuiActionInfo((int)LobbyUIItem.CHANGE_GAME_OPTIONS, -1, -1), stackGameOptions, true);
 
         APP.infos().gameOptions().Where(option => option.mbPriorityOption && option.mbMultiPlayerOption).ForEach(option =>
         {
             toggleDynamicOptions.Add(option,
-                MohawkUI.createToggleControl(this, TEXT(option.meName), new GuiActionInfo((int)LobbyUIItem.GAME_OPTION, option.miType, 0), true, isLobbyOwner, stackGameOptions));
+                IxretecUI.createToggleControl(this, TEXT(option.meName), new GuiActionInfo((int)LobbyUIItem.GAME_OPTION, option.miType, 0), true, isLobbyOwner, stackGameOptions));
         });
 
-        toggleAIPlayers = MohawkUI.createToggleControl(this, TEXT("TEXT_GAMESETUP_AI_PLAYERS"), new GuiActionInfo((int)LobbyUIItem.AI_PLAYERS, -1, -1), true, isLobbyOwner, stackGameOptions);
+        toggleAIPlayers = IxretecUI.createToggleControl(this, TEXT("TEXT_GAMESETUP_AI_PLAYERS"), new GuiActionInfo((int)LobbyUIItem.AI_PLAYERS, -1, -1), true, isLobbyOwner, stackGameOptions);
 
         // There are always 8 player rows and 8 empty-slot rows. Which ones show is decided on each
         // refresh.
@@ -274,15 +274,15 @@ public class LobbyScreenListener : GameSetupScreenListener
 
         toggleReady.setData(this, TEXT("TEXT_LOBBYSCREEN_READY"), false, true, new GuiActionInfo((int)LobbyUIItem.READY, 0, 0));
 
-        buttonStartGame = MohawkUI.createButtonControl(MohawkUI.ButtonType.GLOSSY, this, TEXT("TEXT_LOBBYSCREEN_START_GAME"), new GuiActionInfo((int)LobbyUIItem.START_GAME, 0, 0), playReadyLayout, false);
-        buttonBack = MohawkUI.createButtonControl(MohawkUI.ButtonType.TEXT_ICON, this, TEXT("TEXT_LOBBYSCREEN_BACK"), new GuiActionInfo((int)LobbyUIItem.BACK, 0, 0), screenControlsLayout, true);
+        buttonStartGame = IxretecUI.createButtonControl(IxretecUI.ButtonType.GLOSSY, this, TEXT("TEXT_LOBBYSCREEN_START_GAME"), new GuiActionInfo((int)LobbyUIItem.START_GAME, 0, 0), playReadyLayout, false);
+        buttonBack = IxretecUI.createButtonControl(IxretecUI.ButtonType.TEXT_ICON, this, TEXT("TEXT_LOBBYSCREEN_BACK"), new GuiActionInfo((int)LobbyUIItem.BACK, 0, 0), screenControlsLayout, true);
         buttonBack.SetIcon(backSprite);
-        buttonInviteFriends = MohawkUI.createButtonControl(MohawkUI.ButtonType.TEXT_ICON, this, TEXT("TEXT_LOBBYSCREEN_INVITE_FRIENDS"), new GuiActionInfo((int)LobbyUIItem.INVITE_FRIENDS, 0, 0), screenControlsLayout, true);
+        buttonInviteFriends = IxretecUI.createButtonControl(IxretecUI.ButtonType.TEXT_ICON, this, TEXT("TEXT_LOBBYSCREEN_INVITE_FRIENDS"), new GuiActionInfo((int)LobbyUIItem.INVITE_FRIENDS, 0, 0), screenControlsLayout, true);
         buttonInviteFriends.SetIcon(inviteFriendsSprite);
 
         if (Version.IsInternalBuild)
         {
-            playGameOnStandAloneServer = MohawkUI.createButtonControl(MohawkUI.ButtonType.NORMAL, this, TEXT("TEXT_LOBBYSCREEN_PLAY_STANDALONE_SERVER"),
+            playGameOnStandAloneServer = IxretecUI.createButtonControl(IxretecUI.ButtonType.NORMAL, this, TEXT("TEXT_LOBBYSCREEN_PLAY_STANDALONE_SERVER"),
                         new GuiActionInfo((int)LobbyUIItem.START_GAME_STAND_ALONE_SERVER, 0, 0), stackButtons, false);
         }
     }
@@ -309,14 +309,14 @@ public class LobbyScreenListener : GameSetupScreenListener
     {
         LobbyPlayerListing listing = CreatePlayerListing();
 
-        MohawkUI.assignEventHandler(listing.dropdownDifficulty, this, new GuiActionInfo((int)LobbyUIItem.HANDICAP, -1, -1));
-        MohawkUI.assignDefaultSounds(listing.dropdownDifficulty);
+        IxretecUI.assignEventHandler(listing.dropdownDifficulty, this, new GuiActionInfo((int)LobbyUIItem.HANDICAP, -1, -1));
+        IxretecUI.assignDefaultSounds(listing.dropdownDifficulty);
         var handicapOptions =
             APP.infos().handicaps().Select(info => new DropdownOption(TEXT(info.meName), new GuiActionInfo((int)LobbyUIItem.HANDICAP, i, info.miType))).ToList();
         listing.dropdownDifficulty.setOptions(handicapOptions, i);
 
-        MohawkUI.assignEventHandler(listing.dropdownTeam, this, new GuiActionInfo((int)LobbyUIItem.TEAM, -1, -1));
-        MohawkUI.assignDefaultSounds(listing.dropdownTeam);
+        IxretecUI.assignEventHandler(listing.dropdownTeam, this, new GuiActionInfo((int)LobbyUIItem.TEAM, -1, -1));
+        IxretecUI.assignDefaultSounds(listing.dropdownTeam);
         // Team options show 1..8 to the user and carry 0..7 as the team number.
         var teamOptions = Enumerable.Range(0, 8).Select(t => new DropdownOption((t + 1).ToString(), new GuiActionInfo((int)LobbyUIItem.TEAM, i, t))).ToList();
         listing.dropdownTeam.setOptions(teamOptions, i);
@@ -1493,7 +1493,7 @@ public class LobbyScreenListener : GameSetupScreenListener
         obj.transform.SetParent(stackPlayers.transform);
         obj.transform.localScale = Vector3.one;
 
-        MohawkUI.AddScalableComponent(obj);
+        IxretecUI.AddScalableComponent(obj);
         return obj.GetComponent<LobbyPlayerListing>();
     }
 
@@ -1503,7 +1503,7 @@ public class LobbyScreenListener : GameSetupScreenListener
         obj.transform.SetParent(stackPlayers.transform);
         obj.transform.localScale = Vector3.one;
 
-        MohawkUI.AddScalableComponent(obj);
+        IxretecUI.AddScalableComponent(obj);
         LobbyPlayerListing emptySlot = obj.GetComponent<LobbyPlayerListing>();
         // Empty slots are display only, marked with isEmpty so the row logic can tell them apart.
         emptySlot.SetPlayerName(TEXT("TEXT_LOBBYSCREEN_EMPTY"));
@@ -1919,7 +1919,7 @@ public class LobbyScreenListener : GameSetupScreenListener
         // The ready and unready sounds are looked up by type name each time they play.
         AudioTypeT audioType = AppMain.gApp.infos().getType<AudioTypeT>(newState ? "AUDIO_INTERFACE_LOBBY_READY" : "AUDIO_INTERFACE_LOBBY_UNREADY");
         string audioAsset = AppMain.gApp.infos().audio(audioType).mzAsset;
-        MohawkUI.PlayUIAudio(gameObject, audioAsset);
+        IxretecUI.PlayUIAudio(gameObject, audioAsset);
     }
 
     void FillInLobbyNames()

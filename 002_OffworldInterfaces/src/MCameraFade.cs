@@ -54,7 +54,7 @@ public class MCameraFade : MonoBehaviour
 		screenOverlay.enabled = screenOverlay.tint.a > 0.001f;
 	}
 
-	public void FadeIn( float startDelay )
+	public void FadeIn( float startDelay = 0.0f )
 	{
 		// A negative delay counts as zero and starts the fade at once.
 		this.startDelay = Mathf.Max( startDelay, 0.0f );

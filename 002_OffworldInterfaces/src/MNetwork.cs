@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using OffworldInterfaces;
 using Steamworks;
@@ -619,7 +620,7 @@ public class MNetwork
 			IGameServer server = AppMain.gApp.gameServer();
 
 			List<int> timedOut = AppMain.gApp.NetworkP2P.ConnectionData.TimedOutClients(
-							AppMain.gApp.NetworkP2P.GetServerID());
+							AppMain.gApp.NetworkP2P.GetServerID()).Cast<int>().ToList();
 
 			foreach(int disconnect in timedOut)
 			{

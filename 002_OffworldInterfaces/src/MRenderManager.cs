@@ -56,14 +56,14 @@ public class MRenderManager {
     return prefabs[prefabName];
   }
 
-  public GameObject SpawnAsset(string prefabName, Vector3 position, GameObject parent) {
+  public GameObject SpawnAsset(string prefabName, Vector3 position, GameObject parent = null) {
     GameObject prefab = GetPrefab(prefabName);
     OffworldInterfaces.MAssert.NotNull(prefab, "Missing prefab: " + prefabName);
     GameObject go = InstantiatePrefab(prefab, position, parent);
     return go;
   }
 
-  public GameObject SpawnUIAsset(string prefabName, GameObject parent) {
+  public GameObject SpawnUIAsset(string prefabName, GameObject parent = null) {
     // The object is placed at the parent's position, or at the origin when there is no parent. Its
     // scale is reset afterwards.
     GameObject go = SpawnAsset(prefabName, parent != null ? parent.transform.position : Vector3.zero, parent);

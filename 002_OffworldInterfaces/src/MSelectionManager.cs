@@ -1063,8 +1063,8 @@ public class MSelectionManager : OffworldInterfaces.GameEventAdapter
 		protected MSelectionManager mManager;
 		protected bool mActive;
 
-		protected IxretecCursor activeCursor;
-		protected IxretecCursor disabledCursor;
+		protected MohawkCursor activeCursor;
+		protected MohawkCursor disabledCursor;
 
 		public abstract void start();
 		public abstract void update();
@@ -1100,7 +1100,7 @@ public class MSelectionManager : OffworldInterfaces.GameEventAdapter
 
 		public override void update()
 		{
-			IxretecCursor nextCursor = disabledCursor;
+			MohawkCursor nextCursor = disabledCursor;
 			
 			if (mManager.mouseoverTile != null)
 			{
@@ -1301,7 +1301,7 @@ public class MSelectionManager : OffworldInterfaces.GameEventAdapter
 		public override void update()
 		{
 			IPlayerClient player = mManager.APP.activePlayerClient();
-			IxretecCursor nextCursor = disabledCursor;
+			MohawkCursor nextCursor = disabledCursor;
 			// Terrain hidden last frame is restored first, so only the tile under the cursor stays
 			// hidden while the cursor moves.
 			mManager.clearHiddenTerrain();
@@ -1404,7 +1404,7 @@ public class MSelectionManager : OffworldInterfaces.GameEventAdapter
 
 		public override void update()
 		{
-			IxretecCursor nextCursor = disabledCursor;
+			MohawkCursor nextCursor = disabledCursor;
 			IPlayerClient player = mManager.APP.gameClient().playerClient( mManager.APP.getActivePlayer() );
 			// Same as the construction preview: the previous frame's hidden footprint is restored
 			// before a new one is hidden.
@@ -1486,7 +1486,7 @@ public class MSelectionManager : OffworldInterfaces.GameEventAdapter
 			bool bShowBuildingDebugText = false;
 			// Over UI the active cursor is kept, so the sabotage cursor does not flicker to
 			// disabled there.
-			IxretecCursor nextCursor = mManager.selectionDirector.IsMouseOnUI() ? activeCursor : disabledCursor;
+			MohawkCursor nextCursor = mManager.selectionDirector.IsMouseOnUI() ? activeCursor : disabledCursor;
 			
 			if (mManager.mouseoverTile != null)
 			{
@@ -1592,7 +1592,7 @@ public class MSelectionManager : OffworldInterfaces.GameEventAdapter
 
 		public override void update()
 		{
-			IxretecCursor nextCursor = disabledCursor;
+			MohawkCursor nextCursor = disabledCursor;
 			if (mManager.mouseoverTile != null)
 			{
 				Color tileHighlightColor = mManager.mcUnusableColor;

@@ -161,7 +161,7 @@ public class MainGameScreen : BaseGameScreen, OffworldInterfaces.IGameEventListe
     /// </summary>
     public void CancelSelection()
     {
-        if (this.GetSelectionManager().GetSelectionType() != SelectionMode.NONE)
+        if (this.GetSelectionManager().GetSelectionType() != MSelectionManager.SelectionType.NONE)
         {
             this.GetSelectionManager().ClearSelectionMode();
         }

@@ -1,5 +1,3 @@
-using MaSAPI;
-using Offworld.AppCore;
 using OffworldInterfaces;
 using System;
 using System.Collections.Generic;

@@ -551,6 +551,16 @@ public class MLobbyMember
         }
     }
 
+    // The avatar as a sprite for the uGUI lobby (null without an avatar).
+    public Sprite getSteamSprite()
+    {
+        if (avatar == null)
+        {
+            return null;
+        }
+        return Sprite.Create(avatar, new Rect(0, 0, avatar.width, avatar.height), new Vector2(0.5f, 0.5f));
+    }
+
     public sbyte TeamNumber
     {
         get

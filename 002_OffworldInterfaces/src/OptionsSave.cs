@@ -1,13 +1,10 @@
 using System;
-using Offworld.Gameplay;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Xml;
 using System.Xml.Serialization;
 using UnityEngine;
-using Offworld.OffworldUtilities;
-using Offworld.OffworldUtilities.SkirmishSetup;
 using OffworldInterfaces;
 
 /// <summary>

@@ -4,12 +4,11 @@ using System.Linq;
 using System.Text;
 using UnityEngine;
 using UnityEngine.UI;
-using Mohawk.SystemCore;
 using OffworldInterfaces;
 
 public class OptionsScreenListener : BaseScreenListener
 {
-    public MohawkText       screenTitle;
+    public IxretecText       screenTitle;
     public ToggleGroup      tabToggleGroup;
     public GameObject       buttonStack;
     public GameObject       tabSystemPanel;
@@ -141,7 +140,7 @@ public class OptionsScreenListener : BaseScreenListener
             // on, so the argument is ignored and each call makes its own tab active.
             control.toggle.onValueChanged.AddListener( (bool boolValue) => { switchTab( tabIndex ); } );
             control.setData(null, name, new GuiActionInfo((int)OptionsScreenCommon.OptionsScreenUIItem.TAB_TOGGLE_GROUP, i), tabToggleGroup );
-            MohawkUI.assignDefaultSounds(control);
+            IxretecUI.assignDefaultSounds(control);
             // Set after the listener is attached, so the active tab's toggle also calls switchTab
             // for itself, which leaves it shown.
             control.toggle.isOn = (type == activeTab);
@@ -149,17 +148,17 @@ public class OptionsScreenListener : BaseScreenListener
             tabToggles.Add(control);
         }
 
-        MohawkUI.createButtonControl(MohawkUI.ButtonType.NORMAL, this,
+        IxretecUI.createButtonControl(IxretecUI.ButtonType.NORMAL, this,
                 TEXT("TEXT_OPTIONSSCREEN_OK"),
                 new GuiActionInfo((int)OptionsScreenCommon.OptionsScreenUIItem.OK),
                 buttonStack.gameObject, true);
 
-        MohawkUI.createButtonControl(MohawkUI.ButtonType.NORMAL, this,
+        IxretecUI.createButtonControl(IxretecUI.ButtonType.NORMAL, this,
                 TEXT("TEXT_OPTIONSSCREEN_CANCEL"),
                 new GuiActionInfo((int)OptionsScreenCommon.OptionsScreenUIItem.CANCEL),
                 buttonStack.gameObject, true);
 
-        MohawkUI.createButtonControl(MohawkUI.ButtonType.NORMAL, this,
+        IxretecUI.createButtonControl(IxretecUI.ButtonType.NORMAL, this,
                 TEXT("TEXT_OPTIONSSCREEN_CREDITS"),
                 new GuiActionInfo((int)OptionsScreenCommon.OptionsScreenUIItem.CREDITS),
                 buttonStack.gameObject, true);
@@ -213,18 +212,18 @@ public class OptionsScreenListener : BaseScreenListener
         // If our current display resolution is lower than minimum supported resolution, then pick the first available.
         index = Mathf.Max(index, 0);
 
-        MohawkUI.createLabel(TEXT("TEXT_OPTIONSSCREEN_RESOLUTION"), panel);
-        MohawkUI.createDropdownControl(this, new GuiActionInfo((int)OptionsScreenCommon.OptionsScreenUIItem.RESOLUTION, -1, -1),
+        IxretecUI.createLabel(TEXT("TEXT_OPTIONSSCREEN_RESOLUTION"), panel);
+        IxretecUI.createDropdownControl(this, new GuiActionInfo((int)OptionsScreenCommon.OptionsScreenUIItem.RESOLUTION, -1, -1),
             dropOptions, index, panel, true);
 
         // Frame limiter
         var values         = (FrameLimit[])Enum.GetValues(typeof(FrameLimit));
         var frameDropdown = values.Select((f, i) => new DropdownOption(OptionsScreenCommon.GetFrameLimitString(f), new GuiActionInfo((int)OptionsScreenCommon.OptionsScreenUIItem.FRAME_LIMIT, (int)f)))
             .ToList();
-        MohawkUI.createLabel(TEXT("TEXT_OPTIONSSCREEN_FRAME_LIMIT"), panel);
+        IxretecUI.createLabel(TEXT("TEXT_OPTIONSSCREEN_FRAME_LIMIT"), panel);
         // The frame limiter value is used as the dropdown index, so FrameLimit values must run
         // from zero in the same order Enum.GetValues returns them.
-        MohawkUI.createDropdownControl(this, new GuiActionInfo((int)OptionsScreenCommon.OptionsScreenUIItem.FRAME_LIMIT, -1, -1),
+        IxretecUI.createDropdownControl(this, new GuiActionInfo((int)OptionsScreenCommon.OptionsScreenUIItem.FRAME_LIMIT, -1, -1),
             frameDropdown, (int)APP.GameOptions.FrameLimiter, panel, true);
 
 
@@ -232,10 +231,10 @@ public class OptionsScreenListener : BaseScreenListener
         var presetDropdown = presetValues.Select((q, i) => new DropdownOption(OptionsScreenCommon.GetGraphicsPreset(q), new GuiActionInfo((int)OptionsScreenCommon.OptionsScreenUIItem.GRAPHICS_PRESET, (int)q)))
             .ToList();
 
-        MohawkUI.createLabel(TEXT("TEXT_OPTIONSSCREEN_GRAPHICS"), panel);
+        IxretecUI.createLabel(TEXT("TEXT_OPTIONSSCREEN_GRAPHICS"), panel);
         // Preset and quality dropdowns start at index 0; UpdateGraphicsValues at the end of this
         // method sets their real values.
-        dropdowns[(int)OptionsScreenCommon.OptionsScreenUIItem.GRAPHICS_PRESET] = MohawkUI.createDropdownControl(this, new GuiActionInfo((int)OptionsScreenCommon.OptionsScreenUIItem.GRAPHICS_PRESET, -1, -1),
+        dropdowns[(int)OptionsScreenCommon.OptionsScreenUIItem.GRAPHICS_PRESET] = IxretecUI.createDropdownControl(this, new GuiActionInfo((int)OptionsScreenCommon.OptionsScreenUIItem.GRAPHICS_PRESET, -1, -1),
             presetDropdown, 0, panel, true);
     
         var qualityValues = (UnityQualityLevel[])Enum.GetValues(typeof(UnityQualityLevel));
@@ -243,41 +242,41 @@ public class OptionsScreenListener : BaseScreenListener
             .ToList();
         //Make sure there is one quality level entry for each of Unity's quality settings.
         MAssert.Equal(qualityDropdown.Count, QualitySettings.names.Length);
-        MohawkUI.createLabel(TEXT("TEXT_OPTIONSSCREEN_RENDERING"), panel);
-        dropdowns[(int)OptionsScreenCommon.OptionsScreenUIItem.UNITY_QUALITY_LEVEL] =  MohawkUI.createDropdownControl(this, new GuiActionInfo((int)OptionsScreenCommon.OptionsScreenUIItem.UNITY_QUALITY_LEVEL, -1, -1),
+        IxretecUI.createLabel(TEXT("TEXT_OPTIONSSCREEN_RENDERING"), panel);
+        dropdowns[(int)OptionsScreenCommon.OptionsScreenUIItem.UNITY_QUALITY_LEVEL] =  IxretecUI.createDropdownControl(this, new GuiActionInfo((int)OptionsScreenCommon.OptionsScreenUIItem.UNITY_QUALITY_LEVEL, -1, -1),
             qualityDropdown, 0, panel, true);
 
-        toggles[(int)OptionsScreenCommon.OptionsScreenUIItem.SSAO] = MohawkUI.createToggleControl( this,
+        toggles[(int)OptionsScreenCommon.OptionsScreenUIItem.SSAO] = IxretecUI.createToggleControl( this,
                 TEXT("TEXT_OPTIONSSCREEN_SSAO"),
                 new GuiActionInfo((int)OptionsScreenCommon.OptionsScreenUIItem.SSAO),
                 false, true, panel);
 
-        toggles[(int)OptionsScreenCommon.OptionsScreenUIItem.ANTIALIASING] = MohawkUI.createToggleControl( this,
+        toggles[(int)OptionsScreenCommon.OptionsScreenUIItem.ANTIALIASING] = IxretecUI.createToggleControl( this,
                 TEXT("TEXT_OPTIONSSCREEN_ANTIALIASING"),
                 new GuiActionInfo((int)OptionsScreenCommon.OptionsScreenUIItem.ANTIALIASING),
                 false, true, panel);
 
-        toggles[(int)OptionsScreenCommon.OptionsScreenUIItem.BLOOM] = MohawkUI.createToggleControl( this,
+        toggles[(int)OptionsScreenCommon.OptionsScreenUIItem.BLOOM] = IxretecUI.createToggleControl( this,
                 TEXT("TEXT_OPTIONSSCREEN_BLOOM"),
                 new GuiActionInfo((int)OptionsScreenCommon.OptionsScreenUIItem.BLOOM),
                 false, true, panel);
 
-        toggles[(int)OptionsScreenCommon.OptionsScreenUIItem.DEPTH_OF_FIELD] = MohawkUI.createToggleControl( this,
+        toggles[(int)OptionsScreenCommon.OptionsScreenUIItem.DEPTH_OF_FIELD] = IxretecUI.createToggleControl( this,
                 TEXT("TEXT_OPTIONSSCREEN_DEPTH_OF_FIELD"),
                 new GuiActionInfo((int)OptionsScreenCommon.OptionsScreenUIItem.DEPTH_OF_FIELD),
                 false, true, panel);
 
-        toggles[(int)OptionsScreenCommon.OptionsScreenUIItem.MOTION_BLUR] = MohawkUI.createToggleControl( this,
+        toggles[(int)OptionsScreenCommon.OptionsScreenUIItem.MOTION_BLUR] = IxretecUI.createToggleControl( this,
                 TEXT("TEXT_OPTIONSSCREEN_MOTION_BLUR"),
                 new GuiActionInfo((int)OptionsScreenCommon.OptionsScreenUIItem.MOTION_BLUR),
                 false, true, panel);
 
-        toggles[(int)OptionsScreenCommon.OptionsScreenUIItem.VIGNETTE] = MohawkUI.createToggleControl( this,
+        toggles[(int)OptionsScreenCommon.OptionsScreenUIItem.VIGNETTE] = IxretecUI.createToggleControl( this,
                 TEXT("TEXT_OPTIONSSCREEN_VIGNETTING"),
                 new GuiActionInfo((int)OptionsScreenCommon.OptionsScreenUIItem.VIGNETTE),
                 false, true, panel);
 
-        toggles[(int)OptionsScreenCommon.OptionsScreenUIItem.SWITCH_TO_FULLSCREEN] = MohawkUI.createToggleControl( this,
+        toggles[(int)OptionsScreenCommon.OptionsScreenUIItem.SWITCH_TO_FULLSCREEN] = IxretecUI.createToggleControl( this,
                 TEXT("TEXT_OPTIONSSCREEN_FULL_SCREEN"),
                 new GuiActionInfo((int)OptionsScreenCommon.OptionsScreenUIItem.SWITCH_TO_FULLSCREEN),
                 false, true, panel);
@@ -306,20 +305,20 @@ public class OptionsScreenListener : BaseScreenListener
 
     void createAudioPanel(GameObject panel)
     {
-        MohawkUI.createLabel(TEXT("TEXT_OPTIONSSCREEN_MUSIC_VOLUME"), panel.gameObject);
-        MohawkUI.createSliderControl( this, new GuiActionInfo((int)OptionsScreenCommon.OptionsScreenUIItem.MUSIC_VOLUME),
+        IxretecUI.createLabel(TEXT("TEXT_OPTIONSSCREEN_MUSIC_VOLUME"), panel.gameObject);
+        IxretecUI.createSliderControl( this, new GuiActionInfo((int)OptionsScreenCommon.OptionsScreenUIItem.MUSIC_VOLUME),
                 panel.gameObject, 0.0f, 1.0f, false, MAudioManager.getMusicVolume(), true );
 
-        MohawkUI.createLabel(TEXT("TEXT_OPTIONSSCREEN_FX_VOLUME"), panel.gameObject);
-        MohawkUI.createSliderControl( this, new GuiActionInfo((int)OptionsScreenCommon.OptionsScreenUIItem.FX_VOLUME),
+        IxretecUI.createLabel(TEXT("TEXT_OPTIONSSCREEN_FX_VOLUME"), panel.gameObject);
+        IxretecUI.createSliderControl( this, new GuiActionInfo((int)OptionsScreenCommon.OptionsScreenUIItem.FX_VOLUME),
                 panel.gameObject, 0.0f, 1.0f, false, MAudioManager.getFXVolume(), true );
 
-        toggles[(int)OptionsScreenCommon.OptionsScreenUIItem.MUTE_AUDIO] = MohawkUI.createToggleControl(this,
+        toggles[(int)OptionsScreenCommon.OptionsScreenUIItem.MUTE_AUDIO] = IxretecUI.createToggleControl(this,
                 TEXT("TEXT_OPTIONSSCREEN_MUTE"),
                 new GuiActionInfo((int)OptionsScreenCommon.OptionsScreenUIItem.MUTE_AUDIO),
                 APP.GameOptions.muteAudio, true, panel);
             
-        toggles[(int)OptionsScreenCommon.OptionsScreenUIItem.MUTE_MUSIC] = MohawkUI.createToggleControl(this,
+        toggles[(int)OptionsScreenCommon.OptionsScreenUIItem.MUTE_MUSIC] = IxretecUI.createToggleControl(this,
                 TEXT("TEXT_OPTIONSSCREEN_MUTE_MUSIC"),
                 new GuiActionInfo((int)OptionsScreenCommon.OptionsScreenUIItem.MUTE_MUSIC),
                 APP.GameOptions.muteMusic, true, panel);
@@ -335,12 +334,12 @@ public class OptionsScreenListener : BaseScreenListener
             .Select(info => new DropdownOption(OptionsScreenCommon.GetLanguageString(info.meType), new GuiActionInfo((int)OptionsScreenCommon.OptionsScreenUIItem.LANGUAGE, info.miType)))
             .ToList();
 
-        MohawkUI.createLabel(TEXT("TEXT_OPTIONSSCREEN_SELECT_LANGUAGE"), panel.gameObject);
+        IxretecUI.createLabel(TEXT("TEXT_OPTIONSSCREEN_SELECT_LANGUAGE"), panel.gameObject);
 
         // The saved language value is used directly as the dropdown index, so it lines up with the
         // option list only when no languages before it were filtered out by the public-build
         // check.
-        dropdowns[(int)OptionsScreenCommon.OptionsScreenUIItem.LANGUAGE] = MohawkUI.createDropdownControl(this, new GuiActionInfo((int)OptionsScreenCommon.OptionsScreenUIItem.LANGUAGE, -1, -1),
+        dropdowns[(int)OptionsScreenCommon.OptionsScreenUIItem.LANGUAGE] = IxretecUI.createDropdownControl(this, new GuiActionInfo((int)OptionsScreenCommon.OptionsScreenUIItem.LANGUAGE, -1, -1),
                 options, (int)APP.GameOptions.language, panel, true);
 
         // Gender
@@ -348,10 +347,10 @@ public class OptionsScreenListener : BaseScreenListener
         var playerGenderOptions = playerGenderValues.Select((g, i) => new DropdownOption(OptionsScreenCommon.GetGenderString(g), new GuiActionInfo((int)OptionsScreenCommon.OptionsScreenUIItem.GENDER, (int)g)))
             .ToList();
 
-        MohawkUI.createLabel(TEXT("TEXT_OPTIONSSCREEN_GENDER"), panel.gameObject);
+        IxretecUI.createLabel(TEXT("TEXT_OPTIONSSCREEN_GENDER"), panel.gameObject);
         // The gender value is used as the dropdown index, which relies on GenderType values
         // running 0, 1, 2 in declaration order.
-        dropdowns[(int)OptionsScreenCommon.OptionsScreenUIItem.GENDER] = MohawkUI.createDropdownControl(this, new GuiActionInfo((int)OptionsScreenCommon.OptionsScreenUIItem.GENDER, -1, -1),
+        dropdowns[(int)OptionsScreenCommon.OptionsScreenUIItem.GENDER] = IxretecUI.createDropdownControl(this, new GuiActionInfo((int)OptionsScreenCommon.OptionsScreenUIItem.GENDER, -1, -1),
                 playerGenderOptions, (int)APP.GameOptions.playerGender, panel, true);
 
         // Quick Match Skirmish Handicap
@@ -372,8 +371,8 @@ public class OptionsScreenListener : BaseScreenListener
             // createDropdownControl.
             displayedHandicap       =  Mathf.Clamp(displayedHandicap, (int)HandicapType.VERY_EASY, (int)APP.infos().handicapsNum());
 
-            MohawkUI.createLabel(TEXT("TEXT_OPTIONSSCREEN_SELECT_QM_SKIRMISH_DIFF"), panel.gameObject);
-            dropdowns[(int)OptionsScreenCommon.OptionsScreenUIItem.QUICK_MATCH_SKIRMISH_HANDICAP] = MohawkUI.createDropdownControl(this, new GuiActionInfo((int)OptionsScreenCommon.OptionsScreenUIItem.QUICK_MATCH_SKIRMISH_HANDICAP, -1, -1),
+            IxretecUI.createLabel(TEXT("TEXT_OPTIONSSCREEN_SELECT_QM_SKIRMISH_DIFF"), panel.gameObject);
+            dropdowns[(int)OptionsScreenCommon.OptionsScreenUIItem.QUICK_MATCH_SKIRMISH_HANDICAP] = IxretecUI.createDropdownControl(this, new GuiActionInfo((int)OptionsScreenCommon.OptionsScreenUIItem.QUICK_MATCH_SKIRMISH_HANDICAP, -1, -1),
                 handicapDropdownOptions, displayedHandicap, panel, true);
         }
 
@@ -387,12 +386,12 @@ public class OptionsScreenListener : BaseScreenListener
         var modDropdownOptions = mods.Select((s, i) => new DropdownOption(OptionsScreenCommon.GetModString(s), new GuiActionInfo((int)OptionsScreenCommon.OptionsScreenUIItem.MOD_NUMBER, i)))
             .ToList();
 
-        MohawkUI.createLabel(TEXT("TEXT_OPTIONSSCREEN_MOD"), panel.gameObject);
-        dropdowns[(int)OptionsScreenCommon.OptionsScreenUIItem.MOD_NUMBER] =  MohawkUI.createDropdownControl(this, new GuiActionInfo((int)OptionsScreenCommon.OptionsScreenUIItem.MOD_NUMBER, -1, -1),
+        IxretecUI.createLabel(TEXT("TEXT_OPTIONSSCREEN_MOD"), panel.gameObject);
+        dropdowns[(int)OptionsScreenCommon.OptionsScreenUIItem.MOD_NUMBER] =  IxretecUI.createDropdownControl(this, new GuiActionInfo((int)OptionsScreenCommon.OptionsScreenUIItem.MOD_NUMBER, -1, -1),
                 modDropdownOptions, defaultMod, panel, true);
 
         // Edge Scrolling Disable
-        toggles[(int)OptionsScreenCommon.OptionsScreenUIItem.EDGE_SCROLL_ENABLE] = MohawkUI.createToggleControl( this,
+        toggles[(int)OptionsScreenCommon.OptionsScreenUIItem.EDGE_SCROLL_ENABLE] = IxretecUI.createToggleControl( this,
                 TEXT("TEXT_OPTIONSSCREEN_EDGE_SCROLL"),
                 new GuiActionInfo((int)OptionsScreenCommon.OptionsScreenUIItem.EDGE_SCROLL_ENABLE),
                 APP.GameOptions.edgeScrolling, true, panel);
@@ -404,7 +403,7 @@ public class OptionsScreenListener : BaseScreenListener
             var player_option = player_options[i];
             // Player option toggles are stored at SET_BOOLEAN_OPTIONS plus the option's type, so
             // their keys must not collide with any other item's key in the toggles dictionary.
-            toggles[(int)OptionsScreenCommon.OptionsScreenUIItem.SET_BOOLEAN_OPTIONS + player_option.miType] = MohawkUI.createToggleControl( this,
+            toggles[(int)OptionsScreenCommon.OptionsScreenUIItem.SET_BOOLEAN_OPTIONS + player_option.miType] = IxretecUI.createToggleControl( this,
                     TEXT(player_option.meName), new GuiActionInfo((int)OptionsScreenCommon.OptionsScreenUIItem.SET_BOOLEAN_OPTIONS, player_option.miType),
                     APP.GameOptions.playerOptions[(int)player_option.miType], true, panel);
         }
@@ -741,7 +740,7 @@ public class OptionsScreenListener : BaseScreenListener
         creditsPopup.description.text = creditsAsset.text;
 
         // Add a button that closes the popup.
-        creditsPopup.addButton( MohawkUI.createTextButton(MohawkUI.ButtonType.NORMAL, TEXT("TEXT_OPTIONSSCREEN_CREDITS_CLOSE"), creditsPopup.buttonGroup, true),
+        creditsPopup.addButton( IxretecUI.createTextButton(IxretecUI.ButtonType.NORMAL, TEXT("TEXT_OPTIONSSCREEN_CREDITS_CLOSE"), creditsPopup.buttonGroup, true),
                                 delegate { PopupManager.removeTopPopup(); }
                     );
 

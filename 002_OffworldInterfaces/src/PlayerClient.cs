@@ -1418,7 +1418,7 @@ public class PlayerClient : TextHelpers, IPlayerClient
 		return getHQResourceGeneration(eHQ, getHQTileClientFootprint(tile, eHQ), ignoreVisibility);
 	}
 
-	public bool canFound(ITileClient pTile, HQType eHQ, bool bTestVisibility, HelpInfo pHelp)
+	public bool canFound(ITileClient pTile, HQType eHQ, bool bTestVisibility = true, HelpInfo pHelp = null)
     {
 		if (!canFound())
         {
@@ -1478,7 +1478,7 @@ public class PlayerClient : TextHelpers, IPlayerClient
 		return true;
     }	// canFound
 
-	public bool canClaim(ITileClient pTile, bool bTestPlayer, bool bTestVisibility, bool bTestClaims, HelpInfo pHelp)
+	public bool canClaim(ITileClient pTile, bool bTestPlayer, bool bTestVisibility, bool bTestClaims, HelpInfo pHelp = null)
     {
 		if(pTile.isClaimed())
         {
@@ -1656,7 +1656,7 @@ public class PlayerClient : TextHelpers, IPlayerClient
 		return false;
 	}
 
-	public bool canEverConstruct(BuildingType eBuilding, bool bTestLevel, HelpInfo pHelp)
+	public bool canEverConstruct(BuildingType eBuilding, bool bTestLevel = true, HelpInfo pHelp = null)
 	{
 		if (gameClient().isBuildingUnavailable(eBuilding))
 		{
@@ -1717,7 +1717,7 @@ public class PlayerClient : TextHelpers, IPlayerClient
 		return false;
 	}
 
-	public bool canConstructPlayer(BuildingType eBuilding, bool bTestMoney, HelpInfo pHelp)
+	public bool canConstructPlayer(BuildingType eBuilding, bool bTestMoney = true, HelpInfo pHelp = null)
 	{
 		if(!canEverConstruct(eBuilding, true, pHelp))
 		{
@@ -1780,7 +1780,7 @@ public class PlayerClient : TextHelpers, IPlayerClient
 		return true;
 	}
 
-	public bool canConstructBuilding(ITileClient pTile, BuildingType eBuilding, HelpInfo pHelp)
+	public bool canConstructBuilding(ITileClient pTile, BuildingType eBuilding, HelpInfo pHelp = null)
 	{
 		InfoBuilding pBuilding = infos().building(eBuilding);
 
@@ -1820,7 +1820,7 @@ public class PlayerClient : TextHelpers, IPlayerClient
 					{
                         if (pBuilding.maiResourceMining[iLoop] > 0)
                         {
-                            string resAmmount = infos().resource((ResourceType)iLoop).meName;
+                            TextType resAmmount = infos().resource((ResourceType)iLoop).meName;
                             resBuild.Add(TEXT(resAmmount));
                         }
 					}
@@ -1869,7 +1869,7 @@ public class PlayerClient : TextHelpers, IPlayerClient
 		return true;
 	}
 
-	public bool canConstructTile(ITileClient pTile, BuildingType eBuilding, bool bTestPlayer, bool bTestVisibility, bool bTestClaims, HelpInfo pHelp)
+	public bool canConstructTile(ITileClient pTile, BuildingType eBuilding, bool bTestPlayer = true, bool bTestVisibility = true, bool bTestClaims = true, HelpInfo pHelp = null)
 	{
 		// A claimed tile must be this player's real holding; an unclaimed one must pass the claim
 		// rules, since building there claims it.
@@ -1915,7 +1915,7 @@ public class PlayerClient : TextHelpers, IPlayerClient
 		return true;
 	}
 
-	public bool canConstruct(ITileClient pTile, BuildingType eBuilding, bool bTestMoney, bool bTestPlayer, bool bTestClaims, HelpInfo pHelp)
+	public bool canConstruct(ITileClient pTile, BuildingType eBuilding, bool bTestMoney, bool bTestPlayer, bool bTestClaims, HelpInfo pHelp = null)
 	{
 		if(!canConstructPlayer(eBuilding, bTestMoney, pHelp))
 		{
@@ -1968,7 +1968,7 @@ public class PlayerClient : TextHelpers, IPlayerClient
 		return iCost;
 	}
 
-	public bool canPatent(PatentType ePatent, bool bTestMoney)
+	public bool canPatent(PatentType ePatent, bool bTestMoney = true)
 	{
 		if(isPatentStarted(ePatent))
 		{
@@ -2025,7 +2025,7 @@ public class PlayerClient : TextHelpers, IPlayerClient
 		return iCost;
 	}
 
-	public bool canResearch(TechnologyType eTechnology, TechnologyLevelType eTechnologyLevel, bool bTestMoney)
+	public bool canResearch(TechnologyType eTechnology, TechnologyLevelType eTechnologyLevel, bool bTestMoney = true)
 	{
 		// The level equal to technologyLevelsNum is past the last level and cannot be researched.
 		if (eTechnologyLevel == infos().technologyLevelsNum())

@@ -4,7 +4,7 @@ using UnityEngine;
 using OffworldInterfaces;
 
 public partial class PlayerServer : PlayerClient, IPlayerClient, IPlayerServer {
-    bool AI_bestBuildingResourceConstruct(BuildingType eBuilding, ResourceType eResource, int iMinPriceMultiplier, bool bTestFunding, ref ITileServer pBestTile, ref int iBestValue, List<int> aiExtraResources) {
+    bool AI_bestBuildingResourceConstruct(BuildingType eBuilding, ResourceType eResource, int iMinPriceMultiplier, bool bTestFunding, ref ITileServer pBestTile, ref int iBestValue, List<int> aiExtraResources = null) {
         bool bResult = false;
         if (infos().building(eBuilding).maiResourceMining[(int)eResource] > 0) {
             if (canConstructPlayer(eBuilding)) {

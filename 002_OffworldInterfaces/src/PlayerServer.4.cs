@@ -19,7 +19,7 @@ public partial class PlayerServer : PlayerClient, IPlayerClient, IPlayerServer
 
         // One running total per resource, summing the cost of every patent it can take and every
         // next research level it can start.
-        List<int> aiResources = Enumerable.Repeat(0, infos().resourcesNum()).ToList();
+        List<int> aiResources = Enumerable.Repeat(0, (int)infos().resourcesNum()).ToList();
 
         if (getOrderCapacity(OrderType.PATENT) > 0)
         {
@@ -190,14 +190,14 @@ public partial class PlayerServer : PlayerClient, IPlayerClient, IPlayerServer
 	                    continue;
 	                }
 
-	                ITileServer pBestTile = null;
+	                ITileServer pBestResourceTile = null;
 	                int iPriority = 0;
-	                if (!AI_bestBuildingResourceConstruct(eBuilding, eResource, iMinPriceMultiplier, false, ref pBestTile, ref iPriority))
+	                if (!AI_bestBuildingResourceConstruct(eBuilding, eResource, iMinPriceMultiplier, false, ref pBestResourceTile, ref iPriority))
 	                {
 	                    continue;
 	                }
 
-	                int iTileValue = gameServer().calculateRevenue(eBuilding, pBestTile, getPlayer(), pBestTile.countConnections(eBuilding, getPlayer(), true, false));
+	                int iTileValue = gameServer().calculateRevenue(eBuilding, pBestResourceTile, getPlayer(), pBestResourceTile.countConnections(eBuilding, getPlayer(), true, false));
 	                if (iTileValue <= 0)
 	                {
 	                    continue;
@@ -220,8 +220,8 @@ public partial class PlayerServer : PlayerClient, IPlayerClient, IPlayerServer
 	                {
 	                    if (gameServer().playerServer(ePlayer).AI_getResourceRateAverage(eResource) < 0)
 	                    {
-	                        iTileValue *= gameServer().getNumPlayers() + 1;
-	                        iTileValue /= gameServer().getNumPlayers();
+	                        iTileValue *= (int)gameServer().getNumPlayers() + 1;
+	                        iTileValue /= (int)gameServer().getNumPlayers();
 	                    }
 	                }
 
@@ -648,7 +648,7 @@ public partial class PlayerServer : PlayerClient, IPlayerClient, IPlayerServer
         {
             // Patent buildings are only built while at least a third of all patents remain
             // available.
-            if (countPatentsAvailable() < infos().patentsNum() / 3)
+            if (countPatentsAvailable() < (int)infos().patentsNum() / 3)
             {
                 return false;
             }
@@ -1031,7 +1031,7 @@ public partial class PlayerServer : PlayerClient, IPlayerClient, IPlayerServer
     /// iMinPriceMultiplier percent of each market price; returns true when the money is or would be
     /// enough.
     /// </summary>
-    public bool AI_fundResources(int iCost, int iMinPriceMultiplier, bool bTest, List<int> aiResources, List<int> aiExtraResources)
+    public bool AI_fundResources(int iCost, int iMinPriceMultiplier, bool bTest, List<int> aiResources, List<int> aiExtraResources = null)
     {
         // Adds what it would cost to buy the resources the build needs that aren't on hand;
         // aiExtraResources may be null, aiResources must then have one entry per resource.

@@ -7,7 +7,7 @@ using LansaNix;
 
 public partial class PlayerServer : PlayerClient, IPlayerServer
 {
-	private bool AI_constructFund(ITileServer pTile, BuildingType eBuilding, int iMinPriceMultiplier, bool bTest, List<int> aiExtraResources)
+	private bool AI_constructFund(ITileServer pTile, BuildingType eBuilding, int iMinPriceMultiplier, bool bTest = false, List<int> aiExtraResources = null)
 	{
 		if (pTile != null)
 		{
@@ -102,7 +102,7 @@ public partial class PlayerServer : PlayerClient, IPlayerServer
 			{
 				BuildingType eBuilding = BuildingType.NONE;
 				BuildingType eOld = BuildingType.NONE;
-				if (AI_doConstructResource(infos().HQ(getHQ()).meBaseResource, 30, false, false, out eBuilding, out eOld) != null)
+				if (AI_doConstructResource(infos().HQ(getHQ()).meBaseResource, 30, false, false, ref eBuilding, ref eOld) != null)
 				{
 					if (AI_LOGGING)
 					{

@@ -118,7 +118,7 @@ public partial class PlayerServer : PlayerClient, IPlayerServer
 	{
 		// Sabotage waits until the total HQ levels reach 1.5 per player. For example, 4 players
 		// need 6.
-		if (gameServer().getHQLevels() < gameServer().getNumPlayers()*3/2) return;
+		if (gameServer().getHQLevels() < (int)gameServer().getNumPlayers()*3/2) return;
 
 		// With HQ level L, the AI skips a turn with chance 1/(L+1). At level 0 it never sabotages.
 		if (gameServer().random().Next(getHQLevels()+1) == 0) return;

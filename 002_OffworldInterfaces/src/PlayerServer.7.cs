@@ -40,7 +40,7 @@ public partial class PlayerServer : PlayerClient, IPlayerClient, IPlayerServer
 						// Our own loss counts against the choice, weighted by (players - 1) / 2.
 						// With 4 players our loss counts 1.5 times, which balances it against the
 						// sum over the three opponents on line 44.
-						iValue += -iChange * getResourceRate(eResource) * gameServer().marketServer().getWholePrice(eResource) / 1000 * (gameServer().getNumPlayers() - 1) / 2;
+						iValue += -iChange * getResourceRate(eResource) * gameServer().marketServer().getWholePrice(eResource) / 1000 * ((int)gameServer().getNumPlayers() - 1) / 2;
 						for (PlayerType eLoopPlayer = (PlayerType)0; eLoopPlayer < gameServer().getNumPlayers(); eLoopPlayer = (PlayerType)(int)(eLoopPlayer + 1))
 						{
 							if (eLoopPlayer != getPlayer())
@@ -864,7 +864,7 @@ public partial class PlayerServer : PlayerClient, IPlayerClient, IPlayerServer
 					changeMoney(iMoney);
 					// The found money pool is zeroed only when the HQ count equals players minus
 					// one.
-					if (gameServer().getNumHQs() == gameServer().getNumPlayers() - 1)
+					if (gameServer().getNumHQs() == (int)gameServer().getNumPlayers() - 1)
 					{
 						gameServer().setFoundMoney(0);
 					}
@@ -965,7 +965,7 @@ public partial class PlayerServer : PlayerClient, IPlayerClient, IPlayerServer
 									{
 										continue;
 									}
-									if (canConstructTile(pLoopTile, eFreeBuilding, bCheckTimer: false))
+									if (canConstructTile(pLoopTile, eFreeBuilding, bTestVisibility: false))
 									{
 										int iValue = 1;
 										for (ResourceType eResource = (ResourceType)0; eResource < infos().resourcesNum(); eResource = (ResourceType)(int)(eResource + 1))
@@ -1020,7 +1020,7 @@ public partial class PlayerServer : PlayerClient, IPlayerClient, IPlayerServer
 								// Takes ownership and reveals the tile before building, without an
 								// order check.
 								pBestTile.setOwner(getPlayer(), bReveal: true);
-								createBuilding(eFreeBuilding, pBestTile, bSkipOrderCheck: true);
+								createBuilding(eFreeBuilding, pBestTile, bConstructed: true);
 							}
 						}
 					}

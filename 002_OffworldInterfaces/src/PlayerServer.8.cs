@@ -681,7 +681,7 @@ public partial class PlayerServer : PlayerClient, IPlayerClient, IPlayerServer
 	}
 
 	// Message List ...
-	public void addMessage(string zText, AudioTypeT eAudio, int iStartTurn, ITileServer pTile)
+	public void addMessage(string zText, AudioTypeT eAudio, int iStartTurn, ITileServer pTile = null)
 	{
 		// Every message is queued even when the text is empty; 20 is its update count, and -1
 		// stands for no tile.

@@ -11,7 +11,7 @@ public partial class PlayerServer : PlayerClient, IPlayerServer
 	/// Queues an order only if the matching can-check passes with its last argument true, then pays
 	/// for it at once; the matching refund is in removeOrderInfo with bFinish false.
 	/// </summary>
-	private void addOrder(OrderType eType, int iTime, int iData, bool bRepeat)
+	private void addOrder(OrderType eType, int iTime, int iData, bool bRepeat = false)
 	{
 		OrderInfo kOrder = new OrderInfo(eType, 0, iTime, iData, -1, bRepeat, true);
 

@@ -1,6 +1,6 @@
 using OffworldInterfaces;
 
-public class PlayerServer : PlayerClient, IPlayerClient, IPlayerServer {
+public partial class PlayerServer : PlayerClient, IPlayerClient, IPlayerServer {
 
     public void sellShares(PlayerType ePlayer)
     {

@@ -4,8 +4,6 @@ using OffworldInterfaces;
 using UnityEngine;
 using UnityEngine.UI;
 
-using GrandMasterScalerInfo = IxretecGameScreen.GrandMasterScalerInfo;
-using GuiScale = IxretecGameScreen.GuiScale;
 
 /// <summary>
 /// Feedback popup; only one may be open at once, tracked by a static flag set in Awake and cleared

@@ -3,9 +3,6 @@ using UnityEngine.UI;
 using System.Collections.Generic;
 using OffworldInterfaces;
 
-using GrandMasterScalerInfo = IxretecGameScreen.GrandMasterScalerInfo;
-using GuiScale = IxretecGameScreen.GuiScale;
-using ArrowKeyDirection = IxretecGameScreen.ArrowKeyDirection;
 
 public class PopupDefault : HUDPanel
 {

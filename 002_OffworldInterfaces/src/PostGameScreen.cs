@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-using Offworld.Interfaces;
+using OffworldInterfaces;
 
 /// <summary>
 /// Post-game screen with awards, stats and map tabs, plus the chart selection inside the stats tab.
@@ -31,7 +31,11 @@ public class PostGameScreen : BaseGameScreenOld
         NUM_TYPES,
         //CONVIENENCE START AND END MARKERS FOR IMPORTANT BITS
         TAB_BEGIN = VIEW_STATS,
-        TAB_END = STATS_CHOOSE_PLAYER
+        TAB_END = STATS_CHOOSE_PLAYER,
+        // The names the info builder uses for the same items.
+        CONTINUE_PLAYING = KEEP_PLAYING,
+        OBSERVE_GAME = OBSERVE,
+        EXIT_TO_MENU = EXIT_GAME
     }
 
     public enum StatsDisplay
@@ -55,7 +59,8 @@ public class PostGameScreen : BaseGameScreenOld
         GRAPH_START = STOCK_GRAPH,
         GRAPH_END = RESOURCES,
         CHART_START = RESOURCES,
-        CHART_END = NUM_STATS
+        CHART_END = NUM_STATS,
+        NUMBER_OF_DISPLAYS = NUM_STATS
     }
 
     public StatsDisplay mStatsDisplay;

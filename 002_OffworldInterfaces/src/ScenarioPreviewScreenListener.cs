@@ -1,5 +1,4 @@
 using UnityEngine;
-using OffworldEnums;
 using System.Collections.Generic;
 using OffworldInterfaces;
 
@@ -70,7 +69,7 @@ public class ScenarioPreviewScreenListener : BaseScreenListener
     {
         activeScenario = scenario;
 
-        screenTitle.text = this.TEXT(activeScenario.meName);
+        screenTitle.text = TEXT(activeScenario.meName);
         description.text = GetScenarioPreviewText(activeScenario);
 
         if (backgroundObject != null)
@@ -89,7 +88,7 @@ public class ScenarioPreviewScreenListener : BaseScreenListener
         System.Text.StringBuilder strBld = AppMain.gApp.PoolManager.AcquireScratchStringBuilder();
         InfoGameSetup gameSetup = APP.infos().gameSetup(APP.infos().getType<GameSetupType>(scenario.mzGameSetup));
 
-        strBld.AppendLine(this.TEXT(scenario.meDescription));
+        strBld.AppendLine(TEXT(scenario.meDescription));
 
         string winConString = GetScenarioWinConditionText(gameSetup);
         if (winConString.Length > 0)
@@ -97,7 +96,7 @@ public class ScenarioPreviewScreenListener : BaseScreenListener
             strBld.AppendLine();
             // The heading count includes conditions marked no-win even though their lines are
             // skipped.
-            strBld.AppendLine(this.TEXT("TEXT_SCENARIOS_WIN_CONDITION_TITLE", gameSetup.winConditions.Count.ToText()));
+            strBld.AppendLine(TEXT("TEXT_SCENARIOS_WIN_CONDITION_TITLE", gameSetup.winConditions.Count.ToText()));
             strBld.AppendLine(winConString);
         }
 
@@ -129,15 +128,15 @@ public class ScenarioPreviewScreenListener : BaseScreenListener
 
             if (infoCon.mbUseDefaultWin)
             {
-                strBld.AppendLine(this.TEXT("TEXT_SCENARIOS_CONDITION_DEFAULT"));
+                strBld.AppendLine(TEXT("TEXT_SCENARIOS_CONDITION_DEFAULT"));
             }
             if (infoCon.miRequiredMoney > 0)
             {
-                strBld.AppendLine(this.TEXT("TEXT_SCENARIOS_CONDITION_MONEY", infoCon.miRequiredMoney.ToText(NumberFormatOptions.SHOW_CURRENCY)));
+                strBld.AppendLine(TEXT("TEXT_SCENARIOS_CONDITION_MONEY", infoCon.miRequiredMoney.ToText(NumberFormatOptions.SHOW_CURRENCY)));
             }
             if ((APP.infos().HQLevelsNum() > 0) && (infoCon.meRequiredHQLevel > HQLevelType.NONE))
             {
-                strBld.AppendLine(this.TEXT("TEXT_SCENARIOS_CONDITION_LEVEL", APP.infos().HQLevel(infoCon.meRequiredHQLevel).meName.ToText()));
+                strBld.AppendLine(TEXT("TEXT_SCENARIOS_CONDITION_LEVEL", APP.infos().HQLevel(infoCon.meRequiredHQLevel).meName.ToText()));
             }
             // Only buildings and resources with a required count above zero are listed.
             for (BuildingType build = 0; build < AppMain.gApp.infos().buildingsNum(); build++)
@@ -146,10 +145,10 @@ public class ScenarioPreviewScreenListener : BaseScreenListener
                 {
                     if (needBuildingPrologue)
                     {
-                        strBld.AppendLine(this.TEXT("TEXT_SCENARIOS_CONDITION_BUILDINGS"));
+                        strBld.AppendLine(TEXT("TEXT_SCENARIOS_CONDITION_BUILDINGS"));
                         needBuildingPrologue = false;
                     }
-                    strBld.AppendLine(this.TEXT("TEXT_SCENARIOS_CONDITION_BUILDING", infoCon.maiRequiredBuildings[(int)build].ToText(), APP.infos().building(build).meName.ToText()));
+                    strBld.AppendLine(TEXT("TEXT_SCENARIOS_CONDITION_BUILDING", infoCon.maiRequiredBuildings[(int)build].ToText(), APP.infos().building(build).meName.ToText()));
                 }
             }
             for (ResourceType res = 0; res < AppMain.gApp.infos().resourcesNum(); res++)
@@ -158,10 +157,10 @@ public class ScenarioPreviewScreenListener : BaseScreenListener
                 {
                     if (needResourcePrologue)
                     {
-                        strBld.AppendLine(this.TEXT("TEXT_SCENARIOS_CONDITION_RESOURCES"));
+                        strBld.AppendLine(TEXT("TEXT_SCENARIOS_CONDITION_RESOURCES"));
                         needResourcePrologue = false;
                     }
-                    strBld.AppendLine(this.TEXT("TEXT_SCENARIOS_CONDITION_RESOURCE", infoCon.maiRequiredResources[(int)res].ToText(), APP.infos().resource(res).meName.ToText()));
+                    strBld.AppendLine(TEXT("TEXT_SCENARIOS_CONDITION_RESOURCE", infoCon.maiRequiredResources[(int)res].ToText(), APP.infos().resource(res).meName.ToText()));
                 }
             }
         }
@@ -169,7 +168,7 @@ public class ScenarioPreviewScreenListener : BaseScreenListener
         // use it.
         if (gameSetup.winConditions.Count == 0)
         {
-            strBld.AppendLine(this.TEXT("TEXT_SCENARIOS_CONDITION_DEFAULT"));
+            strBld.AppendLine(TEXT("TEXT_SCENARIOS_CONDITION_DEFAULT"));
         }
         return strBld.ToString();
     }
@@ -195,12 +194,12 @@ public class ScenarioPreviewScreenListener : BaseScreenListener
         {
             if ( !rulesSet.mabHQInvalidHuman[(int)hqType] )
             {
-                playerHQLevels.Add(this.TEXT(APP.infos().HQ(hqType).meName));
+                playerHQLevels.Add(TEXT(APP.infos().HQ(hqType).meName));
             }
 
             if ( !rulesSet.mabHQInvalidAI[(int)hqType] )
             {
-                oppoHQLevels.Add(this.TEXT(APP.infos().HQ(hqType).meName));
+                oppoHQLevels.Add(TEXT(APP.infos().HQ(hqType).meName));
             }
         }
 

@@ -1,6 +1,5 @@
 using System.Text;
 using System.Linq;
-using IxretecGame;
 using UnityEngine;
 using UnityEngine.UI;
 using OffworldInterfaces;

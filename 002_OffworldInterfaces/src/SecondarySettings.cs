@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using IxretecGame;
 using OffworldInterfaces;
 using System.Linq;
 

@@ -66,7 +66,7 @@ public class SelectionHighlightManager
         PostClearScan();
     }
 
-    public void AddHighlight(ITileClient tile, Color color, ResourceLevelType resourceLevel)
+    public void AddHighlight(ITileClient tile, Color color, ResourceLevelType resourceLevel = ResourceLevelType.NONE)
     {
         if(tile == null)
         {

@@ -1,10 +1,8 @@
-using Offworld.Interfaces;
+using OffworldInterfaces;
 
-using Steam.Helpers;
 
 using UnityEngine;
 
-using Logger = Offworld.SystemCore.Logger;
 
 /// <summary>
 /// Settings screen. updateTick holds the frame after which the UI data is rebuilt; int.MaxValue

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using LansaNix;
 using LansaNix.Binding;
 using UnityEngine;
-using IxretecGame;
 
 /// <summary>
 /// Bound to LansaNix with all properties exposed, so the field names serve as the data names the

@@ -6,6 +6,6 @@ using UnityEngine.UI;
 /// </summary>
 public class SpecialBuildingIcon : MonoBehaviour
 {
-    public MohawkText textNumBuildings;
+    public IxretecText textNumBuildings;
     public Image imageIcon;
 }

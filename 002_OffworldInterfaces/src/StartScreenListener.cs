@@ -13,8 +13,8 @@ public class StartScreenListener : BaseScreenListener {
 
 	// Reference the buttons created in the editor here.
 	public GameObject buttonStack;
-	public MohawkText versionText;
-	public MohawkText buzzwordText;
+	public IxretecText versionText;
+	public IxretecText buzzwordText;
 
 	/// <summary>
 	/// Values double as indices into buttons, so the order here must match the order buttons are
@@ -67,14 +67,14 @@ public class StartScreenListener : BaseScreenListener {
 		APP = AppMain.gApp;
 
 		// Tell the event handler to make the page's buttons.
-		buttons.Add(MohawkUI.createButtonControl(MohawkUI.ButtonType.NORMAL,this,TEXT("TEXT_STARTSCREEN_SINGLE_PLAYER"),new GuiActionInfo((int)StartScreenUIItem.SINGLE_PLAYER,0,0),buttonStack,true));
+		buttons.Add(IxretecUI.createButtonControl(IxretecUI.ButtonType.NORMAL,this,TEXT("TEXT_STARTSCREEN_SINGLE_PLAYER"),new GuiActionInfo((int)StartScreenUIItem.SINGLE_PLAYER,0,0),buttonStack,true));
 		// isLoggedIntoSteam is still false here; UpdateButtonStatus re-enables these buttons each
 		// frame once login is detected.
-		buttons.Add(MohawkUI.createButtonControl(MohawkUI.ButtonType.NORMAL,this,TEXT("TEXT_STARTSCREEN_MULTIPLAYER"),new GuiActionInfo((int)StartScreenUIItem.MULTIPLAYER,0,0),buttonStack,isLoggedIntoSteam));
-		buttons.Add(MohawkUI.createButtonControl(MohawkUI.ButtonType.NORMAL,this,TEXT("TEXT_STARTSCREEN_REPLAY"),new GuiActionInfo((int)StartScreenUIItem.REPLAY,0,0),buttonStack,canShowReplay()));
-        buttons.Add(MohawkUI.createButtonControl(MohawkUI.ButtonType.NORMAL,this,TEXT("TEXT_STARTSCREEN_STATISTICS"),new GuiActionInfo((int)StartScreenUIItem.STATS,0,0),buttonStack,isLoggedIntoSteam));
-		buttons.Add(MohawkUI.createButtonControl(MohawkUI.ButtonType.NORMAL,this,TEXT("TEXT_STARTSCREEN_OPTIONS"),new GuiActionInfo((int)StartScreenUIItem.OPTIONS,0,0),buttonStack,true));
-		buttons.Add(MohawkUI.createButtonControl(MohawkUI.ButtonType.NORMAL,this,TEXT("TEXT_STARTSCREEN_EXIT"),new GuiActionInfo((int)StartScreenUIItem.EXIT,0,0),buttonStack,true));
+		buttons.Add(IxretecUI.createButtonControl(IxretecUI.ButtonType.NORMAL,this,TEXT("TEXT_STARTSCREEN_MULTIPLAYER"),new GuiActionInfo((int)StartScreenUIItem.MULTIPLAYER,0,0),buttonStack,isLoggedIntoSteam));
+		buttons.Add(IxretecUI.createButtonControl(IxretecUI.ButtonType.NORMAL,this,TEXT("TEXT_STARTSCREEN_REPLAY"),new GuiActionInfo((int)StartScreenUIItem.REPLAY,0,0),buttonStack,canShowReplay()));
+        buttons.Add(IxretecUI.createButtonControl(IxretecUI.ButtonType.NORMAL,this,TEXT("TEXT_STARTSCREEN_STATISTICS"),new GuiActionInfo((int)StartScreenUIItem.STATS,0,0),buttonStack,isLoggedIntoSteam));
+		buttons.Add(IxretecUI.createButtonControl(IxretecUI.ButtonType.NORMAL,this,TEXT("TEXT_STARTSCREEN_OPTIONS"),new GuiActionInfo((int)StartScreenUIItem.OPTIONS,0,0),buttonStack,true));
+		buttons.Add(IxretecUI.createButtonControl(IxretecUI.ButtonType.NORMAL,this,TEXT("TEXT_STARTSCREEN_EXIT"),new GuiActionInfo((int)StartScreenUIItem.EXIT,0,0),buttonStack,true));
 
 		versionText.text = ModPath.VersionPlusMod + "\n" + RenderUtilities.GetRendererName();
 		buzzwordText.text = Version.Buzzword;

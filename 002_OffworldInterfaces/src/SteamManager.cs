@@ -108,6 +108,23 @@ public class SteamManager : P2PObject
         return mbInitialized; 
     }
 
+    public bool ReadMessage(out byte[] msgRecvBuffer, out CombinedID id)
+    {
+        msgRecvBuffer = null;
+        id = invalidID;
+        uint msgSize;
+        CSteamID remoteID;
+        if (!Initialized() || !SteamNetworking.IsP2PPacketAvailable(out msgSize))
+            return false;
+        byte[] buffer = new byte[msgSize];
+        if (!SteamNetworking.ReadP2PPacket(buffer, msgSize, out msgSize, out remoteID))
+            return false;
+        msgRecvBuffer = new byte[msgSize];
+        Array.Copy(buffer, msgRecvBuffer, msgSize);
+        id = new CombinedID(remoteID);
+        return true;
+    }
+
     public int MaxLobbiesInList
     {
         get { return maxLobbiesInList; }
@@ -1985,7 +2002,7 @@ public class SteamManager : P2PObject
         }
         else
         {
-            entry.KindOfLobby = IsFriend(owner) ? MLobbyEntry.LobbyKind.Friends : MLobbyEntry.LobbyKind.Other;
+            entry.KindOfLobby = IsFriend(owner) ? MLobbyEntry.LobbyKind.Friends : MLobbyEntry.LobbyKind.Public;
         }
 
         value = SteamMatchmaking.GetLobbyData(lobbyID, LOBBY_MAP_NAME_KEY);
@@ -2470,7 +2487,7 @@ public class SteamManager : P2PObject
     public void BoardcastUpdateToClients(byte[] msg)
     {
         byte[] rleData = null;
-        if (RLE.CompressMessage(msg, out rleData))
+        if (RLE.CompressMessage(msg, ref rleData))
             rleData[0] = MSG_RLE_INPUT;
 
         AppMain.gApp.SteamManager.BroadcastMessageToClients(rleData, false, EP2PSend.k_EP2PSendReliable);

@@ -654,7 +654,7 @@ public class TachyonManager : OffworldInterfaces.GameEventAdapter, AppEventListe
 
       // In the main menu a forming match is accepted automatically. Anywhere else AcceptMatch must
       // be called explicitly.
-      if (APP.GameMode == AppMain.GameMode_e.MainMenu)
+      if (APP.GameMode == GameModeType.NONE)
       {
         AcceptMatch();
       }

@@ -5,8 +5,6 @@ using System.Text;
 using OffworldInterfaces;
 using UnityEngine;
 using UnityEngine.UI;
-using EnumerationExtensions;
-using DictionaryExtensions;
 
 public class TileRenderer : TextHelpers
 {
@@ -686,7 +684,7 @@ public class TileRenderer : TextHelpers
 				{
 					mTileTextResource = APP.RenderManager.SpawnAsset (APP.infos ().Globals.ASSET_PATH_BUILDING_DEBUG_TEXT, mTile.getWorldPosition (), mWorldTextContainer);
 				}
-				mTileTextResource.GetComponent<MohawkText> ().text = mTileStatusText;
+				mTileTextResource.GetComponent<IxretecText> ().text = mTileStatusText;
 			}
 			else
 			{

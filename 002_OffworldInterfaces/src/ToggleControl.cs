@@ -4,9 +4,9 @@ using UnityEngine.EventSystems;
 
 [RequireComponent(typeof(Toggle))]
 /// A simple checkbox which has a label component and clickable label
-public class ToggleControl : MohawkMouseover, IPointerClickHandler {
+public class ToggleControl : IxretecMouseover, IPointerClickHandler {
     public Toggle toggle;
-    public MohawkText label;
+    public IxretecText label;
     public bool useAllCaps;
     public System.Action onPointerClick;
 
@@ -30,15 +30,15 @@ public class ToggleControl : MohawkMouseover, IPointerClickHandler {
     }
 
     /// <summary>
-    /// Overwrites inspector-assigned references. Without a MohawkText child, label stays null and
+    /// Overwrites inspector-assigned references. Without a IxretecText child, label stays null and
     /// SetLabel does nothing.
     /// </summary>
     void Awake() {
         toggle = GetComponent<Toggle>();
-        label = GetComponentInChildren<MohawkText>();
+        label = GetComponentInChildren<IxretecText>();
     }
 
-    public override void SetEventHandler(IMohawkEventHandler eventHandler)
+    public override void SetEventHandler(IIxretecEventHandler eventHandler)
     {
         base.SetEventHandler(eventHandler);
 
@@ -61,7 +61,7 @@ public class ToggleControl : MohawkMouseover, IPointerClickHandler {
         };
     }
 
-    public void setData(IMohawkEventHandler eventHandler, string labelText, bool isChecked,
+    public void setData(IIxretecEventHandler eventHandler, string labelText, bool isChecked,
                         bool isInteractable, GuiActionInfo actionInfo)
     {
         isOn = isChecked;
@@ -71,7 +71,7 @@ public class ToggleControl : MohawkMouseover, IPointerClickHandler {
     }
 
     public void setData(
-        IMohawkEventHandler eventHandler,
+        IIxretecEventHandler eventHandler,
         string label,
         GuiActionInfo actionInfo,
         ToggleGroup group)
@@ -104,7 +104,7 @@ public class ToggleControl : MohawkMouseover, IPointerClickHandler {
     {
         // Picks audioClickOn when isOn reads false at click time, so which sound plays depends on
         // whether the Toggle has already flipped its value.
-        MohawkUI.PlayUIAudio(gameObject, !isOn? audioClickOn : audioClickOff);
+        IxretecUI.PlayUIAudio(gameObject, !isOn? audioClickOn : audioClickOff);
         if (onPointerClick != null) {
             onPointerClick();
         }
@@ -113,6 +113,6 @@ public class ToggleControl : MohawkMouseover, IPointerClickHandler {
     public override void OnPointerEnter(PointerEventData eventData)
     {
         base.OnPointerEnter(eventData);
-        MohawkUI.PlayUIAudio(gameObject, audioHover);
+        IxretecUI.PlayUIAudio(gameObject, audioHover);
     }
 }

@@ -11,7 +11,7 @@ public class TooltipCostRequirementData
     public string fraction;
     public string moneyCost;
 
-    public TooltipCostRequirementData(bool isChecked, bool isBlocked, bool canAfford, string requirement, string fraction, string moneyCost)
+    public TooltipCostRequirementData(bool isChecked, bool isBlocked, bool canAfford, string requirement, string fraction, string moneyCost = null)
     {
         this.isChecked = isChecked;
         this.isBlocked = isBlocked;

@@ -1,10 +1,9 @@
 using System.Linq;
 
-using Logger = Offworld.SystemCore.Logger;
 
 using UnityEngine;
 
-using Offworld.Interfaces;
+using OffworldInterfaces;
 using System.Collections.Generic;
 
 /// <summary>

@@ -610,6 +610,13 @@ public struct UIPlayerBoughtOutInfo
     public string upgrade;
     public string upgradeActionInfo;
     public string upgradeState;
+    // The fields the player list builder fills.
+    public string name;
+    public string image;
+    public string level;
+    public string action;
+    public string upgrade_action;
+    public string upgradeStatus;
     
     public UIPlayerBoughtOutInfo(int id, string userName, string hqIcon, string hqLevel, string hqActionInfo,
         string upgrade,string upgradeActionInfo, string upgradeState)
@@ -636,6 +643,11 @@ public struct UIPlayerSpecialBuildingsInfo
     public string num;
 
     
+    // The fields the player list builder fills.
+    public string image;
+    public string status;
+    public string count;
+
     public UIPlayerSpecialBuildingsInfo(string building, string state, string num)
     {
         this.building = building;
@@ -655,6 +667,11 @@ public struct UIPlayerPerksInfo
     public string num;
     public string actionInfo;
     
+    // The fields the player list builder fills.
+    public string icon;
+    public string count;
+    public string action;
+
     public UIPlayerPerksInfo(string image, string buildingIcon, string num, string actionInfo)
     {
         this.image = image;
@@ -741,6 +758,9 @@ public struct UITeamInfo
     public string stringName;
     public List<UIPlayerInfo> players;
 
+    // The team name as the team list builder sets it.
+    public string name;
+
     public UITeamInfo(int id, string stringName, List<UIPlayerInfo> players)
     {
         this.id = id;
@@ -761,6 +781,12 @@ public struct UISelectedOptionInfo
     public string icon;
     public string actionInfo;
     public string buttonState;
+
+    // The fields the building option list fills (count -1: no count shown).
+    public string description;
+    public int count;
+    public string action;
+    public string status;
 
     public UISelectedOptionInfo(string text, int owner, string icon, string actionInfo, string buttonState)
     {
@@ -914,9 +940,17 @@ public struct UIRequirementInfo
     public string rate;
     public string rateProperty;
 
+    // The fields the resource requirement list fills.
+    public string icon;
+    public string resource;
+    public string resourceCost;
+    public string resourceStatus;
+    public string resourceRate;
+    public string resourceRateStatus;
+
     public UIRequirementInfo(
         string isChecked, string requirement, string fraction, string canAfford, string moneyCost,
-        string rate, string rateProperty)
+        string rate = null, string rateProperty = null)
     {
         this.isChecked = isChecked;
         this.requirement = requirement;

@@ -137,7 +137,7 @@ public struct UIButton
 	public string actionInfo;
 	public string state;
 
-	public UIButton(string label, string icon, string actionInfo, string state)
+	public UIButton(string label, string icon, string actionInfo, string state = null)
 	{
 		this.label = label;
 		this.icon = icon;
@@ -149,7 +149,7 @@ public struct UIButton
 	/// This is a struct, so set changes only the copy it is called on. A copy held in a list or in
 	/// another struct is unaffected.
 	/// </summary>
-	public void set(string label, string icon, string actionInfo, string state)
+	public void set(string label, string icon, string actionInfo, string state = null)
 	{
 		this.label = label;
 		this.icon = icon;
@@ -191,7 +191,7 @@ public struct UIPullDownList
 	public string actionInfo;
 	public string state;
 
-	public UIPullDownList(string label, List<UIPullDownOption> options, string actionInfo, string state)
+	public UIPullDownList(string label, List<UIPullDownOption> options, string actionInfo, string state = null)
 	{
 		this.label = label;
 		this.options = options;
@@ -237,7 +237,7 @@ public struct UICheckBox
     public bool value;
     public string state;
 
-    public UICheckBox(string label, string actionInfo, bool value, string state)
+    public UICheckBox(string label, string actionInfo, bool value, string state = null)
     {
         this.label = label;
         this.actionInfo = actionInfo;

@@ -1,8 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Prime31;
-using SelraraInterfaces;
+using OffworldInterfaces;
 
 /// <summary>
 /// Listens for game events to spawn renderers for new units, then each frame syncs, re-paths or

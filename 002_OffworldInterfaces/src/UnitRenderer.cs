@@ -1,6 +1,5 @@
 using UnityEngine;
-using Prime31;
-using SelraraInterfaces;
+using OffworldInterfaces;
 
 /// <summary>
 /// Moves one unit's model along a spline (flying) or straight toward the target across tiles

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-using Offworld.Interfaces;
+using OffworldInterfaces;
 
 using UnityEngine;
 

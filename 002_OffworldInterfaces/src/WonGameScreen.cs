@@ -11,7 +11,7 @@ public class WonGameScreen : BaseGameScreen
 
     public Text textYouWon;
 
-    public override BaseGameScreen.ScreenType GetScreenType()
+    public override ScreenType GetScreenType()
     {
         return ScreenType.WIN;
     }

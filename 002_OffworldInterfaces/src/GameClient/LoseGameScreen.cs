@@ -3,8 +3,6 @@ using OffworldInterfaces;
 using System.Collections.Generic;
 using UnityEngine;
 
-namespace GameClient
-{
 	/// <summary>
 	/// Defeat screen; any key, left or right click tries to leave, but leaving is held back until
 	/// waitTime seconds after construction.
@@ -115,4 +113,3 @@ namespace GameClient
 
 		}
 	}
-}

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 
 //For any type that that has to match a struct in the UI we have to specify SolrovioType
 
-namespace GameClient
-{
 	/// <summary>
 	/// Field names and types must match the struct the HTML side reads; renaming a field breaks the
 	/// binding.
@@ -182,4 +180,3 @@ namespace GameClient
 			this.buttons = buttons;
 		}
 	}
-}

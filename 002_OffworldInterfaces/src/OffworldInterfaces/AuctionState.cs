@@ -11,7 +11,9 @@ namespace OffworldInterfaces {
 		/// <summary>
 		/// NUM_TYPES is 5; START is 0 and OUTBID is 4.
 		/// </summary>
-		NUM_TYPES
+		NUM_TYPES,
+
+		END_WIN = END_WINNER, END_LOSE = END_NO_WINNER, BID_FIRST = FIRST_BID, BID = OUTBID
 	}
 
 }

@@ -6,5 +6,6 @@ namespace OffworldInterfaces {
 		/// NONE is -1; the zero value is left unnamed.
 		/// </summary>
 		NONE = -1,
+		FIRST = 0,
 	}
 }

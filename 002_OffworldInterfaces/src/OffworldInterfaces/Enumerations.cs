@@ -28,7 +28,8 @@ namespace OffworldInterfaces
         /// arrays.
         /// </summary>
         NW, NE, E, SE, SW, W,
-        NUM_TYPES
+        NUM_TYPES,
+        NUM = NUM_TYPES, TOTAL = NUM_TYPES, MAX = NUM_TYPES, Num = NUM_TYPES, COUNT = NUM_TYPES
     }
 
     public enum EspionageType
@@ -86,13 +87,15 @@ namespace OffworldInterfaces
         /// Values are positional: NUM_TYPES is 13, and inserting an option shifts every later
         /// value.
         /// </summary>
-        NUM_TYPES
+        NUM_TYPES,
+        NUM_GAMEOPTIONS = NUM_TYPES, NUM_GAME_OPTIONS = NUM_TYPES
     }
 
     public enum GamePhaseType
     {
         NONE = -1,
-        GAMEPHASE_SCAN, GAMEPHASE_FOUNDED, NUM_TYPES
+        GAMEPHASE_SCAN, GAMEPHASE_FOUNDED, NUM_TYPES,
+        UNFOUNDED = GAMEPHASE_SCAN, PRE_PLACEMENT = GAMEPHASE_SCAN, FOUNDED = GAMEPHASE_FOUNDED, GAME_PLAY = GAMEPHASE_FOUNDED
     }
 
     public enum GameSetupType
@@ -131,6 +134,10 @@ namespace OffworldInterfaces
     public enum HQLevelType
     {
         NONE = -1,
+        /// <summary>
+        /// The first HQ level of the data.
+        /// </summary>
+        BASIC = 0,
     }
 
     public enum HQType
@@ -143,12 +150,22 @@ namespace OffworldInterfaces
         /// <summary>
         /// OBSERVER sits below NONE, outside the indexable range as well.
         /// </summary>
-        OBSERVER = -2, NONE = -1
+        OBSERVER = -2, NONE = -1,
+        /// <summary>
+        /// The first handicap of the data (the easiest).
+        /// </summary>
+        VERY_EASY = 0
     }
 
     public enum HeightType
     {
         NONE = -1,
+        /// <summary>
+        /// Heights run from 0 to 4 (the map editor clamps to that range); flat ground is the middle
+        /// one, so a flattened map can be raised and lowered.
+        /// </summary>
+        LOW = 0,
+        HexFlatGround = 2,
     }
 
     public enum HourType

@@ -38,10 +38,10 @@ namespace OffworldInterfaces
         /// The flag passed as bIgnoreTemp lets a caller leave out temporary effects, for example
         /// when estimating.
         /// </summary>
-        int resourceMiningTile(BuildingType eBuilding, ResourceType eResource, ITileClient pTile, PlayerType ePlayer, int iMining, int iConnections, bool bIgnoreTemp);
+        int resourceMiningTile(BuildingType eBuilding, ResourceType eResource, ITileClient pTile, PlayerType ePlayer, int iMining, int iConnections = 0, bool bIgnoreTemp = true);
         int resourceMiningLevel(BuildingType eBuilding, ResourceType eResource, ResourceLevelType eResourceLevel, PlayerType ePlayer, int iMining, int iConnections, bool bIgnoreTemp);
         int resourceInput(BuildingType eBuilding, ResourceType eResource, ITileClient pTile, PlayerType ePlayer, bool bIgnoreTemp);
-        int resourceOutput(BuildingType eBuilding, ResourceType eResource, ITileClient pTile, PlayerType ePlayer, int iConnections, bool bIgnoreTemp);
+        int resourceOutput(BuildingType eBuilding, ResourceType eResource, ITileClient pTile, PlayerType ePlayer, int iConnections = 0, bool bIgnoreTemp = true);
         int powerConsumption(BuildingType eBuilding, ITileClient pTile, PlayerType ePlayer);
         /// <summary>
         /// iPowerMultiplier scales the power part of the rate.
@@ -53,7 +53,7 @@ namespace OffworldInterfaces
         /// Revenue takes the same inputs as the rate sums; bNoExpenses leaves expenses out of the
         /// result.
         /// </summary>
-        int calculateRevenue(BuildingType eBuilding, ITileClient pTile, PlayerType ePlayer, int iConnections, bool bIgnoreTemp, bool bNew, int iPowerMultiplier, int iGasMultiplier, bool bNoExpenses);
+        int calculateRevenue(BuildingType eBuilding, ITileClient pTile, PlayerType ePlayer, int iConnections, bool bIgnoreTemp = true, bool bNew = true, int iPowerMultiplier = 100, int iGasMultiplier = 100, bool bNoExpenses = false);
         int entertainmentProfit(BuildingType eBuilding, int iEntertainment, ITileClient pTile, PlayerType ePlayer, bool bIgnoreTemp, bool bNew);
         bool buildingWantsInput(BuildingType eBuilding, ResourceType eResource, ITileClient pTile, IPlayerClient pPlayer);
         int buildingWantsCount(BuildingType eBuilding, ITileClient pTile, IPlayerClient pPlayer);

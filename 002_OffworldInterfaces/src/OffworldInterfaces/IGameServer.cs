@@ -31,7 +31,7 @@ namespace OffworldInterfaces
         /// iChange is the size of the bid step and eNewLeader becomes the auction leader.
         /// </summary>
         void newBid(PlayerType eNewLeader, int iChange);
-        void addMessage(string zText, AudioTypeT eAudio, int iTurn, ITileServer pTile);
+        void addMessage(string zText, AudioTypeT eAudio, int iTurn, ITileServer pTile = null);
         void changeDelayTime(int iChange);
         void changePopulation(int iChange);
         void changeMaxPopulation(int iChange);

@@ -1,0 +1,8 @@
+namespace OffworldInterfaces {
+	/// <summary>
+	/// The values are the positions of the entries in the game data; NONE is -1.
+	/// </summary>
+	public enum ModuleType {
+		NONE = -1,
+	}
+}

@@ -1,0 +1,9 @@
+namespace OffworldInterfaces {
+	/// <summary>
+	/// The values are the positions of the entries in the game data; NONE is -1.
+	/// </summary>
+	public enum WindType {
+		NONE = -1,
+		LOW = 0,
+	}
+}

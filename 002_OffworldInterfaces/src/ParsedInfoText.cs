@@ -1,0 +1,37 @@
+using System;
+using System.Text;
+using OffworldInterfaces;
+
+/// <summary>
+/// The text of one text key (an InfoText) in every language, ready to be filled with variables.
+/// </summary>
+public class ParsedInfoText : ITextVariable
+{
+	private InfoText mInfo;
+
+	public ParsedInfoText(InfoText pInfo)
+	{
+		mInfo = pInfo;
+	}
+
+	/// <summary>
+	/// The entry of eLanguage; a language with no entry of its own reads English.
+	/// </summary>
+	public string Evaluate(LanguageType eLanguage, int iForm = 0)
+	{
+		int iLanguage = (int)eLanguage;
+		if (iLanguage < mInfo.mazEntries.Count && !string.IsNullOrEmpty(mInfo.mazEntries[iLanguage]))
+		{
+			return mInfo.mazEntries[iLanguage];
+		}
+		return mInfo.mazEntries[(int)LanguageType.ENGLISH];
+	}
+
+	/// <summary>
+	/// Appends the text of eLanguage in form iForm with the variables put in.
+	/// </summary>
+	public void Evaluate(StringBuilder output, LanguageType eLanguage, int iForm, ITextVariable[] arguments)
+	{
+		throw new NotImplementedException("Game data: Infos, the Info classes, the shipped XML, GameSettings, SimplifyIO and the text layer");
+	}
+}

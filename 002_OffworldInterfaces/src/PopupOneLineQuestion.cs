@@ -1,0 +1,7 @@
+
+/// <summary>
+/// A popup asking one question, answered with its buttons.
+/// </summary>
+public class PopupOneLineQuestion : PopupDefault
+{
+}

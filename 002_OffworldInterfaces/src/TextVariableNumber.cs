@@ -1,0 +1,26 @@
+using OffworldInterfaces;
+
+/// <summary>
+/// A number put into a text, written by the rules of the text's language
+/// (TextLanguageInfo.FormatNumber).
+/// </summary>
+public class TextVariableNumber : ITextVariable
+{
+	private double mfValue;
+	private int miMinDecimals;
+	private int miMaxDecimals;
+	private NumberFormatOptions meOptions;
+
+	public TextVariableNumber(double fValue, int iMinDecimals, int iMaxDecimals, NumberFormatOptions eOptions)
+	{
+		mfValue = fValue;
+		miMinDecimals = iMinDecimals;
+		miMaxDecimals = iMaxDecimals;
+		meOptions = eOptions;
+	}
+
+	public string Evaluate(LanguageType eLanguage, int iForm = 0)
+	{
+		return new TextLanguageInfo(eLanguage).FormatNumber(mfValue, miMinDecimals, miMaxDecimals, meOptions);
+	}
+}
