@@ -32,6 +32,7 @@ public class BuildingClient : IBuildingClient
 		meVisibleType,
 		miConnections,
 		mbOff,
+		mbWorked,
 		maiConnectedBuilding,
 		maiResourceStockpile,
 		maiResourceProduced,
@@ -73,6 +74,7 @@ public class BuildingClient : IBuildingClient
 	protected int miTileID = -1;
 	protected int miConnections;
 	protected bool mbOff;
+	protected bool mbWorked;
 	protected PlayerType meOwner = PlayerType.NONE;
 	protected BuildingType meType = BuildingType.NONE;
 	protected BuildingType meVisibleType = BuildingType.NONE;
@@ -99,6 +101,8 @@ public class BuildingClient : IBuildingClient
 			SimplifyIO.Data(stream, ref miConnections, "Connections");
 		if (isDirty(BuildingDirtyType.mbOff) || bAll)
 			SimplifyIO.Data(stream, ref mbOff, "Off");
+		if (isDirty(BuildingDirtyType.mbWorked) || bAll)
+			SimplifyIO.Data(stream, ref mbWorked, "Worked");
 		if (isDirty(BuildingDirtyType.maiConnectedBuilding) || bAll)
 			SimplifyIO.Data(stream, ref maiConnectedBuilding, (int)DirectionType.NUM_TYPES, "ConnectedBuilding_");
 		if (isDirty(BuildingDirtyType.maiResourceStockpile) || bAll)
@@ -116,21 +120,38 @@ public class BuildingClient : IBuildingClient
 		SerializeClient(stream, bAll);
 	}
 
+	/// <summary>
+	/// A living owner may scrap a building on a tile it really holds.
+	/// </summary>
 	public bool canScrap()
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		return ownerClient().isAlive() && tileClient().isOwnerReal();
 	}
+	/// <summary>
+	/// A building cut off from its owner's HQ keeps what it yields until shipped.
+	/// </summary>
 	public bool canSendResourcesManual()
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		return !tileClient().isConnectedToHQ() && isYieldAny();
 	}
+	/// <summary>
+	/// A building cut off from its owner's HQ gets its inputs delivered.
+	/// </summary>
 	public bool canSupplyBuilding()
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		return !tileClient().isConnectedToHQ() && wantsAnyInput();
 	}
+	/// <summary>
+	/// Money per turn an entertainment building earns at its owner's current entertainment.
+	/// </summary>
 	public int getEntertainmentProfit()
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		if (infos().building(getType()).miEntertainment <= 0)
+		{
+			return 0;
+		}
+
+		return gameClient().entertainmentProfit(getType(), ownerClient().getEntertainment(), tileClient(), getOwner(), false, false);
 	}
 	public bool isFrozen()
 	{
@@ -152,37 +173,49 @@ public class BuildingClient : IBuildingClient
 	{
 		return tileClient().isVirus();
 	}
+	/// <summary>
+	/// Closed in the current hour for the building type eVisibleTeam is shown.
+	/// </summary>
 	public bool isClosed(TeamType eVisibleTeam)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		return gameClient().buildingClosed(gameClient().getHour(), getVisibleType(eVisibleTeam));
 	}
 	public int calculateOpenCount(int iTurns, TeamType eVisibleTeam)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		return gameClient().calculateOpenCount(iTurns, getVisibleType(eVisibleTeam));
 	}
+	/// <summary>
+	/// Switched off, frozen, or closed in the current hour.
+	/// </summary>
 	public bool isStopped()
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		return isOff() || isFrozen() || isClosed(getTeam());
 	}
-	public int getResourceCapacity(ResourceType eResource)
+	/// <summary>
+	/// Thousandths of a resource the building holds before it ships them: one shipment.
+	/// </summary>
+	public virtual int getResourceCapacity(ResourceType eResource)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		return infos().resource(eResource).miShipment * 1000;
 	}
 	public int getResourceSpace(ResourceType eResource)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		return Math.Max(0, getResourceCapacity(eResource) - getResourceStockpile(eResource));
 	}
 	public bool wantsInput(ResourceType eResource)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		return gameClient().buildingWantsInput(getType(), eResource, tileClient(), ownerClient());
 	}
 	public bool wantsAnyInput()
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		return gameClient().buildingWantsCount(getType(), tileClient(), ownerClient()) > 0;
 	}
+	/// <summary>
+	/// A connecting building links with a neighbour on the same height.
+	/// </summary>
 	public bool isConnectionPossible(ITileClient pFromTile)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		return infos().building(getType()).mbConnections && Utils.adjacentTiles(tileClient(), pFromTile) && pFromTile.getHeight() == tileClient().getHeight();
 	}
 
 	public int getID()
@@ -213,13 +246,16 @@ public class BuildingClient : IBuildingClient
 	{
 		return miConnections;
 	}
+	/// <summary>
+	/// The building worked last turn: it had its inputs (or, for an order building, an order).
+	/// </summary>
 	public bool isWorked()
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		return mbWorked;
 	}
 	public bool canToggleOff()
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		return ownerClient().isAlive() && tileClient().isOwnerReal();
 	}
 	public bool isOff()
 	{
@@ -251,7 +287,7 @@ public class BuildingClient : IBuildingClient
 	}
 	public BuildingType getVisibleType(TeamType eTeam)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		return tileClient().showCorrectBuilding(eTeam) ? getType() : getVisibleType();
 	}
 	public int getConnectedBuilding(DirectionType eIndex)
 	{
@@ -268,5 +304,21 @@ public class BuildingClient : IBuildingClient
 	public int getWholeResourceProduced(ResourceType eIndex)
 	{
 		return maiResourceProduced[(int)eIndex] / 1000;
+	}
+
+	/// <summary>
+	/// The building mines or outputs some resource.
+	/// </summary>
+	protected bool isYieldAny()
+	{
+		InfoBuilding pBuilding = infos().building(getType());
+		for (ResourceType eResource = 0; eResource < infos().resourcesNum(); eResource++)
+		{
+			if (pBuilding.maiResourceMining[(int)eResource] > 0 || pBuilding.maiResourceOutput[(int)eResource] > 0)
+			{
+				return true;
+			}
+		}
+		return false;
 	}
 }

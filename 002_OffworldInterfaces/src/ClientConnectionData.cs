@@ -19,7 +19,8 @@ public class ClientConnectionData
     public void ClearData()
     {
         active = false;
-        pending = false;
+        // A free slot is pending: MConnectionData tells SetupSinglePlayerGame's AI slots by it.
+        pending = true;
         ready = false;
         handicap = 0;
         teamNumber = -1;

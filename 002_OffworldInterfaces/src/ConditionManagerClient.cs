@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using OffworldInterfaces;
 
@@ -68,16 +67,95 @@ public class ConditionManagerClient : IConditionManagerClient
 			SimplifyIO.Data(stream, ref maeLoseConditions, "LoseConditions");
 	}
 
+	/// <summary>
+	/// The day by whose end the match is decided: the seventh in a SEVEN_DAYS match; the
+	/// conditions of the data set no day (0, no last day).
+	/// </summary>
 	public int GetConditionsLastDay()
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		return gameClient().isGameOption(GameOptionType.SEVEN_DAYS) ? 7 : 0;
 	}
+
+	/// <summary>
+	/// The active player's progress towards each win condition, one condition per paragraph;
+	/// empty when the match has none.
+	/// </summary>
 	public string GetConditionsProgressText()
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		IPlayerClient pPlayer = gameClient().playerClient(AppMain.gApp.getActivePlayer());
+		List<string> azProgress = new List<string>();
+		foreach (ConditionType eCondition in maeWinConditions)
+		{
+			InfoCondition pCondition = infos().condition(eCondition);
+			if (!pCondition.mbNoWin)
+			{
+				azProgress.Add(GetConditionProgressText(pCondition, pPlayer));
+			}
+		}
+		return string.Join("\n\n", azProgress);
 	}
+
+	/// <summary>
+	/// One line per requirement of the condition: what the player has against what it needs.
+	/// </summary>
 	public string GetConditionProgressText(InfoCondition condition, IPlayerClient player)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		List<string> azLines = new List<string>();
+		if (condition.meRequiredHQLevel != HQLevelType.NONE)
+		{
+			string zHave = (player.getHQ() == HQType.NONE) ? "-" : TextHelpers.TEXT(infos().HQLevel(player.getHQHighest()).meName);
+			azLines.Add(TextHelpers.TEXT(infos().HQLevel(condition.meRequiredHQLevel).meName) + ": " + zHave);
+		}
+		if (condition.miRequiredMoney > 0)
+		{
+			azLines.Add("$: " + player.getMoney() + " / " + condition.miRequiredMoney);
+		}
+		foreach (InfoBuilding pBuilding in infos().buildings())
+		{
+			int iRequired = condition.maiRequiredBuildings[pBuilding.miType];
+			if (iRequired > 0)
+			{
+				azLines.Add(TextHelpers.TEXT(pBuilding.meName) + ": " + player.getBuildingCount(pBuilding.meType) + " / " + iRequired);
+			}
+		}
+		foreach (InfoResource pResource in infos().resources())
+		{
+			int iRequired = condition.maiRequiredResources[pResource.miType];
+			if (iRequired > 0)
+			{
+				azLines.Add(TextHelpers.TEXT(pResource.meName) + ": " + player.getWholeResourceStockpile(pResource.meType, false) + " / " + iRequired);
+			}
+		}
+		return string.Join("\n", azLines);
+	}
+
+	/// <summary>
+	/// The player meets every requirement of the condition.
+	/// </summary>
+	protected bool isConditionMet(InfoCondition pCondition, IPlayerClient pPlayer)
+	{
+		if (pCondition.meRequiredHQLevel != HQLevelType.NONE && (pPlayer.getHQ() == HQType.NONE || pPlayer.getHQHighest() < pCondition.meRequiredHQLevel))
+		{
+			return false;
+		}
+		if (pPlayer.getMoney() < pCondition.miRequiredMoney)
+		{
+			return false;
+		}
+		foreach (InfoBuilding pBuilding in infos().buildings())
+		{
+			if (pPlayer.getBuildingCount(pBuilding.meType) < pCondition.maiRequiredBuildings[pBuilding.miType])
+			{
+				return false;
+			}
+		}
+		foreach (InfoResource pResource in infos().resources())
+		{
+			if (pPlayer.getWholeResourceStockpile(pResource.meType, false) < pCondition.maiRequiredResources[pResource.miType])
+			{
+				return false;
+			}
+		}
+		return true;
 	}
 }

@@ -99,21 +99,75 @@ public class ConstructionClient : IConstructionClient
 		SerializeClient(stream, bAll);
 	}
 
+	protected IPlayerClient ownerClient()
+	{
+		return gameClient().playerClient(getOwner());
+	}
+
+	/// <summary>
+	/// Repairing a wrecked building costs half the resources of building it.
+	/// </summary>
 	public int getRepairResourceCost(ResourceType eResource)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		return ownerClient().getBuildingResourceCost(getType(), eResource) / 2;
 	}
+	/// <summary>
+	/// Market cost of the repair resources the owner lacks.
+	/// </summary>
 	public int getRepairMoneyCost()
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		int iCost = 0;
+		for (ResourceType eResource = 0; eResource < infos().resourcesNum(); eResource++)
+		{
+			iCost += ownerClient().getNeededResourceCost(eResource, getRepairResourceCost(eResource));
+		}
+		return iCost;
 	}
+	/// <summary>
+	/// Only a living owner who really holds the tile can give the site up.
+	/// </summary>
 	public bool canAbandon()
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		return ownerClient().isAlive() && tileClient().getRealOwner() == getOwner();
 	}
+	/// <summary>
+	/// A wreck can be repaired by its living owner while no repair unit is already on its way.
+	/// </summary>
 	public bool canRepair(bool bTestMoney)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		if (!isDamaged())
+		{
+			return false;
+		}
+
+		IPlayerClient pOwner = ownerClient();
+		if (!pOwner.isAlive() || tileClient().getRealOwner() != getOwner())
+		{
+			return false;
+		}
+
+		if (tileClient().getUnitMissionCount(getOwner(), MissionType.REPAIR) > 0)
+		{
+			return false;
+		}
+
+		if (bTestMoney)
+		{
+			int iCost = getRepairMoneyCost();
+			if (pOwner.isHuman() && infos().rulesSet(gameClient().getRulesSet()).mbNoAutoBuy)
+			{
+				if (iCost > 0)
+				{
+					return false;
+				}
+			}
+			else if (iCost > pOwner.getMoney())
+			{
+				return false;
+			}
+		}
+
+		return true;
 	}
 
 	public int getID()
@@ -160,12 +214,24 @@ public class ConstructionClient : IConstructionClient
 	{
 		return meType;
 	}
+	/// <summary>
+	/// A site on a wrong-building tile is hidden from the teams that are shown the wrong building.
+	/// </summary>
 	public bool isHidden(PlayerType ePlayer)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		return !tileClient().showCorrectBuilding(gameClient().playerClient(ePlayer).getTeam());
 	}
+	/// <summary>
+	/// Construction points gained per turn: none while wrecked or frozen, two on a doubled tile,
+	/// one otherwise.
+	/// </summary>
 	public int getRate()
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		if (isDamaged() || tileClient().isFrozen())
+		{
+			return 0;
+		}
+
+		return tileClient().isDouble() ? 2 : 1;
 	}
 }

@@ -35,6 +35,7 @@ public class GameClient : IGameClient
 	protected Dictionary<int, IUnitClient> mUnitDictionary = new Dictionary<int, IUnitClient>();
 
 	protected float mfElapsedGameplayTime;
+	private int miMaxStepDistance;
 	protected int miColonyCap;
 	protected int miNumTeams;
 	protected List<bool> mabGameOptions = new List<bool>();
@@ -326,6 +327,7 @@ public class GameClient : IGameClient
 			mInfos = AppMain.gApp.infos();
 		}
 		SerializeClient(stream, bLoadSave, bRebuildingServer);
+		refreshCachedValues();
 	}
 
 	public IInfos infos()
@@ -355,6 +357,7 @@ public class GameClient : IGameClient
 		{
 			maPlayers.Add(new PlayerClient(this));
 		}
+		refreshCachedValues();
 	}
 
 	public void update()
@@ -400,9 +403,136 @@ public class GameClient : IGameClient
 		return mSteamStats;
 	}
 
-	public static int[] saiBlackMarketCostModifier
+	/// <summary>
+	/// Percent added to black market costs, by the number of teams less one: the fewer rival
+	/// teams share an item's effect, the more it costs (75% with one team down to -13% with 8).
+	/// </summary>
+	public static readonly int[] saiBlackMarketCostModifier = Enumerable.Range(1, 8).Select(iTeams => 100 / iTeams - 25).ToArray();
+
+	/// <summary>
+	/// Percent a building's production changes with its connections: a building joined to
+	/// buildings of its kind on all six sides makes twice as much.
+	/// </summary>
+	static int connectionModifier(int iConnections)
 	{
-		get { throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator"); }
+		return 100 + iConnections * 100 / (int)DirectionType.NUM_TYPES;
+	}
+
+	/// <summary>
+	/// Percent campaign perk levels add to a building: each level past the first adds
+	/// CAMPAIGN_PERK_BUILDING_BONUS times the building again.
+	/// </summary>
+	static int perkModifier(IInfos pInfos, bool bCampaign, int iPerkCount)
+	{
+		return (bCampaign && iPerkCount > 1) ? (iPerkCount - 1) * pInfos.Globals.CAMPAIGN_PERK_BUILDING_BONUS * 100 : 0;
+	}
+
+	/// <summary>
+	/// Percent added to what a building mines or makes: handicap, campaign perks, and in a match
+	/// the connections, the player's own modifier (technologies), the bonus of its HQ to buildings
+	/// next to it, and the hour and event state: now, or as the average over the day when
+	/// temporary effects are left out.
+	/// </summary>
+	static int productionModifier(IGameClient pGame, IInfos pInfos, HandicapType eHandicap, bool bCampaign, int iPerkCount, BuildingType eBuilding, ResourceType eResource, ITileClient pTile, PlayerType ePlayer, int iConnections, bool bIgnoreTemp)
+	{
+		int iModifier = perkModifier(pInfos, bCampaign, iPerkCount) + connectionModifier(iConnections) - 100;
+		if (eHandicap != HandicapType.NONE)
+		{
+			iModifier += pInfos.handicap(eHandicap).miProductionModifier;
+		}
+		if (pGame == null)
+		{
+			return iModifier;
+		}
+		if (ePlayer != PlayerType.NONE)
+		{
+			IPlayerClient pPlayer = pGame.playerClient(ePlayer);
+			iModifier += pPlayer.getResourceProductionModifier(eResource);
+			if (pTile != null && pPlayer.getHQ() != HQType.NONE && pTile.adjacentToHQ(ePlayer))
+			{
+				iModifier += pInfos.HQ(pPlayer.getHQ()).miHQBonusModifier;
+			}
+		}
+		if (eBuilding != BuildingType.NONE)
+		{
+			if (bIgnoreTemp)
+			{
+				iModifier += pGame.getBuildingAverageModifier(eBuilding);
+			}
+			else if (pGame.buildingClosed(pGame.getHour(), eBuilding))
+			{
+				iModifier -= 100;
+			}
+			else if (pGame.getEventStateActive() != EventStateType.NONE)
+			{
+				iModifier += pInfos.eventState(pGame.getEventStateActive()).maiBuildingClassModifier[(int)pInfos.building(eBuilding).meClass];
+			}
+		}
+		return iModifier;
+	}
+
+	/// <summary>
+	/// Sabotage on the tile's building: frozen stops it, doubled doubles it, halved halves it.
+	/// </summary>
+	static int tileEffect(int iRate, ITileClient pTile, bool bIgnoreTemp)
+	{
+		if (bIgnoreTemp || pTile == null || !pTile.isBuilding())
+		{
+			return iRate;
+		}
+		if (pTile.isFrozen())
+		{
+			return 0;
+		}
+		if (pTile.isDouble())
+		{
+			iRate *= 2;
+		}
+		if (pTile.isHalf())
+		{
+			iRate /= 2;
+		}
+		return iRate;
+	}
+
+	/// <summary>
+	/// Thousandths a turn mined: iMining at the level's rate (a percent), with the production
+	/// modifiers. A unit that harvests passes BuildingType.NONE.
+	/// </summary>
+	static int mining(IGameClient pGame, IInfos pInfos, HandicapType eHandicap, bool bCampaign, int iPerkCount, BuildingType eBuilding, ResourceType eResource, ResourceLevelType eResourceLevel, ITileClient pTile, PlayerType ePlayer, int iMining, int iConnections, bool bIgnoreTemp)
+	{
+		if (iMining == 0 || eResourceLevel == ResourceLevelType.NONE)
+		{
+			return 0;
+		}
+		int iRate = iMining * pInfos.resourceLevel(eResourceLevel).miRate / 100;
+		iRate = iRate * Math.Max(0, productionModifier(pGame, pInfos, eHandicap, bCampaign, iPerkCount, eBuilding, eResource, pTile, ePlayer, iConnections, bIgnoreTemp) + 100) / 100;
+		return tileEffect(iRate, pTile, bIgnoreTemp);
+	}
+
+	HandicapType handicapOf(PlayerType ePlayer)
+	{
+		return (ePlayer == PlayerType.NONE) ? HandicapType.NONE : playerClient(ePlayer).getHandicap();
+	}
+
+	/// <summary>
+	/// In a campaign the building's class level, which perks raise.
+	/// </summary>
+	int perkCountOf(BuildingType eBuilding, PlayerType ePlayer)
+	{
+		if (!isCampaign() || eBuilding == BuildingType.NONE || ePlayer == PlayerType.NONE)
+		{
+			return 0;
+		}
+		return playerClient(ePlayer).getBuildingClassLevel(infos().building(eBuilding).meClass);
+	}
+
+	/// <summary>
+	/// Steps between the two corners of the map furthest apart (refreshCachedValues).
+	/// </summary>
+	public int getMaxStepDistance()
+	{
+		return miMaxStepDistance;
 	}
 
 	/// <summary>
@@ -411,137 +541,338 @@ public class GameClient : IGameClient
 	/// </summary>
 	public static int resourceMining(IGameClient pGame, IInfos pInfos, List<bool> abGameOptions, HandicapType eHandicap, bool bCampaign, int iPerkCount, BuildingType eBuilding, ResourceType eResource, ResourceLevelType eResourceLevel, PlayerType ePlayer, int iMining, int iConnections, bool bIgnoreTemp)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		// No game option changes what a deposit gives.
+		return mining(pGame, pInfos, eHandicap, bCampaign, iPerkCount, eBuilding, eResource, eResourceLevel, null, ePlayer, iMining, iConnections, bIgnoreTemp);
 	}
 
 	public static int resourceInput(IInfos pInfos, BuildingType eBuilding, ResourceType eResource, ITileClient pTile, bool bCampaign, int iPerkCount, bool bIgnoreTemp)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		// The energy input is the building's power, taken as powerConsumption.
+		if (eResource == pInfos.Globals.ENERGY_RESOURCE)
+		{
+			return 0;
+		}
+		int iInput = pInfos.building(eBuilding).maiResourceInput[(int)eResource];
+		if (iInput == 0)
+		{
+			return 0;
+		}
+		// Campaign perk levels scale the whole building, what goes in as much as what comes out.
+		iInput = iInput * (100 + perkModifier(pInfos, bCampaign, iPerkCount)) / 100;
+		return tileEffect(iInput, pTile, bIgnoreTemp);
 	}
 
 	public static int resourceOutput(IGameClient pGame, IInfos pInfos, List<bool> abGameOptions, HandicapType eHandicap, bool bCampaign, int iPerkCount, BuildingType eBuilding, ResourceType eResource, ITileClient pTile, PlayerType ePlayer, int iConnections, bool bIgnoreTemp)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		int iOutput = pInfos.building(eBuilding).maiResourceOutput[(int)eResource];
+		if (iOutput == 0)
+		{
+			return 0;
+		}
+		int iModifier = productionModifier(pGame, pInfos, eHandicap, bCampaign, iPerkCount, eBuilding, eResource, pTile, ePlayer, iConnections, bIgnoreTemp);
+		// A generator that takes nothing in works off its site: wind adds up to half, height moves it
+		// by a quarter a layer from the middle.
+		if (pTile != null && Utils.isBuildingPowerEffectedByWind(eBuilding))
+		{
+			if (pTile.getWind() != WindType.NONE)
+			{
+				iModifier += (int)pTile.getWind() * 50 / Math.Max(1, (int)pInfos.windsNum() - 1);
+			}
+			if (pTile.getHeight() != HeightType.NONE)
+			{
+				iModifier += ((int)pTile.getHeight() - (int)pInfos.heightsNum() / 2) * 25;
+			}
+		}
+		iOutput = iOutput * Math.Max(0, iModifier + 100) / 100;
+		return tileEffect(iOutput, pTile, bIgnoreTemp);
 	}
 
 	public static int getColonyCap(bool bCampaign, int iNumPlayers)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		// Two of the largest modules per player; a campaign colony grows half again as big.
+		IInfos pInfos = AppMain.gApp.infos();
+		int iModuleSize = pInfos.modules().Max(pModule => Math.Max(pModule.miPopulation, pModule.miLabor));
+		int iCap = iModuleSize * 2 * iNumPlayers;
+		return bCampaign ? iCap * 3 / 2 : iCap;
 	}
 
 	public int getXWindSpeedModifier()
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		// The trade winds of the low latitudes blow west, the westerlies beyond them east.
+		return (Math.Abs(getMapLatitude()) < 30) ? -100 : 100;
 	}
 
 	public int getUnitMovement(UnitType eUnit, HQType eHQ, ITileClient pSourceTile, ITileClient pTargetTile)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		// World units a turn: the unit's movement with its HQ's modifier; a ground unit that must
+		// change height between the two tiles goes at two thirds of it.
+		int iMovement = infos().unit(eUnit).miMovement;
+		if (eHQ != HQType.NONE)
+		{
+			iMovement = iMovement * Math.Max(0, infos().HQ(eHQ).miMovementModifier + 100) / 100;
+		}
+		if (infos().unit(eUnit).mbGroundUnit && pSourceTile != null && pTargetTile != null && pSourceTile.getHeight() != pTargetTile.getHeight())
+		{
+			iMovement = iMovement * 2 / 3;
+		}
+		return Math.Max(1, iMovement);
 	}
 
 	public int getTravelTimeForUnit(UnitType eUnit, HQType eHQ, ITileClient pSourceTile, ITileClient pTargetTile)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		// Turns to cover the ground distance between the tiles.
+		if (pSourceTile == null || pTargetTile == null)
+		{
+			return 0;
+		}
+		float fDistance = Utils.getDistance2D(pSourceTile.getWorldPosition(), pTargetTile.getWorldPosition());
+		return Mathf.CeilToInt(fDistance / getUnitMovement(eUnit, eHQ, pSourceTile, pTargetTile));
 	}
 
 	public int estimateLevelIncome(PlayerType ePlayer)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		// What the corporation takes from the level if it ended now: its money and the cash its
+		// stockpiles fetch (as GameServer.makeGameOver converts them), less its debt.
+		IPlayerClient pPlayer = playerClient(ePlayer);
+		return pPlayer.getMoney() + pPlayer.calculateResourceCashValue(false) + pPlayer.getDebt();
 	}
 
 	public int getConnectionModifier(int iConnections)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		return connectionModifier(iConnections);
 	}
 
 	public int resourceMiningTile(BuildingType eBuilding, ResourceType eResource, ITileClient pTile, PlayerType ePlayer, int iMining, int iConnections, bool bIgnoreTemp)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		bool bAdjacentMining = (ePlayer != PlayerType.NONE) && playerClient(ePlayer).isAdjacentMining();
+		return mining(this, infos(), handicapOf(ePlayer), isCampaign(), perkCountOf(eBuilding, ePlayer), eBuilding, eResource, pTile.getResourceLevel(eResource, bAdjacentMining), pTile, ePlayer, iMining, iConnections, bIgnoreTemp);
 	}
 
 	public int resourceMiningLevel(BuildingType eBuilding, ResourceType eResource, ResourceLevelType eResourceLevel, PlayerType ePlayer, int iMining, int iConnections, bool bIgnoreTemp)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		return mining(this, infos(), handicapOf(ePlayer), isCampaign(), perkCountOf(eBuilding, ePlayer), eBuilding, eResource, eResourceLevel, null, ePlayer, iMining, iConnections, bIgnoreTemp);
 	}
 
 	public int resourceInput(BuildingType eBuilding, ResourceType eResource, ITileClient pTile, PlayerType ePlayer, bool bIgnoreTemp)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		if (ePlayer != PlayerType.NONE && playerClient(ePlayer).isBuildingIgnoresInput(eBuilding, eResource, pTile))
+		{
+			return 0;
+		}
+		int iInput = resourceInput(infos(), eBuilding, eResource, pTile, isCampaign(), perkCountOf(eBuilding, ePlayer), bIgnoreTemp);
+		// An HQ with the adjacent input bonus halves what the buildings next to it take in.
+		if (iInput > 0 && pTile != null && ePlayer != PlayerType.NONE && playerClient(ePlayer).getHQ() != HQType.NONE && infos().HQ(playerClient(ePlayer).getHQ()).mbAdjacentInputBonus && pTile.adjacentToHQ(ePlayer))
+		{
+			iInput /= 2;
+		}
+		return iInput;
 	}
 
 	public int resourceOutput(BuildingType eBuilding, ResourceType eResource, ITileClient pTile, PlayerType ePlayer, int iConnections, bool bIgnoreTemp)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		return resourceOutput(this, infos(), getGameOptions(), handicapOf(ePlayer), isCampaign(), perkCountOf(eBuilding, ePlayer), eBuilding, eResource, pTile, ePlayer, iConnections, bIgnoreTemp);
 	}
 
 	public int powerConsumption(BuildingType eBuilding, ITileClient pTile, PlayerType ePlayer)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		// The building's energy input, with the player's power consumption modifier; it is paid in the
+		// player's energy resource.
+		int iPower = infos().building(eBuilding).maiResourceInput[(int)infos().Globals.ENERGY_RESOURCE];
+		if (iPower == 0)
+		{
+			return 0;
+		}
+		iPower = iPower * (100 + perkModifier(infos(), isCampaign(), perkCountOf(eBuilding, ePlayer))) / 100;
+		if (ePlayer != PlayerType.NONE)
+		{
+			iPower = iPower * Math.Max(0, ((PlayerClient)playerClient(ePlayer)).getPowerConsumptionModifier() + 100) / 100;
+		}
+		return tileEffect(iPower, pTile, false);
 	}
 
 	public int calculateRate(BuildingType eBuilding, ResourceType eResource, ITileClient pTile, PlayerType ePlayer, int iConnections, bool bIgnoreTemp, int iPowerMultiplier)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		// Net thousandths a turn of the resource: mined and made, less what goes in and, for the
+		// player's energy resource, iPowerMultiplier percent of the power.
+		int iRate = 0;
+		int iMining = infos().building(eBuilding).maiResourceMining[(int)eResource];
+		if (iMining > 0)
+		{
+			iRate += (pTile != null) ? resourceMiningTile(eBuilding, eResource, pTile, ePlayer, iMining, iConnections, bIgnoreTemp) : resourceMiningLevel(eBuilding, eResource, ResourceLevelType.MEDIUM, ePlayer, iMining, iConnections, bIgnoreTemp);
+		}
+		iRate += resourceOutput(eBuilding, eResource, pTile, ePlayer, iConnections, bIgnoreTemp);
+		iRate -= resourceInput(eBuilding, eResource, pTile, ePlayer, bIgnoreTemp);
+		if (ePlayer != PlayerType.NONE && playerClient(ePlayer).getEnergyResource() == eResource)
+		{
+			iRate -= powerConsumption(eBuilding, pTile, ePlayer) * iPowerMultiplier / 100;
+		}
+		return iRate;
 	}
 
 	public int calculateGasExpense(ResourceType eResource, int iRate, ITileClient pTile, IPlayerClient pPlayer, int iGasMultiplier)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		// Money a turn (negative) for the gas the player's ships burn carrying iRate thousandths a
+		// turn of the resource between the tile and the closest HQ, in loads of the resource's
+		// shipment size, there and back. Tiles connected to an HQ need no ships.
+		if (iRate == 0 || pPlayer.getGasResource() == ResourceType.NONE || (pTile != null && pTile.isConnectedToHQ()))
+		{
+			return 0;
+		}
+		UnitType eShip = infos().Globals.SHIP_UNIT;
+		int iTravel;
+		IHQClient pHQ = (pTile != null) ? pPlayer.findClosestHQClient(pTile) : null;
+		if (pHQ != null)
+		{
+			iTravel = getTravelTimeForUnit(eShip, pPlayer.getHQ(), pTile, pHQ.tileClient());
+		}
+		else
+		{
+			// No site yet: a quarter of the way across the map.
+			iTravel = Mathf.CeilToInt(getMaxStepDistance() / 4 * TileClient.TILE_WIDTH / getUnitMovement(eShip, pPlayer.getHQ(), null, null));
+		}
+		long lGas = (long)Math.Abs(iRate) * iTravel * 2 * -pPlayer.getGas(eShip) / (infos().resource(eResource).miShipment * 1000L);
+		long lCost = lGas * marketClient().getWholePrice(pPlayer.getGasResource()) * iGasMultiplier / (1000L * 100L);
+		return (int)-lCost;
 	}
 
 	public int calculateTotalGasExpense(BuildingType eBuilding, ITileClient pTile, PlayerType ePlayer, int iConnections, bool bIgnoreTemp)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		// Everything the building sends out and everything sent to it.
+		IPlayerClient pPlayer = playerClient(ePlayer);
+		int iExpense = 0;
+		foreach (InfoResource pResource in infos().resources())
+		{
+			int iOut = calculateRate(eBuilding, pResource.meType, pTile, ePlayer, iConnections, bIgnoreTemp, 0) + resourceInput(eBuilding, pResource.meType, pTile, ePlayer, bIgnoreTemp);
+			iExpense += calculateGasExpense(pResource.meType, iOut, pTile, pPlayer, 100);
+			iExpense += calculateGasExpense(pResource.meType, resourceInput(eBuilding, pResource.meType, pTile, ePlayer, bIgnoreTemp), pTile, pPlayer, 100);
+		}
+		return iExpense;
 	}
 
 	public int calculateRevenue(BuildingType eBuilding, ITileClient pTile, PlayerType ePlayer, int iConnections, bool bIgnoreTemp, bool bNew, int iPowerMultiplier, int iGasMultiplier, bool bNoExpenses)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		// Money a turn at the colony prices: what the building yields less what it takes in, plus its
+		// entertainment; then, unless left out, iPowerMultiplier percent of its power and
+		// iGasMultiplier percent of its shipping gas.
+		IPlayerClient pPlayer = playerClient(ePlayer);
+		long lValue = 0;
+		foreach (InfoResource pResource in infos().resources())
+		{
+			int iRate = calculateRate(eBuilding, pResource.meType, pTile, ePlayer, iConnections, bIgnoreTemp, 0);
+			lValue += (long)iRate * marketClient().getWholePrice(pResource.meType);
+		}
+		int iRevenue = (int)(lValue / 1000);
+		iRevenue += entertainmentProfit(eBuilding, infos().building(eBuilding).miEntertainment, pTile, ePlayer, bIgnoreTemp, bNew);
+		if (!bNoExpenses)
+		{
+			if (pPlayer.getEnergyResource() != ResourceType.NONE)
+			{
+				iRevenue -= powerConsumption(eBuilding, pTile, ePlayer) * marketClient().getWholePrice(pPlayer.getEnergyResource()) / 1000 * iPowerMultiplier / 100;
+			}
+			foreach (InfoResource pResource in infos().resources())
+			{
+				int iOut = calculateRate(eBuilding, pResource.meType, pTile, ePlayer, iConnections, bIgnoreTemp, 0) + resourceInput(eBuilding, pResource.meType, pTile, ePlayer, bIgnoreTemp);
+				iRevenue += calculateGasExpense(pResource.meType, iOut, pTile, pPlayer, iGasMultiplier);
+				iRevenue += calculateGasExpense(pResource.meType, resourceInput(eBuilding, pResource.meType, pTile, ePlayer, bIgnoreTemp), pTile, pPlayer, iGasMultiplier);
+			}
+		}
+		return iRevenue;
 	}
 
 	public int entertainmentProfit(BuildingType eBuilding, int iEntertainment, ITileClient pTile, PlayerType ePlayer, bool bIgnoreTemp, bool bNew)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		// The building's share of the colony's entertainment demand, one money a turn per unit of
+		// demand, with the player's entertainment modifier; a new building adds its own supply first.
+		if (iEntertainment <= 0 || (!bIgnoreTemp && buildingClosed(getHour(), eBuilding)))
+		{
+			return 0;
+		}
+		int iSupply = getEntertainmentSupply() + (bNew ? iEntertainment : 0);
+		int iProfit = miEntertainmentDemand * iEntertainment / Math.Max(iEntertainment, iSupply);
+		if (ePlayer != PlayerType.NONE)
+		{
+			iProfit = iProfit * Math.Max(0, ((PlayerClient)playerClient(ePlayer)).getEntertainmentModifier() + 100) / 100;
+		}
+		return iProfit;
 	}
 
 	public bool buildingWantsInput(BuildingType eBuilding, ResourceType eResource, ITileClient pTile, IPlayerClient pPlayer)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		return resourceInput(eBuilding, eResource, pTile, pPlayer.getPlayer(), true) > 0;
 	}
 
 	public int buildingWantsCount(BuildingType eBuilding, ITileClient pTile, IPlayerClient pPlayer)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		return infos().resources().Count(pResource => buildingWantsInput(eBuilding, pResource.meType, pTile, pPlayer));
 	}
 
 	public int getGrowthRate()
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		// Growth progress a turn (1000 makes a colonist): each life resource priced below its growth
+		// price adds one, each multiple of the growth price it costs takes one away.
+		int iRate = 0;
+		foreach (InfoResource pResource in infos().resources())
+		{
+			if (pResource.miGrowthPrice > 0)
+			{
+				iRate += 1 - marketClient().getWholePrice(pResource.meType) / pResource.miGrowthPrice;
+			}
+		}
+		return iRate;
 	}
 
 	public bool canSpreadModule(ModuleType eModule)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		// Only spreading modules are added; in a SEVEN_DAYS colony not past its cap.
+		InfoModule pModule = infos().module(eModule);
+		if (!pModule.mbSpread)
+		{
+			return false;
+		}
+		if (isGameOption(GameOptionType.SEVEN_DAYS))
+		{
+			if (pModule.miPopulation > 0 && getMaxPopulation() >= getColonyCap())
+			{
+				return false;
+			}
+			if (pModule.miLabor > 0 && getLabor() >= getColonyCap())
+			{
+				return false;
+			}
+		}
+		return true;
 	}
 
 	public bool isLastDay()
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		// From the last day on, overtime included (days count from 0).
+		int iLastDay = conditionManagerClient().GetConditionsLastDay();
+		return iLastDay > 0 && getDays() >= iLastDay - 1;
 	}
 
 	public int getInitialShares()
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		return infos().Globals.INITIAL_TOTAL_SHARES;
 	}
 
 	public int calculateHQValue(int iNumHQs, int iHQLevels)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		// An HQ is worth the normal starting funds, each level above the first half of that.
+		int iFounding = infos().handicap(infos().Globals.DEFAULT_HANDICAP).miMoney;
+		return iNumHQs * iFounding + Math.Max(0, iHQLevels - iNumHQs) * iFounding / 2;
 	}
 
 	public HandicapType getHumanHandicap()
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		// The first human's; with no human, the default.
+		foreach (IPlayerClient pPlayer in getPlayerClientAll())
+		{
+			if (pPlayer.wasEverHuman())
+			{
+				return pPlayer.getHandicap();
+			}
+		}
+		return infos().Globals.DEFAULT_HANDICAP;
 	}
 
 	public int countPlayersAlive()
@@ -551,7 +882,7 @@ public class GameClient : IGameClient
 
 	public int countTeamsAlive(bool bTestConcede)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		return getPlayerClientAliveAll().Where(pPlayer => !bTestConcede || !pPlayer.isConcede()).Select(pPlayer => pPlayer.getTeam()).Distinct().Count();
 	}
 
 	public int countAIPlayersAlive()
@@ -566,32 +897,63 @@ public class GameClient : IGameClient
 
 	public int calculateOpenCount(int iTurns, BuildingType eBuilding)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		// Turns among the next iTurns in which the building is open, running the clock on from now.
+		HourType eHour = getHour();
+		int iMinutes = getMinutes();
+		int iCount = 0;
+		for (int i = 0; i < iTurns; i++)
+		{
+			if (!buildingClosed(eHour, eBuilding))
+			{
+				iCount++;
+			}
+			iMinutes += infos().Globals.MINUTES_PER_TURN;
+			if (iMinutes >= infos().hour(eHour).miMinutes)
+			{
+				iMinutes = 0;
+				eHour = (HourType)(((int)eHour + 1) % (int)infos().hoursNum());
+			}
+		}
+		return iCount;
 	}
 
 	public int innerScanRange()
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		// Scans reach further on larger maps.
+		return Math.Max(1, getMaxStepDistance() / 16);
 	}
 
 	public int outerScanRange()
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		return innerScanRange() + 1;
 	}
 
 	public HQLevelType getFoundOrderClaimBonus(int iFoundNum)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		// iFoundNum counts from 1. The first founder gets no extra claim; each later one gets it an HQ
+		// level sooner, from the top level down (never at the first level).
+		if (iFoundNum <= 1 || iFoundNum > (int)getNumPlayers())
+		{
+			return HQLevelType.NONE;
+		}
+		return (HQLevelType)Math.Max(1, (int)infos().HQLevelsNum() - (iFoundNum - 1));
 	}
 
 	public int getFoundOrderBlackMarketBonus(int foundNum)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		// foundNum counts from 0: the turns before the founder may use the black market's delayed
+		// items, the whole delay for the first founder down to none for the last.
+		int iLast = Math.Max(1, (int)getNumPlayers() - 1);
+		return infos().Globals.BLACK_MARKET_DELAY * Math.Max(0, iLast - foundNum) / iLast;
 	}
 
+	/// <summary>
+	/// The bonus of the HQ being founded: PlayerServer.makeHQFounded asks once the new HQ is
+	/// counted, so it is the last one counted.
+	/// </summary>
 	public int getNextBlackMarketBonus()
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		return getFoundOrderBlackMarketBonus(Math.Max(0, getNumHQs() - 1));
 	}
 
 	/// <summary>
@@ -600,17 +962,20 @@ public class GameClient : IGameClient
 	/// </summary>
 	protected void refreshCachedValues()
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		int iLastX = getMapWidth() - 1;
+		int iLastY = getMapHeight() - 1;
+		miMaxStepDistance = Math.Max(Utils.stepDistance(0, 0, iLastX, iLastY), Utils.stepDistance(iLastX, 0, 0, iLastY));
 	}
 
 	protected int countAvailableResources(ResourceType eResource)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		// Free tiles holding the resource: usable, unclaimed and empty.
+		return tileClientAll().Count(pTile => pTile.usable() && !pTile.isClaimed() && pTile.isEmpty() && pTile.getResourceLevel(eResource) != ResourceLevelType.NONE);
 	}
 
 	protected int countSharesAvailable()
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		return getPlayerClientAliveAll().Sum(pPlayer => pPlayer.getSharesAvailable());
 	}
 
 	public GameSettings gameSettings()
@@ -706,11 +1071,11 @@ public class GameClient : IGameClient
 
 	public float getTerrainThickness(HeightType eHeight)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		return ((MapClient)mMap).getTerrainThickness(eHeight);
 	}
 	public float getPlateauHeight(HeightType eHeight)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		return ((MapClient)mMap).getPlateauHeight(eHeight);
 	}
 
 	public int numTiles()
@@ -783,7 +1148,8 @@ public class GameClient : IGameClient
 	}
 	public int getNextAuctionBid()
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		// The next raise: a tenth of the bid in whole thousands, at least a thousand.
+		return Math.Max(1000, getAuctionBid() / 10 / 1000 * 1000);
 	}
 	public int getAuctionBid()
 	{
@@ -818,11 +1184,15 @@ public class GameClient : IGameClient
 	}
 	public int getSharePrice()
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		// A colony share (SEVEN_DAYS) is priced on the colony's size, a thousand for each home and
+		// job, and rises 10% for each share already bought, as a player's share does with demand.
+		int iPrice = (getMaxPopulation() + getLabor()) * 1000;
+		return iPrice * (100 + getSharesBought() * 10) / 100;
 	}
 	public int getBuySharePrice()
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		// As PlayerClient.getBuySharePrice: SHARE_PURCHASE_SIZE per mille of the share price.
+		return getSharePrice() * infos().Globals.SHARE_PURCHASE_SIZE / 1000;
 	}
 	public int getMapLatitude()
 	{
@@ -961,7 +1331,16 @@ public class GameClient : IGameClient
 	}
 	public int terrainInfoIDRange(int iID, int iDX, int iDY, int iRange)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		// The terrain entry (iDX, iDY) away, or -1 off the grid or further than iRange steps.
+		int iX = mMap.getTerrainInfoX(iID);
+		int iY = mMap.getTerrainInfoY(iID);
+		int iNewX = iX + iDX;
+		int iNewY = iY + iDY;
+		if (iNewX < 0 || iNewY < 0 || iNewX >= mMap.getTerrainWidth() || iNewY >= mMap.getTerrainLength() || Utils.stepDistance(iX, iY, iNewX, iNewY) > iRange)
+		{
+			return -1;
+		}
+		return mMap.terrainInfoIDGrid(iNewX, iNewY);
 	}
 	public LinkedList<ResourceChange> getResourceChanges()
 	{
@@ -1028,11 +1407,29 @@ public class GameClient : IGameClient
 	}
 	public IEnumerable<ITileClient> tileClientRangeIterator(ITileClient tileClient, int iRange)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		// Every tile within iRange steps, the tile itself included, row by row.
+		for (int iDY = -iRange; iDY <= iRange; iDY++)
+		{
+			for (int iDX = -iRange; iDX <= iRange; iDX++)
+			{
+				ITileClient pTile = tileClientRange(tileClient, iDX, iDY, iRange);
+				if (pTile != null)
+				{
+					yield return pTile;
+				}
+			}
+		}
 	}
 	public ITileClient tileClientRange(ITileClient tileClient, int iDX, int iDY, int iRange)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		// Offsets are in grid columns and rows; null off the map or further than iRange steps.
+		int iX = tileClient.getX() + iDX;
+		int iY = tileClient.getY() + iDY;
+		if (Utils.stepDistance(tileClient.getX(), tileClient.getY(), iX, iY) > iRange)
+		{
+			return null;
+		}
+		return mMap.tileClientGrid(iX, iY);
 	}
 	public IModuleClient moduleClient(int iID)
 	{

@@ -9,8 +9,6 @@ using OffworldInterfaces;
 /// </summary>
 public static class GuiUtils
 {
-    const string UI_ISSUE = "The UI toolkit, the missing menu screens, popups and the campaign";
-
     public enum SpanClassType
     {
         POSITIVE,
@@ -223,12 +221,12 @@ public static class GuiUtils
 
     public static bool buildingUsesWind(BuildingType eBuilding)
     {
-        throw new System.NotImplementedException(UI_ISSUE);
+        return Utils.isBuildingPowerEffectedByWind(eBuilding);
     }
 
     public static bool buildingUsesHeight(BuildingType eBuilding)
     {
-        throw new System.NotImplementedException(UI_ISSUE);
+        return Utils.isBuildingEffectedByHeight(eBuilding);
     }
 
     public static string convertKeyCodeToText(KeyCode eKey)

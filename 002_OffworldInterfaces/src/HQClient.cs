@@ -107,32 +107,99 @@ public class HQClient : IHQClient
 	/// </summary>
 	public static int resourceBonus(ResourceType eResource, ITileClient pTile, PlayerType ePlayer, HQType eHQ, IGameClient pGame, IInfos pInfos)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		bool bAdjacentMining = (pGame != null && ePlayer != PlayerType.NONE && pGame.playerClient(ePlayer).isAdjacentMining());
+		ResourceLevelType eLevel = pTile.getResourceLevel(eResource, bAdjacentMining);
+		if (eLevel <= ResourceLevelType.NONE)
+		{
+			return 0;
+		}
+
+		int iBonus = RESOURCE_BONUS * pInfos.resourceLevel(eLevel).miRate / 100;
+		iBonus *= Math.Max(0, pInfos.HQ(eHQ).miHQBonusModifier + 100);
+		iBonus /= 100;
+		return iBonus;
 	}
 
+	/// <summary>
+	/// Thousandths per turn an HQ draws from a footprint tile whose resource is at a level of rate
+	/// 100 (medium).
+	/// </summary>
+	public const int RESOURCE_BONUS = 200;
+
+	/// <summary>
+	/// The HQ's centre tile and the footprint tiles of its original type that lie on the map.
+	/// </summary>
+	protected IEnumerable<ITileClient> footprintTiles()
+	{
+		yield return tileClient();
+
+		for (DirectionType eDirection = DirectionType.NW; eDirection < DirectionType.NUM_TYPES; eDirection++)
+		{
+			if (infos().HQ(getOriginalType()).mabFootprint[(int)eDirection])
+			{
+				ITileClient pTile = gameClient().mapClient().tileClientAdjacent(tileClient(), eDirection);
+				if (pTile != null)
+				{
+					yield return pTile;
+				}
+			}
+		}
+	}
+
+	/// <summary>
+	/// Thousandths per turn the HQ draws from the resources under its footprint.
+	/// </summary>
 	public int resourceBonus(ResourceType eResource)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		int iBonus = 0;
+		foreach (ITileClient pTile in footprintTiles())
+		{
+			iBonus += resourceBonus(eResource, pTile, getOwner(), getOriginalType(), gameClient(), infos());
+		}
+		return iBonus;
 	}
 	public Vector3 getAverageWorldPosition()
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		Vector3 vSum = Vector3.zero;
+		int iCount = 0;
+		foreach (ITileClient pTile in footprintTiles())
+		{
+			vSum += pTile.getWorldPosition();
+			iCount++;
+		}
+		return vSum / iCount;
 	}
+	/// <summary>
+	/// Thousandths per turn the HQ's colonists use: the type's life support once per level, so an
+	/// HQ at the third level (index 2) needs three times the base.
+	/// </summary>
 	public int lifeSupport(ResourceType eResource, HQLevelType eHQLevel)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		return infos().HQ(getOriginalType()).maiLifeSupport[(int)eResource] * ((int)eHQLevel + 1);
 	}
 	public int lifeSupport(ResourceType eResource)
 	{
 		return lifeSupport(eResource, getLevel());
 	}
+	/// <summary>
+	/// Whole units the upgrade from eLevel to the next level costs: the type's upgrade resources
+	/// times the level reached, so leaving index 1 costs twice the base.
+	/// </summary>
 	public int getUpgradeResourceCost(ResourceType eResource, HQLevelType eLevel)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		return infos().HQ(getOriginalType()).maiUpgradeResource[(int)eResource] * ((int)eLevel + 1);
 	}
+	/// <summary>
+	/// Market cost of the next upgrade's resources the owner lacks.
+	/// </summary>
 	public int getUpgradeMoneyCost()
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		int iCost = 0;
+		for (ResourceType eResource = 0; eResource < infos().resourcesNum(); eResource++)
+		{
+			iCost += ownerClient().getNeededResourceCost(eResource, getUpgradeResourceCost(eResource, getLevel()));
+		}
+		return iCost;
 	}
 	/// <summary>
 	/// The HQ stands at the last HQ level.
@@ -141,13 +208,50 @@ public class HQClient : IHQClient
 	{
 		return (int)getLevel() >= (int)infos().HQLevelsNum() - 1;
 	}
+	/// <summary>
+	/// Claims gained on reaching eLevel: the type's claims per upgrade, plus one for each level up
+	/// to the owner's founding-order claim bonus level.
+	/// </summary>
 	public int getUpgradeClaims(HQLevelType eLevel)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		int iClaims = infos().HQ(getOriginalType()).miClaimsPerUpgrade;
+		HQLevelType eBonusLevel = ((PlayerClient)ownerClient()).getHQClaimBonus();
+		if (eBonusLevel != HQLevelType.NONE && eLevel <= eBonusLevel)
+		{
+			iClaims++;
+		}
+		return iClaims;
 	}
 	public bool canUpgrade(bool bTestMoney)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		if (isMaxUpgrade())
+		{
+			return false;
+		}
+
+		IPlayerClient pOwner = ownerClient();
+		if (!pOwner.isAlive())
+		{
+			return false;
+		}
+
+		if (bTestMoney)
+		{
+			int iCost = getUpgradeMoneyCost();
+			if (pOwner.isHuman() && infos().rulesSet(gameClient().getRulesSet()).mbNoAutoBuy)
+			{
+				if (iCost > 0)
+				{
+					return false;
+				}
+			}
+			else if (iCost > pOwner.getMoney())
+			{
+				return false;
+			}
+		}
+
+		return true;
 	}
 
 	public int getID()
@@ -161,6 +265,10 @@ public class HQClient : IHQClient
 	public ITileClient tileClient()
 	{
 		return gameClient().tileClient(getTileID());
+	}
+	protected IPlayerClient ownerClient()
+	{
+		return gameClient().playerClient(getOwner());
 	}
 	public int getX()
 	{

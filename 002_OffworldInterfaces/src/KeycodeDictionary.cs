@@ -13,11 +13,13 @@ public static class KeycodeDictionary
     static Dictionary<string, KeyCode> BuildKeyCodes()
     {
         Dictionary<string, KeyCode> result = new Dictionary<string, KeyCode>();
-        foreach (KeyCode key in Enum.GetValues(typeof(KeyCode)))
+        // By name: keys that share a value (LeftCommand and LeftApple) are an ID each.
+        foreach (string name in Enum.GetNames(typeof(KeyCode)))
         {
+            KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), name);
             if ((int)key != 0)
             {
-                result[key.ToString()] = key;
+                result[name] = key;
             }
         }
         return result;

@@ -1,5 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
 using OffworldInterfaces;
 
 /// <summary>
@@ -8,8 +11,6 @@ using OffworldInterfaces;
 /// </summary>
 public class MCampaign
 {
-    const string CAMPAIGN_ISSUE = "The UI toolkit, the missing menu screens, popups and the campaign";
-
     // The outcome of one mission; the player lists are in the order of the mission's players.
     public class LevelResult
     {
@@ -97,33 +98,902 @@ public class MCampaign
         maTurnResults[miTurn].mLevelResults.Add(result);
     }
 
-    public static bool ValidSaveGame() { throw new NotImplementedException(CAMPAIGN_ISSUE); }
-    public void init(string playerName) { throw new NotImplementedException(CAMPAIGN_ISSUE); }
-    public void start(ExecutiveType eExecutive, HandicapType eHandicap) { throw new NotImplementedException(CAMPAIGN_ISSUE); }
-    public void Serialize(bool inGame) { throw new NotImplementedException(CAMPAIGN_ISSUE); }
-    public void doTurn() { throw new NotImplementedException(CAMPAIGN_ISSUE); }
-    public void fillLevels() { throw new NotImplementedException(CAMPAIGN_ISSUE); }
-    public void doEventTurnOption(EventTurnOptionType eOption, Corporation pCorporation) { throw new NotImplementedException(CAMPAIGN_ISSUE); }
-    public int countCorporations(LevelType eLevel) { throw new NotImplementedException(CAMPAIGN_ISSUE); }
-    public bool canStartMission(LevelType eLevel, CorporationType eCorporation, bool bTestFull) { throw new NotImplementedException(CAMPAIGN_ISSUE); }
-    public EventLevelType getLevelEvent(LevelType eLevel) { throw new NotImplementedException(CAMPAIGN_ISSUE); }
-    public PerkType getLevelPerk(LevelType eLevel) { throw new NotImplementedException(CAMPAIGN_ISSUE); }
-    public int getLevelIncome(LevelType eLevel) { throw new NotImplementedException(CAMPAIGN_ISSUE); }
-    public int getLevelCorporationIncome(LevelType eLevel, CorporationType eCorporation) { throw new NotImplementedException(CAMPAIGN_ISSUE); }
-    public ResourcePresenceType getLevelResourcePresence(LevelType eLevel) { throw new NotImplementedException(CAMPAIGN_ISSUE); }
-    public LevelState getLevelState(LevelType eLevel) { throw new NotImplementedException(CAMPAIGN_ISSUE); }
-    public CorporationType getLevelWinner(LevelType eLevel) { throw new NotImplementedException(CAMPAIGN_ISSUE); }
-    public bool isLevelBlackMarket(LevelType eLevel, BlackMarketType eBlackMarket) { throw new NotImplementedException(CAMPAIGN_ISSUE); }
-    public int getResourcePrice(ResourceType eResource) { throw new NotImplementedException(CAMPAIGN_ISSUE); }
-    public int getResourcePriceOffworld(ResourceType eResource) { throw new NotImplementedException(CAMPAIGN_ISSUE); }
-    public int getPerkCost(PerkType ePerk, bool bAfterPurchase = false) { throw new NotImplementedException(CAMPAIGN_ISSUE); }
-    public int getPerksAvailable(PerkType ePerk) { throw new NotImplementedException(CAMPAIGN_ISSUE); }
-    public int getPerksBought(PerkType ePerk) { throw new NotImplementedException(CAMPAIGN_ISSUE); }
-    public bool canBuyPerk(CorporationType eCorporation, PerkType ePerk, bool bHire) { throw new NotImplementedException(CAMPAIGN_ISSUE); }
-    public void buyPerk(CorporationType eCorporation, PerkType ePerk, bool bHire) { throw new NotImplementedException(CAMPAIGN_ISSUE); }
-    public void returnPerk(CorporationType eCorporation, PerkType ePerk, bool bHire) { throw new NotImplementedException(CAMPAIGN_ISSUE); }
-    public int calculateIncome(CorporationType eCorporation) { throw new NotImplementedException(CAMPAIGN_ISSUE); }
-    public int calculateSharePrice(Corporation pCorporation) { throw new NotImplementedException(CAMPAIGN_ISSUE); }
-    public int calculateShareValue(Corporation pCorporation) { throw new NotImplementedException(CAMPAIGN_ISSUE); }
-    public int calculatePerkValue(Corporation pCorporation) { throw new NotImplementedException(CAMPAIGN_ISSUE); }
+    // The campaign's rules (the game data has no globals for them).
+    const int MAX_CORPORATIONS_PER_LEVEL = 4;
+    const int MIN_CORPORATIONS_PER_LEVEL = 2;
+    const int START_OPEN_LEVELS = 3;
+    const int FINAL_ROUND_CORPORATIONS = 2;
+    const int START_MONEY = 200000;
+    const int BASE_SHARE_VALUE = 3400000;
+    const int INCOME_PER_COLONIST = 1000;
+    const int PERK_HIRE_COST_PERCENT = 200;
+    const int PERK_POOL_ROLLS = 2;
+    const int AI_LEVEL_POPULATION = 50;
+    const int AI_LEVEL_WINNER_SHARES = 3;
+    const int EVENT_MONEY = 200000;
+
+    static string SaveFileName = "/CampaignSave.bin";
+    static string SaveFileHeader = "CampaignSave";
+
+    static string SaveFilePath
+    {
+        get { return GameFileIO.UserDataPath + SaveFileName; }
+    }
+
+    static IInfos infos()
+    {
+        return AppMain.gApp.infos();
+    }
+
+    int miSeed;
+    System.Random mRandom;
+
+    // Per level (indexed by LevelType).
+    List<LevelState> maeLevelState = new List<LevelState>();
+    List<EventLevelType> maeLevelEvent = new List<EventLevelType>();
+    List<PerkType> maeLevelPerk = new List<PerkType>();
+    List<ResourcePresenceType> maeLevelResourcePresence = new List<ResourcePresenceType>();
+    List<CorporationType> maeLevelWinner = new List<CorporationType>();
+    List<int> maiLevelIncome = new List<int>();
+    List<List<bool>> maabLevelBlackMarket = new List<List<bool>>();
+
+    // The labor pool of this turn (indexed by PerkType): copies on offer and copies the human bought.
+    List<int> maiPerksAvailable = new List<int>();
+    List<int> maiPerksBought = new List<int>();
+
+    // The prices the last missions ended with (indexed by ResourceType).
+    List<int> maiResourcePrice = new List<int>();
+    List<int> maiResourcePriceOffworld = new List<int>();
+
+    System.Random random()
+    {
+        if (mRandom == null)
+        {
+            mRandom = new System.Random(miSeed);
+        }
+        return mRandom;
+    }
+
+    /// <summary>
+    /// True when the campaign save exists, is of this version and the campaign in it is not over.
+    /// The first valid read also makes it the application's campaign when none is loaded.
+    /// </summary>
+    public static bool ValidSaveGame()
+    {
+        MCampaign campaign = Deserialize();
+        if (campaign == null || campaign.meCampaignState == CampaignState.LOST || campaign.meCampaignState == CampaignState.WON)
+        {
+            return false;
+        }
+        if (AppMain.gApp.Campaign == null)
+        {
+            AppMain.gApp.Campaign = campaign;
+        }
+        return true;
+    }
+
+    // One corporation per corporation entry; the human one carries the player's name.
+    public void init(string playerName)
+    {
+        maCorporations.Clear();
+        maTurnResults.Clear();
+        foreach (InfoCorporation pInfo in infos().corporations())
+        {
+            Corporation pCorporation = new Corporation();
+            pCorporation.meID = pInfo.meType;
+            pCorporation.mzName = (pInfo.meType == CorporationType.HUMAN) ? playerName : TextHelpers.TEXT(pInfo.meName);
+            for (PerkType ePerk = 0; ePerk < infos().perksNum(); ePerk++)
+            {
+                pCorporation.maiTempPerkCount.Add(0);
+                pCorporation.maiPermPerkCount.Add(0);
+                pCorporation.maiLevelPerkCount.Add(0);
+                pCorporation.maiLevelPerkTime.Add(0);
+            }
+            maCorporations.Add(pCorporation);
+        }
+    }
+
+    // The human runs the chosen executive; the others get the non-human executives in turn.
+    public void start(ExecutiveType eExecutive, HandicapType eHandicap)
+    {
+        miSeed = Environment.TickCount;
+        mRandom = null;
+        miTurn = 0;
+        meHandicap = eHandicap;
+        meCampaignState = CampaignState.GROWTH_ROUND;
+        meEventTurn = EventTurnType.NONE;
+        mzEventText = string.Empty;
+
+        List<InfoExecutive> aiExecutives = infos().executives().FindAll(e => !e.mbHuman);
+        int iNextExecutive = random().Next(Math.Max(1, aiExecutives.Count));
+        foreach (Corporation pCorporation in maCorporations)
+        {
+            InfoExecutive pExecutive;
+            if (pCorporation.meID == CorporationType.HUMAN || aiExecutives.Count == 0)
+            {
+                pExecutive = infos().executive(eExecutive);
+            }
+            else
+            {
+                pExecutive = aiExecutives[iNextExecutive++ % aiExecutives.Count];
+            }
+            pCorporation.meExecutive = pExecutive.meType;
+            pCorporation.mePersonality = pExecutive.mePersonality;
+            pCorporation.meHandicap = eHandicap;
+            pCorporation.miMoney = START_MONEY + infos().handicap(eHandicap).miMoney;
+            for (int i = 0; i < pCorporation.maiPermPerkCount.Count; i++)
+            {
+                pCorporation.maiPermPerkCount[i] = pExecutive.maiPerkCount[i];
+            }
+        }
+
+        int iNumLevels = (int)infos().levelsNum();
+        maeLevelState = fill(iNumLevels, LevelState.UNOPENED);
+        maeLevelEvent = fill(iNumLevels, EventLevelType.NONE);
+        maeLevelPerk = fill(iNumLevels, PerkType.NONE);
+        maeLevelResourcePresence = fill(iNumLevels, ResourcePresenceType.NONE);
+        maeLevelWinner = fill(iNumLevels, CorporationType.NONE);
+        maiLevelIncome = fill(iNumLevels, 0);
+        maabLevelBlackMarket = new List<List<bool>>();
+        for (int i = 0; i < iNumLevels; i++)
+        {
+            maabLevelBlackMarket.Add(fill((int)infos().blackMarketsNum(), false));
+        }
+        for (int i = 0; i < START_OPEN_LEVELS; i++)
+        {
+            openRandomLevel();
+        }
+
+        maiResourcePrice = infos().resources().ConvertAll(r => r.miMarketPrice);
+        maiResourcePriceOffworld = infos().resources().ConvertAll(r => r.miMarketPrice);
+
+        updateRanks();
+        startTurn();
+        Serialize(false);
+    }
+
+    static List<T> fill<T>(int iCount, T value)
+    {
+        List<T> list = new List<T>();
+        for (int i = 0; i < iCount; i++)
+        {
+            list.Add(value);
+        }
+        return list;
+    }
+
+    // An index picked with the weights as percentages; -1 when the roll passes them all.
+    int rollWeighted(List<int> aiWeights)
+    {
+        int iRoll = random().Next(100);
+        for (int i = 0; i < aiWeights.Count; i++)
+        {
+            iRoll -= aiWeights[i];
+            if (aiWeights[i] > 0 && iRoll < 0)
+            {
+                return i;
+            }
+        }
+        return -1;
+    }
+
+    bool openRandomLevel()
+    {
+        List<LevelType> aeUnopened = new List<LevelType>();
+        for (LevelType eLevel = 0; eLevel < infos().levelsNum(); eLevel++)
+        {
+            if (getLevelState(eLevel) == LevelState.UNOPENED)
+            {
+                aeUnopened.Add(eLevel);
+            }
+        }
+        if (aeUnopened.Count == 0)
+        {
+            return false;
+        }
+        openLevel(aeUnopened[random().Next(aeUnopened.Count)]);
+        return true;
+    }
+
+    // An opened level gets its event, perk, resource presence and black markets.
+    void openLevel(LevelType eLevel)
+    {
+        int iLevel = (int)eLevel;
+        maeLevelState[iLevel] = LevelState.OPENED;
+        maeLevelEvent[iLevel] = (EventLevelType)rollWeighted(infos().eventLevels().ConvertAll(e => e.miAppearanceProb));
+        maeLevelPerk[iLevel] = (PerkType)rollWeighted(infos().perks().ConvertAll(p => p.miLevelRoll));
+        maeLevelResourcePresence[iLevel] = (ResourcePresenceType)random().Next((int)infos().resourcePresencesNum());
+        foreach (InfoBlackMarket pInfo in infos().blackMarkets())
+        {
+            maabLevelBlackMarket[iLevel][pInfo.miType] = random().Next(100) < pInfo.miAppearanceProb;
+        }
+    }
+
+    // A new turn: the AIs take their seats on the opened levels (one seat is left for the human) and
+    // buy from a freshly rolled labor pool.
+    void startTurn()
+    {
+        foreach (Corporation pCorporation in maCorporations)
+        {
+            pCorporation.meCurrentLevel = LevelType.NONE;
+            pCorporation.meHiringPerk = PerkType.NONE;
+        }
+
+        maiPerksAvailable = infos().perks().ConvertAll(p =>
+        {
+            int iCount = p.mbForceAvailable ? 1 : 0;
+            for (int i = 0; i < PERK_POOL_ROLLS; i++)
+            {
+                if (random().Next(100) < p.miAvailableRoll)
+                {
+                    iCount++;
+                }
+            }
+            return iCount;
+        });
+        maiPerksBought = fill((int)infos().perksNum(), 0);
+
+        foreach (Corporation pCorporation in shuffledAI())
+        {
+            List<LevelType> aeLevels = new List<LevelType>();
+            for (LevelType eLevel = 0; eLevel < infos().levelsNum(); eLevel++)
+            {
+                if (getLevelState(eLevel) == LevelState.OPENED && countCorporations(eLevel) < MAX_CORPORATIONS_PER_LEVEL - 1)
+                {
+                    aeLevels.Add(eLevel);
+                }
+            }
+            if (aeLevels.Count > 0)
+            {
+                pCorporation.meCurrentLevel = aeLevels[random().Next(aeLevels.Count)];
+            }
+
+            List<PerkType> aePerks = new List<PerkType>();
+            for (PerkType ePerk = 0; ePerk < infos().perksNum(); ePerk++)
+            {
+                if (maiPerksAvailable[(int)ePerk] > maiPerksBought[(int)ePerk] && pCorporation.miMoney >= getPerkCost(ePerk))
+                {
+                    aePerks.Add(ePerk);
+                }
+            }
+            if (aePerks.Count > 0)
+            {
+                PerkType ePerk = aePerks[random().Next(aePerks.Count)];
+                pCorporation.miMoney -= getPerkCost(ePerk);
+                pCorporation.maiTempPerkCount[(int)ePerk]++;
+                maiPerksAvailable[(int)ePerk]--;
+            }
+        }
+    }
+
+    List<Corporation> shuffledAI()
+    {
+        List<Corporation> aCorporations = maCorporations.FindAll(c => c.meID != CorporationType.HUMAN && !c.mbDead);
+        for (int i = aCorporations.Count - 1; i > 0; i--)
+        {
+            int j = random().Next(i + 1);
+            Corporation pSwap = aCorporations[i];
+            aCorporations[i] = aCorporations[j];
+            aCorporations[j] = pSwap;
+        }
+        return aCorporations;
+    }
+
+    void updateRanks()
+    {
+        List<Corporation> aSorted = new List<Corporation>(maCorporations);
+        aSorted.Sort((a, b) => (a.mbDead != b.mbDead) ? a.mbDead.CompareTo(b.mbDead) : calculateSharePrice(b).CompareTo(calculateSharePrice(a)));
+        for (int i = 0; i < aSorted.Count; i++)
+        {
+            aSorted[i].miRank = i;
+        }
+    }
+
+    // The campaign file: header, version, then the whole campaign. inGame marks a save taken
+    // during a mission, which a resume then loads straight into the game.
+    public void Serialize(bool inGame)
+    {
+        mbWasInTheGame = inGame;
+        // The next seed is drawn now, so a campaign read back goes on with the same rolls.
+        miSeed = random().Next();
+        mRandom = null;
+        try
+        {
+            using (Stream stream = new FileStream(SaveFilePath, FileMode.Create, FileAccess.Write, FileShare.None))
+            using (BinaryWriter writer = new BinaryWriter(stream))
+            {
+                writer.Write(SaveFileHeader);
+                writer.Write(ModPath.VersionPlusModOnly);
+                writer.Write(miSeed);
+                writer.Write(miTurn);
+                writer.Write((int)meCampaignState);
+                writer.Write((int)meHandicap);
+                writer.Write((int)meEventTurn);
+                writer.Write(mzEventText);
+                writer.Write(mbWasInTheGame);
+                writeList(writer, maeLevelState.ConvertAll(e => (int)e));
+                writeList(writer, maeLevelEvent.ConvertAll(e => (int)e));
+                writeList(writer, maeLevelPerk.ConvertAll(e => (int)e));
+                writeList(writer, maeLevelResourcePresence.ConvertAll(e => (int)e));
+                writeList(writer, maeLevelWinner.ConvertAll(e => (int)e));
+                writeList(writer, maiLevelIncome);
+                writer.Write(maabLevelBlackMarket.Count);
+                foreach (List<bool> abBlackMarkets in maabLevelBlackMarket)
+                {
+                    writeList(writer, abBlackMarkets.ConvertAll(b => b ? 1 : 0));
+                }
+                writeList(writer, maiPerksAvailable);
+                writeList(writer, maiPerksBought);
+                writeList(writer, maiResourcePrice);
+                writeList(writer, maiResourcePriceOffworld);
+                writer.Write(maCorporations.Count);
+                foreach (Corporation pCorporation in maCorporations)
+                {
+                    writer.Write(pCorporation.mzName);
+                    writer.Write((int)pCorporation.meID);
+                    writer.Write((int)pCorporation.meExecutive);
+                    writer.Write((int)pCorporation.mePersonality);
+                    writer.Write((int)pCorporation.meHandicap);
+                    writer.Write(pCorporation.miHQs);
+                    writer.Write(pCorporation.miRank);
+                    writer.Write(pCorporation.miMoney);
+                    writer.Write(pCorporation.miDebt);
+                    writer.Write(pCorporation.miStructures);
+                    writer.Write(pCorporation.mbDead);
+                    writer.Write((int)pCorporation.meCurrentLevel);
+                    writer.Write(pCorporation.miNumLevels);
+                    writer.Write((int)pCorporation.meHiringPerk);
+                    writeList(writer, pCorporation.maiTempPerkCount);
+                    writeList(writer, pCorporation.maiPermPerkCount);
+                    writeList(writer, pCorporation.maiLevelPerkCount);
+                    writeList(writer, pCorporation.maiLevelPerkTime);
+                    writer.Write(pCorporation.mdiLevelColonyShares.Count);
+                    foreach (KeyValuePair<LevelType, int> pair in pCorporation.mdiLevelColonyShares)
+                    {
+                        writer.Write((int)pair.Key);
+                        writer.Write(pair.Value);
+                    }
+                }
+                writer.Write(maTurnResults.Count);
+                foreach (TurnResult pTurn in maTurnResults)
+                {
+                    writer.Write(pTurn.mLevelResults.Count);
+                    foreach (LevelResult pResult in pTurn.mLevelResults)
+                    {
+                        writer.Write((int)pResult.meLevel);
+                        writer.Write((int)pResult.meWinner);
+                        writer.Write(pResult.miPopulation);
+                        writeList(writer, pResult.maePlayerIDs.ConvertAll(e => (int)e));
+                        writeList(writer, pResult.maiPlayerColonyShares);
+                        writeList(writer, pResult.maiPlayerProperties);
+                        writeList(writer, pResult.maiPlayerCash);
+                        writeList(writer, pResult.maiPlayerDebt);
+                        writeList(writer, pResult.maiPlayerStrategicAssets);
+                        writeList(writer, pResult.maiMeteorStatus);
+                        writeList(writer, pResult.maiOffworldStatus);
+                    }
+                }
+            }
+        }
+        catch (Exception e)
+        {
+            Debug.LogError("Error while trying to serialize the campaign: " + e.ToString());
+        }
+    }
+
+    static void writeList(BinaryWriter writer, List<int> aiValues)
+    {
+        writer.Write(aiValues.Count);
+        foreach (int iValue in aiValues)
+        {
+            writer.Write(iValue);
+        }
+    }
+
+    static List<int> readList(BinaryReader reader)
+    {
+        int iCount = reader.ReadInt32();
+        List<int> aiValues = new List<int>();
+        for (int i = 0; i < iCount; i++)
+        {
+            aiValues.Add(reader.ReadInt32());
+        }
+        return aiValues;
+    }
+
+    // The campaign in the save, or null when there is none, it is of another version or unreadable.
+    static MCampaign Deserialize()
+    {
+        if (!File.Exists(SaveFilePath))
+        {
+            return null;
+        }
+        try
+        {
+            using (Stream stream = new FileStream(SaveFilePath, FileMode.Open, FileAccess.Read, FileShare.Read))
+            using (BinaryReader reader = new BinaryReader(stream))
+            {
+                if (reader.ReadString() != SaveFileHeader || reader.ReadString() != ModPath.VersionPlusModOnly)
+                {
+                    return null;
+                }
+                MCampaign campaign = new MCampaign();
+                campaign.miSeed = reader.ReadInt32();
+                campaign.miTurn = reader.ReadInt32();
+                campaign.meCampaignState = (CampaignState)reader.ReadInt32();
+                campaign.meHandicap = (HandicapType)reader.ReadInt32();
+                campaign.meEventTurn = (EventTurnType)reader.ReadInt32();
+                campaign.mzEventText = reader.ReadString();
+                campaign.mbWasInTheGame = reader.ReadBoolean();
+                campaign.maeLevelState = readList(reader).ConvertAll(i => (LevelState)i);
+                campaign.maeLevelEvent = readList(reader).ConvertAll(i => (EventLevelType)i);
+                campaign.maeLevelPerk = readList(reader).ConvertAll(i => (PerkType)i);
+                campaign.maeLevelResourcePresence = readList(reader).ConvertAll(i => (ResourcePresenceType)i);
+                campaign.maeLevelWinner = readList(reader).ConvertAll(i => (CorporationType)i);
+                campaign.maiLevelIncome = readList(reader);
+                int iLevels = reader.ReadInt32();
+                for (int i = 0; i < iLevels; i++)
+                {
+                    campaign.maabLevelBlackMarket.Add(readList(reader).ConvertAll(b => b != 0));
+                }
+                campaign.maiPerksAvailable = readList(reader);
+                campaign.maiPerksBought = readList(reader);
+                campaign.maiResourcePrice = readList(reader);
+                campaign.maiResourcePriceOffworld = readList(reader);
+                int iCorporations = reader.ReadInt32();
+                for (int i = 0; i < iCorporations; i++)
+                {
+                    Corporation pCorporation = new Corporation();
+                    pCorporation.mzName = reader.ReadString();
+                    pCorporation.meID = (CorporationType)reader.ReadInt32();
+                    pCorporation.meExecutive = (ExecutiveType)reader.ReadInt32();
+                    pCorporation.mePersonality = (PersonalityType)reader.ReadInt32();
+                    pCorporation.meHandicap = (HandicapType)reader.ReadInt32();
+                    pCorporation.miHQs = reader.ReadInt32();
+                    pCorporation.miRank = reader.ReadInt32();
+                    pCorporation.miMoney = reader.ReadInt32();
+                    pCorporation.miDebt = reader.ReadInt32();
+                    pCorporation.miStructures = reader.ReadInt32();
+                    pCorporation.mbDead = reader.ReadBoolean();
+                    pCorporation.meCurrentLevel = (LevelType)reader.ReadInt32();
+                    pCorporation.miNumLevels = reader.ReadInt32();
+                    pCorporation.meHiringPerk = (PerkType)reader.ReadInt32();
+                    pCorporation.maiTempPerkCount = readList(reader);
+                    pCorporation.maiPermPerkCount = readList(reader);
+                    pCorporation.maiLevelPerkCount = readList(reader);
+                    pCorporation.maiLevelPerkTime = readList(reader);
+                    int iShares = reader.ReadInt32();
+                    for (int j = 0; j < iShares; j++)
+                    {
+                        LevelType eLevel = (LevelType)reader.ReadInt32();
+                        pCorporation.mdiLevelColonyShares[eLevel] = reader.ReadInt32();
+                    }
+                    campaign.maCorporations.Add(pCorporation);
+                }
+                int iTurns = reader.ReadInt32();
+                for (int i = 0; i < iTurns; i++)
+                {
+                    TurnResult pTurn = new TurnResult();
+                    int iResults = reader.ReadInt32();
+                    for (int j = 0; j < iResults; j++)
+                    {
+                        LevelType eLevel = (LevelType)reader.ReadInt32();
+                        CorporationType eWinner = (CorporationType)reader.ReadInt32();
+                        int iPopulation = reader.ReadInt32();
+                        pTurn.mLevelResults.Add(new LevelResult(eLevel, eWinner, iPopulation, readList(reader).ConvertAll(c => (CorporationType)c),
+                            readList(reader), readList(reader), readList(reader), readList(reader), readList(reader), readList(reader), readList(reader)));
+                    }
+                    campaign.maTurnResults.Add(pTurn);
+                }
+                return campaign;
+            }
+        }
+        catch (Exception e)
+        {
+            Debug.LogError("Error while trying to deserialize the campaign: " + e.ToString());
+            return null;
+        }
+    }
+
+    /// <summary>
+    /// Ends the turn after the human's mission: the levels only AIs sat on are decided, every result
+    /// of the turn closes its level and pays its shares, perks hired for the turn run out, ranks are
+    /// taken, the round advances (eliminating the last corporation), new levels open, the next turn's
+    /// seats and labor pool are set, an event is drawn and the campaign is saved.
+    /// </summary>
+    public void doTurn()
+    {
+        while (maTurnResults.Count <= miTurn)
+        {
+            maTurnResults.Add(new TurnResult());
+        }
+        TurnResult pTurn = maTurnResults[miTurn];
+        for (LevelType eLevel = 0; eLevel < infos().levelsNum(); eLevel++)
+        {
+            if (getLevelState(eLevel) == LevelState.OPENED && countCorporations(eLevel) > 0 && !pTurn.mLevelResults.Exists(r => r.meLevel == eLevel))
+            {
+                pTurn.mLevelResults.Add(resolveLevel(eLevel));
+            }
+        }
+
+        List<string> azLines = new List<string>();
+        foreach (Corporation pCorporation in maCorporations)
+        {
+            if (pCorporation.meCurrentLevel == LevelType.NONE)
+            {
+                continue;
+            }
+            pCorporation.miNumLevels++;
+            for (int i = 0; i < pCorporation.maiTempPerkCount.Count; i++)
+            {
+                pCorporation.maiTempPerkCount[i] = 0;
+                if (pCorporation.maiLevelPerkTime[i] > 0 && --pCorporation.maiLevelPerkTime[i] == 0)
+                {
+                    pCorporation.maiLevelPerkCount[i] = 0;
+                }
+            }
+        }
+        foreach (LevelResult pResult in pTurn.mLevelResults)
+        {
+            applyResult(pResult);
+            azLines.Add(TextHelpers.TEXT("TEXT_CAMPAIGN_EVENT_LEVEL_WON", getCorporation(pResult.meWinner).mzName.ToText(), infos().level(pResult.meLevel).meName.ToText()));
+        }
+        if (meCampaignState != CampaignState.FINAL_ROUND)
+        {
+            foreach (Corporation pCorporation in maCorporations)
+            {
+                if (!pCorporation.mbDead)
+                {
+                    pCorporation.miMoney += calculateIncome(pCorporation.meID);
+                }
+            }
+            azLines.Add(TextHelpers.TEXT("TEXT_CAMPAIGN_EVENT_INCOME", Utils.makeMoney(calculateIncome(CorporationType.HUMAN), true).ToText()));
+        }
+        updateRanks();
+
+        switch (meCampaignState)
+        {
+            case CampaignState.GROWTH_ROUND:
+                meCampaignState = CampaignState.ELIMINATION_ROUND;
+                break;
+            case CampaignState.ELIMINATION_ROUND:
+                Corporation pLast = maCorporations.FindAll(c => !c.mbDead).Find(c => c.miRank == maCorporations.Count(d => !d.mbDead) - 1);
+                pLast.mbDead = true;
+                azLines.Add(TextHelpers.TEXT("TEXT_CAMPAIGN_EVENT_ELIMINATED", pLast.mzName.ToText()));
+                updateRanks();
+                if (getHuman().mbDead)
+                {
+                    meCampaignState = CampaignState.LOST;
+                }
+                else if (maCorporations.Count(c => !c.mbDead) <= FINAL_ROUND_CORPORATIONS)
+                {
+                    meCampaignState = CampaignState.FINAL_ROUND;
+                }
+                break;
+            case CampaignState.FINAL_ROUND:
+                meCampaignState = (getHuman().miRank == 0) ? CampaignState.WON : CampaignState.LOST;
+                break;
+        }
+        miTurn++;
+
+        for (LevelType eLevel = 0; eLevel < infos().levelsNum(); eLevel++)
+        {
+            if (getLevelState(eLevel) != LevelState.UNOPENED)
+            {
+                continue;
+            }
+            for (LevelType eOther = 0; eOther < infos().levelsNum(); eOther++)
+            {
+                if (getLevelState(eOther) == LevelState.CLOSED && (infos().level(eLevel).mabAdjacentLevel[(int)eOther] || infos().level(eOther).mabAdjacentLevel[(int)eLevel]))
+                {
+                    openLevel(eLevel);
+                    break;
+                }
+            }
+        }
+        if (!maeLevelState.Contains(LevelState.OPENED) && !openRandomLevel() && meCampaignState < CampaignState.LOST)
+        {
+            // Nothing is left to play: the ranks decide.
+            meCampaignState = (getHuman().miRank == 0) ? CampaignState.WON : CampaignState.LOST;
+        }
+
+        meEventTurn = EventTurnType.NONE;
+        if (meCampaignState < CampaignState.LOST)
+        {
+            startTurn();
+            if (infos().eventTurnsNum() > 0)
+            {
+                meEventTurn = (EventTurnType)random().Next((int)infos().eventTurnsNum());
+            }
+        }
+        mzEventText = string.Join("\n", azLines);
+        Serialize(false);
+    }
+
+    // A level only AIs sat on: the winner is drawn, weighted by share value, and takes the most shares.
+    LevelResult resolveLevel(LevelType eLevel)
+    {
+        List<Corporation> aCorporations = maCorporations.FindAll(c => c.meCurrentLevel == eLevel && !c.mbDead);
+        long lTotal = 0;
+        foreach (Corporation pCorporation in aCorporations)
+        {
+            lTotal += Math.Max(1, calculateShareValue(pCorporation));
+        }
+        long lRoll = (long)(random().NextDouble() * lTotal);
+        Corporation pWinner = aCorporations[aCorporations.Count - 1];
+        foreach (Corporation pCorporation in aCorporations)
+        {
+            lRoll -= Math.Max(1, calculateShareValue(pCorporation));
+            if (lRoll < 0)
+            {
+                pWinner = pCorporation;
+                break;
+            }
+        }
+        List<int> aiNone = new List<int>();
+        return new LevelResult(eLevel, pWinner.meID, AI_LEVEL_POPULATION, aCorporations.ConvertAll(c => c.meID),
+            aCorporations.ConvertAll(c => (c == pWinner) ? AI_LEVEL_WINNER_SHARES : 1), aiNone, aiNone, aiNone, aiNone, aiNone, aiNone);
+    }
+
+    // Closes the level: its winner, its income (by population) shared by colony shares, what each
+    // corporation brought home, the level's perk for the winner and the prices it ended with.
+    void applyResult(LevelResult pResult)
+    {
+        int iLevel = (int)pResult.meLevel;
+        maeLevelState[iLevel] = LevelState.CLOSED;
+        maeLevelWinner[iLevel] = pResult.meWinner;
+        maiLevelIncome[iLevel] = pResult.miPopulation * INCOME_PER_COLONIST;
+        for (int i = 0; i < pResult.maePlayerIDs.Count; i++)
+        {
+            Corporation pCorporation = getCorporation(pResult.maePlayerIDs[i]);
+            if (pCorporation == null)
+            {
+                continue;
+            }
+            pCorporation.mdiLevelColonyShares[pResult.meLevel] = pResult.maiPlayerColonyShares[i];
+            if (i < pResult.maiPlayerCash.Count)
+            {
+                pCorporation.miHQs += pResult.maiPlayerProperties[i];
+                pCorporation.miMoney += pResult.maiPlayerCash[i];
+                pCorporation.miDebt += pResult.maiPlayerDebt[i];
+                pCorporation.miStructures += pResult.maiPlayerStrategicAssets[i];
+            }
+        }
+        PerkType ePerk = maeLevelPerk[iLevel];
+        Corporation pWinner = getCorporation(pResult.meWinner);
+        if (ePerk != PerkType.NONE && pWinner != null)
+        {
+            pWinner.maiLevelPerkCount[(int)ePerk]++;
+            pWinner.maiLevelPerkTime[(int)ePerk] = infos().perk(ePerk).miLevelTime;
+        }
+        if (pResult.maiMeteorStatus.Count == maiResourcePrice.Count)
+        {
+            maiResourcePrice = new List<int>(pResult.maiMeteorStatus);
+            maiResourcePriceOffworld = new List<int>(pResult.maiOffworldStatus);
+        }
+    }
+
+    // Makes sure every corporation has a seat and the human's level has opponents, taken from the
+    // fullest other levels.
+    public void fillLevels()
+    {
+        LevelType eHumanLevel = getHuman().meCurrentLevel;
+        foreach (Corporation pCorporation in shuffledAI())
+        {
+            if (pCorporation.meCurrentLevel != LevelType.NONE)
+            {
+                continue;
+            }
+            LevelType eBest = LevelType.NONE;
+            for (LevelType eLevel = 0; eLevel < infos().levelsNum(); eLevel++)
+            {
+                if (getLevelState(eLevel) == LevelState.OPENED && countCorporations(eLevel) < MAX_CORPORATIONS_PER_LEVEL &&
+                    (eBest == LevelType.NONE || countCorporations(eLevel) < countCorporations(eBest)))
+                {
+                    eBest = eLevel;
+                }
+            }
+            pCorporation.meCurrentLevel = eBest;
+        }
+        while (eHumanLevel != LevelType.NONE && countCorporations(eHumanLevel) < MIN_CORPORATIONS_PER_LEVEL)
+        {
+            Corporation pMove = null;
+            foreach (Corporation pCorporation in maCorporations)
+            {
+                if (!pCorporation.mbDead && pCorporation.meCurrentLevel != eHumanLevel &&
+                    (pMove == null || pMove.meCurrentLevel == LevelType.NONE && pCorporation.meCurrentLevel != LevelType.NONE ||
+                     pCorporation.meCurrentLevel != LevelType.NONE && countCorporations(pCorporation.meCurrentLevel) > countCorporations(pMove.meCurrentLevel)))
+                {
+                    pMove = pCorporation;
+                }
+            }
+            if (pMove == null)
+            {
+                break;
+            }
+            pMove.meCurrentLevel = eHumanLevel;
+        }
+    }
+
+    // The human's answer to the turn's event; the option's effect goes to the corporation.
+    public void doEventTurnOption(EventTurnOptionType eOption, Corporation pCorporation)
+    {
+        if (eOption != EventTurnOptionType.NONE)
+        {
+            switch (infos().eventTurnOption(eOption).mzType)
+            {
+                case "EVENTTURNOPTION_ACCEPT_LOAN":
+                    pCorporation.miMoney += EVENT_MONEY;
+                    pCorporation.miDebt += EVENT_MONEY + EVENT_MONEY / 4;
+                    break;
+                case "EVENTTURNOPTION_INVEST":
+                    pCorporation.miMoney -= EVENT_MONEY;
+                    pCorporation.miStructures += EVENT_MONEY + EVENT_MONEY / 2;
+                    break;
+                case "EVENTTURNOPTION_SELL_STRUCTURES":
+                    pCorporation.miMoney += pCorporation.miStructures / 2;
+                    pCorporation.miStructures -= pCorporation.miStructures / 2;
+                    break;
+            }
+        }
+        meEventTurn = EventTurnType.NONE;
+        updateRanks();
+    }
+
+    public int countCorporations(LevelType eLevel)
+    {
+        return maCorporations.Count(c => !c.mbDead && c.meCurrentLevel == eLevel);
+    }
+
+    // bTestFull: a level whose seats the others have all taken cannot be started.
+    public bool canStartMission(LevelType eLevel, CorporationType eCorporation, bool bTestFull)
+    {
+        if (eLevel == LevelType.NONE || getLevelState(eLevel) != LevelState.OPENED || meCampaignState >= CampaignState.LOST)
+        {
+            return false;
+        }
+        Corporation pCorporation = getCorporation(eCorporation);
+        if (pCorporation == null || pCorporation.mbDead)
+        {
+            return false;
+        }
+        return !bTestFull || maCorporations.Count(c => !c.mbDead && c != pCorporation && c.meCurrentLevel == eLevel) < MAX_CORPORATIONS_PER_LEVEL;
+    }
+
+    public EventLevelType getLevelEvent(LevelType eLevel) { return maeLevelEvent[(int)eLevel]; }
+    public PerkType getLevelPerk(LevelType eLevel) { return maeLevelPerk[(int)eLevel]; }
+    public int getLevelIncome(LevelType eLevel) { return maiLevelIncome[(int)eLevel]; }
+    public ResourcePresenceType getLevelResourcePresence(LevelType eLevel) { return maeLevelResourcePresence[(int)eLevel]; }
+    public LevelState getLevelState(LevelType eLevel) { return maeLevelState[(int)eLevel]; }
+    public CorporationType getLevelWinner(LevelType eLevel) { return maeLevelWinner[(int)eLevel]; }
+    public bool isLevelBlackMarket(LevelType eLevel, BlackMarketType eBlackMarket) { return maabLevelBlackMarket[(int)eLevel][(int)eBlackMarket]; }
+    public int getResourcePrice(ResourceType eResource) { return maiResourcePrice[(int)eResource]; }
+    public int getResourcePriceOffworld(ResourceType eResource) { return maiResourcePriceOffworld[(int)eResource]; }
+
+    // The corporation's part of the level's income, by its colony shares.
+    public int getLevelCorporationIncome(LevelType eLevel, CorporationType eCorporation)
+    {
+        Corporation pCorporation = getCorporation(eCorporation);
+        int iShares;
+        if (pCorporation == null || !pCorporation.mdiLevelColonyShares.TryGetValue(eLevel, out iShares) || iShares <= 0)
+        {
+            return 0;
+        }
+        int iTotal = 0;
+        foreach (Corporation pLoop in maCorporations)
+        {
+            int iLoopShares;
+            if (pLoop.mdiLevelColonyShares.TryGetValue(eLevel, out iLoopShares))
+            {
+                iTotal += iLoopShares;
+            }
+        }
+        return (int)((long)getLevelIncome(eLevel) * iShares / iTotal);
+    }
+
+    // bHire: the cost of hiring the perk for good instead of for the next mission.
+    public int getPerkCost(PerkType ePerk, bool bHire = false)
+    {
+        int iCost = infos().perk(ePerk).miCost;
+        return bHire ? iCost * PERK_HIRE_COST_PERCENT / 100 : iCost;
+    }
+
+    public int getPerksAvailable(PerkType ePerk) { return maiPerksAvailable[(int)ePerk]; }
+    public int getPerksBought(PerkType ePerk) { return maiPerksBought[(int)ePerk]; }
+
+    // One hire for good per turn, and none in the final round.
+    public bool canBuyPerk(CorporationType eCorporation, PerkType ePerk, bool bHire)
+    {
+        Corporation pCorporation = getCorporation(eCorporation);
+        if (pCorporation == null || pCorporation.mbDead || getPerksAvailable(ePerk) <= getPerksBought(ePerk))
+        {
+            return false;
+        }
+        if (bHire && (pCorporation.meHiringPerk != PerkType.NONE || meCampaignState == CampaignState.FINAL_ROUND))
+        {
+            return false;
+        }
+        return pCorporation.miMoney >= getPerkCost(ePerk, bHire);
+    }
+
+    public void buyPerk(CorporationType eCorporation, PerkType ePerk, bool bHire)
+    {
+        if (!canBuyPerk(eCorporation, ePerk, bHire))
+        {
+            return;
+        }
+        Corporation pCorporation = getCorporation(eCorporation);
+        pCorporation.miMoney -= getPerkCost(ePerk, bHire);
+        maiPerksBought[(int)ePerk]++;
+        if (bHire)
+        {
+            pCorporation.maiPermPerkCount[(int)ePerk]++;
+            pCorporation.meHiringPerk = ePerk;
+        }
+        else
+        {
+            pCorporation.maiTempPerkCount[(int)ePerk]++;
+        }
+    }
+
+    // Undoes a purchase of this turn and pays its cost back.
+    public void returnPerk(CorporationType eCorporation, PerkType ePerk, bool bHire)
+    {
+        Corporation pCorporation = getCorporation(eCorporation);
+        List<int> aiCounts = bHire ? pCorporation.maiPermPerkCount : pCorporation.maiTempPerkCount;
+        if (getPerksBought(ePerk) <= 0 || aiCounts[(int)ePerk] <= 0 || (bHire && pCorporation.meHiringPerk != ePerk))
+        {
+            return;
+        }
+        pCorporation.miMoney += getPerkCost(ePerk, bHire);
+        maiPerksBought[(int)ePerk]--;
+        aiCounts[(int)ePerk]--;
+        if (bHire)
+        {
+            pCorporation.meHiringPerk = PerkType.NONE;
+        }
+    }
+
+    // What the corporation's colony shares earn each turn.
+    public int calculateIncome(CorporationType eCorporation)
+    {
+        int iIncome = 0;
+        for (LevelType eLevel = 0; eLevel < infos().levelsNum(); eLevel++)
+        {
+            iIncome += getLevelCorporationIncome(eLevel, eCorporation);
+        }
+        return iIncome;
+    }
+
+    public int calculateSharePrice(Corporation pCorporation)
+    {
+        return Math.Max(calculateShareValue(pCorporation) / 1000, 1000);
+    }
+
+    // Base, HQs, money, structures and labor, less the debt at the handicap's multiplier; the AIs
+    // also get the campaign handicap's stock.
+    public int calculateShareValue(Corporation pCorporation)
+    {
+        long lValue = BASE_SHARE_VALUE;
+        lValue += pCorporation.miHQs;
+        lValue += pCorporation.miMoney;
+        lValue += pCorporation.miStructures;
+        lValue += calculatePerkValue(pCorporation);
+        lValue -= (long)pCorporation.miDebt * infos().handicap(pCorporation.meHandicap).miDebtMultiplier;
+        if (pCorporation.meID != CorporationType.HUMAN)
+        {
+            lValue += infos().handicap(meHandicap).miAICampaignStock;
+        }
+        return (int)Math.Max(int.MinValue, Math.Min(int.MaxValue, lValue));
+    }
+
+    public int calculatePerkValue(Corporation pCorporation)
+    {
+        int iValue = 0;
+        for (PerkType ePerk = 0; ePerk < infos().perksNum(); ePerk++)
+        {
+            iValue += pCorporation.getPerkCount(ePerk) * infos().perk(ePerk).miCost;
+        }
+        return iValue;
+    }
 }

@@ -21,6 +21,7 @@ public class MapClient : IMapClient
 	protected int miMapLatitude;
 	protected List<TerrainInfo> maTerrainInfos = new List<TerrainInfo>();
 	protected List<ITileClient> maTiles = new List<ITileClient>();
+	protected List<float> mafTerrainThickness = new List<float>();
 
 	public MapClient() { }
 
@@ -57,6 +58,18 @@ public class MapClient : IMapClient
 	{
 		SimplifyIO.Data(stream, ref miMapLatitude, "MapLatitude");
 		SimplifyIOGame.TerrainData(stream, ref maTerrainInfos);
+		int iNumThicknesses = mafTerrainThickness.Count;
+		SimplifyIO.Data(stream, ref iNumThicknesses, "NumTerrainThicknesses");
+		if (stream is BinaryReader)
+		{
+			mafTerrainThickness = Enumerable.Repeat(0f, iNumThicknesses).ToList();
+		}
+		for (int i = 0; i < iNumThicknesses; i++)
+		{
+			float fThickness = mafTerrainThickness[i];
+			SimplifyIO.Data(stream, ref fThickness, "TerrainThickness");
+			mafTerrainThickness[i] = fThickness;
+		}
 		if (bLoadSave || bRebuildingServer)
 		{
 			SimplifyIOGame.Data(stream, ref maTiles, mGame, "Tiles", bLoadSave, bRebuildingServer);
@@ -92,9 +105,26 @@ public class MapClient : IMapClient
 	{
 		miMapLatitude = iNewValue;
 	}
+	/// <summary>
+	/// Gives each height layer's face its own thickness, from three quarters to five quarters of
+	/// a height step, drawn from the match's seed.
+	/// </summary>
 	public void randomizeTerrainThicknesses()
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		Random pRandom = new Random(mSettings.miSeed);
+		mafTerrainThickness = Enumerable.Range(0, (int)infos().heightsNum()).Select(i => TileClient.HEIGHT_STEP * (75 + pRandom.Next(51)) / 100f).ToList();
+	}
+	public float getTerrainThickness(HeightType eHeight)
+	{
+		return mafTerrainThickness[(int)eHeight];
+	}
+	/// <summary>
+	/// Height of the top of the layer eHeight, where its tiles stand (TileClient.getHeightOffset):
+	/// the thicknesses only shape the faces of the layers.
+	/// </summary>
+	public float getPlateauHeight(HeightType eHeight)
+	{
+		return TileClient.getHeightOffset(eHeight);
 	}
 
 	public int getMapWidth()

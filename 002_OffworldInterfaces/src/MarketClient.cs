@@ -4,7 +4,8 @@ using System.IO;
 using OffworldInterfaces;
 
 /// <summary>
-/// Client copy of the resource market: the current price of each resource.
+/// Client copy of the resource market: the price of each resource on the colony market and
+/// offworld.
 /// </summary>
 public class MarketClient : IMarketClient
 {
@@ -27,6 +28,7 @@ public class MarketClient : IMarketClient
 	{
 		FIRST = 0,
 		maiPrice,
+		maiOffworldPrice,
 
 		NUM_TYPES
 	}
@@ -61,7 +63,14 @@ public class MarketClient : IMarketClient
 		mseDirtyBits.Clear();
 	}
 
+	/// <summary>
+	/// Price on the colony market in hundredths of money per whole unit.
+	/// </summary>
 	protected List<int> maiPrice = new List<int>();
+	/// <summary>
+	/// Price offworld in money per whole unit, paid for launched resources.
+	/// </summary>
+	protected List<int> maiOffworldPrice = new List<int>();
 
 	void SerializeClient(object stream, bool bAll)
 	{
@@ -69,6 +78,8 @@ public class MarketClient : IMarketClient
 
 		if (isDirty(MarketDirtyType.maiPrice) || bAll)
 			SimplifyIO.Data(stream, ref maiPrice, (int)infos().resourcesNum(), "Price_");
+		if (isDirty(MarketDirtyType.maiOffworldPrice) || bAll)
+			SimplifyIO.Data(stream, ref maiOffworldPrice, (int)infos().resourcesNum(), "OffworldPrice_");
 	}
 
 	public void writeClientValues(BinaryWriter stream, bool bAll)
@@ -80,24 +91,75 @@ public class MarketClient : IMarketClient
 		SerializeClient(stream, bAll);
 	}
 
+	/// <summary>
+	/// Thousandths of a unit that would move a price by its whole value: the market is 25 whole
+	/// units deep per player, so with 4 players one unit traded moves the price by 1%.
+	/// </summary>
+	protected int getMarketDepth()
+	{
+		return 25 * 1000 * (int)gameClient().getNumPlayers();
+	}
+
+	/// <summary>
+	/// The price after iChange thousandths of a unit came onto the market (taken off when
+	/// negative); never below one whole money.
+	/// </summary>
+	protected int priceAfterSupply(int iPrice, int iChange)
+	{
+		long lPrice = (long)iPrice * (getMarketDepth() - iChange) / getMarketDepth();
+		return (int)Math.Max(100, Math.Min(int.MaxValue, lPrice));
+	}
+
+	protected static int wholePrice(int iPrice)
+	{
+		return Math.Max(1, (iPrice + 50) / 100);
+	}
+
 	public int getPrice(ResourceType eResource)
 	{
 		return maiPrice[(int)eResource];
 	}
 	public int getWholePrice(ResourceType eResource)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		return wholePrice(getPrice(eResource));
 	}
 	public int getWholeOffworldPrice(ResourceType eResource)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		return maiOffworldPrice[(int)eResource];
 	}
+	/// <summary>
+	/// What PlayerServer.trade pays for iQuantity whole units: in chunks of up to 10, each at the
+	/// price before the chunk leaves the market.
+	/// </summary>
 	public int calculateBuyCost(ResourceType eResource, int iQuantity)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		int iPrice = getPrice(eResource);
+		int iCost = 0;
+		while (iQuantity > 0)
+		{
+			int iChunk = Math.Min(10, iQuantity);
+			iCost += iChunk * wholePrice(iPrice);
+			iPrice = priceAfterSupply(iPrice, -iChunk * 1000);
+			iQuantity -= iChunk;
+		}
+		return iCost;
 	}
-	public int calculateSellRevenue(ResourceType eResource, int iQuantity, int iMultiplier)
+	/// <summary>
+	/// What selling iQuantity whole units brings: in chunks of up to 10, each paid at the price
+	/// after the chunk came onto the market (as PlayerServer.trade), stopping once the price is
+	/// below iMinPrice (1 for a plain sale; AI_fundResources passes its price floor).
+	/// </summary>
+	public int calculateSellRevenue(ResourceType eResource, int iQuantity, int iMinPrice)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		int iPrice = getPrice(eResource);
+		int iRevenue = 0;
+		while (iQuantity > 0 && wholePrice(iPrice) >= iMinPrice)
+		{
+			int iChunk = Math.Min(10, iQuantity);
+			iPrice = priceAfterSupply(iPrice, iChunk * 1000);
+			iRevenue += iChunk * wholePrice(iPrice);
+			iQuantity -= iChunk;
+		}
+		return iRevenue;
 	}
 }

@@ -1,4 +1,4 @@
-using System;
+using System.Collections.Generic;
 using OffworldInterfaces;
 
 /// <summary>
@@ -11,6 +11,23 @@ public class ModuleServer : ModuleClient, IModuleServer
 
 	public void init(IGameServer pGame, int iID, ModuleType eType, ITileServer pTile)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		mGame = pGame;
+		miID = iID;
+		meType = eType;
+		miTileID = pTile.getID();
+		InfoModule pInfo = infos().module(eType);
+		// A module uses up its demand every turn.
+		maiResourceConsumed = new List<int>(pInfo.maiResourceDemand);
+
+		((TileServer)pTile).setModule(eType, iID);
+		// The colony is public: its modules are revealed, and the reveal spreads from them
+		// (GameServer.doModuleReveal).
+		pTile.makeModuleRevealed();
+
+		pGame.changeModuleCount(eType, 1);
+		pGame.changeMaxPopulation(pInfo.miPopulation);
+		pGame.changeLabor(pInfo.miLabor);
+
+		makeAllDirty();
 	}
 }

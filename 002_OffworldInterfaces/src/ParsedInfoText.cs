@@ -1,4 +1,3 @@
-using System;
 using System.Text;
 using OffworldInterfaces;
 
@@ -8,6 +7,7 @@ using OffworldInterfaces;
 public class ParsedInfoText : ITextVariable
 {
 	private InfoText mInfo;
+	private TextEntry[] maEntries = new TextEntry[(int)LanguageType.NUM_TYPES];
 
 	public ParsedInfoText(InfoText pInfo)
 	{
@@ -28,10 +28,28 @@ public class ParsedInfoText : ITextVariable
 	}
 
 	/// <summary>
-	/// Appends the text of eLanguage in form iForm with the variables put in.
+	/// Appends the text of eLanguage in form iForm with the variables put in ({N} is arguments[N]);
+	/// each language's text is parsed on its first use.
 	/// </summary>
 	public void Evaluate(StringBuilder output, LanguageType eLanguage, int iForm, ITextVariable[] arguments)
 	{
-		throw new NotImplementedException("Game data: Infos, the Info classes, the shipped XML, GameSettings, SimplifyIO and the text layer");
+		if (maEntries[(int)eLanguage] == null)
+		{
+			maEntries[(int)eLanguage] = new TextEntry(Evaluate(eLanguage, iForm));
+		}
+		maEntries[(int)eLanguage].Evaluate(output, eLanguage, iForm, arguments);
+	}
+
+	/// <summary>
+	/// A text used as a variable (an info's name) is one thing, of no set gender.
+	/// </summary>
+	public PluralType GetPluralType(LanguageType eLanguage)
+	{
+		return PluralType.SINGULAR;
+	}
+
+	public GenderType GetGender()
+	{
+		return GenderType.MALE;
 	}
 }

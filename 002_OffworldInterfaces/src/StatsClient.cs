@@ -149,9 +149,33 @@ public class StatsClient : IStatsClient
 		get { return maaiStockPrices; }
 	}
 
+	/// <summary>
+	/// Runs after each update the client takes in: on a new turn it adds the colony price of each
+	/// resource and the share price of each player to the histories, one sample per turn.
+	/// </summary>
 	public void Update()
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		IGameClient pGame = gameClient();
+		if (pGame.marketClient() == null)
+		{
+			return;
+		}
+		if (maaiResourcePrices.Count == 0)
+		{
+			maaiResourcePrices = infos().resources().Select(pResource => new List<int>()).ToList();
+			maaiStockPrices = pGame.getPlayerClientAll().Select(pPlayer => new List<int>()).ToList();
+		}
+		while (maaiResourcePrices[0].Count <= pGame.getTurnCount())
+		{
+			foreach (InfoResource pResource in infos().resources())
+			{
+				maaiResourcePrices[pResource.miType].Add(pGame.marketClient().getPrice(pResource.meType));
+			}
+			foreach (IPlayerClient pPlayer in pGame.getPlayerClientAll())
+			{
+				maaiStockPrices[(int)pPlayer.getPlayer()].Add(pPlayer.getSharePrice());
+			}
+		}
 	}
 
 	public int getStat(StatsType eType, int iSubStat, PlayerType ePlayer, int iIndex)
@@ -159,16 +183,32 @@ public class StatsClient : IStatsClient
 		int iValue;
 		return mStats.TryGetValue(Tuple.Create(eType, iSubStat, ePlayer, iIndex), out iValue) ? iValue : 0;
 	}
+	/// <summary>
+	/// The player's share, in percent, of what all players reached in the same stat.
+	/// </summary>
 	public int getStatPercent(StatsType eType, int iSubStat, PlayerType ePlayer, int iIndex)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		int iTotal = 0;
+		for (PlayerType eLoopPlayer = 0; eLoopPlayer < gameClient().getNumPlayers(); eLoopPlayer++)
+		{
+			iTotal += getStat(eType, iSubStat, eLoopPlayer, iIndex);
+		}
+		return (iTotal == 0) ? 0 : getStat(eType, iSubStat, ePlayer, iIndex) * 100 / iTotal;
 	}
+	/// <summary>
+	/// Resources put into buildings and HQs: what constructions and HQ upgrades consumed.
+	/// </summary>
 	public int getConstructionConsumed(PlayerType ePlayer, ResourceType eResource)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		return getStat(StatsType.RESOURCE, (int)ResourceStatType.CONSTRUCTION_CONSUMED, ePlayer, (int)eResource) + getStat(StatsType.RESOURCE, (int)ResourceStatType.UPGRADE_CONSUMED, ePlayer, (int)eResource);
 	}
 	public int getConstructionConsumedPercent(PlayerType ePlayer, ResourceType eResource)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		int iTotal = 0;
+		for (PlayerType eLoopPlayer = 0; eLoopPlayer < gameClient().getNumPlayers(); eLoopPlayer++)
+		{
+			iTotal += getConstructionConsumed(eLoopPlayer, eResource);
+		}
+		return (iTotal == 0) ? 0 : getConstructionConsumed(ePlayer, eResource) * 100 / iTotal;
 	}
 }

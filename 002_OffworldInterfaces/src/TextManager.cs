@@ -1,5 +1,6 @@
-using System;
+using System.Collections.Generic;
 using System.Text;
+using System.Text.RegularExpressions;
 using OffworldInterfaces;
 
 /// <summary>
@@ -34,11 +35,38 @@ public class TextManager
 	}
 
 	/// <summary>
-	/// Turns the markup of a text into the rich text of the engine's UI.
+	/// Turns the HTML markup the texts are built with (GuiUtils: &lt;br&gt;, &lt;b&gt;, &lt;i&gt;, &lt;img&gt;,
+	/// &lt;span class&gt;, &lt;span style='color:…'&gt;) into the rich text of the engine's UI: a line break,
+	/// bold and italics as they are, &lt;color=…&gt; for a coloured span; images and class spans, which
+	/// rich text cannot show, are left out. Rich text passes through unchanged.
 	/// </summary>
 	public static string ConvertMarkupToUnityUI(string zText)
 	{
-		throw new NotImplementedException("Game data: Infos, the Info classes, the shipped XML, GameSettings, SimplifyIO and the text layer");
+		if (zText == null)
+		{
+			return null;
+		}
+		Stack<string> azSpanEnds = new Stack<string>();
+		return Regex.Replace(zText, @"<(/?)(\w+)([^>]*)>", match =>
+		{
+			switch (match.Groups[2].Value.ToLowerInvariant())
+			{
+				case "br":
+					return "\n";
+				case "img":
+					return string.Empty;
+				case "span":
+					if (match.Groups[1].Length > 0)
+					{
+						return (azSpanEnds.Count > 0) ? azSpanEnds.Pop() : string.Empty;
+					}
+					Match color = Regex.Match(match.Groups[3].Value, @"color\s*:\s*([#\w]+)");
+					azSpanEnds.Push(color.Success ? "</color>" : string.Empty);
+					return color.Success ? ("<color=" + color.Groups[1].Value + ">") : string.Empty;
+				default:
+					return match.Value;
+			}
+		});
 	}
 
 	private TextType findType(string key)

@@ -23,4 +23,14 @@ public class TextVariable : ITextVariable
 	{
 		return mzText;
 	}
+
+	public PluralType GetPluralType(LanguageType eLanguage)
+	{
+		return mePlural;
+	}
+
+	public GenderType GetGender()
+	{
+		return meGender;
+	}
 }

@@ -1,3 +1,4 @@
+using System;
 using OffworldInterfaces;
 
 /// <summary>
@@ -22,5 +23,21 @@ public class TextVariableNumber : ITextVariable
 	public string Evaluate(LanguageType eLanguage, int iForm = 0)
 	{
 		return new TextLanguageInfo(eLanguage).FormatNumber(mfValue, miMinDecimals, miMaxDecimals, meOptions);
+	}
+
+	/// <summary>
+	/// A count takes the plural form its language gives it; a fraction is always plural.
+	/// </summary>
+	public PluralType GetPluralType(LanguageType eLanguage)
+	{
+		return (mfValue == Math.Floor(mfValue)) ? new TextLanguageInfo(eLanguage).GetPluralType((int)mfValue) : PluralType.PLURAL;
+	}
+
+	/// <summary>
+	/// A number has no gender; it reads as the default, MALE.
+	/// </summary>
+	public GenderType GetGender()
+	{
+		return GenderType.MALE;
 	}
 }

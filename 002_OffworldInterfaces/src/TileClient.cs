@@ -17,6 +17,13 @@ public class TileClient : ITileClient
 	/// </summary>
 	protected const int MISSION_SLOTS = 7;
 
+	/// <summary>
+	/// World units between column centres and between row centres, and per height step.
+	/// </summary>
+	public const float TILE_WIDTH = 8.66f;
+	public const float TILE_LENGTH = 7.5f;
+	public const float HEIGHT_STEP = 3f;
+
 	protected IGameClient mGame = null;
 
 	public TileClient() { }
@@ -208,68 +215,170 @@ public class TileClient : ITileClient
 
 	public static int IDFromWorldPosition(Vector3 vPosition, IGameClient pGame)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		IMapClient pMap = pGame.mapClient();
+		// The row and the column in it nearest to the point, then the nearest centre of that cell
+		// and its six neighbours (a hex reaches past its row's band at its corners).
+		int iZ = Mathf.RoundToInt(vPosition.z / TILE_LENGTH) + pMap.getTerrainLength() / 2;
+		int iX = Mathf.RoundToInt(vPosition.x / TILE_WIDTH - (((iZ & 1) == 0) ? 0.5f : 0f)) + pMap.getTerrainWidth() / 2;
+		int iBestX = iX;
+		int iBestZ = iZ;
+		float fBestDistance = Utils.getDistanceSquared2D(vPosition, getTerrainPosition2D(iX, iZ, pMap));
+		for (DirectionType eDirection = 0; eDirection < DirectionType.NUM_TYPES; eDirection++)
+		{
+			int iLoopX = iX + Utils.directionOffsetX(eDirection, iZ);
+			int iLoopZ = iZ + Utils.directionOffsetY(eDirection);
+			float fDistance = Utils.getDistanceSquared2D(vPosition, getTerrainPosition2D(iLoopX, iLoopZ, pMap));
+			if (fDistance < fBestDistance)
+			{
+				iBestX = iLoopX;
+				iBestZ = iLoopZ;
+				fBestDistance = fDistance;
+			}
+		}
+		int iTileX = iBestX - MapClient.TERRAIN_BORDER;
+		int iTileY = iBestZ - MapClient.TERRAIN_BORDER;
+		if (iTileX < 0 || iTileY < 0 || iTileX >= pMap.getMapWidth() || iTileY >= pMap.getMapLength())
+		{
+			return -1;
+		}
+		return iTileY * pMap.getMapWidth() + iTileX;
 	}
 	public static ITileClient TileClientFromWorldPosition(Vector3 vPosition, IGameClient pGame)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		int iID = IDFromWorldPosition(vPosition, pGame);
+		return (iID == -1) ? null : pGame.tileClient(iID);
 	}
 	public static DirectionType GetClosestDirectionType(Vector3 vDirection)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		DirectionType eBestDirection = DirectionType.E;
+		float fBestValue = float.MinValue;
+		for (DirectionType eDirection = 0; eDirection < DirectionType.NUM_TYPES; eDirection++)
+		{
+			Vector3 vOffset = getAdjacentTileOffset(eDirection);
+			float fValue = vOffset.x * vDirection.x + vOffset.z * vDirection.z;
+			if (fValue > fBestValue)
+			{
+				eBestDirection = eDirection;
+				fBestValue = fValue;
+			}
+		}
+		return eBestDirection;
 	}
 	/// <summary>
 	/// Offset in world units from a tile's centre to the centre of its neighbour in eDirection.
 	/// </summary>
 	public static Vector3 getAdjacentTileOffset(DirectionType eDirection)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		// East is 0 degrees and the directions turn 60 degrees each; north (+z) is the next row.
+		float fRadians = directionAngle(eDirection) * Mathf.Deg2Rad;
+		return new Vector3(TILE_WIDTH * Mathf.Cos(fRadians), 0f, TILE_WIDTH * Mathf.Sin(fRadians));
 	}
 	public static Quaternion getEdgeRotation(DirectionType eDirection)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		// A turn about y by -angle takes +x onto the direction (as the map editor turns its crater
+		// chunks from east).
+		return Quaternion.Euler(0f, -directionAngle(eDirection), 0f);
 	}
 	/// <summary>
 	/// World position of a terrain grid entry, its height included.
 	/// </summary>
 	public static Vector3 getTerrainPosition(int iTerrainID, IMapClient pMap)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		Vector3 vPosition = getTerrainPosition2D(pMap.getTerrainInfoX(iTerrainID), pMap.getTerrainInfoY(iTerrainID), pMap);
+		vPosition.y = getHeightOffset(pMap.terrainInfo(iTerrainID).Height);
+		return vPosition;
 	}
 	/// <summary>
 	/// World position of the terrain grid entry (iX, iZ) on the ground plane.
 	/// </summary>
 	public static Vector3 getTerrainPosition2D(int iX, int iZ, IMapClient pMap)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		return getWorldPosition2D(iX, iZ, pMap.getTerrainWidth(), pMap.getTerrainLength());
 	}
 	public static Vector3 getTerrainPosition2D(int iX, int iZ, IGameClient pGame)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		return getWorldPosition2D(iX, iZ, pGame.getTerrainWidth(), pGame.getTerrainHeight());
 	}
 	/// <summary>
 	/// World position of cell (iX, iZ) of a grid iWidth by iLength centred on the origin.
 	/// </summary>
 	public static Vector3 getWorldPosition2D(int iX, int iZ, int iWidth, int iLength)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		// Even rows sit half a column to the right.
+		float fX = (iX - iWidth / 2 + (((iZ & 1) == 0) ? 0.5f : 0f)) * TILE_WIDTH;
+		float fZ = (iZ - iLength / 2) * TILE_LENGTH;
+		return new Vector3(fX, 0f, fZ);
+	}
+
+	/// <summary>
+	/// Height of the ground above the plane: flat ground lies on it, each height step above or
+	/// below moves HEIGHT_STEP.
+	/// </summary>
+	public static float getHeightOffset(HeightType eHeight)
+	{
+		return ((int)eHeight - (int)HeightType.HexFlatGround) * HEIGHT_STEP;
+	}
+
+	static float directionAngle(DirectionType eDirection)
+	{
+		return 60f * Utils.turnsFromDirToDir(eDirection, DirectionType.E);
 	}
 
 	public bool usable()
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		return infos().terrain(getTerrain()).mbUsable;
 	}
 	public bool hasResources()
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		for (ResourceType eResource = 0; eResource < infos().resourcesNum(); eResource++)
+		{
+			if (getResourceLevel(eResource) > ResourceLevelType.NONE)
+			{
+				return true;
+			}
+		}
+		return false;
 	}
 	public bool canMine()
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		// A unit can stand and dig here: open ground, not under an HQ or a colony module.
+		return usable() && !isHQ() && !isModule();
 	}
 	public int countConnections(BuildingType eBuilding, PlayerType ePlayer, bool bIncludeConstructions, bool bRealOwner = false, TeamType eVisibleTeam = TeamType.NONE)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		if (eBuilding == BuildingType.NONE || !infos().building(eBuilding).mbConnections)
+		{
+			return 0;
+		}
+		int iCount = 0;
+		for (DirectionType eDirection = 0; eDirection < DirectionType.NUM_TYPES; eDirection++)
+		{
+			ITileClient pAdjacentTile = gameClient().mapClient().tileClientAdjacent(this, eDirection);
+			if (pAdjacentTile == null)
+			{
+				continue;
+			}
+			// Connections run between tiles of one height (BuildingClient.isConnectionPossible).
+			if ((bRealOwner ? pAdjacentTile.getRealOwner() : pAdjacentTile.getOwner()) != ePlayer || pAdjacentTile.getHeight() != getHeight())
+			{
+				continue;
+			}
+			BuildingType eAdjacentBuilding = BuildingType.NONE;
+			if (pAdjacentTile.isBuilding())
+			{
+				// A team that is shown another building counts what it is shown.
+				eAdjacentBuilding = (eVisibleTeam == TeamType.NONE) ? pAdjacentTile.getBuildingType() : pAdjacentTile.buildingClient().getVisibleType(eVisibleTeam);
+			}
+			else if (bIncludeConstructions && pAdjacentTile.isConstruction())
+			{
+				eAdjacentBuilding = pAdjacentTile.constructionClient().getType();
+			}
+			if (eAdjacentBuilding == eBuilding)
+			{
+				iCount++;
+			}
+		}
+		return iCount;
 	}
 	public int getUnitMissionCount(PlayerType ePlayer, MissionType eMission)
 	{
@@ -277,15 +386,80 @@ public class TileClient : ITileClient
 	}
 	public bool showCorrectBuilding(TeamType eVisibleTeam)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		// Only a wrong-building sabotage hides the true building, and not from its own team or a
+		// team it was revealed to.
+		if (!isWrongBuilding())
+		{
+			return true;
+		}
+		return eVisibleTeam == getTeam() || eVisibleTeam == getRealTeam() || isRevealBuilding(eVisibleTeam);
 	}
 	public bool potentialHQConnection(PlayerType ePlayer)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		// A building here would join ePlayer's network if this tile or a neighbour is an HQ or a
+		// building of that network that reaches an HQ.
+		if (isNetworkConnected(this, ePlayer))
+		{
+			return true;
+		}
+		for (DirectionType eDirection = 0; eDirection < DirectionType.NUM_TYPES; eDirection++)
+		{
+			ITileClient pAdjacentTile = gameClient().mapClient().tileClientAdjacent(this, eDirection);
+			if (pAdjacentTile != null && isNetworkConnected(pAdjacentTile, ePlayer))
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+
+	/// <summary>
+	/// The player whose network of adjacent HQ and building tiles this tile is part of: the HQ's
+	/// owner, or the owner of the tile under a building; NONE for other tiles.
+	/// </summary>
+	public PlayerType getNetworkOwner()
+	{
+		if (isHQ())
+		{
+			IHQClient pHQ = hqClient();
+			return (isClaimed() || pHQ == null) ? getOwner() : pHQ.getOwner();
+		}
+		if (isBuilding())
+		{
+			return getOwner();
+		}
+		return PlayerType.NONE;
+	}
+
+	static bool isNetworkConnected(ITileClient pTile, PlayerType ePlayer)
+	{
+		return pTile.isConnectedToHQ() && ((TileClient)pTile).getNetworkOwner() == ePlayer;
 	}
 	public bool adjacentToHQ(PlayerType ePlayer)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		if (isHQOf(this, ePlayer))
+		{
+			return true;
+		}
+		for (DirectionType eDirection = 0; eDirection < DirectionType.NUM_TYPES; eDirection++)
+		{
+			ITileClient pAdjacentTile = gameClient().mapClient().tileClientAdjacent(this, eDirection);
+			if (pAdjacentTile != null && isHQOf(pAdjacentTile, ePlayer))
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+
+	static bool isHQOf(ITileClient pTile, PlayerType ePlayer)
+	{
+		if (!pTile.isHQ())
+		{
+			return false;
+		}
+		IHQClient pHQ = pTile.hqClient();
+		return pHQ != null && pHQ.getOwner() == ePlayer;
 	}
 
 	public int getID()
@@ -302,7 +476,8 @@ public class TileClient : ITileClient
 	}
 	public Vector3 getWorldPosition()
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		IMapClient pMap = gameClient().mapClient();
+		return getTerrainPosition(pMap.terrainInfoIDGrid(getX() + MapClient.TERRAIN_BORDER, getY() + MapClient.TERRAIN_BORDER), pMap);
 	}
 	public TerrainInfo getTerrainInfo()
 	{
@@ -516,7 +691,8 @@ public class TileClient : ITileClient
 	}
 	public bool isRevealDefendSabotage(TeamType eTeam)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		// The defending team always knows; others once the defence has shown itself.
+		return mbRevealDefendSabotage || (eTeam != TeamType.NONE && eTeam == getTeam());
 	}
 
 	/// <summary>
@@ -524,15 +700,38 @@ public class TileClient : ITileClient
 	/// </summary>
 	public ResourceLevelType getResourceLevel(ResourceType eResource, bool bAdjacentMining = false)
 	{
+		ResourceLevelType eLevel = maeResourceLevel[(int)eResource];
 		if (bAdjacentMining)
 		{
-			throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+			// Adjacent mining reaches the richest deposit of the tile and its neighbours.
+			for (DirectionType eDirection = 0; eDirection < DirectionType.NUM_TYPES; eDirection++)
+			{
+				ITileClient pAdjacentTile = gameClient().mapClient().tileClientAdjacent(this, eDirection);
+				if (pAdjacentTile != null)
+				{
+					ResourceLevelType eAdjacentLevel = pAdjacentTile.getResourceLevel(eResource);
+					if (eAdjacentLevel > eLevel)
+					{
+						eLevel = eAdjacentLevel;
+					}
+				}
+			}
 		}
-		return maeResourceLevel[(int)eResource];
+		return eLevel;
 	}
 	public List<ResourceLevelType> getResourceLevels(out List<bool> abAdjacent, bool bAdjacentMining)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		// The flags mark the resources the tile yields (a level above none), so callers can count
+		// the tiles of a resource.
+		List<ResourceLevelType> aeLevels = new List<ResourceLevelType>();
+		abAdjacent = new List<bool>();
+		for (ResourceType eResource = 0; eResource < infos().resourcesNum(); eResource++)
+		{
+			ResourceLevelType eLevel = getResourceLevel(eResource, bAdjacentMining);
+			aeLevels.Add(eLevel);
+			abAdjacent.Add(eLevel > ResourceLevelType.NONE);
+		}
+		return aeLevels;
 	}
 	public List<ResourceLevelType> getResourceLevels()
 	{

@@ -13,6 +13,11 @@ public class TileServer : TileClient, ITileServer
 	protected int miArea = -1;
 	protected int miTileGroupID = -1;
 	protected List<int> maiHQValue = new List<int>();
+	/// <summary>
+	/// The real owner before the last setOwner; only read by setTakeoverTime in the same action,
+	/// so it is not saved.
+	/// </summary>
+	PlayerType mePreviousRealOwner = PlayerType.NONE;
 
 	public TileServer() { }
 	public TileServer(IGameClient pGame) : base(pGame) { }
@@ -63,35 +68,210 @@ public class TileServer : TileClient, ITileServer
 
 	public void doTurn()
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		if (isClaimBlock())
+		{
+			setClaimBlockTime(getClaimBlockTime() - 1);
+		}
+		if (isTakeover())
+		{
+			setTakeoverTime(getTakeoverTime() - 1);
+			if (!isTakeover())
+			{
+				// The mutiny is over: the tile goes back to its real owner.
+				setOwner(getRealOwner());
+			}
+		}
+		if (isFrozen())
+		{
+			setFrozenTime(getFrozenTime() - 1);
+			if (!isFrozen())
+			{
+				setFrozenSabotage(SabotageType.NONE);
+			}
+		}
+		if (isDouble())
+		{
+			setDoubleTime(getDoubleTime() - 1);
+		}
+		if (isHalf())
+		{
+			setHalfTime(getHalfTime() - 1);
+		}
+		if (isOverload())
+		{
+			setOverloadTime(getOverloadTime() - 1);
+		}
+		if (isVirus())
+		{
+			setVirusTime(getVirusTime() - 1);
+		}
+		if (isDefend())
+		{
+			setDefendTime(getDefendTime() - 1);
+		}
+		if (getDefendSabotage() == SabotageType.NONE)
+		{
+			setRevealDefendSabotage(false);
+		}
 	}
 	public void rebuildTile()
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		// The server-only values do not travel with the client tile: the areas and tile groups are
+		// made again (GameServer.rebuildFromClient), the HQ values by the AI.
+		miArea = -1;
+		miTileGroupID = -1;
+		maiHQValue = Enumerable.Repeat(0, (int)infos().HQsNum()).ToList();
 	}
 	public void updateTileGroup()
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		// The tiles of the old group are grouped again from scratch, with this tile; a seed that
+		// is still in the network collects its whole component, merging any group it meets.
+		List<TileServer> aSeeds = new List<TileServer>();
+		aSeeds.Add(this);
+		TileGroupServer pOldGroup = tileGroupServer();
+		if (pOldGroup != null)
+		{
+			aSeeds.AddRange(pOldGroup.getTiles().Select(iTileID => (TileServer)gameServer().tileServer(iTileID)));
+			dissolveTileGroup(pOldGroup);
+		}
+		foreach (TileServer pSeed in aSeeds)
+		{
+			if (pSeed.miTileGroupID == -1 && pSeed.getNetworkOwner() != PlayerType.NONE)
+			{
+				pSeed.makeTileGroup();
+			}
+		}
+	}
+
+	TileGroupServer tileGroupServer()
+	{
+		return (TileGroupServer)gameServer().tileGroup(miTileGroupID);
+	}
+
+	void dissolveTileGroup(TileGroupServer pGroup)
+	{
+		foreach (int iTileID in pGroup.getTiles())
+		{
+			((TileServer)gameServer().tileServer(iTileID)).miTileGroupID = -1;
+		}
+		gameServer().removeTileGroup(pGroup);
+	}
+
+	/// <summary>
+	/// A new group of this tile and every network tile of the same owner reachable through
+	/// neighbours.
+	/// </summary>
+	void makeTileGroup()
+	{
+		PlayerType eOwner = getNetworkOwner();
+		TileGroupServer pGroup = new TileGroupServer();
+		pGroup.init(gameServer(), gameServer().nextTileGroupID(), eOwner);
+		gameServer().addTileGroup(pGroup);
+
+		Queue<TileServer> aQueue = new Queue<TileServer>();
+		miTileGroupID = pGroup.getID();
+		aQueue.Enqueue(this);
+		while (aQueue.Count > 0)
+		{
+			TileServer pTile = aQueue.Dequeue();
+			pGroup.addTile(pTile);
+			foreach (ITileServer pAdjacent in gameServer().tileServerAdjacentAll(pTile))
+			{
+				TileServer pAdjacentTile = (TileServer)pAdjacent;
+				if (pAdjacentTile.miTileGroupID == pGroup.getID() || pAdjacentTile.getNetworkOwner() != eOwner)
+				{
+					continue;
+				}
+				TileGroupServer pOtherGroup = pAdjacentTile.tileGroupServer();
+				if (pOtherGroup != null)
+				{
+					dissolveTileGroup(pOtherGroup);
+				}
+				pAdjacentTile.miTileGroupID = pGroup.getID();
+				aQueue.Enqueue(pAdjacentTile);
+			}
+		}
 	}
 	public void updateConnectedToHQ()
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		TileGroupServer pGroup = tileGroupServer();
+		// A tile whose network membership changed behind the setters (an HQ or building whose
+		// owner was set after it was put on the tile) is grouped again here.
+		if ((pGroup == null) ? getNetworkOwner() != PlayerType.NONE : pGroup.getOwner() != getNetworkOwner())
+		{
+			updateTileGroup();
+			pGroup = tileGroupServer();
+		}
+		bool bConnected = pGroup != null && pGroup.isConnectedToHQ();
+		if (isConnectedToHQ() != bConnected)
+		{
+			mbConnectedToHQ = bConnected;
+			makeDirty(TileDirtyType.mbConnectedToHQ);
+		}
 	}
 	public bool canHaveModule(ModuleType eModule)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		if (!isFreeForModule(this))
+		{
+			return false;
+		}
+		InfoModule pInfo = infos().module(eModule);
+		for (DirectionType eDirection = 0; eDirection < DirectionType.NUM_TYPES; eDirection++)
+		{
+			if (pInfo.mabFootprint.Count > (int)eDirection && pInfo.mabFootprint[(int)eDirection])
+			{
+				ITileServer pAdjacentTile = gameServer().tileServerAdjacent(this, eDirection);
+				if (pAdjacentTile == null || !isFreeForModule(pAdjacentTile))
+				{
+					return false;
+				}
+			}
+		}
+		return true;
+	}
+
+	static bool isFreeForModule(ITileServer pTile)
+	{
+		return pTile.usable() && pTile.isEmpty() && !pTile.isClaimed() && !pTile.isGeothermal();
 	}
 	public bool canHaveAnyModule()
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		for (ModuleType eModule = 0; eModule < infos().modulesNum(); eModule++)
+		{
+			if (canHaveModule(eModule))
+			{
+				return true;
+			}
+		}
+		return false;
 	}
 	public int countOtherBuildings(BuildingType eBuilding, PlayerType ePlayer = PlayerType.NONE)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		// Buildings and constructions on the neighbours, of eBuilding's type (any type for NONE)
+		// and of ePlayer (anyone's for NONE).
+		int iCount = 0;
+		foreach (ITileServer pAdjacentTile in gameServer().tileServerAdjacentAll(this))
+		{
+			BuildingType eAdjacentBuilding = pAdjacentTile.isBuilding() ? pAdjacentTile.getBuildingType() : (pAdjacentTile.isConstruction() ? pAdjacentTile.constructionClient().getType() : BuildingType.NONE);
+			if (eAdjacentBuilding == BuildingType.NONE)
+			{
+				continue;
+			}
+			if (eBuilding != BuildingType.NONE && eAdjacentBuilding != eBuilding)
+			{
+				continue;
+			}
+			if (ePlayer != PlayerType.NONE && pAdjacentTile.getOwner() != ePlayer)
+			{
+				continue;
+			}
+			iCount++;
+		}
+		return iCount;
 	}
 	public int countAdjacentNotVisible(PlayerType ePlayer)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		return gameServer().tileServerAdjacentAll(this).Count(pAdjacentTile => pAdjacentTile.getVisibility(ePlayer) != VisibilityType.VISIBLE);
 	}
 	public int getTotalUnitMissionCount(MissionType eMission)
 	{
@@ -177,23 +357,101 @@ public class TileServer : TileClient, ITileServer
 	}
 	public void setOwner(PlayerType eNewValue, bool bReveal = false)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		PlayerType eOldValue = getOwner();
+		mePreviousRealOwner = getRealOwner();
+		if (eOldValue != eNewValue)
+		{
+			if (eOldValue != PlayerType.NONE)
+			{
+				((PlayerServer)gameServer().playerServer(eOldValue)).removeTile(this);
+			}
+			meOwner = eNewValue;
+			makeDirty(TileDirtyType.meOwner);
+			if (eNewValue != PlayerType.NONE)
+			{
+				((PlayerServer)gameServer().playerServer(eNewValue)).addTile(this);
+			}
+			// What stands on the tile works for its owner.
+			if (isBuilding())
+			{
+				buildingServer().setOwner(eNewValue);
+			}
+			if (isConstruction())
+			{
+				constructionServer().setOwner(eNewValue);
+			}
+			updateTileGroup();
+		}
+		// A takeover (setTakeoverTime right after) keeps the owner before it as the real owner; a
+		// tile nobody holds has no takeover left.
+		setRealOwner(eNewValue);
+		if (eNewValue == PlayerType.NONE)
+		{
+			setTakeoverTime(0);
+		}
+		if (bReveal && eNewValue != PlayerType.NONE)
+		{
+			setVisibility(eNewValue, VisibilityType.VISIBLE, true);
+		}
+	}
+
+	void setRealOwner(PlayerType eNewValue)
+	{
+		if (getRealOwner() != eNewValue)
+		{
+			meRealOwner = eNewValue;
+			makeDirty(TileDirtyType.meRealOwner);
+		}
 	}
 	public void setVisibility(PlayerType ePlayer, VisibilityType eNewValue, bool bEvent)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		VisibilityType eOldValue = getVisibility(ePlayer);
+		if (eOldValue == eNewValue)
+		{
+			return;
+		}
+		maeVisibility[(int)ePlayer] = eNewValue;
+		makeDirty(TileDirtyType.maeVisibility);
+
+		PlayerServer pPlayer = (PlayerServer)gameServer().playerServer(ePlayer);
+		if (eOldValue == VisibilityType.VISIBLE)
+		{
+			pPlayer.changeVisibleTiles(-1);
+		}
+		if (eNewValue == VisibilityType.VISIBLE)
+		{
+			pPlayer.changeVisibleTiles(1);
+			if (bEvent)
+			{
+				// The player now sees what lies here.
+				for (ResourceType eResource = 0; eResource < infos().resourcesNum(); eResource++)
+				{
+					if (getResourceLevel(eResource) > ResourceLevelType.NONE)
+					{
+						pPlayer.makeResourceDiscovered(eResource, this);
+					}
+				}
+				if (isGeothermal())
+				{
+					pPlayer.makeGeothermalDiscovered(this);
+				}
+			}
+		}
 	}
 	public void setResourceLevel(ResourceType eResource, ResourceLevelType eNewValue)
 	{
-		if (getResourceLevel(eResource) != eNewValue)
+		ResourceLevelType eOldValue = getResourceLevel(eResource);
+		if (eOldValue != eNewValue)
 		{
 			maeResourceLevel[(int)eResource] = eNewValue;
+			gameServer().changeResourceRateCount(eResource, infos().resourceLevel(eNewValue).miRate - infos().resourceLevel(eOldValue).miRate);
 			makeDirty(TileDirtyType.maeResourceLevel);
 		}
 	}
 	public void changeResourceLevel(ResourceType eResource, int iChange)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		int iLevel = Utils.clamp((int)getResourceLevel(eResource) + iChange, (int)ResourceLevelType.NONE, (int)infos().resourceLevelsNum() - 1);
+		setResourceLevel(eResource, (ResourceLevelType)iLevel);
 	}
 	public void setWrongBuilding(bool bNewValue)
 	{
@@ -201,6 +459,11 @@ public class TileServer : TileClient, ITileServer
 		{
 			mbWrongBuilding = bNewValue;
 			makeDirty(TileDirtyType.mbWrongBuilding);
+			// The building picks the decoy others see, or shows itself again.
+			if (isBuilding())
+			{
+				buildingServer().doVisibleType();
+			}
 		}
 	}
 	public void setDefendSabotage(SabotageType eNewValue)
@@ -229,6 +492,12 @@ public class TileServer : TileClient, ITileServer
 	}
 	public void setTakeoverTime(int iNewValue)
 	{
+		// A takeover starts right after setOwner gave the tile to the mutineer: the owner before
+		// stays the real owner, and gets the tile back when the time runs out (doTurn).
+		if (iNewValue > 0 && !isTakeover() && mePreviousRealOwner != PlayerType.NONE && mePreviousRealOwner != getOwner())
+		{
+			setRealOwner(mePreviousRealOwner);
+		}
 		if (getTakeoverTime() != iNewValue)
 		{
 			miTakeoverTime = iNewValue;
@@ -281,6 +550,70 @@ public class TileServer : TileClient, ITileServer
 		{
 			miDefendTime = iNewValue;
 			makeDirty(TileDirtyType.miDefendTime);
+		}
+	}
+	/// <summary>
+	/// The HQ, construction, building and module on the tile are set by those objects (init, kill);
+	/// an HQ or building change regroups the owner's network.
+	/// </summary>
+	public void setHQID(int iNewValue)
+	{
+		if (getHQID() != iNewValue)
+		{
+			miHQID = iNewValue;
+			makeDirty(TileDirtyType.miHQID);
+			updateTileGroup();
+		}
+	}
+	public void setConstructionID(int iNewValue)
+	{
+		if (getConstructionID() != iNewValue)
+		{
+			miConstructionID = iNewValue;
+			makeDirty(TileDirtyType.miConstructionID);
+		}
+	}
+	public void setBuildingID(int iNewValue)
+	{
+		if (getBuildingID() != iNewValue)
+		{
+			miBuildingID = iNewValue;
+			makeDirty(TileDirtyType.miBuildingID);
+			updateTileGroup();
+		}
+	}
+	public void setModule(ModuleType eType, int iID)
+	{
+		if (getModuleID() != iID)
+		{
+			miModuleID = iID;
+			makeDirty(TileDirtyType.miModuleID);
+		}
+		if (getModule() != eType)
+		{
+			meModule = eType;
+			makeDirty(TileDirtyType.meModule);
+		}
+	}
+	public void changeUnitMissionCount(PlayerType ePlayer, MissionType eMission, int iChange)
+	{
+		if (iChange != 0)
+		{
+			maaiUnitMissionCount[(int)ePlayer][(int)eMission] += (sbyte)iChange;
+			makeDirty(TileDirtyType.maaiUnitMissionCount);
+		}
+	}
+	void setClaimBlockTime(int iNewValue)
+	{
+		if (getClaimBlockTime() != iNewValue)
+		{
+			miClaimBlockTime = iNewValue;
+			makeDirty(TileDirtyType.miClaimBlockTime);
+		}
+		if (iNewValue == 0 && getClaimBlockPlayer() != PlayerType.NONE)
+		{
+			meClaimBlockPlayer = PlayerType.NONE;
+			makeDirty(TileDirtyType.meClaimBlockPlayer);
 		}
 	}
 }

@@ -113,13 +113,45 @@ public class UnitClient : IUnitClient
 		SerializeClient(stream, bAll);
 	}
 
+	/// <summary>
+	/// Drawn for its own team, and for another team while some player of that team sees the tile
+	/// the unit is on.
+	/// </summary>
 	public bool shouldRender(TeamType eVisibleTeam)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		if (getTeam() == eVisibleTeam)
+		{
+			return true;
+		}
+
+		foreach (IPlayerClient pPlayer in gameClient().getPlayerClientAll())
+		{
+			if (pPlayer.getTeam() == eVisibleTeam && tileClient().getVisibility(pPlayer.getPlayer()) == VisibilityType.VISIBLE)
+			{
+				return true;
+			}
+		}
+
+		return false;
 	}
+	/// <summary>
+	/// Known to its own team always, to others while they see the tile it is on or the tile it is
+	/// heading for.
+	/// </summary>
 	public bool isRevealed(PlayerType ePlayer)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		if (gameClient().playerClient(ePlayer).getTeam() == getTeam())
+		{
+			return true;
+		}
+
+		if (tileClient().getVisibility(ePlayer) == VisibilityType.VISIBLE)
+		{
+			return true;
+		}
+
+		ITileClient pTarget = tileTargetBase();
+		return pTarget != null && pTarget.getVisibility(ePlayer) == VisibilityType.VISIBLE;
 	}
 
 	public int getID()
@@ -142,9 +174,12 @@ public class UnitClient : IUnitClient
 	{
 		return ownerClient().getTeam();
 	}
+	/// <summary>
+	/// Units move from tile to tile, so a unit stands at the centre of its current tile.
+	/// </summary>
 	public Vector3 getWorldPosition()
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		return tileClient().getWorldPosition();
 	}
 	public ITileClient tileClient()
 	{

@@ -127,32 +127,70 @@ public static class Utils
 
 	public static int maxStepDistance(IGameClient pGame)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		return ((GameClient)pGame).getMaxStepDistance();
 	}
 
 	public static bool isGameReady()
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		// Ready once the first update (or a load) has made the client and then its renderer.
+		AppMain pApp = AppMain.gApp;
+		return pApp != null && pApp.gameClient() != null && pApp.GameRenderer != null;
 	}
 
 	public static int getSecondsFromTurns(int iTurns, IGameClient pGame)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		// A turn lasts the speed's skipped updates of 50 ticks each; paused, the speed to come back to counts.
+		GameSpeedType eSpeed = pGame.getGameSpeed();
+		if (eSpeed == GameSpeedType.NONE)
+		{
+			eSpeed = (pGame.getPrevGameSpeed() != GameSpeedType.NONE) ? pGame.getPrevGameSpeed() : pGame.gameSettings().meGameSpeed;
+		}
+		return iTurns * pGame.infos().gameSpeed(eSpeed).miSkipUpdates * 50 / GameClient.TimeToTicks;
 	}
 
 	public static int GetSecondsUntilAuction(IGameClient pGame)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		// Turns left in the current hour, then whole hours until an hour that holds an auction.
+		IInfos pInfos = pGame.infos();
+		int iMinutesPerTurn = pInfos.Globals.MINUTES_PER_TURN;
+		int iTurns = Math.Max(0, pInfos.hour(pGame.getHour()).miMinutes - pGame.getMinutes()) / iMinutesPerTurn;
+		HourType eHour = pGame.getHour();
+		for (int i = 0; i < (int)pInfos.hoursNum(); i++)
+		{
+			eHour = (HourType)(((int)eHour + 1) % (int)pInfos.hoursNum());
+			if (pInfos.hour(eHour).mbAuction)
+			{
+				break;
+			}
+			iTurns += pInfos.hour(eHour).miMinutes / iMinutesPerTurn;
+		}
+		return getSecondsFromTurns(iTurns, pGame);
 	}
 
 	public static bool isResourceShared(ResourceType eResource)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		// Shared for the active player when a living teammate shares it, or the player does.
+		IPlayerClient pPlayer = AppMain.gApp.activePlayerClient();
+		if (!AppMain.gApp.gameClient().isTeamGame())
+		{
+			return false;
+		}
+		return pPlayer.getAliveTeammatesAll().Any(pTeammate => pTeammate.isTeamShareResource(eResource));
 	}
 
 	public static int getTeamResourceRate(ResourceType eResource)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		// The active player's rate plus each living teammate's when either side shares the resource.
+		IPlayerClient pPlayer = AppMain.gApp.activePlayerClient();
+		int iRate = pPlayer.getResourceRate(eResource);
+		foreach (IPlayerClient pTeammate in pPlayer.getAliveTeammatesAll())
+		{
+			if (pTeammate != pPlayer && (pTeammate.isTeamShareResource(eResource) || pPlayer.isTeamShareResource(eResource)))
+			{
+				iRate += pTeammate.getResourceRate(eResource);
+			}
+		}
+		return iRate;
 	}
 
 	/// <summary>
@@ -196,32 +234,62 @@ public static class Utils
 
 	public static bool isBuildingPowerEffectedByWind(BuildingType eBuilding)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		// A generator that takes nothing in draws its power from the site: wind and height change it.
+		return buildingGeneratesPower(eBuilding) && !isBuildingInputAny(eBuilding) && !isBuildingMiningAny(eBuilding);
 	}
 
 	public static bool isBuildingEffectedByHeight(BuildingType eBuilding)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		return isBuildingPowerEffectedByWind(eBuilding);
 	}
 
 	public static bool buildingGeneratesPower(BuildingType eBuilding)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		return infos().building(eBuilding).maiResourceOutput[(int)infos().Globals.ENERGY_RESOURCE] > 0;
 	}
 
 	public static bool isBuildingBeingResupplied(IBuildingClient pBuilding, ResourceType eResource, IGameClient pGame)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		// A unit of the owner is on its way to the building's tile carrying the resource.
+		foreach (IUnitClient pUnit in pGame.getUnitDictionary().Values)
+		{
+			if (pUnit.getOwner() == pBuilding.getOwner() && pUnit.getCargoResource() == eResource && pUnit.hasCargoAny())
+			{
+				ITileClient pTarget = pUnit.tileTargetBase();
+				if (pTarget != null && pTarget.getID() == pBuilding.getTileID())
+				{
+					return true;
+				}
+			}
+		}
+		return false;
 	}
 
 	public static int getBuildingOutputDelta(BuildingType eBuilding, ResourceType eResource, ITileClient pTile, PlayerType ePlayer)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		// The output the building would add on the tile, over what the tile's building gives now.
+		IGameClient pGame = AppMain.gApp.gameClient();
+		int iConnections = pTile.countConnections(eBuilding, ePlayer, true);
+		int iDelta = pGame.resourceOutput(eBuilding, eResource, pTile, ePlayer, iConnections, true);
+		if (pTile.isBuilding() && pTile.getOwner() == ePlayer)
+		{
+			iDelta -= pGame.resourceOutput(pTile.getBuildingType(), eResource, pTile, ePlayer, pTile.countConnections(pTile.getBuildingType(), ePlayer, true), true);
+		}
+		return iDelta;
 	}
 
 	public static int getBuildingMiningDelta(BuildingType eBuilding, ResourceType eResource, ITileClient pTile, PlayerType ePlayer)
 	{
-		throw new NotImplementedException("The simulation: GameClient, PlayerServer's first part, the tile/map/unit/building/market classes, GameAction, TerrainGenerator");
+		IGameClient pGame = AppMain.gApp.gameClient();
+		IInfos pInfos = pGame.infos();
+		int iConnections = pTile.countConnections(eBuilding, ePlayer, true);
+		int iDelta = pGame.resourceMiningTile(eBuilding, eResource, pTile, ePlayer, pInfos.building(eBuilding).maiResourceMining[(int)eResource], iConnections, true);
+		if (pTile.isBuilding() && pTile.getOwner() == ePlayer)
+		{
+			BuildingType eOld = pTile.getBuildingType();
+			iDelta -= pGame.resourceMiningTile(eOld, eResource, pTile, ePlayer, pInfos.building(eOld).maiResourceMining[(int)eResource], pTile.countConnections(eOld, ePlayer, true), true);
+		}
+		return iDelta;
 	}
 
 	/// <summary>
@@ -233,35 +301,56 @@ public static class Utils
 	}
 
 	/// <summary>
-	/// Money as the texts show it.
+	/// Money as the texts show it, thousands grouped: bShowSign puts "+" before a gain, bShort
+	/// writes thousands and millions with one decimal ("12.5k", "1.2M"), bCurrency puts "$" before
+	/// the digits. A loss always has its "-": makeMoney(-12500, false, true, true) is "-$12.5k".
 	/// </summary>
 	public static string makeMoney(int iValue, bool bShowSign = false, bool bShort = false, bool bCurrency = false)
 	{
-		throw new NotImplementedException("Game data: Infos, the Info classes, the shipped XML, GameSettings, SimplifyIO and the text layer");
+		double fValue = iValue;
+		string zSuffix = string.Empty;
+		if (bShort && Math.Abs(iValue) >= 1000000)
+		{
+			fValue = iValue / 1000000.0;
+			zSuffix = "M";
+		}
+		else if (bShort && Math.Abs(iValue) >= 1000)
+		{
+			fValue = iValue / 1000.0;
+			zSuffix = "k";
+		}
+		NumberFormatOptions eOptions = NumberFormatOptions.SHOW_THOUSAND | (bShowSign ? NumberFormatOptions.SHOW_SIGN : NumberFormatOptions.NONE) | (bCurrency ? NumberFormatOptions.SHOW_CURRENCY : NumberFormatOptions.NONE);
+		return TextManager.CurrentLanguageInfo.FormatNumber(fValue, 0, (zSuffix.Length > 0) ? 1 : 0, eOptions) + zSuffix;
 	}
 
 	/// <summary>
-	/// A resource rate as the texts show it.
+	/// A resource rate (thousandths of a unit per turn) as the texts show it, in units with its
+	/// sign: 1500 reads "+1.5", -250 "-0.25", 0 "0.0".
 	/// </summary>
 	public static string getRateString(int iRate)
 	{
-		throw new NotImplementedException("Game data: Infos, the Info classes, the shipped XML, GameSettings, SimplifyIO and the text layer");
+		return TextManager.CurrentLanguageInfo.FormatNumber(iRate / 1000.0, 1, 2, NumberFormatOptions.SHOW_SIGN);
 	}
 
 	/// <summary>
-	/// A share price as the texts show it.
+	/// A share price (thousandths of money per share, PlayerClient.getBuySharePrice) as the texts
+	/// show it, without a currency sign: 20500 reads "20.50", or "21" without bDecimals.
 	/// </summary>
-	public static string getShareString(int iPrice, bool bShowCurrency = true)
+	public static string getShareString(int iPrice, bool bDecimals = true)
 	{
-		throw new NotImplementedException("Game data: Infos, the Info classes, the shipped XML, GameSettings, SimplifyIO and the text layer");
+		return TextManager.CurrentLanguageInfo.FormatNumber(iPrice / 1000.0, bDecimals ? 2 : 0, bDecimals ? 2 : 0, NumberFormatOptions.SHOW_THOUSAND);
 	}
 
 	/// <summary>
-	/// The number with its ordinal ending in the current language.
+	/// The number with its English ordinal ending (the texts are English): 1st, 2nd, 3rd, 4th,
+	/// 11th, 12th, 13th, 21st.
 	/// </summary>
 	public static string AddOrdinal(int iValue)
 	{
-		throw new NotImplementedException("Game data: Infos, the Info classes, the shipped XML, GameSettings, SimplifyIO and the text layer");
+		int iLast = Math.Abs(iValue) % 10;
+		bool bTeen = (Math.Abs(iValue) % 100) / 10 == 1;
+		string zEnding = (bTeen || iLast == 0 || iLast > 3) ? "th" : (iLast == 1) ? "st" : (iLast == 2) ? "nd" : "rd";
+		return iValue + zEnding;
 	}
 
 	/// <summary>

@@ -2,15 +2,16 @@ using UnityEngine;
 
 /// <summary>
 /// Applies the window size and full-screen mode the options ask for. A request is applied on the
-/// next Update; UpdateResolution re-applies the last one (the game calls it when it regains
-/// focus).
+/// next Update, which also keeps the options' stored resolution in step with what was applied (the
+/// options screen changes the window only through here). UpdateResolution re-applies the options'
+/// resolution; the game calls it when it gains focus, which is also how the loaded options take
+/// effect at start.
 /// </summary>
 public class WindowManager
 {
     int miWidth;
     int miHeight;
     bool mbFullScreen;
-    bool mbRequested;
     bool mbPending;
 
     public WindowManager()
@@ -22,13 +23,16 @@ public class WindowManager
         miWidth = width;
         miHeight = height;
         mbFullScreen = fullScreen;
-        mbRequested = true;
         mbPending = true;
     }
 
     public void UpdateResolution()
     {
-        mbPending = mbRequested;
+        OptionsSave options = AppMain.gApp.GameOptions;
+        if (options != null)
+        {
+            SetResolution(options.resolutionWidth, options.resolutionHeight, options.fullscreen);
+        }
     }
 
     public void Update()
@@ -37,6 +41,14 @@ public class WindowManager
         {
             mbPending = false;
             Screen.SetResolution(miWidth, miHeight, mbFullScreen);
+
+            OptionsSave options = AppMain.gApp.GameOptions;
+            if (options != null)
+            {
+                options.resolutionWidth = miWidth;
+                options.resolutionHeight = miHeight;
+                options.fullscreen = mbFullScreen;
+            }
         }
     }
 }

@@ -17,11 +17,6 @@ namespace OffworldInterfaces
 			return (iValue == 1) ? PluralType.SINGULAR : PluralType.PLURAL;
 		}
 
-		public string FormatNumber(int iValue, int iDecimals, int iDigits, NumberFormatOptions eOptions)
-		{
-			throw new System.NotImplementedException("Game data: Infos, the Info classes, the shipped XML, GameSettings, SimplifyIO and the text layer");
-		}
-
 	    public override void ReadData(XmlNode node, IInfos infos)
 		{
 			infos.readType(node, "Name", ref meName);

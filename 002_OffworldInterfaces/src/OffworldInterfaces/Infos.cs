@@ -10,7 +10,8 @@ namespace OffworldInterfaces
 
 	/// <summary>
 	/// The game data. Each list is read from the XML file Data/&lt;list&gt; (Root/Entry elements, through
-	/// ModPath, so a mod's copy replaces the shipped one). Loading runs in two passes: first the
+	/// ModPath): the shipped file, then the set mod's file of that name over it, whose entries replace
+	/// the shipped entries of the same zType and add the others. Loading runs in two passes: first the
 	/// names (zType) of every list, which gives each entry its index and fills one name table shared
 	/// by all lists, then each entry's fields, so an entry may name entries of any list and size its
 	/// per-type tables by any list's count.
@@ -182,16 +183,28 @@ namespace OffworldInterfaces
 			mGlobalsIntTypes.Clear();
 			mGlobalsStringTypes.Clear();
 			mGlobalsTypeTypes.Clear();
+			List<XmlNodeList> addedEntries = new List<XmlNodeList>();
 			foreach (XmlDataListItemBase list in mLists)
 			{
-				XmlNodeList nodes = openModdableXML("Data/" + list.GetFileName()).SelectNodes("Root/Entry");
+				XmlNodeList nodes = ModPath.openDefaultXML("Data/" + list.GetFileName()).SelectNodes("Root/Entry");
+				XmlDocument modded = ModPath.openModdedXML("Data/" + list.GetFileName());
+				XmlNodeList addedNodes = (modded != null) ? modded.SelectNodes("Root/Entry") : null;
 				list.ClearTypes();
 				list.ReadTypes(nodes, false, removedTypes);
+				if (addedNodes != null)
+				{
+					list.ReadTypes(addedNodes, true, removedTypes);
+				}
 				entries.Add(nodes);
+				addedEntries.Add(addedNodes);
 			}
 			for (int i = 0; i < mLists.Count; i++)
 			{
 				mLists[i].ReadData(entries[i], this, false, removedTypes);
+				if (addedEntries[i] != null)
+				{
+					mLists[i].ReadData(addedEntries[i], this, true, removedTypes);
+				}
 			}
 
 			mGlobals = new InfoGlobals();

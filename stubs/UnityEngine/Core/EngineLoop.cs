@@ -15,6 +15,8 @@
 //   EngineLoop.CreatePrefab(string) a GameObject kept out of the scene (an asset): no lifecycle, not found by
 //       Find, survives LoadLevel; Instantiate makes live copies.
 //   OnApplicationFocus(true) goes once to the started behaviours in the first frame.
+//   EngineLoop.Reset()              a fresh engine for another start in the same process: destroys what is alive in
+//       the scene (OnDisable/OnDestroy), empties the scene table, clears time, input and the quit flags.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -69,6 +71,30 @@ namespace UnityEngine
 		{
 			if (!sSceneBuilders.ContainsKey(name)) sSceneNames.Add(name);
 			sSceneBuilders[name] = build;
+		}
+
+		public static void Reset()
+		{
+			foreach (Transform root in sRootObjects.ToArray())
+				if (Object.IsAlive(root)) DestroyNow(root.gameObject);
+			sRootObjects.Clear();
+			sBehaviours.Clear();
+			sPendingStart.Clear();
+			sCoroutines.Clear();
+			sDestroyQueue.Clear();
+			sPendingLoads.Clear();
+			sSceneNames.Clear();
+			sSceneBuilders.Clear();
+			sSuspendActivation = 0;
+			sPhase = Phase.Outside;
+			sFocusSent = false;
+			sLoadedLevelName = string.Empty;
+			sLoadedLevel = -1;
+			FrameTime = 1f / 60f;
+			IsQuitting = false;
+			HasQuit = false;
+			Time.Reset();
+			Input.Reset();
 		}
 
 		public static GameObject CreatePrefab(string name)

@@ -35,6 +35,15 @@ namespace UnityEngine
 		public static void SetAxis(string axisName, float value) { sAxes[axisName] = value; }
 		public static void SetInputString(string text) { sInputString = text ?? string.Empty; }
 
+		// nothing held, for another start in the same process (EngineLoop.Reset)
+		internal static void Reset()
+		{
+			sHeld.Clear();
+			EndFrame();
+			sAxes.Clear();
+			sMousePosition = Vector3.zero;
+		}
+
 		internal static void EndFrame()
 		{
 			sDown.Clear();

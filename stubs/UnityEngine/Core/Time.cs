@@ -49,5 +49,17 @@ namespace UnityEngine
 		}
 
 		internal static void EndFixedSteps() { sInFixedStep = false; }
+
+		// a fresh clock for another start in the same process (EngineLoop.Reset)
+		internal static void Reset()
+		{
+			sTime = sUnscaledTime = sFixedTime = 0;
+			sDeltaTime = sUnscaledDeltaTime = 0f;
+			sInFixedStep = false;
+			sTimeScale = 1f;
+			fixedDeltaTime = 0.02f;
+			maximumDeltaTime = 0.333333343f;
+			frameCount = 0;
+		}
 	}
 }

@@ -266,7 +266,8 @@ namespace UnityEngine
 			t.mLocalScale = mLocalScale;
 			t.mParent = mParent;
 			List<Transform> siblings = SiblingList;
-			siblings[siblings.IndexOf(this)] = t;
+			int sibling = siblings.IndexOf(this);
+			if (sibling >= 0) siblings[sibling] = t;	// an asset's root is in no sibling list
 			foreach (Transform c in mChildren) { c.mParent = t; t.mChildren.Add(c); }
 			mChildren.Clear();
 			mParent = null;

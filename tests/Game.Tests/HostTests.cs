@@ -1,0 +1,161 @@
+using System;
+using System.IO;
+using Host;
+using OffworldInterfaces;
+using Steamworks;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+
+// The start (host/) as the README runs it: the host's options and scene table, then the player loop. Each test is a
+// fresh start in this process (EngineLoop.Reset) on the one user-data folder GameFileIO keeps for the process.
+public class HostTests
+{
+	const uint APP_ID = 480;	// the app SteamManager names
+
+	static string UserData(string file) { return Path.Combine(GameFileIO.UserDataPath, file); }
+
+	static void EmptyUserData()
+	{
+		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "host-tests-" + Environment.ProcessId);
+		if (Directory.Exists(GameFileIO.UserDataPath)) Directory.Delete(GameFileIO.UserDataPath, true);
+		Directory.CreateDirectory(GameFileIO.UserDataPath);
+	}
+
+	// A fresh start as a new process would make it; the user-data folder emptied unless the test carries on from the last start.
+	static int Start(bool keepUserData, params string[] options)
+	{
+		EngineLoop.Reset();
+		SteamStandIn.HubFolder = null;
+		MainScreenListener.screenIndex = MainScreenListener.MenuScreen.Splash;	// the menu a new process opens on
+		if (!keepUserData) EmptyUserData();
+		string[] args = new string[options.Length + 2];
+		args[0] = "--data";
+		args[1] = GameFileIO.UserDataPath;
+		options.CopyTo(args, 2);
+		return Program.Start(args);
+	}
+
+	// Behind the checks: this test's own account owns the app, and the renderer has a factory from the stand-in's test entry.
+	static void BehindTheChecks()
+	{
+		SteamStandIn.SetAppOwnedForTest(APP_ID, true);
+		RendererStandIn.GiveFactory();
+	}
+
+	// Frames until done; the main camera's page plays its part (the stand-in runs no page script): guiLoaded once loaded.
+	static bool RunUntil(Func<bool> done, int maxFrames)
+	{
+		for (int i = 0; i < maxFrames && !EngineLoop.HasQuit; i++)
+		{
+			if (done()) return true;
+			EngineLoop.RunFrame();
+			LansaNixView page = Camera.main == null ? null : Camera.main.GetComponent<LansaNixView>();
+			if (page != null && page.View != null && page.View.GetId() != sLoadedPage)
+			{
+				sLoadedPage = page.View.GetId();
+				RendererStandIn.CallBound(sLoadedPage, "guiLoaded", "[]");
+			}
+		}
+		return done();
+	}
+
+	static uint sLoadedPage;
+
+	static IGameClient Client { get { return AppMain.gApp == null ? null : AppMain.gApp.gameClient(); } }
+
+	// A default skirmish from the MainGame scene, run until its turn has advanced past `turns`.
+	static IGameClient PlaySkirmish(int turns)
+	{
+		BehindTheChecks();
+		Start(false, "--scene", "MainGame");
+		Assert.True(RunUntil(() => Client != null, 600));
+		Assert.NotNull(AppMain.gApp.gameServer());
+		IGameClient client = Client;
+		Assert.True(RunUntil(() => client.getTurnCount() > turns, 20000));
+		return client;
+	}
+
+	// Leaving mid-way, as the game menu's exit does; returns the turn the save was written at.
+	static int LeaveGame(IGameClient client)
+	{
+		AppMain.gApp.setExitCurrentGame(true);
+		Assert.True(RunUntil(() => Client == null, 60));
+		return client.getTurnCount();
+	}
+
+	[Fact]
+	public void PlainStartBootsAndQuitsAtTheSteamCheck()
+	{
+		SteamStandIn.SetAppOwnedForTest(APP_ID, false);
+		RendererStandIn.TakeFactory();
+		EngineLoop.Reset();
+		EmptyUserData();
+
+		Assert.Equal(0, Program.Main(new[] { "--data", GameFileIO.UserDataPath, "--frames", "600" }));
+
+		Assert.True(EngineLoop.HasQuit);
+		Assert.Equal(1, Time.frameCount);
+		Assert.Null(AppMain.gApp);
+		string log = File.ReadAllText(UserData("Logs/output.txt"));
+		Assert.Contains("AppMain Started...", log);
+		Assert.Contains("LansaNix: the renderer was not initialised (License key refused)", log);
+		Assert.True(File.Exists(UserData("OptionsSave.xml")));
+	}
+
+	[Fact]
+	public void MainMenuIsReachedBehindTheChecks()
+	{
+		BehindTheChecks();
+		Start(false);
+
+		Assert.True(RunUntil(() => UnityEngine.Object.FindObjectOfType<StartScreenListener>() != null, 600));
+		StartScreenListener menu = UnityEngine.Object.FindObjectOfType<StartScreenListener>();
+		Assert.Equal(6, menu.buttonStack.GetComponentsInChildren<TextButton>().Length);
+		Assert.True(AppMain.gApp.SteamManager.Initialized());
+		Assert.False(EngineLoop.IsQuitting);
+	}
+
+	[Fact]
+	public void DefaultSkirmishRunsRecordsAndSavesWhenLeft()
+	{
+		IGameClient client = PlaySkirmish(1);
+		long replay = new FileInfo(UserData("replay.bin")).Length;
+		int turn = client.getTurnCount();
+		Assert.True(RunUntil(() => client.getTurnCount() > turn, 20000));
+		Assert.True(new FileInfo(UserData("replay.bin")).Length > replay);
+		Assert.False(AppMain.gApp.ValidSaveGame(false, 0));
+
+		LeaveGame(client);
+
+		Assert.True(AppMain.gApp.ValidSaveGame(false, 0));
+		Assert.True(RunUntil(() => UnityEngine.Object.FindObjectOfType<SinglePlayerScreenListener>() != null, 600));
+	}
+
+	[Fact]
+	public void QuickLaunchResumesTheSaveAtItsTurn()
+	{
+		int saved = LeaveGame(PlaySkirmish(2));
+
+		Start(true, "--scene", "MainGame", "--quick-launch");
+		Assert.True(RunUntil(() => Client != null, 600));
+
+		Assert.Equal(saved, Client.getTurnCount());
+		Assert.NotNull(AppMain.gApp.gameServer());
+	}
+
+	[Fact]
+	public void RecordedReplayPlaysBackFromTheMenu()
+	{
+		int turn = LeaveGame(PlaySkirmish(2));
+		Assert.True(RunUntil(() => UnityEngine.Object.FindObjectOfType<SinglePlayerScreenListener>() != null, 600));
+
+		TextButton replay = Array.Find(UnityEngine.Object.FindObjectsOfType<TextButton>(), b => b.label.text == AppMain.TEXT("TEXT_SINGLEPLAYER_REPLAY"));
+		((IPointerClickHandler)replay).OnPointerClick(new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left });
+		Assert.True(RunUntil(() => Client != null, 600));
+
+		Assert.True(AppMain.gApp.IsPlayback);
+		Assert.Null(AppMain.gApp.gameServer());
+		Assert.True(RunUntil(() => Client.getTurnCount() >= turn, 20000));
+	}
+}
