@@ -173,7 +173,7 @@ public class HUDHelpText
             int iInput = GameClient.resourceInput(infos(), eBuilding, eResource, null, true, iPerkCount, true);
             if (iInput > 0)
             {
-                addLine(lines, TEXT("TEXT_HELP_CONSTRUCT_CONSUMES", Utils.getRateString(iInput).ToText(), pResource.meName.ToText()));
+                addLine(lines, TEXT("TEXT_HELP_CONSTRUCT_CONSUMES", Utils.getRateString(-iInput).ToText(), pResource.meName.ToText()));
             }
         }
         if (pBuilding.mbGeothermal)

@@ -335,10 +335,20 @@ public class MCampaign
 
         foreach (Corporation pCorporation in shuffledAI())
         {
+            // The AIs gather: each joins the open level with the most corporations that still has a
+            // seat for the human (a random one of those).
             List<LevelType> aeLevels = new List<LevelType>();
             for (LevelType eLevel = 0; eLevel < infos().levelsNum(); eLevel++)
             {
-                if (getLevelState(eLevel) == LevelState.OPENED && countCorporations(eLevel) < MAX_CORPORATIONS_PER_LEVEL - 1)
+                if (getLevelState(eLevel) != LevelState.OPENED || countCorporations(eLevel) >= MAX_CORPORATIONS_PER_LEVEL - 1)
+                {
+                    continue;
+                }
+                if (aeLevels.Count > 0 && countCorporations(eLevel) > countCorporations(aeLevels[0]))
+                {
+                    aeLevels.Clear();
+                }
+                if (aeLevels.Count == 0 || countCorporations(eLevel) == countCorporations(aeLevels[0]))
                 {
                     aeLevels.Add(eLevel);
                 }
@@ -824,7 +834,7 @@ public class MCampaign
             {
                 case "EVENTTURNOPTION_ACCEPT_LOAN":
                     pCorporation.miMoney += EVENT_MONEY;
-                    pCorporation.miDebt += EVENT_MONEY + EVENT_MONEY / 4;
+                    pCorporation.miDebt -= EVENT_MONEY + EVENT_MONEY / 4;
                     break;
                 case "EVENTTURNOPTION_INVEST":
                     pCorporation.miMoney -= EVENT_MONEY;
@@ -970,8 +980,8 @@ public class MCampaign
         return Math.Max(calculateShareValue(pCorporation) / 1000, 1000);
     }
 
-    // Base, HQs, money, structures and labor, less the debt at the handicap's multiplier; the AIs
-    // also get the campaign handicap's stock.
+    // Base, HQs, money, structures and labor, less the debt (negative, as in a game) at the
+    // handicap's multiplier; the AIs also get the campaign handicap's stock.
     public int calculateShareValue(Corporation pCorporation)
     {
         long lValue = BASE_SHARE_VALUE;
@@ -979,7 +989,7 @@ public class MCampaign
         lValue += pCorporation.miMoney;
         lValue += pCorporation.miStructures;
         lValue += calculatePerkValue(pCorporation);
-        lValue -= (long)pCorporation.miDebt * infos().handicap(pCorporation.meHandicap).miDebtMultiplier;
+        lValue += (long)pCorporation.miDebt * ((pCorporation.miDebt < 0) ? infos().handicap(pCorporation.meHandicap).miDebtMultiplier : 1);
         if (pCorporation.meID != CorporationType.HUMAN)
         {
             lValue += infos().handicap(meHandicap).miAICampaignStock;

@@ -2451,14 +2451,14 @@ public class PlayerClient : TextHelpers, IPlayerClient
 		{
 			if (eBondRating < infos().bondsNum())
 			{
-				if (-iDebt <= (iStockValue * infos().bond(eBondRating).miDebtPercent) / 100)
+				if (-(long)iDebt <= ((long)iStockValue * infos().bond(eBondRating).miDebtPercent) / 100)
 				{
 					break;
 				}
 			}
 			else
 			{
-				if (-iDebt <= (iStockValue * infos().bond(infos().bonds().Last().meType).miDebtPercent * ((int)eBondRating - (int)infos().bondsNum() + 1)) / 100)
+				if (-(long)iDebt <= ((long)iStockValue * infos().bond(infos().bonds().Last().meType).miDebtPercent * ((int)eBondRating - (int)infos().bondsNum() + 1)) / 100)
 				{
 					break;
 				}

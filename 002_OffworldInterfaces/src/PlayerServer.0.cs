@@ -433,7 +433,8 @@ public partial class PlayerServer : PlayerClient, IPlayerServer
 
 	/// <summary>
 	/// A stockpile below zero is first covered by teammates who share the resource; the rest is
-	/// bought at the market price on credit (added to the debt), leaving the stockpile at zero.
+	/// bought on credit at the market price, bypassing the market (its supply does not change):
+	/// the cost is added to the debt and the stockpile left at zero.
 	/// </summary>
 	public void doTurnStockpileNegative()
 	{
@@ -461,12 +462,7 @@ public partial class PlayerServer : PlayerClient, IPlayerServer
 				}
 			}
 
-			// On a purchase the price is read before supply falls, as in trade.
 			int iCost = (int)((-(long)iStockpile * gameServer().marketServer().getWholePrice(eResource) + 999) / 1000);
-			if (infos().resource(eResource).mbTrade)
-			{
-				gameServer().marketServer().changeSupply(eResource, iStockpile);
-			}
 
 			setResourceStockpile(eResource, 0);
 			changeDebt(-iCost);
