@@ -1,5 +1,6 @@
 /* Stand-in for the account part of "tachyon_api": sign-in with a Steam encrypted app ticket, the
- * signed-in persona and profile, and service alerts. The ticket format is the one the Steam
+ * signed-in persona and profile (with its e-mail address), persona look-ups among the accounts that
+ * have signed in to the service, and service alerts. The ticket format is the one the Steam
  * stand-in issues to an owning account (see /work/notes/ticket-format.txt):
  * "STUB-EAT1 <appid> <steamid> <hex data or ->". */
 #define _GNU_SOURCE
@@ -115,7 +116,9 @@ TACHYON_EXPORT uint64_t GetMyProfile(void)
     } else {
         memcpy(r.personaId, L.w->personas[persona].guid, 16);
         r.name = pack_str(r.strings, sizeof r.strings, &used, L.w->personas[persona].name);
-        r.h.result = T_OK;
+        r.email = pack_str(r.strings, sizeof r.strings, &used, L.w->personas[persona].email);
+        r.isEmailUISuppressed = (uint8_t)L.emailUISuppressed;
+        r.h.result = T_OK;     /* emailValidated stays 0: the stand-in service cannot confirm an address */
     }
     world_unlock();
     queue_local(call, CB_ProfileResponse, &r, sizeof r, 0);
@@ -157,4 +160,115 @@ TACHYON_EXPORT int32_t RequestAlerts(const char *language)
         queue_local(0, CB_AlertNotification, &a, sizeof a, 0);
     }
     return T_OK;
+}
+
+static int persona_of_steam(uint64_t steamId)
+{
+    int i;
+    for (i = 0; i < MAX_PERSONAS && steamId; i++)
+        if (L.w->personas[i].steamId == steamId)
+            return i;
+    return -1;
+}
+
+/* GetMyPersona (guid NULL, steamId 0), GetPersona (guid) and FindPersonaForSteamId (steamId) */
+static uint64_t persona_lookup(const uint8_t *guid, uint64_t steamId)
+{
+    PersonaResponse_t r;
+    uint16_t used = 0;
+    uint64_t call;
+    int persona;
+    if (!L.initialized)
+        return 0;
+    memset(&r, 0, sizeof r);
+    call = new_call();
+    world_lock();
+    persona = guid ? persona_index(guid) : steamId ? persona_of_steam(steamId) : L.w->procs[L.me].persona;
+    r.h.result = L.w->procs[L.me].persona < 0 ? T_NotLoggedIn : persona < 0 ? T_ResultNotFound : T_OK;
+    if (r.h.result == T_OK) {
+        persona_t *p = &L.w->personas[persona];
+        memcpy(r.personaId, p->guid, 16);
+        r.steamId = p->steamId;
+        r.name = pack_str(r.strings, sizeof r.strings, &used, p->name);
+    }
+    world_unlock();
+    queue_local(call, CB_PersonaResponse, &r, sizeof r, 0);
+    return call;
+}
+
+TACHYON_EXPORT uint64_t GetMyPersona(void)
+{
+    return persona_lookup(NULL, 0);
+}
+
+TACHYON_EXPORT uint64_t GetPersona(const uint8_t guid[16])
+{
+    return persona_lookup(guid, 0);
+}
+
+TACHYON_EXPORT uint64_t FindPersonaForSteamId(uint64_t steamId)
+{
+    return persona_lookup(NULL, steamId);
+}
+
+/* whether a Steam account has a profile with the service (it has signed in) and an e-mail address */
+TACHYON_EXPORT uint64_t GetSteamProfileValidation(uint64_t steamId)
+{
+    SteamProfileValidationResponse_t r;
+    uint64_t call;
+    int persona;
+    if (!L.initialized)
+        return 0;
+    memset(&r, 0, sizeof r);
+    call = new_call();
+    r.steamId = steamId;
+    r.h.result = T_OK;
+    world_lock();
+    persona = persona_of_steam(steamId);
+    if (persona >= 0) {
+        memcpy(r.personaId, L.w->personas[persona].guid, 16);
+        r.hasProfile = 1;
+        r.hasEmail = L.w->personas[persona].email[0] != 0;
+    }
+    world_unlock();
+    queue_local(call, CB_SteamProfileValidation, &r, sizeof r, 0);
+    return call;
+}
+
+TACHYON_EXPORT uint64_t SetProfileEmail(const char *email)
+{
+    ResultResponse_t r;
+    uint64_t call;
+    int persona;
+    if (!L.initialized)
+        return 0;
+    memset(&r, 0, sizeof r);
+    call = new_call();
+    world_lock();
+    persona = L.w->procs[L.me].persona;
+    r.h.result = persona < 0 ? T_NotLoggedIn :
+                 !email || !*email || strlen(email) >= sizeof L.w->personas[0].email ? T_InvalidParameter : T_OK;
+    if (r.h.result == T_OK)
+        copy_str(L.w->personas[persona].email, sizeof L.w->personas[persona].email, email);
+    world_unlock();
+    queue_local(call, CB_SetProfileEmail, &r, sizeof r, 0);
+    return call;
+}
+
+/* the validation mail goes to the profile's address: none set = ResultNotFound */
+TACHYON_EXPORT uint64_t SendValidationGiftEmail(void)
+{
+    ResultResponse_t r;
+    uint64_t call;
+    int persona;
+    if (!L.initialized)
+        return 0;
+    memset(&r, 0, sizeof r);
+    call = new_call();
+    world_lock();
+    persona = L.w->procs[L.me].persona;
+    r.h.result = persona < 0 ? T_NotLoggedIn : !L.w->personas[persona].email[0] ? T_ResultNotFound : T_OK;
+    world_unlock();
+    queue_local(call, CB_SendValidationGiftEmail, &r, sizeof r, 0);
+    return call;
 }

@@ -1,6 +1,8 @@
 /* Stand-in for the native online-services library "tachyon_api": start/stop, the settings file,
- * call handles, the process-local event queue and callback delivery. Results and notifications
- * reach the managed Callback/CallResult blocks only inside RunCallbacks, on the caller's thread. */
+ * call handles, the process-local event queue and callback delivery, the log callback and the
+ * per-process options (cache path, compatibility version, log level, e-mail UI). Results and
+ * notifications reach the managed Callback/CallResult blocks only inside RunCallbacks, on the
+ * caller's thread. */
 #define _GNU_SOURCE
 #include "stub.h"
 #include <stdio.h>
@@ -83,6 +85,25 @@ void queue_local(uint64_t call, uint32_t type, void *data, uint32_t size, uint32
     else
         qHead = e;
     qTail = e;
+    if (type != CB_LogMessage) {
+        char text[96];
+        snprintf(text, sizeof text, "callback %u (call %llx): result %d", type, (unsigned long long)call, h->result);
+        log_msg(h->result != T_OK ? LOG_Warning : LOG_Debug, text);
+    }
+}
+
+/* a LogMessage callback when the level set by SetLogCallbackLevel lets it through */
+void log_msg(int32_t level, const char *text)
+{
+    LogMessage_t m;
+    uint16_t used = 0;
+    if (level > L.logLevel)
+        return;
+    memset(&m, 0, sizeof m);
+    m.h.result = T_OK;
+    m.level = level;
+    m.message = pack_str(m.strings, sizeof m.strings, &used, text);
+    queue_local(0, CB_LogMessage, &m, sizeof m, 0);
 }
 
 static void trim(char *s)
@@ -128,13 +149,12 @@ static void read_settings(const char *cfgFile, char *stateDir, size_t cap)
 
 TACHYON_EXPORT int32_t Initialize(uint32_t productId, const char *company, const char *game, const char *version, const char *cfgFile)
 {
-    char stateDir[400];
     int r;
     (void)productId; (void)company; (void)game; (void)version;
     if (L.initialized)
         return T_OK;
-    read_settings(cfgFile, stateDir, sizeof stateDir);
-    r = world_attach(stateDir);
+    read_settings(cfgFile, L.stateDir, sizeof L.stateDir);
+    r = world_attach(L.stateDir);
     if (r != T_OK)
         return r;
     L.initialized = 1;
@@ -165,6 +185,7 @@ TACHYON_EXPORT void Shutdown(void)
     qHead = qTail = NULL;
     L.initialized = 0;
     L.nfilters = 0;
+    L.nmatchData = 0;
     memset(&L.report, 0, sizeof L.report);
 }
 
@@ -260,4 +281,43 @@ TACHYON_EXPORT void RunCallbacks(void)
             attach_release(e->attachment);
         free(e);
     }
+}
+
+/* where DownloadStorage puts the files it fetches (may be set before Initialize) */
+TACHYON_EXPORT int32_t SetCachePath(const char *path)
+{
+    if (!path || !*path)
+        return T_InvalidParameter;
+    copy_str(L.cachePath, sizeof L.cachePath, path);
+    return T_OK;
+}
+
+TACHYON_EXPORT int32_t SetLogCallbackLevel(int32_t level)
+{
+    if (level < LOG_None || level > LOG_Debug)
+        return T_InvalidParameter;
+    L.logLevel = level;
+    return T_OK;
+}
+
+/* the profile reports it (ProfileResponse_t.isEmailUISuppressed) */
+TACHYON_EXPORT void SuppressEmailUI(void)
+{
+    L.emailUISuppressed = 1;
+}
+
+/* the version this client plays with: its later match requests pair only with equal versions */
+TACHYON_EXPORT uint64_t SetCompatibilityVersion(const char *version)
+{
+    ResultResponse_t r;
+    uint64_t call;
+    if (!L.initialized)
+        return 0;
+    memset(&r, 0, sizeof r);
+    call = new_call();
+    r.h.result = version && *version && strlen(version) < sizeof L.compat ? T_OK : T_InvalidParameter;
+    if (r.h.result == T_OK)
+        copy_str(L.compat, sizeof L.compat, version);
+    queue_local(call, CB_CompatibilityVersion, &r, sizeof r, 0);
+    return call;
 }

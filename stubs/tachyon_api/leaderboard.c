@@ -1,8 +1,10 @@
 /* Stand-in for the leaderboard part of "tachyon_api" and its service: one league (the primary one,
  * zero id), one open season per game type, one SRP leaderboard per (game type, leaderboard type),
- * fed by the match reports (reporting.c). Pages are computed from those win/loss records. */
+ * fed by the match reports (reporting.c). Pages, a player's ranking after a match and the lists of
+ * leagues, seasons and leaderboards are computed from those records. */
 #define _GNU_SOURCE
 #include "stub.h"
+#include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
 
@@ -32,6 +34,7 @@ int board_find(const char *gameType, const char *lbType, int create)
     copy_str(L.w->boards[free].gameType, sizeof L.w->boards[free].gameType, gameType);
     copy_str(L.w->boards[free].lbType, sizeof L.w->boards[free].lbType, lbType);
     season_of(gameType, L.w->boards[free].seasonId);
+    L.w->boards[free].created = now_s();
     return free;
 }
 
@@ -54,6 +57,18 @@ void stats_apply(int persona, int board, int64_t result)
         s->ties++;
         s->streak = 0;
     }
+}
+
+void ranking_fill(Ranking_t *d, int persona, int board)
+{
+    const stat_t *s = &L.w->stats[persona][board];
+    d->score = s->score;
+    d->wins = s->wins;
+    d->losses = s->losses;
+    d->ties = s->ties;
+    d->currentStreak = s->streak;
+    d->longestWinStreak = s->longestWin;
+    d->longestLossStreak = s->longestLoss;
 }
 
 static int sortBoard;
@@ -99,15 +114,7 @@ static uint64_t page(int board, const uint8_t season[16], const char *lbType, in
         if (count > 35)
             count = 35;
         for (i = start; i < n && r->count < count; i++) {
-            const stat_t *s = &L.w->stats[rows[i]][board];
-            Ranking_t *d = &r->rankings[r->count].data;
-            d->score = s->score;
-            d->wins = s->wins;
-            d->losses = s->losses;
-            d->ties = s->ties;
-            d->currentStreak = s->streak;
-            d->longestWinStreak = s->longestWin;
-            d->longestLossStreak = s->longestLoss;
+            ranking_fill(&r->rankings[r->count].data, rows[i], board);
             memcpy(r->rankings[r->count].personaId, L.w->personas[rows[i]].guid, 16);
             r->rankings[r->count].name = pack_str(r->strings, sizeof r->strings, &used, L.w->personas[rows[i]].name);
             r->count++;
@@ -168,4 +175,168 @@ TACHYON_EXPORT uint64_t GetCurrentLeaderboardPage(const char *gameType, const ch
 TACHYON_EXPORT uint64_t GetMyCurrentLeaderboardPage(const char *gameType, const char *lbType, int32_t offset, uint32_t count)
 {
     return current_page(gameType, lbType, offset, count, 1);
+}
+
+/* my ranking on the leaderboard the match's report counted on; none yet = OK with no rows */
+TACHYON_EXPORT uint64_t GetMyMatchResultRanking(const uint8_t matchId[16])
+{
+    MatchResultRankingResponse_t *r;
+    uint16_t used = 0;
+    uint64_t call;
+    int i, me;
+    if (!L.initialized)
+        return 0;
+    r = calloc(1, sizeof *r);
+    call = new_call();
+    world_lock();
+    me = L.w->procs[L.me].persona;
+    r->h.result = me < 0 ? T_NotLoggedIn : T_ResultNotFound;
+    for (i = 0; i < MAX_MATCHES && me >= 0; i++) {
+        match_t *mt = &L.w->matches[i];
+        if (mt->state == M_FREE || memcmp(mt->guid, matchId, 16))
+            continue;
+        r->h.result = T_OK;
+        season_of(mt->gameType, r->seasonId);
+        if (mt->report.present && mt->board >= 0 && L.w->stats[me][mt->board].played) {
+            ranking_fill(&r->rankings[0].data, me, mt->board);
+            r->rankings[0].ruleType = RULE_SRP;
+            r->rankings[0].leaderboardType = pack_str(r->strings, sizeof r->strings, &used, L.w->boards[mt->board].lbType);
+            r->rankings[0].processed = 1;
+            r->count = 1;
+        }
+        break;
+    }
+    world_unlock();
+    queue_local(call, CB_MatchResultRanking, r, sizeof *r, 0);
+    free(r);
+    return call;
+}
+
+static const uint8_t primaryLeague[16];
+
+TACHYON_EXPORT uint64_t ListLeagues(uint32_t offset)
+{
+    ListLeaguesResponse_t *r;
+    uint16_t used = 0;
+    uint64_t call;
+    if (!L.initialized)
+        return 0;
+    r = calloc(1, sizeof *r);
+    call = new_call();
+    r->h.result = T_OK;
+    r->offset = offset;
+    r->totalCount = 1;
+    if (offset == 0) {
+        r->leagues[0].name = pack_str(r->strings, sizeof r->strings, &used, "Primary league");
+        r->count = 1;
+    }
+    queue_local(call, CB_ListLeagues, r, sizeof *r, 0);
+    free(r);
+    return call;
+}
+
+/* the open season of a game type: it started with the game type's first leaderboard */
+static void season_fill(SeasonDetail_t *d, uint8_t *strings, size_t cap, uint16_t *used, const char *gameType)
+{
+    char name[64];
+    int i;
+    season_of(gameType, d->id);
+    d->startTime = d->endTime = UINT64_MAX;
+    for (i = 0; i < MAX_BOARDS; i++)
+        if (L.w->boards[i].used && !strcmp(L.w->boards[i].gameType, gameType) && (uint64_t)L.w->boards[i].created < d->startTime)
+            d->startTime = (uint64_t)L.w->boards[i].created;
+    d->gameType = pack_str(strings, cap, used, gameType);
+    snprintf(name, sizeof name, "%s season", gameType);
+    d->name = pack_str(strings, cap, used, name);
+    d->isActive = 1;
+}
+
+static int by_start(const void *x, const void *y)
+{
+    const board_t *a = &L.w->boards[*(const int *)x], *b = &L.w->boards[*(const int *)y];
+    return a->created != b->created ? (a->created > b->created ? -1 : 1) : strcmp(a->gameType, b->gameType);
+}
+
+/* newest first; one season per game type that has a leaderboard */
+TACHYON_EXPORT uint64_t ListSeasons(const uint8_t league[16], uint32_t offset)
+{
+    ListSeasonsResponse_t *r;
+    uint16_t used = 0;
+    uint64_t call;
+    int firsts[MAX_BOARDS], n = 0, i, k;
+    if (!L.initialized)
+        return 0;
+    r = calloc(1, sizeof *r);
+    call = new_call();
+    r->offset = offset;
+    r->h.result = memcmp(league, primaryLeague, 16) ? T_ResultNotFound : T_OK;
+    world_lock();
+    for (i = 0; i < MAX_BOARDS && r->h.result == T_OK; i++) {
+        if (!L.w->boards[i].used)
+            continue;
+        for (k = 0; k < n && strcmp(L.w->boards[firsts[k]].gameType, L.w->boards[i].gameType); k++)
+            ;
+        if (k == n)
+            firsts[n++] = i;
+        else if (L.w->boards[i].created < L.w->boards[firsts[k]].created)
+            firsts[k] = i;
+    }
+    qsort(firsts, n, sizeof firsts[0], by_start);
+    for (i = (int)offset; i < n && r->count < 48; i++)
+        season_fill(&r->seasons[r->count++], r->strings, sizeof r->strings, &used, L.w->boards[firsts[i]].gameType);
+    world_unlock();
+    r->totalCount = (uint32_t)n;
+    r->leagueName = pack_str(r->strings, sizeof r->strings, &used, r->h.result == T_OK ? "Primary league" : NULL);
+    queue_local(call, CB_ListSeasons, r, sizeof *r, 0);
+    free(r);
+    return call;
+}
+
+static int by_type(const void *x, const void *y)
+{
+    return strcmp(L.w->boards[*(const int *)x].lbType, L.w->boards[*(const int *)y].lbType);
+}
+
+/* the leaderboards of a season (season) or of a game type's active season (gameType), by name */
+static uint64_t list_boards(const uint8_t *season, const char *gameType, uint32_t offset, int32_t result)
+{
+    ListLeaderboardsResponse_t *r;
+    uint16_t used = 0;
+    uint64_t call;
+    int rows[MAX_BOARDS], n = 0, i;
+    if (!L.initialized)
+        return 0;
+    r = calloc(1, sizeof *r);
+    call = new_call();
+    r->offset = offset;
+    world_lock();
+    for (i = 0; i < MAX_BOARDS && result == T_OK; i++) {
+        board_t *b = &L.w->boards[i];
+        if (b->used && (season ? !memcmp(b->seasonId, season, 16) : !strcmp(b->gameType, gameType ? gameType : "")))
+            rows[n++] = i;
+    }
+    r->h.result = result != T_OK ? result : n ? T_OK : T_ResultNotFound;
+    if (n) {
+        qsort(rows, n, sizeof rows[0], by_type);
+        season_fill(&r->season, r->strings, sizeof r->strings, &used, L.w->boards[rows[0]].gameType);
+    }
+    for (i = (int)offset; i < n && r->count < 64; i++) {
+        r->leaderboards[r->count].ruleType = RULE_SRP;
+        r->leaderboards[r->count++].leaderboardType = pack_str(r->strings, sizeof r->strings, &used, L.w->boards[rows[i]].lbType);
+    }
+    world_unlock();
+    r->totalCount = (uint32_t)n;
+    queue_local(call, CB_ListLeaderboards, r, sizeof *r, 0);
+    free(r);
+    return call;
+}
+
+TACHYON_EXPORT uint64_t ListLeaderboards(const uint8_t season[16], uint32_t offset)
+{
+    return list_boards(season, NULL, offset, T_OK);
+}
+
+TACHYON_EXPORT uint64_t ListActiveLeaderboards(const uint8_t league[16], const char *gameType, uint32_t offset)
+{
+    return list_boards(NULL, gameType, offset, memcmp(league, primaryLeague, 16) ? T_ResultNotFound : T_OK);
 }

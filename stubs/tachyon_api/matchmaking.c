@@ -1,7 +1,8 @@
 /* Stand-in for the matchmaking and dedicated-server part of "tachyon_api" and its service: match
- * requests with filters, pairing, accepting, hosting on a registered dedicated server or by the
- * first player (peer to peer), the connection information, heartbeats, cancel and timeouts. All of
- * it lives in the shared world; notifications go to each client's outbox. */
+ * requests with filters, pairing (equal filters, match data and compatibility version), accepting,
+ * hosting on a registered dedicated server or by the first player (peer to peer), the connection
+ * information, heartbeats, cancel and timeouts, the server's identity. All of it lives in the
+ * shared world; notifications go to each client's outbox. */
 #define _GNU_SOURCE
 #include "stub.h"
 #include <stdio.h>
@@ -73,7 +74,7 @@ static int my_ticket(int proc)
 static int same_filters(const ticket_t *a, const ticket_t *b)
 {
     int i, j;
-    if (a->nfilters != b->nfilters)
+    if (a->nfilters != b->nfilters || strcmp(a->compat, b->compat) || a->ndata != b->ndata || memcmp(a->data, b->data, a->ndata))
         return 0;
     for (i = 0; i < a->nfilters; i++) {
         for (j = 0; j < b->nfilters; j++)
@@ -327,6 +328,18 @@ TACHYON_EXPORT int32_t AddFilter(const char *key, const char *value)
     return T_OK;
 }
 
+/* appended to the data of the next RequestMatch */
+TACHYON_EXPORT int32_t AddMatchData(const uint8_t *data, uint32_t size)
+{
+    if (!data && size)
+        return T_InvalidParameter;
+    if (size > MAX_MATCH_DATA - L.nmatchData)
+        return T_OutOfMemory;
+    memcpy(L.matchData + L.nmatchData, data, size);
+    L.nmatchData += size;
+    return T_OK;
+}
+
 TACHYON_EXPORT int32_t RequestMatch(const uint8_t league[16], const char *gameType, const char *lbType, uint32_t teams, uint32_t perTeam)
 {
     int i, t = -1, r = T_OK;
@@ -358,7 +371,11 @@ TACHYON_EXPORT int32_t RequestMatch(const uint8_t league[16], const char *gameTy
         tk->need = teams * perTeam;
         tk->queuedAt = now_s();
         tk->match = -1;
+        copy_str(tk->compat, sizeof tk->compat, L.compat);
+        tk->ndata = L.nmatchData;
+        memcpy(tk->data, L.matchData, L.nmatchData);
         L.nfilters = 0;
+        L.nmatchData = 0;
         mm_status(L.me, MM_QueueUpdate, NULL, UP_Started);
     }
     world_unlock();
@@ -469,6 +486,7 @@ TACHYON_EXPORT uint64_t RegisterServer(uint8_t localAgent)
     if (!W()->procs[L.me].server) {
         W()->procs[L.me].server = 1;
         W()->procs[L.me].serverMatch = -1;
+        world_new_guid(W()->procs[L.me].serverId);
     }
     W()->procs[L.me].lastHeartbeat = now_s();
     world_unlock();
@@ -542,4 +560,26 @@ TACHYON_EXPORT int32_t ReportMatchComplete(const uint8_t match[16], const char *
     }
     world_unlock();
     return r;
+}
+
+/* the id the service gave this registered server, with the address it tells clients */
+TACHYON_EXPORT uint64_t GetTachyonServerIdentity(void)
+{
+    ServerIdentityResponse_t r;
+    uint64_t call;
+    if (!L.initialized)
+        return 0;
+    memset(&r, 0, sizeof r);
+    call = new_call();
+    r.h.result = T_UnauthorizedCaller;
+    world_lock();
+    if (W()->procs[L.me].server) {
+        memcpy(r.serverId, W()->procs[L.me].serverId, 16);
+        r.ipAddress = L.serverIp;
+        r.port = (uint16_t)L.serverPort;
+        r.h.result = T_OK;
+    }
+    world_unlock();
+    queue_local(call, CB_ServerIdentity, &r, sizeof r, 0);
+    return call;
 }

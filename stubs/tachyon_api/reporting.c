@@ -1,5 +1,6 @@
 /* Stand-in for the match-report and match-detail part of "tachyon_api" and its service: a client
- * builds a report (token, status, match and player attributes) and transmits it; the first report
+ * builds a report (token or match id, status, ranked flag, match and player attributes) and
+ * transmits it; the first report
  * of a match is kept with it and counts for the leaderboards once. GetMatchDetail hands back a
  * reference-counted attachment over the kept report, read with the two-call attribute protocol. */
 #define _GNU_SOURCE
@@ -43,6 +44,24 @@ TACHYON_EXPORT int32_t SetToken(const char *token)
     return T_OK;
 }
 
+/* names the match by its id instead of its token; type is the match's game type */
+TACHYON_EXPORT int32_t SetMatchIdentification(const char *type, const uint8_t guid[16])
+{
+    if (!L.initialized)
+        return T_NotInitialized;
+    copy_str(L.report.idType, sizeof L.report.idType, type);
+    memcpy(L.report.matchId, guid, 16);
+    return T_OK;
+}
+
+TACHYON_EXPORT int32_t SetMatchRanked(uint8_t ranked)
+{
+    if (!L.initialized)
+        return T_NotInitialized;
+    L.report.ranked = ranked != 0;
+    return T_OK;
+}
+
 TACHYON_EXPORT int32_t SetStatus(int32_t status)
 {
     if (!L.initialized)
@@ -51,18 +70,39 @@ TACHYON_EXPORT int32_t SetStatus(int32_t status)
     return T_OK;
 }
 
-TACHYON_EXPORT int32_t AddAttributeString(const char *key, const char *value)
+/* a match attribute (persona NULL) or a player attribute of the report being built */
+static int32_t add_attr(const uint8_t *persona, const char *key, int32_t type, const char *s, int64_t i, double f)
 {
+    rplayer_t *p = NULL;
     attr_t *a;
     if (!L.initialized)
         return T_NotInitialized;
     if (!key || !*key)
         return T_InvalidParameter;
-    if (!(a = attr_slot(L.report.attrs, &L.report.nattrs, MAX_ATTRS, key)))
+    if (persona && !(p = player_slot(persona)))
         return T_OutOfMemory;
-    a->type = A_STRING;
-    copy_str(a->s, sizeof a->s, value);
+    if (!(a = p ? attr_slot(p->attrs, &p->nattrs, MAX_PLAYER_ATTRS, key) : attr_slot(L.report.attrs, &L.report.nattrs, MAX_ATTRS, key)))
+        return T_OutOfMemory;
+    a->type = type;
+    copy_str(a->s, sizeof a->s, s);
+    a->i = i;
+    a->f = f;
     return T_OK;
+}
+
+TACHYON_EXPORT int32_t AddAttributeString(const char *key, const char *value)
+{
+    return add_attr(NULL, key, A_STRING, value, 0, 0);
+}
+
+TACHYON_EXPORT int32_t AddAttributeInt(const char *key, int64_t value)
+{
+    return add_attr(NULL, key, A_INT, NULL, value, 0);
+}
+
+TACHYON_EXPORT int32_t AddAttributeFloat(const char *key, double value)
+{
+    return add_attr(NULL, key, A_FLOAT, NULL, 0, value);
 }
 
 TACHYON_EXPORT int32_t SetPlayerStatus(const uint8_t persona[16], int32_t status)
@@ -76,19 +116,19 @@ TACHYON_EXPORT int32_t SetPlayerStatus(const uint8_t persona[16], int32_t status
     return T_OK;
 }
 
+TACHYON_EXPORT int32_t AddPlayerAttributeString(const uint8_t persona[16], const char *key, const char *value)
+{
+    return add_attr(persona, key, A_STRING, value, 0, 0);
+}
+
 TACHYON_EXPORT int32_t AddPlayerAttributeInt(const uint8_t persona[16], const char *key, int64_t value)
 {
-    rplayer_t *p;
-    attr_t *a;
-    if (!L.initialized)
-        return T_NotInitialized;
-    if (!key || !*key)
-        return T_InvalidParameter;
-    if (!(p = player_slot(persona)) || !(a = attr_slot(p->attrs, &p->nattrs, MAX_PLAYER_ATTRS, key)))
-        return T_OutOfMemory;
-    a->type = A_INT;
-    a->i = value;
-    return T_OK;
+    return add_attr(persona, key, A_INT, NULL, value, 0);
+}
+
+TACHYON_EXPORT int32_t AddPlayerAttributeFloat(const uint8_t persona[16], const char *key, double value)
+{
+    return add_attr(persona, key, A_FLOAT, NULL, 0, value);
 }
 
 static const char *report_string(const report_t *r, const char *key)
@@ -100,7 +140,7 @@ static const char *report_string(const report_t *r, const char *key)
     return NULL;
 }
 
-static int persona_index(const uint8_t guid[16])
+int persona_index(const uint8_t guid[16])
 {
     int i;
     for (i = 0; i < MAX_PERSONAS; i++)
@@ -118,6 +158,7 @@ static void report_keep(match_t *mt)
     mt->report = L.report;
     mt->report.present = 1;
     board = board_find(mt->gameType, lb ? lb : mt->lbType, 1);
+    mt->board = board;
     for (i = 0; i < L.report.nplayers && board >= 0; i++) {
         rplayer_t *p = &L.report.players[i];
         int persona = persona_index(p->persona);
@@ -148,7 +189,8 @@ TACHYON_EXPORT uint64_t Transmit(void)
     for (i = 0; i < MAX_MATCHES && me >= 0; i++) {
         match_t *mt = &L.w->matches[i];
         int member = mt->server == L.me;
-        if (mt->state < M_FOUND || strcmp(mt->token, L.report.token))
+        if (mt->state < M_FOUND || (L.report.token[0] ? strcmp(mt->token, L.report.token) :
+            memcmp(mt->guid, L.report.matchId, 16) || strcmp(mt->gameType, L.report.idType)))
             continue;
         for (k = 0; k < mt->nmembers; k++)
             member |= mt->members[k].persona == me;
@@ -203,6 +245,7 @@ static uint32_t attach_new(const match_t *mt)
     memcpy(a->match.matchId, mt->guid, 16);
     a->match.status = mt->completed ? MS_Complete : mt->report.present ? mt->report.status :
                       mt->state >= M_FOUND ? MS_InProgress : MS_Unknown;
+    a->match.ranked = mt->report.ranked;
     a->match.startTime = (uint64_t)mt->startedAt;
     a->match.duration = mt->startedAt ? (uint64_t)((mt->endedAt ? mt->endedAt : now) - mt->startedAt) : 0;
     if (mt->report.present) {

@@ -14,6 +14,7 @@
 #define MAX_MEMBERS 8
 #define MAX_FILTERS 8
 #define MAX_ATTRS 8
+#define MAX_MATCH_DATA 256
 #define MAX_PLAYER_ATTRS 4
 #define OUTBOX_SLOTS 32
 #define EVENT_MAX 2400
@@ -22,9 +23,9 @@
 #define SERVER_WAIT_S 60        /* a hosted match waits this long for an idle dedicated server */
 #define HEARTBEAT_PERIOD_S 5    /* told to a registered server; 3 silent periods = gone */
 
-typedef struct { uint8_t guid[16]; uint64_t steamId; char name[48]; } persona_t;
+typedef struct { uint8_t guid[16]; uint64_t steamId; char name[48]; char email[64]; } persona_t;
 typedef struct { int64_t score; uint16_t wins, losses, ties; int16_t streak; uint16_t longestWin, longestLoss; uint32_t played; } stat_t;
-typedef struct { int used; char gameType[32]; char lbType[32]; uint8_t seasonId[16]; } board_t;
+typedef struct { int used; char gameType[32]; char lbType[32]; uint8_t seasonId[16]; int64_t created; } board_t;
 typedef struct { uint32_t size; uint8_t data[EVENT_MAX]; } event_t;
 
 typedef struct {
@@ -34,6 +35,7 @@ typedef struct {
     int server;                 /* registered as a dedicated server */
     int serverMatch;            /* match the server is hosting, -1 = idle */
     int64_t lastHeartbeat;
+    uint8_t serverId[16];       /* given by RegisterServer */
     uint32_t outHead, outTail;  /* notifications waiting for this client's RunCallbacks */
     event_t outbox[OUTBOX_SLOTS];
 } proc_t;
@@ -47,6 +49,9 @@ typedef struct {
     int nfilters;
     filter_t filters[MAX_FILTERS];
     uint32_t need;              /* teams x players per team */
+    char compat[32];            /* SetCompatibilityVersion; pairs only with equal ones */
+    uint32_t ndata;             /* AddMatchData; pairs only with equal data */
+    uint8_t data[MAX_MATCH_DATA];
     int64_t queuedAt;
     int match;                  /* forming match, -1 = none */
 } ticket_t;
@@ -54,7 +59,7 @@ typedef struct {
 enum { A_INT = 0, A_FLOAT = 1, A_STRING = 2 };
 typedef struct { char key[32]; int32_t type; char s[64]; int64_t i; double f; } attr_t;
 typedef struct { uint8_t persona[16]; int32_t status; int nattrs; attr_t attrs[MAX_PLAYER_ATTRS]; } rplayer_t;
-typedef struct { int present; char token[40]; int32_t status; int nattrs; attr_t attrs[MAX_ATTRS]; int nplayers; rplayer_t players[MAX_MEMBERS]; } report_t;
+typedef struct { int present; char token[40]; uint8_t matchId[16]; char idType[32]; uint8_t ranked; int32_t status; int nattrs; attr_t attrs[MAX_ATTRS]; int nplayers; rplayer_t players[MAX_MEMBERS]; } report_t;
 
 enum { M_FREE = 0, M_FORMING, M_WAIT_SERVER, M_HOSTING, M_FOUND, M_READY, M_DONE };
 typedef struct { int proc, persona, accepted; } member_t;
@@ -71,6 +76,7 @@ typedef struct {
     int64_t createdAt, stateAt, startedAt, endedAt;
     int completed;              /* the server reported the match complete */
     report_t report;            /* the first report transmitted for the match */
+    int board;                  /* the leaderboard that report counted on, -1 = none */
 } match_t;
 
 typedef struct {
@@ -98,6 +104,13 @@ typedef struct {
     int nfilters;               /* filters for the next RequestMatch */
     filter_t filters[MAX_FILTERS];
     report_t report;            /* the report being built */
+    char stateDir[400];
+    char cachePath[400];        /* SetCachePath; else <stateDir>/cache */
+    int32_t logLevel;           /* SetLogCallbackLevel: LogMessage callbacks up to this level */
+    int emailUISuppressed;      /* SuppressEmailUI */
+    char compat[32];            /* SetCompatibilityVersion */
+    uint32_t nmatchData;        /* AddMatchData for the next RequestMatch */
+    uint8_t matchData[MAX_MATCH_DATA];
 } local_t;
 
 extern local_t L;
@@ -108,6 +121,7 @@ void queue_local(uint64_t call, uint32_t type, void *data, uint32_t size, uint32
 uint16_t pack_str(uint8_t *strings, size_t cap, uint16_t *used, const char *s);
 int64_t now_s(void);
 void copy_str(char *dst, size_t cap, const char *src);
+void log_msg(int32_t level, const char *text);
 
 /* world.c */
 int world_attach(const char *dir);
@@ -125,9 +139,11 @@ void mm_status(int proc, int32_t type, const char *error, int32_t update);
 
 /* reporting.c */
 void attach_release(uint32_t handle);
+int persona_index(const uint8_t guid[16]);
 
 /* leaderboard.c */
 int board_find(const char *gameType, const char *lbType, int create);
 void stats_apply(int persona, int board, int64_t result);
+void ranking_fill(Ranking_t *d, int persona, int board);
 
 #endif

@@ -20,9 +20,13 @@ enum {
 
 /* Callback identities (field type of the common header) */
 enum {
-    CB_MatchmakingStatus = 2, CB_ServerNotification = 3, CB_AlertNotification = 4,
-    CB_AuthenticationResponse = 200, CB_ProfileResponse = 201, CB_LeaderboardPage = 207,
-    CB_MatchReportResponse = 208, CB_RegisterServerResponse = 209, CB_MatchDetailResponse = 210
+    CB_LogMessage = 1, CB_MatchmakingStatus = 2, CB_ServerNotification = 3, CB_AlertNotification = 4,
+    CB_AuthenticationResponse = 200, CB_ProfileResponse = 201, CB_PersonaResponse = 202,
+    CB_SteamProfileValidation = 203, CB_SetProfileEmail = 204, CB_SendValidationGiftEmail = 205,
+    CB_MatchResultRanking = 206, CB_LeaderboardPage = 207,
+    CB_MatchReportResponse = 208, CB_RegisterServerResponse = 209, CB_MatchDetailResponse = 210,
+    CB_CompatibilityVersion = 211, CB_UploadStorage = 212, CB_DownloadStorage = 213, CB_ListStorage = 214,
+    CB_ListLeagues = 215, CB_ServerIdentity = 216, CB_ListSeasons = 217, CB_ListLeaderboards = 218
 };
 
 /* Matchmaking.StatusNotification_t.MessageType / UpdateData_t.UpdateStatus */
@@ -34,6 +38,11 @@ enum { SN_AgentConnectionFailed = 0, SN_Match = 1, SN_Shutdown = 2 };
 enum { MS_Unknown = 0, MS_InProgress = 1, MS_Complete = 2, MS_Abandoned = 3 };
 /* Leaderboard.RuleType.SRP, RegisterServerResponse_t.HostPort_t.ProtocolType.UDP */
 enum { RULE_SRP = 1, PROTO_UDP = 1 };
+/* LogLevel */
+enum { LOG_None = 0, LOG_Error, LOG_Warning, LOG_Info, LOG_Debug };
+/* Storage.StorageType (Any = -1) / Storage.OnExistsOption */
+enum { ST_Any = -1 };
+enum { OE_Append = 0, OE_Overwrite, OE_Fail };
 
 /* The block a managed Callback/CallResult registers: valid until it is unregistered. run is called
  * from RunCallbacks on the caller's thread with the callback struct, which lives only during run. */
@@ -143,6 +152,139 @@ typedef struct {
     uint8_t strings[2086];
 } LeaderboardPageResponse_t;
 
+/* the responses of calls whose only answer is the result (SetProfileEmail, SendValidationGiftEmail,
+ * SetCompatibilityVersion) */
+typedef struct {
+    cb_header h;
+} ResultResponse_t;
+
+typedef struct {
+    cb_header h;
+    int32_t level;
+    uint16_t message;
+    uint16_t reserved;
+    uint8_t strings[512];
+} LogMessage_t;
+
+/* GetMyPersona / GetPersona / FindPersonaForSteamId */
+typedef struct {
+    cb_header h;
+    uint8_t personaId[16];
+    uint64_t steamId;
+    uint16_t name;
+    uint16_t reserved;
+    uint8_t strings[256];
+} PersonaResponse_t;
+
+typedef struct {
+    cb_header h;
+    uint64_t steamId;
+    uint8_t personaId[16];
+    uint8_t hasProfile;         /* the account has signed in to the service */
+    uint8_t hasEmail;           /* its profile has an e-mail address */
+} SteamProfileValidationResponse_t;
+
+typedef struct {
+    cb_header h;
+    uint8_t serverId[16];
+    uint32_t ipAddress;
+    uint16_t port;
+    uint16_t reserved;
+} ServerIdentityResponse_t;
+
+typedef struct {
+    cb_header h;
+    struct { Ranking_t data; int32_t ruleType; uint16_t leaderboardType; uint8_t processed; uint8_t reserved; } rankings[35];
+    uint8_t seasonId[16];
+    uint32_t count;
+    uint8_t strings[2564];
+} MatchResultRankingResponse_t;
+
+typedef struct {
+    uint64_t startTime;
+    uint64_t endTime;           /* UINT64_MAX = open */
+    uint8_t id[16];
+    uint16_t gameType;
+    uint16_t name;
+    uint8_t isActive;
+} SeasonDetail_t;
+
+typedef struct {
+    cb_header h;
+    struct { uint8_t id[16]; uint16_t name; uint16_t reserved; } leagues[48];
+    uint32_t offset, count, totalCount;
+    uint8_t strings[2048];
+} ListLeaguesResponse_t;
+
+typedef struct {
+    cb_header h;
+    SeasonDetail_t seasons[48];
+    uint32_t offset, count, totalCount;
+    uint8_t leagueId[16];
+    uint16_t leagueName;
+    uint8_t strings[2048];
+} ListSeasonsResponse_t;
+
+typedef struct {
+    cb_header h;
+    struct { int32_t ruleType; uint16_t leaderboardType; uint16_t reserved; } leaderboards[64];
+    uint32_t offset, count, totalCount;
+    SeasonDetail_t season;
+    uint8_t strings[2048];
+} ListLeaderboardsResponse_t;
+
+/* Storage in-structs: the pointers are valid only during the call */
+typedef struct {
+    uint32_t size;
+    const uint8_t *matchId;     /* NULL = the user only */
+    const char *name;
+    int32_t type;
+    int32_t onExists;
+    const uint8_t *buffer;      /* NULL = read file */
+    uint64_t bufferLength;
+    const char *file;
+    uint8_t deleteOnUpload;
+} StorageUploadInfo_t;
+
+typedef struct {
+    uint32_t size;
+    const uint8_t *matchId, *personaId, *storageId;
+    const char *name;
+    int32_t type;
+    uint8_t returnStorageInMemory;
+} StorageDownloadInfo_t;
+
+typedef struct {
+    uint32_t size;
+    const uint8_t *matchId, *personaId;
+    const char *name;
+    int32_t type;
+    uint64_t startTime, endTime;    /* 0 = no bound */
+    uint32_t offset, count;
+} StorageFilters_t;
+
+typedef struct {
+    cb_header h;
+    uint8_t storageId[16];
+} UploadStorageResponse_t;
+
+typedef struct {
+    cb_header h;
+    uint16_t dataFile;
+    uint16_t name;
+    int32_t storageType;
+    uint8_t matchId[16], personaId[16], storageId[16];
+    uint8_t strings[2048];
+} DownloadStorageResponse_t;
+
+typedef struct {
+    cb_header h;
+    uint32_t totalCount;
+    uint32_t itemCount;
+    struct { uint8_t matchId[16], personaId[16], storageId[16]; uint64_t createTime; int32_t type; uint16_t name; } items[30];
+    uint8_t strings[1984];
+} ListStorageResponse_t;
+
 typedef struct {
     uint32_t size;
     uint32_t version;
@@ -185,5 +327,24 @@ ASSERT_AT(LeaderboardPageResponse_t, count, 2000); ASSERT_AT(LeaderboardPageResp
 ASSERT_AT(LeaderboardPageResponse_t, strings, 2010); ASSERT_SIZE(LeaderboardPageResponse_t, 4096);
 ASSERT_AT(MatchAttachment_t, playerCount, 32); ASSERT_SIZE(MatchAttachment_t, 56);
 ASSERT_AT(MatchPlayerAttachment_t, providerId, 24); ASSERT_SIZE(MatchPlayerAttachment_t, 40);
+ASSERT_SIZE(PersonaResponse_t, 312);
+ASSERT_AT(MatchResultRankingResponse_t, rankings[1], 64); ASSERT_AT(MatchResultRankingResponse_t, seasonId, 1424);
+ASSERT_AT(MatchResultRankingResponse_t, count, 1440); ASSERT_AT(MatchResultRankingResponse_t, strings, 1444);
+ASSERT_SIZE(MatchResultRankingResponse_t, 4008);
+ASSERT_AT(SeasonDetail_t, gameType, 32); ASSERT_AT(SeasonDetail_t, isActive, 36); ASSERT_SIZE(SeasonDetail_t, 40);
+ASSERT_AT(ListLeaguesResponse_t, offset, 984); ASSERT_AT(ListLeaguesResponse_t, strings, 996); ASSERT_SIZE(ListLeaguesResponse_t, 3048);
+ASSERT_AT(ListSeasonsResponse_t, offset, 1944); ASSERT_AT(ListSeasonsResponse_t, leagueId, 1956);
+ASSERT_AT(ListSeasonsResponse_t, leagueName, 1972); ASSERT_AT(ListSeasonsResponse_t, strings, 1974); ASSERT_SIZE(ListSeasonsResponse_t, 4024);
+ASSERT_AT(ListLeaderboardsResponse_t, offset, 536); ASSERT_AT(ListLeaderboardsResponse_t, season, 552);
+ASSERT_AT(ListLeaderboardsResponse_t, strings, 592); ASSERT_SIZE(ListLeaderboardsResponse_t, 2640);
+ASSERT_AT(StorageUploadInfo_t, type, 24); ASSERT_AT(StorageUploadInfo_t, bufferLength, 40);
+ASSERT_AT(StorageUploadInfo_t, deleteOnUpload, 56); ASSERT_SIZE(StorageUploadInfo_t, 64);
+ASSERT_AT(StorageDownloadInfo_t, type, 40); ASSERT_AT(StorageDownloadInfo_t, returnStorageInMemory, 44); ASSERT_SIZE(StorageDownloadInfo_t, 48);
+ASSERT_AT(StorageFilters_t, type, 32); ASSERT_AT(StorageFilters_t, offset, 56); ASSERT_SIZE(StorageFilters_t, 64);
+ASSERT_SIZE(UploadStorageResponse_t, 40);
+ASSERT_AT(DownloadStorageResponse_t, storageType, 28); ASSERT_AT(DownloadStorageResponse_t, storageId, 64);
+ASSERT_AT(DownloadStorageResponse_t, strings, 80); ASSERT_SIZE(DownloadStorageResponse_t, 2128);
+ASSERT_AT(ListStorageResponse_t, items, 32); ASSERT_AT(ListStorageResponse_t, items[1], 96);
+ASSERT_AT(ListStorageResponse_t, strings, 1952); ASSERT_SIZE(ListStorageResponse_t, 3936);
 
 #endif

@@ -17,7 +17,7 @@
 #include <sys/stat.h>
 
 #define WORLD_MAGIC 0x54535442u   /* "TSTB" */
-#define WORLD_VERSION 1u
+#define WORLD_VERSION 2u
 
 void world_lock(void)
 {

@@ -166,5 +166,21 @@ namespace TachyonNET.Tests
             Assert.Equal("page OK Player-" + SteamB + "=0/1", b.Last("page"));
             Assert.Equal("detail OK Complete type=type:standard results=result:1,result:-1", a.Last("detail"));
         }
+
+        [Fact]
+        public void StoredFileIsDownloadedByAnotherPlayer_NothingOfMineIsNotFound()
+        {
+            PeerHandle a = SignedIn(SteamA), b = SignedIn(SteamB);
+            b.Call("Download", (object)null);
+            a.Call("Upload", "replay", "turn 1: build");
+            PeerHandle.WaitFor("upload", a);
+            PeerHandle.WaitFor("download", b);
+            Assert.Equal("download ResultNotFound ", b.Last("download"));
+            Assert.StartsWith("upload OK ", a.Last("upload"));
+
+            b.Call("Download", a.Last("upload").Split(' ')[2]);
+            PeerHandle.WaitFor("download OK", b);
+            Assert.Equal("download OK replay turn 1: build", b.Last("download OK"));
+        }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Text;
@@ -22,6 +23,8 @@ namespace TachyonNET.Tests
         CallResult<Server.RegisterServerResponse_t> mRegister;
         CallResult<Leaderboard.LeaderboardPageResponse_t> mPage;
         CallResult<MatchDetailResponse_t> mDetail;
+        CallResult<Storage.UploadStorageResponse_t> mUpload;
+        CallResult<Storage.DownloadStorageResponse_t> mDownload;
         string mToken;
         Guid mMatchId;
         List<PersonaID_t> mPlayers;
@@ -35,7 +38,10 @@ namespace TachyonNET.Tests
                 mEvents.Add("register " + r.Result + " " + r.IPAddress + ":" + r.Ports.First().Port + " " + r.HeartbeatPeriod.TotalSeconds));
             mPage = CallResult<Leaderboard.LeaderboardPageResponse_t>.Create(OnPage);
             mDetail = CallResult<MatchDetailResponse_t>.Create(OnDetail);
-            mHandlers.AddRange(new IDisposable[] { mAuth, mProfile, mRegister, mPage, mDetail,
+            mUpload = CallResult<Storage.UploadStorageResponse_t>.Create((r, f) => mEvents.Add("upload " + r.result + " " + r.storageId));
+            mDownload = CallResult<Storage.DownloadStorageResponse_t>.Create((r, f) =>
+                mEvents.Add("download " + r.result + " " + r.name + (r.result == TResult.OK ? " " + File.ReadAllText(r.dataFile) : "")));
+            mHandlers.AddRange(new IDisposable[] { mAuth, mProfile, mRegister, mPage, mDetail, mUpload, mDownload,
                 Callback<Matchmaking.StatusNotification_t>.Create(OnStatus), Server.RegisterForServerCallbacks(OnServer) });
             return result.ToString();
         }
@@ -115,6 +121,16 @@ namespace TachyonNET.Tests
         {
             mPage.Set(mine ? Leaderboard.GetMyCurrentLeaderboardPage("default", "standard", 0, 1)
                            : Leaderboard.GetCurrentLeaderboardPage("default", "standard", 0, 10));
+        }
+
+        public void Upload(string name, string text)
+        {
+            mUpload.Set(Storage.UploadStorage(new Storage.StorageUploadInfo { Name = name, Buffer = Encoding.UTF8.GetBytes(text) }));
+        }
+
+        public void Download(string storageId)
+        {
+            mDownload.Set(Storage.DownloadStorage(new Storage.StorageDownloadInfo { StorageId = storageId == null ? Guid.Empty : Guid.Parse(storageId) }));
         }
 
         public void RequestDetail(string matchId) { mDetail.Set(Match.GetMatchDetail(Guid.Parse(matchId))); }
