@@ -43,6 +43,7 @@ namespace Host
 			EngineLoop.Reset();
 			Scenes.Register();
 			UIPrefabs.Build();
+			WorldPrefabs.Build();
 			Application.LoadLevel(firstScene);
 			return frameLimit;
 		}

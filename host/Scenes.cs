@@ -1,6 +1,7 @@
 // The scene table: what each scene name the code loads holds, as the engine would load it from the scene file (none
 // ship). One method per scene builds its objects and the project's components with their inspector values; no art.
-// Menu cameras start inactive: MainScreenListener turns on the one of the current screen.
+// The menu cameras come before MainScreenListener, so their listeners' Start runs (making their widgets) before
+// MainScreenListener.Start turns every camera off; it then turns on the one of the current screen.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -43,9 +44,6 @@ namespace Host
 		{
 			AddPopupManager();
 
-			MainScreenListener main = new GameObject("MainScreenListener").AddComponent<MainScreenListener>();
-			main.screenTransitions = new MainScreenListener.ScreenTransition[0];
-			main.cursorCollection = new CursorCollection();
 			List<MainScreenListener.MenuCamera> cameras = new List<MainScreenListener.MenuCamera>();
 
 			SplashScreenListener splash = MenuCamera<SplashScreenListener>(cameras, MenuScreen.Splash);
@@ -171,6 +169,9 @@ namespace Host
 			scenarios.screenTitle = Add<IxretecText>(canvas, "Title");
 			scenarios.previewScreenListener = preview;
 
+			MainScreenListener main = new GameObject("MainScreenListener").AddComponent<MainScreenListener>();
+			main.screenTransitions = new MainScreenListener.ScreenTransition[0];
+			main.cursorCollection = new CursorCollection();
 			main.menuCameras = cameras.ToArray();
 		}
 
@@ -259,7 +260,6 @@ namespace Host
 		static T MenuCamera<T>(List<MainScreenListener.MenuCamera> cameras, MenuScreen screen) where T : BaseScreenListener
 		{
 			GameObject go = new GameObject(screen + "Camera");
-			go.SetActive(false);
 			cameras.Add(new MainScreenListener.MenuCamera { camera = go.AddComponent<Camera>(), screen = screen });
 			return go.AddComponent<T>();
 		}

@@ -930,13 +930,13 @@ public class GameClient : IGameClient
 
 	public HQLevelType getFoundOrderClaimBonus(int iFoundNum)
 	{
-		// iFoundNum counts from 1. The first founder gets no extra claim; each later one gets it an HQ
-		// level sooner, from the top level down (never at the first level).
+		// iFoundNum counts from 1. The first founder gets no bonus; each later one gets an extra
+		// claim with each HQ upgrade up to a level one higher than the founder before.
 		if (iFoundNum <= 1 || iFoundNum > (int)getNumPlayers())
 		{
 			return HQLevelType.NONE;
 		}
-		return (HQLevelType)Math.Max(1, (int)infos().HQLevelsNum() - (iFoundNum - 1));
+		return (HQLevelType)Math.Min(iFoundNum - 1, (int)infos().HQLevelsNum() - 1);
 	}
 
 	public int getFoundOrderBlackMarketBonus(int foundNum)

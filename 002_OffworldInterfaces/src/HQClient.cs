@@ -124,7 +124,7 @@ public class HQClient : IHQClient
 	/// Thousandths per turn an HQ draws from a footprint tile whose resource is at a level of rate
 	/// 100 (medium).
 	/// </summary>
-	public const int RESOURCE_BONUS = 200;
+	private const int RESOURCE_BONUS = 200;
 
 	/// <summary>
 	/// The HQ's centre tile and the footprint tiles of its original type that lie on the map.

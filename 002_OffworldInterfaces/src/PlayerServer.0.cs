@@ -25,7 +25,7 @@ public partial class PlayerServer : PlayerClient, IPlayerServer
 	/// <summary>
 	/// Scans every player starts with; more come with time until the HQ is founded (doScan).
 	/// </summary>
-	public const int START_SCANS = 3;
+	private const int START_SCANS = 3;
 
 	public PlayerServer() { }
 	public PlayerServer(IGameClient pGame) : base(pGame) { }

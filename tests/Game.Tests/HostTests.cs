@@ -9,9 +9,18 @@ using Xunit;
 
 // The start (host/) as the README runs it: the host's options and scene table, then the player loop. Each test is a
 // fresh start in this process (EngineLoop.Reset) on the one user-data folder GameFileIO keeps for the process.
-public class HostTests
+public class HostTests : IDisposable
 {
 	const uint APP_ID = 480;	// the app SteamManager names
+
+	// what a new process starts with, for the tests that come after
+	public void Dispose()
+	{
+		EngineLoop.Reset();
+		MainScreenListener.screenIndex = MainScreenListener.MenuScreen.Splash;
+		SteamStandIn.SetAppOwnedForTest(APP_ID, false);
+		RendererStandIn.TakeFactory();
+	}
 
 	static string UserData(string file) { return Path.Combine(GameFileIO.UserDataPath, file); }
 
@@ -64,13 +73,15 @@ public class HostTests
 
 	static IGameClient Client { get { return AppMain.gApp == null ? null : AppMain.gApp.gameClient(); } }
 
-	// A default skirmish from the MainGame scene, run until its turn has advanced past `turns`.
-	static IGameClient PlaySkirmish(int turns)
+	// A default skirmish from the MainGame scene, run until its turn has advanced past `turns`; `replay` is the size of
+	// replay.bin when the client began.
+	static IGameClient PlaySkirmish(int turns, out long replay)
 	{
 		BehindTheChecks();
 		Start(false, "--scene", "MainGame");
 		Assert.True(RunUntil(() => Client != null, 600));
 		Assert.NotNull(AppMain.gApp.gameServer());
+		replay = new FileInfo(UserData("replay.bin")).Length;
 		IGameClient client = Client;
 		Assert.True(RunUntil(() => client.getTurnCount() > turns, 20000));
 		return client;
@@ -119,15 +130,13 @@ public class HostTests
 	[Fact]
 	public void DefaultSkirmishRunsRecordsAndSavesWhenLeft()
 	{
-		IGameClient client = PlaySkirmish(1);
-		long replay = new FileInfo(UserData("replay.bin")).Length;
-		int turn = client.getTurnCount();
-		Assert.True(RunUntil(() => client.getTurnCount() > turn, 20000));
-		Assert.True(new FileInfo(UserData("replay.bin")).Length > replay);
+		long replay;
+		IGameClient client = PlaySkirmish(2, out replay);
 		Assert.False(AppMain.gApp.ValidSaveGame(false, 0));
 
 		LeaveGame(client);
 
+		Assert.True(new FileInfo(UserData("replay.bin")).Length > replay);
 		Assert.True(AppMain.gApp.ValidSaveGame(false, 0));
 		Assert.True(RunUntil(() => UnityEngine.Object.FindObjectOfType<SinglePlayerScreenListener>() != null, 600));
 	}
@@ -135,7 +144,8 @@ public class HostTests
 	[Fact]
 	public void QuickLaunchResumesTheSaveAtItsTurn()
 	{
-		int saved = LeaveGame(PlaySkirmish(2));
+		long recorded;
+		int saved = LeaveGame(PlaySkirmish(2, out recorded));
 
 		Start(true, "--scene", "MainGame", "--quick-launch");
 		Assert.True(RunUntil(() => Client != null, 600));
@@ -147,7 +157,8 @@ public class HostTests
 	[Fact]
 	public void RecordedReplayPlaysBackFromTheMenu()
 	{
-		int turn = LeaveGame(PlaySkirmish(2));
+		long recorded;
+		int turn = LeaveGame(PlaySkirmish(2, out recorded));
 		Assert.True(RunUntil(() => UnityEngine.Object.FindObjectOfType<SinglePlayerScreenListener>() != null, 600));
 
 		TextButton replay = Array.Find(UnityEngine.Object.FindObjectsOfType<TextButton>(), b => b.label.text == AppMain.TEXT("TEXT_SINGLEPLAYER_REPLAY"));

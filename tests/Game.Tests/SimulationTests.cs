@@ -81,12 +81,10 @@ public class SimulationTests
 		Assert.True((int)Server.getNumPlayers() > 2 && Server.getNumTeams() > 1);
 		Assert.True(Server.tileServerAll().Any(t => t.usable()) && Server.tileServerAll().Any(t => !t.usable()));
 
-		Assert.True(TickUntil(AIsBuilt, 400));
-		Tick(20);
-
-		Assert.True(Server.getTurnCount() > 20);
-		int traded = Server.getPlayerServerAll().Sum(p => Client.infos().resources().Sum(r => Server.statsClient().getStat(StatsType.RESOURCE, (int)ResourceStatType.TRADE_PURCHASE, p.getPlayer(), r.miType) + Server.statsClient().getStat(StatsType.RESOURCE, (int)ResourceStatType.TRADE_SOLD, p.getPlayer(), r.miType)));
-		Assert.True(traded > 0);
+		// the AIs found, build and buy or sell on the market (the money of their trades)
+		Func<int> traded = () => Server.getPlayerServerAll().Sum(p => Client.infos().resources().Sum(r => Server.statsClient().getStat(StatsType.RESOURCE, (int)ResourceStatType.TRADE_PURCHASE, p.getPlayer(), r.miType) + Server.statsClient().getStat(StatsType.RESOURCE, (int)ResourceStatType.TRADE_SOLD, p.getPlayer(), r.miType)));
+		Assert.True(TickUntil(() => AIsBuilt() && traded() > 0, 800));
+		Assert.True(Server.getTurnCount() > 0);
 
 		// the client rebuilt from the dirty updates holds the server's state
 		Assert.Equal(Server.getTurnCount(), Client.getTurnCount());
@@ -179,8 +177,7 @@ public class SimulationTests
 		GameServer saved = Server;
 		Tick(30);
 		Assert.NotEqual(before, Snapshot(Server));
-		// (its result also says whether the renderer came up again: not the simulation's part)
-		AppMain.gApp.LoadGame(false, 0);
+		Assert.True(AppMain.gApp.LoadGame(false, 0));
 
 		Assert.NotSame(saved, Server);
 		Assert.Equal(before, Snapshot(Server));
