@@ -24,7 +24,7 @@ namespace Host
 			EngineLoop.RegisterScene(START_SCREEN, StartScreen);
 			EngineLoop.RegisterScene("MenuScreens", MenuScreens);
 			EngineLoop.RegisterScene("MainGame", MainGame);
-			EngineLoop.RegisterScene("NewGameScreen", NewGameScreen);
+			EngineLoop.RegisterScene("NewGameScreen", HudScene.Build);
 			EngineLoop.RegisterScene("ServerScreen", ServerScreen);
 		}
 
@@ -74,6 +74,8 @@ namespace Host
 			findLobby.textNumberOfServers = Add<Text>(canvas, "NumberOfServers");
 			findLobby.serverScrollRect = Add<ScrollRect>(canvas, "ServerScroll");
 			findLobby.serverListStack = Add<ToggleGroup>(findLobby.serverScrollRect.gameObject, "ServerList");
+			findLobby.serverScrollRect.content = (RectTransform)findLobby.serverListStack.transform;
+			findLobby.serverScrollRect.verticalScrollbar = Add<Scrollbar>(findLobby.serverScrollRect.gameObject, "Scrollbar");
 			findLobby.filterButtonPanel = Add(canvas, "FilterButtons");
 			findLobby.filterOptionsPanel = Add(canvas, "FilterOptions");
 			findLobby.filterOptionsGrid = Add<GridLayoutGroup>(findLobby.filterOptionsPanel, "FilterGrid");
@@ -130,6 +132,8 @@ namespace Host
 			options.tabSystemPanel = Add(canvas, "TabSystem");
 			options.scrollRect = Add<ScrollRect>(options.tabSystemPanel, "Scroll");
 			options.scrollablePanel = Add(options.scrollRect.gameObject, "ScrollablePanel");
+			options.scrollRect.content = (RectTransform)options.scrollablePanel.transform;
+			options.scrollRect.verticalScrollbar = Add<Scrollbar>(options.tabSystemPanel, "Scrollbar");
 
 			MenuCamera<CampaignStartScreenListener>(cameras, MenuScreen.CampaignStart);
 			MenuCamera<CampaignScreenListener>(cameras, MenuScreen.Campaign);
@@ -189,33 +193,6 @@ namespace Host
 			AddPopupManager();
 		}
 
-		static void NewGameScreen()
-		{
-			HUDDirector director = new GameObject("HUDDirector").AddComponent<HUDDirector>();
-			director.cursorCollection = new CursorCollection();
-			director.guiCamera = Add<Camera>(director.gameObject, "GuiCamera");
-			director.tileTooltips = Add<HUDTileTooltips>(director.gameObject, "TileTooltips");
-
-			MainGameScreen main = Add<MainGameScreen>(director.gameObject, "MainGameScreen");
-			main.leftPanel = Add(main.gameObject, "LeftPanel");
-			main.foundPanel = Add(main.gameObject, "FoundPanel");
-			main.scanFoundInfoPanel = Add(main.gameObject, "ScanFoundInfo");
-			main.auctionPanel = Add(main.gameObject, "Auction");
-			main.chatControl = Chat(main.gameObject);
-			main.tabControls = Add<HUDTabWidget>(main.gameObject, "Tabs");
-			main.resourcePanel = Add<HUDResourcePanel>(main.gameObject, "Resources");
-			director.mainGameScreen = main;
-
-			director.gameMenuScreen = Add<GameMenuScreen>(director.gameObject, "GameMenuScreen");
-			director.gameMenuScreen.buttonHolder = Add(director.gameMenuScreen.gameObject, "Buttons");
-			director.winGameScreen = Add<WonGameScreen>(director.gameObject, "WonGameScreen");
-			director.winGameScreen.buttonContinue = Button(director.winGameScreen.gameObject, "Continue");
-			director.winGameScreen.textYouWon = Add<Text>(director.winGameScreen.gameObject, "YouWon");
-			director.loseGameScreen = Add<LostGameScreen>(director.gameObject, "LostGameScreen");
-			director.loseGameScreen.buttonContinue = Button(director.loseGameScreen.gameObject, "Continue");
-			director.loseGameScreen.textYouLost = Add<Text>(director.loseGameScreen.gameObject, "YouLost");
-		}
-
 		static void ServerScreen()
 		{
 			AddAppMain(false);
@@ -267,7 +244,9 @@ namespace Host
 		// a screen of Unity UI widgets: its camera holds a canvas (MainScreenListener then turns the HTML view off)
 		static GameObject Canvas(Component listener)
 		{
-			return Add<Canvas>(listener.gameObject, "Canvas").gameObject;
+			GameObject canvas = Add(listener.gameObject, "Canvas");
+			canvas.AddComponent<RectTransform>();
+			return canvas.AddComponent<Canvas>().gameObject;
 		}
 
 		static LobbyPlayerListing PlayerListing(string name, LobbyScreenListener lobby)
@@ -286,7 +265,7 @@ namespace Host
 			return listing;
 		}
 
-		static ChatControl Chat(GameObject parent)
+		internal static ChatControl Chat(GameObject parent)
 		{
 			ChatControl chat = Add<ChatControl>(parent, "Chat");
 			chat.inputMessageField = Add<InputField>(chat.gameObject, "Input");
@@ -297,22 +276,24 @@ namespace Host
 			return chat;
 		}
 
-		static TextButton Button(GameObject parent, string name)
+		internal static TextButton Button(GameObject parent, string name)
 		{
 			TextButton button = Add<TextButton>(parent, name);
 			button.label = Add<IxretecText>(button.gameObject, "Label");
 			return button;
 		}
 
-		static T Add<T>(GameObject parent, string name) where T : Component
+		internal static T Add<T>(GameObject parent, string name) where T : Component
 		{
 			return Add(parent, name).AddComponent<T>();
 		}
 
-		static GameObject Add(GameObject parent, string name)
+		// an object under a canvas has a RectTransform, as the editor makes it there
+		internal static GameObject Add(GameObject parent, string name)
 		{
 			GameObject go = new GameObject(name);
 			go.transform.SetParent(parent.transform, false);
+			if (parent.transform is RectTransform) go.AddComponent<RectTransform>();
 			return go;
 		}
 	}

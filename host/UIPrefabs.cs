@@ -27,12 +27,7 @@ namespace Host
 			});
 			Fill(UI + "Label", go => go.AddComponent<IxretecText>());
 			Fill(UI + "InputHorizontalGroup", go => go.AddComponent<HorizontalLayoutGroup>());
-			Fill(UI + "Toggleinput", go =>
-			{
-				ToggleControl toggle = go.AddComponent<ToggleControl>();
-				toggle.toggle = go.GetComponent<Toggle>();
-				toggle.label = Add<IxretecText>(go, "Label");
-			});
+			Fill(UI + "Toggleinput", go => Toggle(go).label = Add<IxretecText>(go, "Label"));
 			Fill(UI + "Dropdown", go =>
 			{
 				go.AddComponent<Image>();
@@ -52,6 +47,58 @@ namespace Host
 				listing.teamContainer = Add(go, "TeamContainer");
 			});
 			Fill("Prefabs/World/CampaignPlanetText", go => go.AddComponent<IxretecText>());
+
+			Fill(UI + "OptionsTab", go => Toggle(go).label = Add<IxretecText>(go, "Label"));
+			Fill(UI + "OptionsPanel", go => { });	// a plain panel the options' controls stack in
+			Fill(UI + "HotkeysPanel", go =>
+			{
+				HotkeyTabController panel = go.AddComponent<HotkeyTabController>();
+				panel.buttonRestorePrevious = Button<TextButton>(Add(go, "RestorePrevious"));
+				panel.buttonResetToDefaults = Button<TextButton>(Add(go, "ResetToDefaults"));
+				panel.textActionColumnHeading = Add<IxretecText>(go, "ActionHeading");
+				panel.textHotkeyColumnHeading = Add<IxretecText>(go, "HotkeyHeading");
+				panel.stackHotkeys = Add(go, "Hotkeys");
+			});
+			Fill(UI + "HotkeysPanelListing", go =>
+			{
+				HotkeyListing listing = go.AddComponent<HotkeyListing>();
+				listing.textActionLabel = Add<IxretecText>(go, "Action");
+				listing.buttonListing = Button<TextButton>(Add(go, "Hotkey"));
+			});
+			Fill(UI + "FindlobbyServerListing", go =>
+			{
+				FindLobbyListing listing = go.AddComponent<FindLobbyListing>();
+				listing.toggleControl = Toggle(go);
+				listing.serverNameText = Add<Text>(go, "ServerName");
+				listing.serverPlayersText = Add<Text>(go, "Players");
+				listing.serverPingText = Add<Text>(go, "Ping");
+			});
+
+			// the new HUD's entries
+			Fill(UI + "HudFoundHq", go =>
+			{
+				Toggle(go).label = Add<IxretecText>(go, "Label");
+				Add<Image>(go, "HQImage").gameObject.AddComponent<IxretecUIMaterial>();
+				Add<Image>(go, "NormalGlow");
+				Add<Image>(go, "ActiveGlow");
+			});
+			Fill(UI + "HudScanWorldResourceFound", go =>
+			{
+				ScanWorldResourceFound entry = Button<ScanWorldResourceFound>(go);
+				entry.worldThingImage = Add<Image>(go, "Icon");
+				entry.countText = Add<Text>(go, "Count");
+				entry.foundTextColor = entry.foundIconColor = Color.white;
+				entry.notFoundTextColor = entry.notFoundIconColor = Color.grey;
+			});
+			Fill(UI + "HudFlyoutOrder", go =>
+			{
+				HUDFlyoutOrderButton order = Button<HUDFlyoutOrderButton>(go);
+				order.icon = Add<Image>(go, "Icon");
+				order.queueText = Add<IxretecText>(go, "Queue");
+				order.percentImage = Add<Image>(go, "Percent");
+				order.infinityBackgroundImage = Add<Image>(go, "InfinityBackground");
+				order.infinityImage = Add<Image>(go, "Infinity");
+			});
 
 			Fill(UI + "PopupGamerules", go => Scrolling(Popup<PopupGameRules>(go)));
 			Fill(UI + "PopupLobbyInviteFriends", go => Scrolling(Popup<PopupLobbyInviteFriends>(go)));
@@ -133,13 +180,20 @@ namespace Host
 			build(prefab);
 		}
 
-		static T Button<T>(GameObject go) where T : TextButton
+		internal static T Button<T>(GameObject go) where T : TextButton
 		{
 			go.AddComponent<Image>();
 			go.AddComponent<UnityEngine.UI.Button>();
 			T button = go.AddComponent<T>();
 			button.label = Add<IxretecText>(go, "Label");
 			return button;
+		}
+
+		internal static ToggleControl Toggle(GameObject go)
+		{
+			ToggleControl toggle = go.AddComponent<ToggleControl>();
+			toggle.toggle = go.GetComponent<Toggle>();
+			return toggle;
 		}
 
 		static void Slider(GameObject go)
@@ -164,13 +218,13 @@ namespace Host
 			popup.scrollbar = Add<Scrollbar>(popup.gameObject, "Scrollbar");
 		}
 
-		static T Add<T>(GameObject parent, string name) where T : Component
+		internal static T Add<T>(GameObject parent, string name) where T : Component
 		{
 			return Add(parent, name).AddComponent<T>();
 		}
 
 		// a child object of the asset, itself part of the asset (no lifecycle until copied)
-		static GameObject Add(GameObject parent, string name)
+		internal static GameObject Add(GameObject parent, string name)
 		{
 			GameObject go = EngineLoop.CreatePrefab(name);
 			go.AddComponent<RectTransform>();

@@ -92,8 +92,17 @@ public class MarketClient : IMarketClient
 	}
 
 	/// <summary>
-	/// Thousandths of a unit that would move a price by its whole value: the market is 25 whole
-	/// units deep per player, so with 4 players one unit traded moves the price by 1%.
+	/// The resource's base price (its data iMarketPrice) in hundredths; prices drift back to it.
+	/// </summary>
+	protected int getBasePrice(ResourceType eResource)
+	{
+		return infos().resource(eResource).miMarketPrice * 100;
+	}
+
+	/// <summary>
+	/// Thousandths of a unit that would move a price by its whole base price: the market is 25
+	/// whole units deep per player, so with 4 players one unit traded moves the price by 1% of
+	/// the base price.
 	/// </summary>
 	protected int getMarketDepth()
 	{
@@ -102,11 +111,14 @@ public class MarketClient : IMarketClient
 
 	/// <summary>
 	/// The price after iChange thousandths of a unit came onto the market (taken off when
-	/// negative); never below one whole money.
+	/// negative); never below one whole money. Each unit moves the price by the same amount, a
+	/// share of the base price, whatever the price is now: a steady flow (the colony's demand)
+	/// then settles where MarketServer.doTurn's drift back to base takes off what the flow adds,
+	/// instead of compounding on an already raised price.
 	/// </summary>
-	protected int priceAfterSupply(int iPrice, int iChange)
+	protected int priceAfterSupply(ResourceType eResource, int iPrice, int iChange)
 	{
-		long lPrice = (long)iPrice * (getMarketDepth() - iChange) / getMarketDepth();
+		long lPrice = iPrice - (long)iChange * getBasePrice(eResource) / getMarketDepth();
 		return (int)Math.Max(100, Math.Min(int.MaxValue, lPrice));
 	}
 
@@ -139,7 +151,7 @@ public class MarketClient : IMarketClient
 		{
 			int iChunk = Math.Min(10, iQuantity);
 			iCost += iChunk * wholePrice(iPrice);
-			iPrice = priceAfterSupply(iPrice, -iChunk * 1000);
+			iPrice = priceAfterSupply(eResource, iPrice, -iChunk * 1000);
 			iQuantity -= iChunk;
 		}
 		return iCost;
@@ -156,7 +168,7 @@ public class MarketClient : IMarketClient
 		while (iQuantity > 0 && wholePrice(iPrice) >= iMinPrice)
 		{
 			int iChunk = Math.Min(10, iQuantity);
-			iPrice = priceAfterSupply(iPrice, iChunk * 1000);
+			iPrice = priceAfterSupply(eResource, iPrice, iChunk * 1000);
 			iRevenue += iChunk * wholePrice(iPrice);
 			iQuantity -= iChunk;
 		}

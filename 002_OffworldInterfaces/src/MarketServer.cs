@@ -18,11 +18,6 @@ public class MarketServer : MarketClient, IMarketServer
 	public MarketServer() { }
 	public MarketServer(IGameClient pGame) : base(pGame) { }
 
-	int getBasePrice(ResourceType eResource)
-	{
-		return infos().resource(eResource).miMarketPrice * 100;
-	}
-
 	int getBaseOffworldPrice(ResourceType eResource)
 	{
 		return infos().resource(eResource).miMarketPrice * infos().resource(eResource).miLaunchQuantity;
@@ -81,7 +76,7 @@ public class MarketServer : MarketClient, IMarketServer
 	{
 		if (iChange != 0)
 		{
-			setPrice(eResource, priceAfterSupply(getPrice(eResource), iChange));
+			setPrice(eResource, priceAfterSupply(eResource, getPrice(eResource), iChange));
 		}
 	}
 

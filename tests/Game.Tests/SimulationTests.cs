@@ -202,6 +202,31 @@ public class SimulationTests
 		}
 	}
 
+	// The colony's modules take their demand off the market every market turn; the price must settle where the
+	// drift back to base takes off what the demand adds (not compound into the millions), and come back there after
+	// a burst of buys.
+	[Fact]
+	public void TheColonysDemandSettlesThePriceAndItDriftsBackAfterABurstOfBuys()
+	{
+		StartSkirmish();
+		IMarketServer market = Server.marketServer();
+		InfoResource[] demanded = Client.infos().resources().Where(r => Client.infos().modules().Any(m => Server.getModuleCount(m.meType) > 0 && m.maiResourceDemand[r.miType] > 0)).ToArray();
+		Assert.NotEmpty(demanded);
+		Func<int[]> prices = () => demanded.Select(r => market.getWholePrice(r.meType)).ToArray();
+
+		for (int i = 0; i < 300; i++) market.doTurn();
+		int[] settled = prices();
+		market.doTurn();
+		Assert.Equal(settled, prices());
+		// above base, within the range the AI trades in (its top sell tier is five times the base price)
+		Assert.All(demanded, r => Assert.InRange(market.getWholePrice(r.meType), r.miMarketPrice + 1, r.miMarketPrice * 5));
+
+		foreach (InfoResource r in demanded) market.changeSupply(r.meType, -100 * 1000);
+		Assert.All(demanded.Select((r, i) => market.getWholePrice(r.meType) - settled[i]), rise => Assert.True(rise > 0));
+		for (int i = 0; i < 100; i++) market.doTurn();
+		Assert.All(demanded.Select((r, i) => market.getWholePrice(r.meType) - settled[i]), gap => Assert.InRange(gap, -1, 1));
+	}
+
 	[Fact]
 	public void BuyingOutEveryRivalEndsTheGameWithUsAsWinner()
 	{

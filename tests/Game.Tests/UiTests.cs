@@ -83,6 +83,36 @@ public class UiTests : IDisposable
 	}
 
 	[Fact]
+	public void HotkeysTabListsTheBindingsAndAKeyPressedInTheEditPopupIsSavedOnOk()
+	{
+		MainScreenListener main = Menus.Start();
+		OptionsScreenListener options = Menus.Open<OptionsScreenListener>(main, MenuScreen.Options);
+		MKeyBindingManager hotkeys = AppMain.gApp.KeyBindingManager;
+		HotkeyListing[] listings = options.GetComponentsInChildren<HotkeyListing>(true);
+		Assert.Equal(hotkeys.KeyBindings.Count, listings.Length);
+		KeyBindingType pause = AppMain.gApp.infos().getType<KeyBindingType>("KEYBINDING_PAUSE");
+		TextButton button = listings.Single(l => l.buttonListing.actionInfo.data2 == (int)pause).buttonListing;
+		Assert.Equal(MKeyBindingManager.KeyCombosToString(hotkeys.KeyBinding(pause)), button.label.text);
+		try
+		{
+			Menus.Click(button);	// the edit popup takes the keys held next
+			Input.PressKey(KeyCode.F8);
+			EngineLoop.RunFrame();
+			Input.ReleaseKey(KeyCode.F8);
+			PopupEditHotkey popup = UnityEngine.Object.FindObjectOfType<PopupEditHotkey>();
+			Menus.Click(popup.buttonGroup.GetComponentsInChildren<TextButton>().Single(b => b.label.text == AppMain.TEXT("TEXT_OPTIONSSCREEN_EDIT_HOTKEY_OK")));
+			Assert.StartsWith("F8", button.label.text);
+
+			Menus.Click(options.buttonStack.GetComponentsInChildren<TextButton>()[0]);	// the screen's OK
+			Assert.Contains("KEYBINDING_PAUSE=F8,Pause", File.ReadAllText(GameFileIO.UserDataPath + "/Hotkeys.xml"));
+		}
+		finally
+		{
+			hotkeys.RestoreDefaultKeyBindings();
+		}
+	}
+
+	[Fact]
 	public void PopupShowsItsTextItsButtonRunsItsActionAndOnlyTheTopOneIsShown()
 	{
 		Menus.Start();

@@ -10,8 +10,8 @@ namespace OffworldInterfaces
         int getWholeOffworldPrice(ResourceType eResource);
         int calculateBuyCost(ResourceType eResource, int iQuantity);
         /// <summary>
-        /// iMultiplier scales the revenue (1 for a plain sale).
+        /// The sale stops once the whole price falls below iMinPrice (0 for a plain sale).
         /// </summary>
-        int calculateSellRevenue(ResourceType eResource, int iQuantity, int iMultiplier);
+        int calculateSellRevenue(ResourceType eResource, int iQuantity, int iMinPrice);
     }
 }
