@@ -216,6 +216,9 @@ public class SteamManager : P2PObject
                 }
                 
                 SetupSteamCallbacks();
+                // Stats can be read or set only once Steam has sent them, and scores go up to the stats board by its handle.
+                GetCurrentStats();
+                FindSteamStatsList();
             }
         }
         catch (System.Exception)

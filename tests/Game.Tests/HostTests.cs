@@ -32,7 +32,7 @@ public class HostTests : IDisposable
 	}
 
 	// A fresh start as a new process would make it; the user-data folder emptied unless the test carries on from the last start.
-	static int Start(bool keepUserData, params string[] options)
+	internal static int Start(bool keepUserData, params string[] options)
 	{
 		EngineLoop.Reset();
 		SteamStandIn.HubFolder = null;
@@ -46,14 +46,14 @@ public class HostTests : IDisposable
 	}
 
 	// Behind the checks: this test's own account owns the app, and the renderer has a factory from the stand-in's test entry.
-	static void BehindTheChecks()
+	internal static void BehindTheChecks()
 	{
 		SteamStandIn.SetAppOwnedForTest(APP_ID, true);
 		RendererStandIn.GiveFactory();
 	}
 
 	// Frames until done; the main camera's page plays its part (the stand-in runs no page script): guiLoaded once loaded.
-	static bool RunUntil(Func<bool> done, int maxFrames)
+	internal static bool RunUntil(Func<bool> done, int maxFrames)
 	{
 		for (int i = 0; i < maxFrames && !EngineLoop.HasQuit; i++)
 		{
@@ -71,11 +71,11 @@ public class HostTests : IDisposable
 
 	static uint sLoadedPage;
 
-	static IGameClient Client { get { return AppMain.gApp == null ? null : AppMain.gApp.gameClient(); } }
+	internal static IGameClient Client { get { return AppMain.gApp == null ? null : AppMain.gApp.gameClient(); } }
 
 	// A default skirmish from the MainGame scene, run until its turn has advanced past `turns`; `replay` is the size of
 	// replay.bin when the client began.
-	static IGameClient PlaySkirmish(int turns, out long replay)
+	internal static IGameClient PlaySkirmish(int turns, out long replay)
 	{
 		BehindTheChecks();
 		Start(false, "--scene", "MainGame");
@@ -88,7 +88,7 @@ public class HostTests : IDisposable
 	}
 
 	// Leaving mid-way, as the game menu's exit does; returns the turn the save was written at.
-	static int LeaveGame(IGameClient client)
+	internal static int LeaveGame(IGameClient client)
 	{
 		AppMain.gApp.setExitCurrentGame(true);
 		Assert.True(RunUntil(() => Client == null, 60));

@@ -85,6 +85,7 @@ namespace TachyonNET.Tests
             return Matchmaking.RequestMatch("default", 2, 1).ToString();
         }
 
+        public string Filter(string key, string value) { return Matchmaking.AddFilter(key, value).ToString(); }
         public string Accept() { return Matchmaking.AcceptMatch().ToString(); }
         public string Cancel() { return Matchmaking.CancelMatchRequest().ToString(); }
         public string Announce(ulong steamId) { return Matchmaking.SetMatchConnectionInformation(steamId).ToString(); }

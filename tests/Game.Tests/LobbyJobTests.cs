@@ -1,0 +1,238 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using Steamworks;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using MenuScreen = MainScreenListener.MenuScreen;
+
+// Multiplayer lobbies as the menus drive them (J10, J11): the game's Steam lobby and P2P against a scripted player
+// (SteamPeer) who speaks the other game's messages.
+public class LobbyJobTests : IDisposable
+{
+	public void Dispose()
+	{
+		EngineLoop.Reset();
+		MainScreenListener.screenIndex = MenuScreen.Splash;
+		SteamStandIn.SetAppOwnedForTest(480, false);
+		RendererStandIn.TakeFactory();
+		JoinLobbyDialog.displayDialog = false;
+	}
+
+	static SteamPeer Player(string name)
+	{
+		SteamPeer peer = new SteamPeer(name, 480);
+		peer.SetAppOwnedForTest(480, true);
+		return peer;
+	}
+
+	static void PeerSend(SteamPeer peer, CSteamID to, params byte[] msg)
+	{
+		peer.Run(() => SteamNetworking.SendP2PPacket(to, msg, (uint)msg.Length, EP2PSend.k_EP2PSendReliable));
+	}
+
+	static List<byte[]> PeerRead(SteamPeer peer)
+	{
+		List<byte[]> packets = new List<byte[]>();
+		peer.Run(() =>
+		{
+			uint size;
+			while (SteamNetworking.IsP2PPacketAvailable(out size))
+			{
+				byte[] data = new byte[size];
+				CSteamID from;
+				SteamNetworking.ReadP2PPacket(data, size, out size, out from);
+				packets.Add(data);
+			}
+		});
+		return packets;
+	}
+
+	// The lobby browser's search, as the other game runs it: public lobbies of this version.
+	static CSteamID FindLobby(SteamPeer peer)
+	{
+		return peer.Run(() =>
+		{
+			SteamMatchmaking.AddRequestLobbyListStringFilter("marsGame", ModPath.VersionPlusModOnly, ELobbyComparison.k_ELobbyComparisonEqual);
+			SteamMatchmaking.RequestLobbyList();
+			return SteamMatchmaking.GetLobbyByIndex(0);
+		});
+	}
+
+	static string[] Chat(LobbyScreenListener lobby)
+	{
+		return lobby.chatControl.messageContainer.GetComponentsInChildren<Text>().Select(t => t.text).ToArray();
+	}
+
+	// the page the screen opened has loaded: its guiLoaded played
+	static void PageLoaded(string page)
+	{
+		LansaNixView view = UnityEngine.Object.FindObjectOfType<LansaNixView>();
+		Assert.True(Menus.RunUntil(() => view.View.GetLastLoadedPath() == "coui://uiresources/MarsGameUI/" + page, 60));
+		Assert.Equal(1, RendererStandIn.CallBound(view.View.GetId(), "guiLoaded", "[]"));
+	}
+
+	// A lobby the other game made: it carries this version under the browser's filter key.
+	static CSteamID HostLobby(SteamPeer peer, string version = null)
+	{
+		CSteamID lobby = CSteamID.Nil;
+		peer.Run(() =>
+		{
+			Callback<LobbyEnter_t>.Create(e => lobby = new CSteamID(e.m_ulSteamIDLobby));
+			SteamMatchmaking.CreateLobby(ELobbyType.k_ELobbyTypePublic, 4);
+		});
+		peer.RunCallbacks();
+		peer.Run(() => SteamMatchmaking.SetLobbyData(lobby, "marsGame", version ?? ModPath.VersionPlusModOnly));
+		return lobby;
+	}
+
+	// A new process started as "<program> +connect_lobby <id>": the runtime's copy of the command line, and the start
+	// screen's once-per-process look at it.
+	static void LaunchArguments(params string[] args)
+	{
+		typeof(Environment).GetField("s_commandLineArgs", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, args);
+		typeof(StartScreenListener).GetField("mFirstTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
+	}
+
+	[Fact]
+	public void CreatedLobbyTakesAPlayerWhoChatsAndReadiesThenBothReachTheGame()
+	{
+		MainScreenListener main = Menus.Start();
+		using (SteamPeer bob = Player("Bob"))
+		{
+			uint page = Menus.OpenPage(main, MenuScreen.CreateLobby, "createlobby.html");
+			Assert.Equal(1, RendererStandIn.CallBound(page, "buttonClick", "[\"1,2,0\"]"));	// MAX_PLAYERS 2
+			Assert.Equal(1, RendererStandIn.CallBound(page, "buttonClick", "[\"3,0,0\"]"));	// CREATE_LOBBY
+			Assert.True(Menus.RunUntil(() => UnityEngine.Object.FindObjectOfType<LobbyScreenListener>() != null, 60));
+			LobbyScreenListener lobby = UnityEngine.Object.FindObjectOfType<LobbyScreenListener>();
+			CSteamID me = AppMain.gApp.SteamManager.GetSteamID;
+
+			CSteamID lobbyId = FindLobby(bob);
+			Assert.True(lobbyId.IsValid());
+			bob.Run(() => SteamMatchmaking.JoinLobby(lobbyId));
+			bob.RunCallbacks();
+			PeerSend(bob, me, 69, 0, 1, 1, 0);	// LobbyData: handicap, ready, team, gender
+			Assert.True(Menus.RunUntil(() => lobby.buttonStartGame.GetComponent<Button>().interactable, 120));
+			Assert.Contains(Chat(lobby), t => t.Contains("Bob"));	// joined
+			byte[] hello = Encoding.Unicode.GetBytes("hello");
+			bob.Run(() => SteamMatchmaking.SendLobbyChatMsg(lobbyId, hello, hello.Length));
+			Assert.True(Menus.RunUntil(() => Chat(lobby).Any(t => t.Contains("hello")), 60));
+
+			Menus.Click(lobby.buttonStartGame);
+			Assert.True(Menus.RunUntil(() => UnityEngine.Object.FindObjectOfType<GameStartingScreenListener>() != null, 60));
+			PageLoaded("gameStarting.html");
+			Assert.Equal(128, PeerRead(bob).Last(p => p[0] != 130)[0]);	// GameStarting
+
+			// Bob joins until the server runs the game, then its updates come
+			List<byte[]> got = new List<byte[]>();
+			Assert.True(Menus.RunUntil(() => { PeerSend(bob, me, 64, 0); got.AddRange(PeerRead(bob)); return got.Any(p => p[0] == 134); }, 600));
+			Assert.True(Menus.RunUntil(() => AppMain.gApp.gameClient() != null, 600));
+			Assert.True(Menus.RunUntil(() => { got.AddRange(PeerRead(bob)); return got.Any(p => p[0] == 132 || p[0] == 133); }, 600));
+			Assert.Equal(GameModeType.MULTIPLAYER, AppMain.gApp.GameMode);
+			Assert.Equal(2, AppMain.gApp.NetworkP2P.ConnectionData.NumActivePlayers);
+		}
+	}
+
+	[Fact]
+	public void CommandLineJoinsTheFriendsLobbyAndAnInviteElsewhereOpensTheJoinPrompt()
+	{
+		string[] args = Environment.GetCommandLineArgs();
+		SteamStandIn.HubFolder = null;
+		using (SteamPeer bob = Player("Bob"))
+		using (SteamPeer carol = Player("Carol"))
+		{
+			try
+			{
+				CSteamID lobbyId = HostLobby(bob);
+				LaunchArguments(args[0], "+connect_lobby", lobbyId.m_SteamID.ToString());
+				Menus.Start();
+				Assert.True(Menus.RunUntil(() => UnityEngine.Object.FindObjectOfType<LobbyScreenListener>() != null, 120));
+				Assert.True(AppMain.gApp.SteamManager.IsCurrentLobby(lobbyId));
+				Assert.Equal(2, bob.Run(() => SteamMatchmaking.GetNumLobbyMembers(lobbyId)));
+
+				// "Join game" on Bob in the overlay: already there, so no prompt; on Carol, in another lobby: the prompt
+				Assert.True(SteamStandIn.JoinFriendFromOverlay(bob.SteamID));
+				EngineLoop.RunFrame();
+				Assert.False(JoinLobbyDialog.displayDialog);
+				CSteamID other = HostLobby(carol);
+				Assert.True(SteamStandIn.JoinFriendFromOverlay(carol.SteamID));
+				EngineLoop.RunFrame();
+				Assert.True(JoinLobbyDialog.displayDialog);
+				Assert.Equal(other, JoinLobbyDialog.lobbyID);
+				Assert.Equal(carol.SteamID, JoinLobbyDialog.friendID);
+
+				// the owner kicks: out of the lobby, back to the browser, which lists the lobby again (Carol has gone); Join goes back in
+				carol.Dispose();
+				PeerSend(bob, AppMain.gApp.SteamManager.GetSteamID, 131);
+				Assert.True(Menus.RunUntil(() => UnityEngine.Object.FindObjectOfType<FindLobbyScreenListener>() != null, 60));
+				Assert.Equal(1, bob.Run(() => SteamMatchmaking.GetNumLobbyMembers(lobbyId)));
+				FindLobbyScreenListener browser = UnityEngine.Object.FindObjectOfType<FindLobbyScreenListener>();
+				Assert.True(Menus.RunUntil(() => browser.serverListStack.GetComponentsInChildren<FindLobbyListing>().Length == 1, 60));
+				EngineLoop.RunFrame();
+				Menus.Click(browser.buttonJoin);
+				Assert.True(Menus.RunUntil(() => UnityEngine.Object.FindObjectOfType<LobbyScreenListener>() != null, 60));
+				Assert.True(AppMain.gApp.SteamManager.IsCurrentLobby(lobbyId));
+			}
+			finally
+			{
+				LaunchArguments(args);
+			}
+		}
+	}
+
+	[Fact]
+	public void CommandLineLobbyOfAnotherVersionIsLeftWithAWarning()
+	{
+		string[] args = Environment.GetCommandLineArgs();
+		SteamStandIn.HubFolder = null;
+		using (SteamPeer bob = Player("Bob"))
+		{
+			try
+			{
+				CSteamID lobbyId = HostLobby(bob, "0.0.0");
+				LaunchArguments(args[0], "+connect_lobby", lobbyId.m_SteamID.ToString());
+				Menus.Start();
+				Assert.True(Menus.RunUntil(() => PopupManager.getPopupManager().GetComponentsInChildren<PopupDefault>().Any(p => p.title.text == AppMain.TEXT("TEXT_STARTSCREEN_MESSAGE_DIFFERENT_VERSION_TITLE")), 120));
+				Assert.Equal(1, bob.Run(() => SteamMatchmaking.GetNumLobbyMembers(lobbyId)));
+				Assert.False(AppMain.gApp.SteamManager.IsCurrentLobby(lobbyId));
+				Assert.Equal(MenuScreen.Start, MainScreenListener.screenIndex);
+			}
+			finally
+			{
+				LaunchArguments(args);
+			}
+		}
+	}
+
+	// The owner's kick (context menu, then Yes): the player is told to leave, and told again each time he comes back.
+	[Fact]
+	public void KickedPlayerIsKickedAgainOnComingBack()
+	{
+		MainScreenListener main = Menus.Start();
+		using (SteamPeer bob = Player("Bob"))
+		{
+			uint page = Menus.OpenPage(main, MenuScreen.CreateLobby, "createlobby.html");
+			Assert.Equal(1, RendererStandIn.CallBound(page, "buttonClick", "[\"3,0,0\"]"));	// CREATE_LOBBY
+			Assert.True(Menus.RunUntil(() => UnityEngine.Object.FindObjectOfType<LobbyScreenListener>() != null, 60));
+			LobbyScreenListener lobby = UnityEngine.Object.FindObjectOfType<LobbyScreenListener>();
+			CSteamID lobbyId = FindLobby(bob);
+			bob.Run(() => SteamMatchmaking.JoinLobby(lobbyId));
+			PeerSend(bob, AppMain.gApp.SteamManager.GetSteamID, 69, 0, 0, 1, 0);
+			Assert.True(Menus.RunUntil(() => Chat(lobby).Any(t => t.Contains("Bob")), 60));
+			EngineLoop.RunFrame();
+
+			lobby.onContextMenuSelected(new GuiActionInfo((int)LobbyScreenListener.LobbyUIItem.KICK, (int)bob.SteamID.m_SteamID, 0));
+			TextButton yes = PopupManager.getPopupManager().GetComponentsInChildren<PopupDefault>().Last().buttonGroup.GetComponentsInChildren<TextButton>()[0];
+			Menus.Click(yes);
+			Assert.Equal(new byte[] { 131 }, PeerRead(bob).Single(p => p[0] != 130));
+
+			bob.Run(() => SteamMatchmaking.LeaveLobby(lobbyId));
+			bob.Run(() => SteamMatchmaking.JoinLobby(lobbyId));
+			List<byte[]> got = new List<byte[]>();
+			Assert.True(Menus.RunUntil(() => { got.AddRange(PeerRead(bob)); return got.Any(p => p[0] == 131); }, 60));
+		}
+	}
+}

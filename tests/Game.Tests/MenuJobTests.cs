@@ -1,0 +1,168 @@
+using System;
+using System.IO;
+using System.Linq;
+using OffworldInterfaces;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+using MenuScreen = MainScreenListener.MenuScreen;
+using Item = OptionsScreenCommon.OptionsScreenUIItem;
+
+// Jobs reached from the menus and the HUD (J1, J13, J14, J20), driven through the screens' own controls.
+public class MenuJobTests : IDisposable
+{
+	public void Dispose()
+	{
+		EngineLoop.Reset();
+		File.Delete(OptionsFile);	// the options these tests changed; the next start writes the defaults
+		MainScreenListener.screenIndex = MenuScreen.Splash;
+		Steamworks.SteamStandIn.SetAppOwnedForTest(480, false);
+		RendererStandIn.TakeFactory();
+	}
+
+	static string OptionsFile { get { return GameFileIO.UserDataPath + "/OptionsSave.xml"; } }
+
+	static ToggleControl Toggle(OptionsScreenListener screen, Item item)
+	{
+		return screen.scrollablePanel.GetComponentsInChildren<ToggleControl>(true).First(c => c.actionInfo.data1 == (int)item);
+	}
+
+	// a dropdown's choice on its list, which sends the option's action to the screen
+	static void Pick(OptionsScreenListener screen, Item item, string label)
+	{
+		DropdownControl dropdown = screen.scrollablePanel.GetComponentsInChildren<DropdownControl>(true).First(c => c.getOptions()[0].actionInfo.data1 == (int)item);
+		((IPointerClickHandler)dropdown).OnPointerClick(new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left });
+		Menus.Click(DropdownList.getDropdownList().GetComponentsInChildren<TextButton>().Last(b => b.label.text == label));	// last: the entries it replaced go at the frame's end
+	}
+
+	static TextButton Button(Component screen, string text)
+	{
+		return screen.GetComponentsInChildren<TextButton>(true).Single(b => b.label.text == AppMain.TEXT(text));
+	}
+
+	[Fact]
+	public void OptionsOkSavesTheChangedFieldsAndCancelDropsThem()
+	{
+		string assets = Path.Combine(Path.GetTempPath(), "menu-jobs-" + Environment.ProcessId);
+		Application.streamingAssetsPath = assets;	// the install's mods folder (none ships with the build)
+		Directory.CreateDirectory(assets + "/Mods");
+		Directory.CreateDirectory(GameFileIO.UserDataPath + "/Mods/TestMod");
+		MainScreenListener main = Menus.Start();
+		bool bloom = AppMain.gApp.GameOptions.graphicsSettings.bloomEnabled;
+		OptionsScreenListener screen = Menus.Open<OptionsScreenListener>(main, MenuScreen.Options);
+		try
+		{
+			Toggle(screen, Item.BLOOM).isOn = !bloom;
+			Pick(screen, Item.GENDER, OptionsScreenCommon.GetGenderString(GenderType.FEMALE));
+			Pick(screen, Item.MODS, "TestMod");
+			Assert.Equal("TestMod", ModPath.ModName);
+			Menus.Click(Button(screen, "TEXT_OPTIONSSCREEN_CREDITS"));
+			Assert.Contains(PopupManager.getPopupManager().GetComponentsInChildren<PopupDefault>(), p => p.title.text == AppMain.TEXT("TEXT_OPTIONSSCREEN_CREDITS") && p.description.text.Length > 0);
+			Menus.Click(Button(screen, "TEXT_OPTIONSSCREEN_OK"));
+
+			string saved = File.ReadAllText(OptionsFile);
+			Assert.Contains("<bloomEnabled>" + (!bloom).ToString().ToLower() + "</bloomEnabled>", saved);
+			Assert.Contains("<playerGender>FEMALE</playerGender>", saved);
+			Assert.Contains("<mod_v2>TestMod</mod_v2>", saved);
+			Assert.Equal(MenuScreen.Start, MainScreenListener.screenIndex);
+
+			screen = Menus.Open<OptionsScreenListener>(main, MenuScreen.Options);
+			Toggle(screen, Item.BLOOM).isOn = bloom;
+			Pick(screen, Item.MODS, OptionsScreenCommon.GetModString(ModPath.NoMod));
+			Menus.Click(Button(screen, "TEXT_OPTIONSSCREEN_CANCEL"));
+
+			Assert.Equal(saved, File.ReadAllText(OptionsFile));
+			Assert.Equal(!bloom, AppMain.gApp.GameOptions.graphicsSettings.bloomEnabled);
+			Assert.Equal("TestMod", AppMain.gApp.GameOptions.Mod);
+			Assert.Equal(MenuScreen.Start, MainScreenListener.screenIndex);
+		}
+		finally
+		{
+			Directory.Delete(assets, true);
+			Directory.Delete(GameFileIO.UserDataPath + "/Mods", true);
+			Application.streamingAssetsPath = null;
+			ModPath.SetMod(ModPath.NoMod);
+		}
+	}
+
+	// the old HUD page's click as its script sends it ("data1,data2,data3")
+	static void HudClick(uint page, int data1, int data2)
+	{
+		Assert.Equal(1, RendererStandIn.CallBound(page, "buttonClick", "[\"" + data1 + "," + data2 + ",0\"]"));
+	}
+
+	[Fact]
+	public void ConcedingShowsTheLossThenThePostGameWhoseExitLandsOnTheMenuTheMatchCameFrom()
+	{
+		long replay;
+		HostTests.PlaySkirmish(1, out replay);
+		MainScreenListener.screenIndex = MenuScreen.Skirmish;	// the menu the match was started from
+		uint page = Camera.main.GetComponent<LansaNixView>().View.GetId();
+
+		AppMain.gApp.HUDListener.Concede();	// as the game menu's concede does
+		Assert.True(HostTests.RunUntil(() => RendererStandIn.LastEvent(page, "showLoseScreen") != null, 600));
+		Assert.Contains(AppMain.TEXT("TEXT_LOSEGAME_YOU_RESIGNED"), RendererStandIn.LastEvent(page, "showLoseScreen"));
+
+		// the loss screen lets go after its second
+		Assert.True(HostTests.RunUntil(() => { HudClick(page, 0, 0); return RendererStandIn.LastEvent(page, "showPostGameScreen") != null; }, 600));
+		HudClick(page, (int)PostGameScreen.PostGameScreenItemTypes.EXIT_GAME, 0);
+		Assert.True(HostTests.RunUntil(() => UnityEngine.Object.FindObjectOfType<SkirmishScreenListener>() != null, 600));
+		Assert.Null(AppMain.gApp.gameClient());
+	}
+
+	[Fact]
+	public void NewHudShowsItsLossScreenAndLeavingLandsOnTheMenuTheMatchCameFrom()
+	{
+		HostTests.BehindTheChecks();
+		HostTests.Start(false);	// an empty user folder, then the new HUD chosen among the player options
+		File.WriteAllText(OptionsFile, "<OptionsSave><playerOptions><boolean>false</boolean><boolean>false</boolean><boolean>false</boolean><boolean>true</boolean></playerOptions></OptionsSave>");
+		HostTests.Start(true, "--scene", "MainGame");
+		Assert.True(HostTests.RunUntil(() => HostTests.Client != null && UnityEngine.Object.FindObjectOfType<HUDDirector>() != null, 600));
+		MainScreenListener.screenIndex = MenuScreen.Skirmish;
+		HUDDirector hud = UnityEngine.Object.FindObjectOfType<HUDDirector>();
+
+		AppMain.gApp.HUDListener.Concede();
+		Assert.True(HostTests.RunUntil(() => hud.loseGameScreen.gameObject.activeSelf, 600));
+		// its Continue opens CHARTS_AND_GRAPHS, which no screen fills, and it hides the main screen's menu button:
+		// the match is left as the game menu's exit leaves it
+		AppMain.gApp.setExitCurrentGame(true);
+		Assert.True(HostTests.RunUntil(() => UnityEngine.Object.FindObjectOfType<SkirmishScreenListener>() != null, 600));
+	}
+
+	// the top popup's button, as the player clicks it
+	static void Answer(string title, string button)
+	{
+		PopupDefault popup = PopupManager.getPopupManager().GetComponentsInChildren<PopupDefault>().Last();
+		Assert.Equal(AppMain.TEXT(title), popup.title.text);
+		Menus.Click(Button(popup.buttonGroup.transform, button));
+	}
+
+	[Fact]
+	public void ReviewPromptAfterTenHoursPlayedAsksAndALaterAnswerPutsTheNextAskTenHoursOn()
+	{
+		long replay;
+		IGameClient client = HostTests.PlaySkirmish(0, out replay);
+		AppMain.gApp.GameOptions.playedGameTime = ReviewOffworldHelper.REVIEW_ASK_TIME;	// ten hours of earlier play
+		HostTests.LeaveGame(client);
+		Assert.True(HostTests.RunUntil(() => PopupManager.getPopupManager() != null && PopupManager.getPopupManager().GetComponentInChildren<PopupOneLineQuestion>() != null, 600));
+
+		Answer("TEXT_REVIEW_SUBMIT_TITLE", "TEXT_REVIEW_NO");
+		Answer("TEXT_REVIEW_PROVIDE_FEEDBACK_TITLE", "TEXT_PROVIDE_FEEDBACK_NO");
+		Assert.Contains("<reviewCheckTime>" + 2 * ReviewOffworldHelper.REVIEW_ASK_TIME + "</reviewCheckTime>", File.ReadAllText(OptionsFile));
+	}
+
+	[Fact]
+	public void HudClickReachesTheServerAsAGameAction()
+	{
+		long replay;
+		IGameClient client = HostTests.PlaySkirmish(0, out replay);
+		IPlayerClient me = client.playerClient(AppMain.gApp.getActivePlayer());
+		ResourceType water = AppMain.gApp.infos().getType<ResourceType>("RESOURCE_WATER");
+		bool held = me.isHoldResource(water);
+
+		HudClick(Camera.main.GetComponent<LansaNixView>().View.GetId(), (int)ItemType.TOGGLE_HOLD_RESOURCE, (int)water);
+
+		Assert.Equal(!held, AppMain.gApp.gameServer().playerServer(AppMain.gApp.getActivePlayer()).isHoldResource(water));
+		Assert.True(HostTests.RunUntil(() => me.isHoldResource(water) != held, 60));
+	}
+}
