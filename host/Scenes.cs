@@ -183,13 +183,14 @@ namespace Host
 		{
 			AppMain app = AddAppMain(true);
 			app.mQuickLaunch = QuickLaunch;
+			// the renderer's system first: the page's clicks reach the HUD before HUDListener updates
+			new GameObject("LansaNixSystem").AddComponent<LansaNixSystem>();
 			GameObject mainCamera = new GameObject("Main Camera", typeof(Camera));
 			mainCamera.AddComponent<LansaNixView>().Page = HUD_PAGE;
 			mainCamera.AddComponent<HUDEventHandler>();
 			mainCamera.AddComponent<MMainCamera>();
 			mainCamera.AddComponent<MCameraFade>();
 			mainCamera.AddComponent<HUDListener>().mCursorCollection = new CursorCollection();
-			new GameObject("LansaNixSystem").AddComponent<LansaNixSystem>();
 			AddPopupManager();
 		}
 

@@ -209,6 +209,7 @@ public class MainScreenListener : MonoBehaviour, MSteamLobbyListener, IGuiListen
     {
         if (currentListener != null)
             currentListener.OnGUI();
+        JoinLobbyDialog.OnGUI();
     }
 
     private MenuCamera getMenuCamera(MenuScreen screen)

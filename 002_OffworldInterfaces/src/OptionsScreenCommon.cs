@@ -216,7 +216,13 @@ public static class OptionsScreenCommon
             {
                 // Cancel reloads the saved options, dropping every change made on this screen. The
                 // UI is reloaded because text and values may have changed.
+                string pickedMod = ModPath.ModName;
                 app.ReloadGameOptions();
+                // A mod picked here was loaded at once; going back to the saved one reloads its data.
+                if (ModPath.ModName != pickedMod)
+                {
+                    app.infos().LoadInfo();
+                }
                 exitScreen = true;
                 reloadUI = true;
             }
@@ -597,7 +603,12 @@ public static class OptionsScreenCommon
 
             case OptionsScreenUIItem.CANCEL:
             {
+                string pickedMod = ModPath.ModName;
                 app.ReloadGameOptions();
+                if (ModPath.ModName != pickedMod)
+                {
+                    app.infos().LoadInfo();
+                }
                 exitScreen = true;
             }
             break;

@@ -652,9 +652,10 @@ public class TachyonManager : OffworldInterfaces.GameEventAdapter, AppEventListe
     case Jalmetro.TachyonNET.Matchmaking.StatusNotification_t.MessageType.MatchNotification:
       mMatchStatus = MatchmakerStatus.MatchForming;
 
-      // In the main menu a forming match is accepted automatically. Anywhere else AcceptMatch must
-      // be called explicitly.
-      if (APP.GameMode == GameModeType.NONE)
+      // In the main menu a forming match is accepted automatically, and so it is in a game played
+      // while seeking one (HUDListener leaves that game once the match is found). Anywhere else
+      // AcceptMatch must be called explicitly.
+      if (APP.GameMode == GameModeType.NONE || APP.IsSeekingQuickmatch)
       {
         AcceptMatch();
       }

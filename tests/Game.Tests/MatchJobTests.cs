@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Threading;
-using Steamworks;
 using TachyonNET.Tests;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -39,7 +38,8 @@ public class MatchJobTests : IDisposable
 	// a button of the screen on show (the other menu cameras are off) that takes clicks
 	static TextButton Button(string textKey)
 	{
-		return Array.Find(UnityEngine.Object.FindObjectsOfType<TextButton>(), b => b.label.text == AppMain.TEXT(textKey) && b.GetComponent<UnityEngine.UI.Button>().interactable);
+		return Array.Find(UnityEngine.Object.FindObjectsOfType<TextButton>(), b => b.label.text == AppMain.TEXT(textKey) &&
+			(b.GetComponent<UnityEngine.UI.Button>() == null || b.GetComponent<UnityEngine.UI.Button>().interactable));
 	}
 
 	static void Click(string textKey)
@@ -106,6 +106,25 @@ public class MatchJobTests : IDisposable
 		Assert.True(AppMain.gApp.IsTachyonMatch);
 		Assert.Equal(GameModeType.MULTIPLAYER, AppMain.gApp.GameMode);
 		Assert.Equal(new[] { me, OTHER_PLAYER }, tachyon.LobbyMembers.ConvertAll(m => m.ID.m_SteamID).ToArray());
+	}
+
+	// Seeking while playing a skirmish: the match found in the game ends it five seconds later (the skirmish saved), and
+	// the quick-match screen it returns to starts the match.
+	[Fact]
+	public void SkirmishWhileSeekingLeavesForTheMatchFound()
+	{
+		TachyonManager tachyon = ClickOnMultiplayerScreen("TEXT_MULTIPLAYER_QUICK_MATCH");
+		Click("TEXT_MULTIPLAYER_QUICKMATCH_PLAY_SKIRMISH");
+		Assert.True(HostTests.RunUntil(() => AppMain.gApp.gameClient() != null, 600));
+		PeerHandle other = Player(1, OTHER_PLAYER, null);
+
+		Assert.True(HostTests.RunUntil(() => Accepted(other) && tachyon.MatchStatus == TachyonManager.MatchmakerStatus.MatchFound, 600));
+		float found = Time.unscaledTime;
+		Assert.True(HostTests.RunUntil(() => AppMain.gApp.gameClient() == null, 600));
+		Assert.True(Time.unscaledTime - found >= 5.0f);
+		Assert.True(AppMain.gApp.ValidSaveGame(false, 0));
+		Assert.True(HostTests.RunUntil(() => { other.Pump(); return MainScreenListener.screenIndex == MainScreenListener.MenuScreen.GameStarting; }, 600));
+		Assert.Equal("status MatchReady 0.0.0.0:0 " + AppMain.gApp.SteamManager.GetSteamID.m_SteamID, other.Last("status MatchReady"));
 	}
 
 	// The hosted quick match: a dedicated server of the service (played here) hosts it and names its address; the game

@@ -46,7 +46,9 @@ public class MenuJobTests : IDisposable
 		string assets = Path.Combine(Path.GetTempPath(), "menu-jobs-" + Environment.ProcessId);
 		Application.streamingAssetsPath = assets;	// the install's mods folder (none ships with the build)
 		Directory.CreateDirectory(assets + "/Mods");
-		Directory.CreateDirectory(GameFileIO.UserDataPath + "/Mods/TestMod");
+		Directory.CreateDirectory(GameFileIO.UserDataPath + "/Mods/TestMod/Data");
+		File.WriteAllText(GameFileIO.UserDataPath + "/Mods/TestMod/Data/texts.xml",
+			"<Root><Entry><zType>TEXT_OPTIONSSCREEN_TITLE</zType><Entries><English>Modded</English></Entries></Entry></Root>");
 		MainScreenListener main = Menus.Start();
 		bool bloom = AppMain.gApp.GameOptions.graphicsSettings.bloomEnabled;
 		OptionsScreenListener screen = Menus.Open<OptionsScreenListener>(main, MenuScreen.Options);
@@ -55,7 +57,7 @@ public class MenuJobTests : IDisposable
 			Toggle(screen, Item.BLOOM).isOn = !bloom;
 			Pick(screen, Item.GENDER, OptionsScreenCommon.GetGenderString(GenderType.FEMALE));
 			Pick(screen, Item.MODS, "TestMod");
-			Assert.Equal("TestMod", ModPath.ModName);
+			Assert.Equal("Modded", AppMain.TEXT("TEXT_OPTIONSSCREEN_TITLE"));
 			Menus.Click(Button(screen, "TEXT_OPTIONSSCREEN_CREDITS"));
 			Assert.Contains(PopupManager.getPopupManager().GetComponentsInChildren<PopupDefault>(), p => p.title.text == AppMain.TEXT("TEXT_OPTIONSSCREEN_CREDITS") && p.description.text.Length > 0);
 			Menus.Click(Button(screen, "TEXT_OPTIONSSCREEN_OK"));
@@ -74,6 +76,7 @@ public class MenuJobTests : IDisposable
 			Assert.Equal(saved, File.ReadAllText(OptionsFile));
 			Assert.Equal(!bloom, AppMain.gApp.GameOptions.graphicsSettings.bloomEnabled);
 			Assert.Equal("TestMod", AppMain.gApp.GameOptions.Mod);
+			Assert.Equal("Modded", AppMain.TEXT("TEXT_OPTIONSSCREEN_TITLE"));	// the game's data back with the mod
 			Assert.Equal(MenuScreen.Start, MainScreenListener.screenIndex);
 		}
 		finally
