@@ -132,7 +132,7 @@ public class BuildingClient : IBuildingClient
 	/// </summary>
 	public bool canSendResourcesManual()
 	{
-		return !tileClient().isConnectedToHQ() && isYieldAny();
+		return !tileClient().isConnectedToHQ() && Utils.isBuildingYieldAny(getType());
 	}
 	/// <summary>
 	/// A building cut off from its owner's HQ gets its inputs delivered.
@@ -304,21 +304,5 @@ public class BuildingClient : IBuildingClient
 	public int getWholeResourceProduced(ResourceType eIndex)
 	{
 		return maiResourceProduced[(int)eIndex] / 1000;
-	}
-
-	/// <summary>
-	/// The building mines or outputs some resource.
-	/// </summary>
-	protected bool isYieldAny()
-	{
-		InfoBuilding pBuilding = infos().building(getType());
-		for (ResourceType eResource = 0; eResource < infos().resourcesNum(); eResource++)
-		{
-			if (pBuilding.maiResourceMining[(int)eResource] > 0 || pBuilding.maiResourceOutput[(int)eResource] > 0)
-			{
-				return true;
-			}
-		}
-		return false;
 	}
 }

@@ -459,8 +459,7 @@ public class BuildingServer : BuildingClient, IBuildingServer
 
 	private bool isYield(ResourceType eResource)
 	{
-		InfoBuilding pInfo = infos().building(getType());
-		return pInfo.maiResourceMining[(int)eResource] > 0 || pInfo.maiResourceOutput[(int)eResource] > 0;
+		return Utils.isBuildingYield(getType(), eResource);
 	}
 
 	private bool isYieldHeld()

@@ -90,10 +90,9 @@ public class ConstructionServer : ConstructionClient, IConstructionServer
 		}
 
 		PlayerServer pOwner = (PlayerServer)ownerServer();
-		InfoBuilding pBuilding = infos().building(getType());
 		for (ResourceType eResource = 0; eResource < infos().resourcesNum(); eResource++)
 		{
-			if (pBuilding.maiResourceMining[(int)eResource] > 0 || pBuilding.maiResourceOutput[(int)eResource] > 0)
+			if (Utils.isBuildingYield(getType(), eResource))
 			{
 				pOwner.AI_changeResourceConstructionCount(eResource, 1);
 			}

@@ -8,11 +8,8 @@ using OffworldInterfaces;
 /// </summary>
 public class HUDHelpText
 {
-    HUDListener mListener;
-
     public HUDHelpText(HUDListener listener)
     {
-        mListener = listener;
     }
 
     static IInfos infos()

@@ -26,7 +26,6 @@ public class MAudioManager
     static float sfFXVolume = 1.0f;
     static float sfMusicVolume = 1.0f;
 
-    MDebugUtils mDebugUtils;
     GameObject mAudioObject;
     AudioSource mMusicSource;
     List<AudioSource> mFXSources = new List<AudioSource>();
@@ -41,7 +40,6 @@ public class MAudioManager
 
     public MAudioManager(MDebugUtils debugUtils)
     {
-        mDebugUtils = debugUtils;
         mAudioObject = new GameObject("MAudioManager");
         UnityEngine.Object.DontDestroyOnLoad(mAudioObject);
         mMusicSource = mAudioObject.AddComponent<AudioSource>();

@@ -414,75 +414,7 @@ public class MCampaign
             {
                 writer.Write(SaveFileHeader);
                 writer.Write(ModPath.VersionPlusModOnly);
-                writer.Write(miSeed);
-                writer.Write(miTurn);
-                writer.Write((int)meCampaignState);
-                writer.Write((int)meHandicap);
-                writer.Write((int)meEventTurn);
-                writer.Write(mzEventText);
-                writer.Write(mbWasInTheGame);
-                writeList(writer, maeLevelState.ConvertAll(e => (int)e));
-                writeList(writer, maeLevelEvent.ConvertAll(e => (int)e));
-                writeList(writer, maeLevelPerk.ConvertAll(e => (int)e));
-                writeList(writer, maeLevelResourcePresence.ConvertAll(e => (int)e));
-                writeList(writer, maeLevelWinner.ConvertAll(e => (int)e));
-                writeList(writer, maiLevelIncome);
-                writer.Write(maabLevelBlackMarket.Count);
-                foreach (List<bool> abBlackMarkets in maabLevelBlackMarket)
-                {
-                    writeList(writer, abBlackMarkets.ConvertAll(b => b ? 1 : 0));
-                }
-                writeList(writer, maiPerksAvailable);
-                writeList(writer, maiPerksBought);
-                writeList(writer, maiResourcePrice);
-                writeList(writer, maiResourcePriceOffworld);
-                writer.Write(maCorporations.Count);
-                foreach (Corporation pCorporation in maCorporations)
-                {
-                    writer.Write(pCorporation.mzName);
-                    writer.Write((int)pCorporation.meID);
-                    writer.Write((int)pCorporation.meExecutive);
-                    writer.Write((int)pCorporation.mePersonality);
-                    writer.Write((int)pCorporation.meHandicap);
-                    writer.Write(pCorporation.miHQs);
-                    writer.Write(pCorporation.miRank);
-                    writer.Write(pCorporation.miMoney);
-                    writer.Write(pCorporation.miDebt);
-                    writer.Write(pCorporation.miStructures);
-                    writer.Write(pCorporation.mbDead);
-                    writer.Write((int)pCorporation.meCurrentLevel);
-                    writer.Write(pCorporation.miNumLevels);
-                    writer.Write((int)pCorporation.meHiringPerk);
-                    writeList(writer, pCorporation.maiTempPerkCount);
-                    writeList(writer, pCorporation.maiPermPerkCount);
-                    writeList(writer, pCorporation.maiLevelPerkCount);
-                    writeList(writer, pCorporation.maiLevelPerkTime);
-                    writer.Write(pCorporation.mdiLevelColonyShares.Count);
-                    foreach (KeyValuePair<LevelType, int> pair in pCorporation.mdiLevelColonyShares)
-                    {
-                        writer.Write((int)pair.Key);
-                        writer.Write(pair.Value);
-                    }
-                }
-                writer.Write(maTurnResults.Count);
-                foreach (TurnResult pTurn in maTurnResults)
-                {
-                    writer.Write(pTurn.mLevelResults.Count);
-                    foreach (LevelResult pResult in pTurn.mLevelResults)
-                    {
-                        writer.Write((int)pResult.meLevel);
-                        writer.Write((int)pResult.meWinner);
-                        writer.Write(pResult.miPopulation);
-                        writeList(writer, pResult.maePlayerIDs.ConvertAll(e => (int)e));
-                        writeList(writer, pResult.maiPlayerColonyShares);
-                        writeList(writer, pResult.maiPlayerProperties);
-                        writeList(writer, pResult.maiPlayerCash);
-                        writeList(writer, pResult.maiPlayerDebt);
-                        writeList(writer, pResult.maiPlayerStrategicAssets);
-                        writeList(writer, pResult.maiMeteorStatus);
-                        writeList(writer, pResult.maiOffworldStatus);
-                    }
-                }
+                data(writer);
             }
         }
         catch (Exception e)
@@ -491,24 +423,96 @@ public class MCampaign
         }
     }
 
-    static void writeList(BinaryWriter writer, List<int> aiValues)
+    // The campaign after the header, written to a BinaryWriter or read from a BinaryReader (SimplifyIO).
+    void data(object stream)
     {
-        writer.Write(aiValues.Count);
-        foreach (int iValue in aiValues)
+        bool bRead = stream is BinaryReader;
+        SimplifyIO.Data(stream, ref miSeed, "Seed");
+        SimplifyIO.Data(stream, ref miTurn, "Turn");
+        SimplifyIO.Data(stream, ref meCampaignState, "CampaignState");
+        SimplifyIO.Data(stream, ref meHandicap, "Handicap");
+        SimplifyIO.Data(stream, ref meEventTurn, "EventTurn");
+        SimplifyIO.Data(stream, ref mzEventText, "EventText");
+        SimplifyIO.Data(stream, ref mbWasInTheGame, "WasInTheGame");
+        SimplifyIO.Data(stream, ref maeLevelState, "LevelState");
+        SimplifyIO.Data(stream, ref maeLevelEvent, "LevelEvent");
+        SimplifyIO.Data(stream, ref maeLevelPerk, "LevelPerk");
+        SimplifyIO.Data(stream, ref maeLevelResourcePresence, "LevelResourcePresence");
+        SimplifyIO.Data(stream, ref maeLevelWinner, "LevelWinner");
+        SimplifyIO.Data(stream, ref maiLevelIncome, "LevelIncome");
+        SimplifyIO.Data(stream, ref maabLevelBlackMarket, "LevelBlackMarket");
+        SimplifyIO.Data(stream, ref maiPerksAvailable, "PerksAvailable");
+        SimplifyIO.Data(stream, ref maiPerksBought, "PerksBought");
+        SimplifyIO.Data(stream, ref maiResourcePrice, "ResourcePrice");
+        SimplifyIO.Data(stream, ref maiResourcePriceOffworld, "ResourcePriceOffworld");
+        int iCorporations = maCorporations.Count;
+        SimplifyIO.Data(stream, ref iCorporations, "Corporations");
+        for (int i = 0; i < iCorporations; i++)
         {
-            writer.Write(iValue);
+            if (bRead)
+            {
+                maCorporations.Add(new Corporation());
+            }
+            Corporation pCorporation = maCorporations[i];
+            SimplifyIO.Data(stream, ref pCorporation.mzName, "Name");
+            SimplifyIO.Data(stream, ref pCorporation.meID, "ID");
+            SimplifyIO.Data(stream, ref pCorporation.meExecutive, "Executive");
+            SimplifyIO.Data(stream, ref pCorporation.mePersonality, "Personality");
+            SimplifyIO.Data(stream, ref pCorporation.meHandicap, "Handicap");
+            SimplifyIO.Data(stream, ref pCorporation.miHQs, "HQs");
+            SimplifyIO.Data(stream, ref pCorporation.miRank, "Rank");
+            SimplifyIO.Data(stream, ref pCorporation.miMoney, "Money");
+            SimplifyIO.Data(stream, ref pCorporation.miDebt, "Debt");
+            SimplifyIO.Data(stream, ref pCorporation.miStructures, "Structures");
+            SimplifyIO.Data(stream, ref pCorporation.mbDead, "Dead");
+            SimplifyIO.Data(stream, ref pCorporation.meCurrentLevel, "CurrentLevel");
+            SimplifyIO.Data(stream, ref pCorporation.miNumLevels, "NumLevels");
+            SimplifyIO.Data(stream, ref pCorporation.meHiringPerk, "HiringPerk");
+            SimplifyIO.Data(stream, ref pCorporation.maiTempPerkCount, "TempPerkCount");
+            SimplifyIO.Data(stream, ref pCorporation.maiPermPerkCount, "PermPerkCount");
+            SimplifyIO.Data(stream, ref pCorporation.maiLevelPerkCount, "LevelPerkCount");
+            SimplifyIO.Data(stream, ref pCorporation.maiLevelPerkTime, "LevelPerkTime");
+            List<LevelType> aeShareLevels = pCorporation.mdiLevelColonyShares.Keys.ToList();
+            List<int> aiShares = pCorporation.mdiLevelColonyShares.Values.ToList();
+            SimplifyIO.Data(stream, ref aeShareLevels, "LevelColonyShareLevels");
+            SimplifyIO.Data(stream, ref aiShares, "LevelColonyShares");
+            for (int j = 0; bRead && j < aeShareLevels.Count; j++)
+            {
+                pCorporation.mdiLevelColonyShares[aeShareLevels[j]] = aiShares[j];
+            }
         }
-    }
-
-    static List<int> readList(BinaryReader reader)
-    {
-        int iCount = reader.ReadInt32();
-        List<int> aiValues = new List<int>();
-        for (int i = 0; i < iCount; i++)
+        int iTurns = maTurnResults.Count;
+        SimplifyIO.Data(stream, ref iTurns, "TurnResults");
+        for (int i = 0; i < iTurns; i++)
         {
-            aiValues.Add(reader.ReadInt32());
+            if (bRead)
+            {
+                maTurnResults.Add(new TurnResult());
+            }
+            List<LevelResult> aResults = maTurnResults[i].mLevelResults;
+            int iResults = aResults.Count;
+            SimplifyIO.Data(stream, ref iResults, "LevelResults");
+            for (int j = 0; j < iResults; j++)
+            {
+                if (bRead)
+                {
+                    aResults.Add(new LevelResult(LevelType.NONE, CorporationType.NONE, 0, new List<CorporationType>(), new List<int>(),
+                        new List<int>(), new List<int>(), new List<int>(), new List<int>(), new List<int>(), new List<int>()));
+                }
+                LevelResult pResult = aResults[j];
+                SimplifyIO.Data(stream, ref pResult.meLevel, "Level");
+                SimplifyIO.Data(stream, ref pResult.meWinner, "Winner");
+                SimplifyIO.Data(stream, ref pResult.miPopulation, "Population");
+                SimplifyIO.Data(stream, ref pResult.maePlayerIDs, "PlayerIDs");
+                SimplifyIO.Data(stream, ref pResult.maiPlayerColonyShares, "PlayerColonyShares");
+                SimplifyIO.Data(stream, ref pResult.maiPlayerProperties, "PlayerProperties");
+                SimplifyIO.Data(stream, ref pResult.maiPlayerCash, "PlayerCash");
+                SimplifyIO.Data(stream, ref pResult.maiPlayerDebt, "PlayerDebt");
+                SimplifyIO.Data(stream, ref pResult.maiPlayerStrategicAssets, "PlayerStrategicAssets");
+                SimplifyIO.Data(stream, ref pResult.maiMeteorStatus, "MeteorStatus");
+                SimplifyIO.Data(stream, ref pResult.maiOffworldStatus, "OffworldStatus");
+            }
         }
-        return aiValues;
     }
 
     // The campaign in the save, or null when there is none, it is of another version or unreadable.
@@ -528,73 +532,7 @@ public class MCampaign
                     return null;
                 }
                 MCampaign campaign = new MCampaign();
-                campaign.miSeed = reader.ReadInt32();
-                campaign.miTurn = reader.ReadInt32();
-                campaign.meCampaignState = (CampaignState)reader.ReadInt32();
-                campaign.meHandicap = (HandicapType)reader.ReadInt32();
-                campaign.meEventTurn = (EventTurnType)reader.ReadInt32();
-                campaign.mzEventText = reader.ReadString();
-                campaign.mbWasInTheGame = reader.ReadBoolean();
-                campaign.maeLevelState = readList(reader).ConvertAll(i => (LevelState)i);
-                campaign.maeLevelEvent = readList(reader).ConvertAll(i => (EventLevelType)i);
-                campaign.maeLevelPerk = readList(reader).ConvertAll(i => (PerkType)i);
-                campaign.maeLevelResourcePresence = readList(reader).ConvertAll(i => (ResourcePresenceType)i);
-                campaign.maeLevelWinner = readList(reader).ConvertAll(i => (CorporationType)i);
-                campaign.maiLevelIncome = readList(reader);
-                int iLevels = reader.ReadInt32();
-                for (int i = 0; i < iLevels; i++)
-                {
-                    campaign.maabLevelBlackMarket.Add(readList(reader).ConvertAll(b => b != 0));
-                }
-                campaign.maiPerksAvailable = readList(reader);
-                campaign.maiPerksBought = readList(reader);
-                campaign.maiResourcePrice = readList(reader);
-                campaign.maiResourcePriceOffworld = readList(reader);
-                int iCorporations = reader.ReadInt32();
-                for (int i = 0; i < iCorporations; i++)
-                {
-                    Corporation pCorporation = new Corporation();
-                    pCorporation.mzName = reader.ReadString();
-                    pCorporation.meID = (CorporationType)reader.ReadInt32();
-                    pCorporation.meExecutive = (ExecutiveType)reader.ReadInt32();
-                    pCorporation.mePersonality = (PersonalityType)reader.ReadInt32();
-                    pCorporation.meHandicap = (HandicapType)reader.ReadInt32();
-                    pCorporation.miHQs = reader.ReadInt32();
-                    pCorporation.miRank = reader.ReadInt32();
-                    pCorporation.miMoney = reader.ReadInt32();
-                    pCorporation.miDebt = reader.ReadInt32();
-                    pCorporation.miStructures = reader.ReadInt32();
-                    pCorporation.mbDead = reader.ReadBoolean();
-                    pCorporation.meCurrentLevel = (LevelType)reader.ReadInt32();
-                    pCorporation.miNumLevels = reader.ReadInt32();
-                    pCorporation.meHiringPerk = (PerkType)reader.ReadInt32();
-                    pCorporation.maiTempPerkCount = readList(reader);
-                    pCorporation.maiPermPerkCount = readList(reader);
-                    pCorporation.maiLevelPerkCount = readList(reader);
-                    pCorporation.maiLevelPerkTime = readList(reader);
-                    int iShares = reader.ReadInt32();
-                    for (int j = 0; j < iShares; j++)
-                    {
-                        LevelType eLevel = (LevelType)reader.ReadInt32();
-                        pCorporation.mdiLevelColonyShares[eLevel] = reader.ReadInt32();
-                    }
-                    campaign.maCorporations.Add(pCorporation);
-                }
-                int iTurns = reader.ReadInt32();
-                for (int i = 0; i < iTurns; i++)
-                {
-                    TurnResult pTurn = new TurnResult();
-                    int iResults = reader.ReadInt32();
-                    for (int j = 0; j < iResults; j++)
-                    {
-                        LevelType eLevel = (LevelType)reader.ReadInt32();
-                        CorporationType eWinner = (CorporationType)reader.ReadInt32();
-                        int iPopulation = reader.ReadInt32();
-                        pTurn.mLevelResults.Add(new LevelResult(eLevel, eWinner, iPopulation, readList(reader).ConvertAll(c => (CorporationType)c),
-                            readList(reader), readList(reader), readList(reader), readList(reader), readList(reader), readList(reader), readList(reader)));
-                    }
-                    campaign.maTurnResults.Add(pTurn);
-                }
+                campaign.data(reader);
                 return campaign;
             }
         }

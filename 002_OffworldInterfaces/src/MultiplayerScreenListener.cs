@@ -31,19 +31,16 @@ public class MultiplayerScreenListener : BaseScreenListener
 
         screenTitle.text = TEXT("TEXT_MULTIPLAYER_TITLE");
 
-        if (buttonStack != null)
-        {
-            IxretecUI.createButtonControl(IxretecUI.ButtonType.NORMAL, this, TEXT("TEXT_MULTIPLAYER_FIND_LOBBY"),
-                                            new GuiActionInfo((int)MultiplayerScreenUIItem.FIND_LOBBY, 0, 0), buttonStack, true);
-            IxretecUI.createButtonControl(IxretecUI.ButtonType.NORMAL, this, TEXT("TEXT_MULTIPLAYER_CREATE_LOBBY"),
-                                            new GuiActionInfo((int)MultiplayerScreenUIItem.CREATE_LOBBY, 0, 0), buttonStack, true);
-            IxretecUI.createButtonControl(IxretecUI.ButtonType.NORMAL, this, TEXT("TEXT_MULTIPLAYER_QUICK_MATCH"),
-                                            new GuiActionInfo((int)MultiplayerScreenUIItem.QUICK_MATCH, 0, 0), buttonStack, true);
-            IxretecUI.createButtonControl(IxretecUI.ButtonType.NORMAL, this, TEXT("TEXT_MULTIPLAYER_HOSTED_QUICK_MATCH"),
-                                            new GuiActionInfo((int)MultiplayerScreenUIItem.HOSTED_QUICK_MATCH, 0, 0), buttonStack, true);
-            IxretecUI.createButtonControl(IxretecUI.ButtonType.NORMAL, this, TEXT("TEXT_MULTIPLAYER_BACK"),
-                                            new GuiActionInfo((int)MultiplayerScreenUIItem.BACK, 0, 0), buttonStack, true);
-        }
+        IxretecUI.createButtonControl(IxretecUI.ButtonType.NORMAL, this, TEXT("TEXT_MULTIPLAYER_FIND_LOBBY"),
+                                        new GuiActionInfo((int)MultiplayerScreenUIItem.FIND_LOBBY, 0, 0), buttonStack, true);
+        IxretecUI.createButtonControl(IxretecUI.ButtonType.NORMAL, this, TEXT("TEXT_MULTIPLAYER_CREATE_LOBBY"),
+                                        new GuiActionInfo((int)MultiplayerScreenUIItem.CREATE_LOBBY, 0, 0), buttonStack, true);
+        IxretecUI.createButtonControl(IxretecUI.ButtonType.NORMAL, this, TEXT("TEXT_MULTIPLAYER_QUICK_MATCH"),
+                                        new GuiActionInfo((int)MultiplayerScreenUIItem.QUICK_MATCH, 0, 0), buttonStack, true);
+        IxretecUI.createButtonControl(IxretecUI.ButtonType.NORMAL, this, TEXT("TEXT_MULTIPLAYER_HOSTED_QUICK_MATCH"),
+                                        new GuiActionInfo((int)MultiplayerScreenUIItem.HOSTED_QUICK_MATCH, 0, 0), buttonStack, true);
+        IxretecUI.createButtonControl(IxretecUI.ButtonType.NORMAL, this, TEXT("TEXT_MULTIPLAYER_BACK"),
+                                        new GuiActionInfo((int)MultiplayerScreenUIItem.BACK, 0, 0), buttonStack, true);
     }
 
     public override void Begin(MainScreenListener parent)

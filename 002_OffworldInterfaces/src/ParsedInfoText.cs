@@ -7,7 +7,6 @@ using OffworldInterfaces;
 public class ParsedInfoText : ITextVariable
 {
 	private InfoText mInfo;
-	private TextEntry[] maEntries = new TextEntry[(int)LanguageType.NUM_TYPES];
 
 	public ParsedInfoText(InfoText pInfo)
 	{
@@ -28,16 +27,11 @@ public class ParsedInfoText : ITextVariable
 	}
 
 	/// <summary>
-	/// Appends the text of eLanguage in form iForm with the variables put in ({N} is arguments[N]);
-	/// each language's text is parsed on its first use.
+	/// Appends the text of eLanguage in form iForm with the variables put in ({N} is arguments[N]).
 	/// </summary>
 	public void Evaluate(StringBuilder output, LanguageType eLanguage, int iForm, ITextVariable[] arguments)
 	{
-		if (maEntries[(int)eLanguage] == null)
-		{
-			maEntries[(int)eLanguage] = new TextEntry(Evaluate(eLanguage, iForm));
-		}
-		maEntries[(int)eLanguage].Evaluate(output, eLanguage, iForm, arguments);
+		new TextEntry(Evaluate(eLanguage, iForm)).Evaluate(output, eLanguage, iForm, arguments);
 	}
 
 	/// <summary>

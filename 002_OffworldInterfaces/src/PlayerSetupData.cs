@@ -10,11 +10,8 @@ public class PlayerSetupData
     {
     }
 
-    GameAvailabilityData mAvailability;
-
     public PlayerSetupData(GameAvailabilityData availability)
     {
-        mAvailability = availability;
     }
 
     // The AI handicap of a skirmish played while waiting for a quick match (from the options).

@@ -47,7 +47,7 @@ public class ScenarioPreviewScreenListener : BaseScreenListener
         switch (item)
         {
             case ScenarioPreviewScreenUIItem.START:
-                LoadScenario(activeScenario);
+                LoadScenario(APP, mParent, activeScenario, GameModeType.SCENARIOS);
                 break;
             case ScenarioPreviewScreenUIItem.BACK:
                 GoBackToScenarios();
@@ -240,7 +240,8 @@ public class ScenarioPreviewScreenListener : BaseScreenListener
         mParent.SwitchScreens(MainScreenListener.MenuScreen.Scenarios);
     }
 
-    private void LoadScenario(InfoScenario scenario)
+    // Also starts the tutorials (TutorialScreenListener), with their game mode.
+    public static void LoadScenario(AppMain APP, MainScreenListener parent, InfoScenario scenario, GameModeType eGameMode)
     {
         MLobbyEntry newLobby = new MLobbyEntry();
         RulesSetType rulesType = APP.infos().Globals.DEFAULT_RULESSET;
@@ -286,8 +287,8 @@ public class ScenarioPreviewScreenListener : BaseScreenListener
 
         // Start a single player server
         APP.Scenario = scenario.meType;
-        APP.NetworkP2P.SetupServer(newLobby, lobbyMembers, null, null, GameModeType.SCENARIOS);
+        APP.NetworkP2P.SetupServer(newLobby, lobbyMembers, null, null, eGameMode);
 
-        mParent.transitionToGame();
+        parent.transitionToGame();
     }
 }

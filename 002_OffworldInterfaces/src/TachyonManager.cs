@@ -895,7 +895,7 @@ public class TachyonManager : OffworldInterfaces.GameEventAdapter, AppEventListe
       }
       mServerState = ServerStatus.Running;
       break;
-    case ServerNotification_t.MessageType.AgentConnectionLost:
+    case ServerNotification_t.MessageType.AgentConnectionFailed:
       Debug.Log("[Tachyon.NET] Notification agent connection failed");
       mServerState = ServerStatus.LostCommunications;
       break;

@@ -9,7 +9,6 @@ using OffworldInterfaces;
 /// </summary>
 public class TileGroupServer : ITileGroupServer
 {
-	protected IGameServer mGame = null;
 	protected int miID = -1;
 	protected PlayerType meOwner = PlayerType.NONE;
 	protected bool mbConnectedToHQ;
@@ -17,9 +16,8 @@ public class TileGroupServer : ITileGroupServer
 
 	public TileGroupServer() { }
 
-	public void init(IGameServer pGame, int iID, PlayerType eOwner)
+	public void init(int iID, PlayerType eOwner)
 	{
-		mGame = pGame;
 		miID = iID;
 		meOwner = eOwner;
 	}
@@ -38,7 +36,6 @@ public class TileGroupServer : ITileGroupServer
 	}
 	public void readServerValues(BinaryReader stream, IGameServer pGame)
 	{
-		mGame = pGame;
 		SerializeServer(stream);
 	}
 

@@ -165,7 +165,7 @@ public class TileServer : TileClient, ITileServer
 	{
 		PlayerType eOwner = getNetworkOwner();
 		TileGroupServer pGroup = new TileGroupServer();
-		pGroup.init(gameServer(), gameServer().nextTileGroupID(), eOwner);
+		pGroup.init(gameServer().nextTileGroupID(), eOwner);
 		gameServer().addTileGroup(pGroup);
 
 		Queue<TileServer> aQueue = new Queue<TileServer>();

@@ -109,40 +109,7 @@ public class TutorialScreenListener : BaseScreenListener
     // A one-player server with the tutorial's game setup and rules.
     void startTutorial(InfoScenario scenario)
     {
-        GameSetupType eSetup = APP.infos().Globals.DEFAULT_GAMESETUP;
-        if (scenario.mzGameSetup != string.Empty)
-        {
-            eSetup = APP.infos().getType<GameSetupType>(scenario.mzGameSetup);
-        }
-        RulesSetType eRules = APP.infos().gameSetup(eSetup).meRulesSet;
-        if (eRules == RulesSetType.NONE)
-        {
-            eRules = APP.infos().Globals.DEFAULT_RULESSET;
-        }
-        InfoRulesSet rules = APP.infos().rulesSet(eRules);
-
-        MLobbyEntry lobby = new MLobbyEntry();
-        lobby.MaxPlayers = rules.miNumPlayers;
-        lobby.Seed = rules.miSeed;
-        lobby.GameSetup = eSetup;
-        lobby.RulesSet = eRules;
-        for (GameOptionType eOption = GameOptionType.NO_AUCTIONS; eOption < GameOptionType.NUM_TYPES; ++eOption)
-        {
-            lobby.GameOptions((int)eOption, rules.mabGameOption[(int)eOption]);
-        }
-
-        MLobbyMember me = new MLobbyMember();
-        me.Name = APP.SteamManager.GetUserName;
-        me.Gender = (sbyte)APP.GameOptions.playerGender;
-        me.IsOwner = true;
-        me.ID = APP.SteamManager.GetSteamID;
-        me.IsReady = true;
-        me.TeamNumber = 0;
-
         lastTutorialPlayed = scenario.miType;
-        APP.Scenario = scenario.meType;
-        APP.NetworkP2P.SetupServer(lobby, new List<MLobbyMember> { me }, null, null, GameModeType.TUTORIAL);
-
-        mParent.transitionToGame();
+        ScenarioPreviewScreenListener.LoadScenario(APP, mParent, scenario, GameModeType.TUTORIAL);
     }
 }

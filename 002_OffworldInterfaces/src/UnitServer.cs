@@ -64,10 +64,9 @@ public class UnitServer : UnitClient, IUnitServer
 
 		if (getConstructionType() != BuildingType.NONE && (meMission == MissionType.CONSTRUCT || meMission == MissionType.CLAIM_CONSTRUCT))
 		{
-			InfoBuilding pBuilding = infos().building(getConstructionType());
 			for (ResourceType eResource = 0; eResource < infos().resourcesNum(); eResource++)
 			{
-				if (pBuilding.maiResourceMining[(int)eResource] > 0 || pBuilding.maiResourceOutput[(int)eResource] > 0)
+				if (Utils.isBuildingYield(getConstructionType(), eResource))
 				{
 					pOwner.AI_changeResourceConstructionCount(eResource, 1);
 				}

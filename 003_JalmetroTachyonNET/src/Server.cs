@@ -84,10 +84,8 @@ namespace Jalmetro.TachyonNET
             public enum MessageType
             {
                 AgentConnectionFailed = 0,
-                Match = 1,
+                MatchNotification = 1,
                 Shutdown = 2,
-                AgentConnectionLost = AgentConnectionFailed,
-                MatchNotification = Match,
             }
 
             ServerNotification_t.MatchData_t _match = null;
@@ -95,7 +93,7 @@ namespace Jalmetro.TachyonNET
             {
                 get
                 {
-                    if (this.StatusType == ServerNotification_t.MessageType.Match)
+                    if (this.StatusType == ServerNotification_t.MessageType.MatchNotification)
                     {
                         if (this._match == null)
                             _match = new ServerNotification_t.MatchData_t(this);

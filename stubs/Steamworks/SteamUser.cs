@@ -1,6 +1,6 @@
 // Stand-in for the Steamworks class SteamUser: the logged-on account and its encrypted app ticket. A ticket is issued
 // only to an account that owns the running app (else the response is AccessDenied and no ticket is held). Its bytes
-// are the format agreed with the online-services stand-in (/work/notes/ticket-format.txt), plain ASCII:
+// are the format agreed with the online-services stand-in (stubs/tachyon_api/account.c), plain ASCII:
 //   "STUB-EAT1 <appid> <steamid> <data>"  (decimal app and Steam id; data: lower-case hex of the included bytes, "-" if none)
 using System;
 using System.Text;

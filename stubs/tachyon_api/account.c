@@ -1,7 +1,7 @@
 /* Stand-in for the account part of "tachyon_api": sign-in with a Steam encrypted app ticket, the
  * signed-in persona and profile (with its e-mail address), persona look-ups among the accounts that
  * have signed in to the service, and service alerts. The ticket format is the one the Steam
- * stand-in issues to an owning account (see /work/notes/ticket-format.txt):
+ * stand-in issues to an owning account (stubs/Steamworks/SteamUser.cs):
  * "STUB-EAT1 <appid> <steamid> <hex data or ->". */
 #define _GNU_SOURCE
 #include "stub.h"
@@ -48,18 +48,25 @@ static int ticket_valid(uint64_t steamId, const uint8_t *ticket, uint32_t size)
     return 1;
 }
 
+static int persona_of_steam(uint64_t steamId)
+{
+    int i;
+    for (i = 0; i < MAX_PERSONAS && steamId; i++)
+        if (L.w->personas[i].steamId == steamId)
+            return i;
+    return -1;
+}
+
 /* the persona of a Steam account: created on its first sign-in, a fixed function of the id */
 static int persona_for(uint64_t steamId)
 {
-    int i, free = -1;
+    int free = persona_of_steam(steamId);
     persona_t *ps = L.w->personas;
-    for (i = 0; i < MAX_PERSONAS; i++) {
-        if (ps[i].steamId == steamId)
-            return i;
-        if (ps[i].steamId == 0 && free < 0)
-            free = i;
-    }
-    if (free < 0)
+    if (free >= 0)
+        return free;
+    for (free = 0; free < MAX_PERSONAS && ps[free].steamId != 0; free++)
+        ;
+    if (free == MAX_PERSONAS)
         return -1;
     ps[free].steamId = steamId;
     memcpy(ps[free].guid, "TSTB", 4);
@@ -160,15 +167,6 @@ TACHYON_EXPORT int32_t RequestAlerts(const char *language)
         queue_local(0, CB_AlertNotification, &a, sizeof a, 0);
     }
     return T_OK;
-}
-
-static int persona_of_steam(uint64_t steamId)
-{
-    int i;
-    for (i = 0; i < MAX_PERSONAS && steamId; i++)
-        if (L.w->personas[i].steamId == steamId)
-            return i;
-    return -1;
 }
 
 /* GetMyPersona (guid NULL, steamId 0), GetPersona (guid) and FindPersonaForSteamId (steamId) */

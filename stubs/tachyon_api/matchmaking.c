@@ -8,8 +8,6 @@
 #include <stdio.h>
 #include <string.h>
 
-static world_t *W(void) { return L.w; }
-
 void mm_status(int proc, int32_t type, const char *error, int32_t update)
 {
     StatusNotification_t n;
@@ -25,7 +23,7 @@ void mm_status(int proc, int32_t type, const char *error, int32_t update)
 
 static void send_found(int m, int proc, int isHost)
 {
-    match_t *mt = &W()->matches[m];
+    match_t *mt = &L.w->matches[m];
     StatusNotification_t n;
     uint16_t used = 0;
     int i;
@@ -38,7 +36,7 @@ static void send_found(int m, int proc, int isHost)
     n.found.isHost = (uint8_t)isHost;
     n.found.playerCount = (uint32_t)mt->nmembers;
     for (i = 0; i < mt->nmembers; i++) {
-        persona_t *p = &W()->personas[mt->members[i].persona];
+        persona_t *p = &L.w->personas[mt->members[i].persona];
         memcpy(n.found.players[i].personaId, p->guid, 16);
         n.found.players[i].providerId = p->steamId;
         n.found.players[i].name = pack_str(n.strings, sizeof n.strings, &used, p->name);
@@ -56,8 +54,8 @@ static void send_server(int proc, int32_t type, int m)
     n.h.result = T_OK;
     n.responseType = type;
     if (m >= 0) {
-        memcpy(n.match.id, W()->matches[m].guid, 16);
-        n.match.token = pack_str(n.strings, sizeof n.strings, &used, W()->matches[m].token);
+        memcpy(n.match.id, L.w->matches[m].guid, 16);
+        n.match.token = pack_str(n.strings, sizeof n.strings, &used, L.w->matches[m].token);
     }
     send_to(proc, &n, sizeof n);
 }
@@ -66,7 +64,7 @@ static int my_ticket(int proc)
 {
     int i;
     for (i = 0; i < MAX_TICKETS; i++)
-        if (W()->tickets[i].used && W()->tickets[i].proc == proc)
+        if (L.w->tickets[i].used && L.w->tickets[i].proc == proc)
             return i;
     return -1;
 }
@@ -100,11 +98,11 @@ static int match_new(void)
 {
     int i, best = -1;
     for (i = 0; i < MAX_MATCHES; i++) {
-        match_t *m = &W()->matches[i];
+        match_t *m = &L.w->matches[i];
         if (m->state == M_FREE)
             return i;
         if ((m->state == M_DONE || m->state == M_READY || m->state == M_FOUND) &&
-            (best < 0 || m->createdAt < W()->matches[best].createdAt))
+            (best < 0 || m->createdAt < L.w->matches[best].createdAt))
             best = i;
     }
     return best;
@@ -115,9 +113,9 @@ static int match_new(void)
 static void match_dissolve(int m, int except, int32_t type, const char *error)
 {
     int i;
-    match_t *mt = &W()->matches[m];
+    match_t *mt = &L.w->matches[m];
     for (i = 0; i < MAX_TICKETS; i++) {
-        ticket_t *t = &W()->tickets[i];
+        ticket_t *t = &L.w->tickets[i];
         if (!t->used || t->match != m || t->proc == except)
             continue;
         if (error) {
@@ -129,8 +127,8 @@ static void match_dissolve(int m, int except, int32_t type, const char *error)
             t->match = -1;
         }
     }
-    if (mt->server >= 0 && W()->procs[mt->server].serverMatch == m)
-        W()->procs[mt->server].serverMatch = -1;
+    if (mt->server >= 0 && L.w->procs[mt->server].serverMatch == m)
+        L.w->procs[mt->server].serverMatch = -1;
     mt->state = M_FREE;
 }
 
@@ -138,13 +136,13 @@ static void tickets_of_match_free(int m)
 {
     int i;
     for (i = 0; i < MAX_TICKETS; i++)
-        if (W()->tickets[i].used && W()->tickets[i].match == m)
-            W()->tickets[i].used = 0;
+        if (L.w->tickets[i].used && L.w->tickets[i].match == m)
+            L.w->tickets[i].used = 0;
 }
 
 static void match_found(int m)
 {
-    match_t *mt = &W()->matches[m];
+    match_t *mt = &L.w->matches[m];
     int i;
     if (mt->hosted)
         send_found(m, mt->server, 1);
@@ -158,9 +156,9 @@ static void match_found(int m)
 static void try_assign_server(int m)
 {
     int s;
-    match_t *mt = &W()->matches[m];
+    match_t *mt = &L.w->matches[m];
     for (s = 0; s < MAX_PROCS; s++) {
-        proc_t *p = &W()->procs[s];
+        proc_t *p = &L.w->procs[s];
         if (p->pid && p->server && p->serverMatch < 0) {
             p->serverMatch = m;
             mt->server = mt->host = s;
@@ -176,29 +174,29 @@ static void pair_tickets(void)
 {
     int i, j, k;
     for (i = 0; i < MAX_TICKETS; i++) {
-        ticket_t *t = &W()->tickets[i];
+        ticket_t *t = &L.w->tickets[i];
         int group[MAX_MEMBERS], n = 0, m;
         if (!t->used || t->match >= 0)
             continue;
         for (j = 0; j < MAX_TICKETS && n < (int)t->need; j++) {
-            ticket_t *u = &W()->tickets[j];
+            ticket_t *u = &L.w->tickets[j];
             if (u->used && u->match < 0 && u->need == t->need && !strcmp(u->gameType, t->gameType) && same_filters(t, u))
                 group[n++] = j;
         }
         if (n < (int)t->need || (m = match_new()) < 0)
             continue;
-        match_t *mt = &W()->matches[m];
+        match_t *mt = &L.w->matches[m];
         memset(mt, 0, sizeof *mt);
         mt->state = M_FORMING;
         world_new_guid(mt->guid);
-        snprintf(mt->token, sizeof mt->token, "tok-%016llx", (unsigned long long)W()->seq * 0x9E3779B97F4A7C15ull);
+        snprintf(mt->token, sizeof mt->token, "tok-%016llx", (unsigned long long)L.w->seq * 0x9E3779B97F4A7C15ull);
         copy_str(mt->gameType, sizeof mt->gameType, t->gameType);
         copy_str(mt->lbType, sizeof mt->lbType, t->lbType);
         mt->hosted = hosted_filter(t);
         mt->host = mt->server = -1;
         mt->createdAt = mt->stateAt = now_s();
         for (k = 0; k < n; k++) {
-            ticket_t *u = &W()->tickets[group[k]];
+            ticket_t *u = &L.w->tickets[group[k]];
             u->match = m;
             mt->members[k].proc = u->proc;
             mt->members[k].persona = u->persona;
@@ -215,14 +213,14 @@ void mm_tick(void)
     int i, k;
     int64_t now = now_s();
     for (i = 0; i < MAX_PROCS; i++) {
-        proc_t *p = &W()->procs[i];
+        proc_t *p = &L.w->procs[i];
         if (p->pid && !proc_alive(i)) {
             mm_drop_proc(i);
             memset(p, 0, sizeof *p);
         } else if (p->pid && p->server && now - p->lastHeartbeat > 3 * HEARTBEAT_PERIOD_S) {
             int m = p->serverMatch;
             p->server = 0;
-            if (m >= 0 && W()->matches[m].state == M_HOSTING)
+            if (m >= 0 && L.w->matches[m].state == M_HOSTING)
                 match_dissolve(m, -1, MM_Error, "The server hosting the match was lost");
             p->serverMatch = -1;
             send_server(i, SN_AgentConnectionFailed, -1);
@@ -230,7 +228,7 @@ void mm_tick(void)
     }
     pair_tickets();
     for (i = 0; i < MAX_MATCHES; i++) {
-        match_t *mt = &W()->matches[i];
+        match_t *mt = &L.w->matches[i];
         if (mt->state == M_FORMING) {
             int all = 1;
             for (k = 0; k < mt->nmembers; k++)
@@ -244,7 +242,7 @@ void mm_tick(void)
                 try_assign_server(i);
             } else if (now - mt->createdAt > ACCEPT_TIMEOUT_S) {
                 for (k = 0; k < MAX_TICKETS; k++) {
-                    ticket_t *t = &W()->tickets[k];
+                    ticket_t *t = &L.w->tickets[k];
                     int j;
                     if (!t->used || t->match != i)
                         continue;
@@ -275,13 +273,13 @@ void mm_drop_proc(int proc)
 {
     int t = my_ticket(proc), i, k;
     if (t >= 0) {
-        int m = W()->tickets[t].match;
-        W()->tickets[t].used = 0;
+        int m = L.w->tickets[t].match;
+        L.w->tickets[t].used = 0;
         if (m >= 0)
             match_dissolve(m, proc, MM_MatchPlayerLeft, NULL);
     }
     for (i = 0; i < MAX_MATCHES; i++) {
-        match_t *mt = &W()->matches[i];
+        match_t *mt = &L.w->matches[i];
         int in = mt->host == proc;
         if (mt->state != M_FOUND && mt->state != M_READY)
             continue;
@@ -295,13 +293,13 @@ void mm_drop_proc(int proc)
         if (mt->host >= 0 && mt->host != proc && mt->hosted)
             mm_status(mt->host, MM_MatchPlayerLeft, NULL, UP_Unknown);
     }
-    if (W()->procs[proc].server && W()->procs[proc].serverMatch >= 0 &&
-        W()->matches[W()->procs[proc].serverMatch].state == M_HOSTING)
-        match_dissolve(W()->procs[proc].serverMatch, -1, MM_Error, "The server hosting the match was lost");
-    W()->procs[proc].server = 0;
+    if (L.w->procs[proc].server && L.w->procs[proc].serverMatch >= 0 &&
+        L.w->matches[L.w->procs[proc].serverMatch].state == M_HOSTING)
+        match_dissolve(L.w->procs[proc].serverMatch, -1, MM_Error, "The server hosting the match was lost");
+    L.w->procs[proc].server = 0;
     /* the slot may be taken by another client later: kept matches forget it */
     for (i = 0; i < MAX_MATCHES; i++) {
-        match_t *mt = &W()->matches[i];
+        match_t *mt = &L.w->matches[i];
         for (k = 0; k < mt->nmembers; k++)
             if (mt->members[k].proc == proc)
                 mt->members[k].proc = -1;
@@ -349,21 +347,21 @@ TACHYON_EXPORT int32_t RequestMatch(const uint8_t league[16], const char *gameTy
     if (!gameType || !*gameType || teams * perTeam < 2 || teams * perTeam > MAX_MEMBERS)
         return T_InvalidParameter;
     world_lock();
-    if (W()->procs[L.me].persona < 0)
+    if (L.w->procs[L.me].persona < 0)
         r = T_NotLoggedIn;
     else if (my_ticket(L.me) >= 0)
         r = T_Busy;
     for (i = 0; i < MAX_TICKETS && r == T_OK && t < 0; i++)
-        if (!W()->tickets[i].used)
+        if (!L.w->tickets[i].used)
             t = i;
     if (r == T_OK && t < 0)
         r = T_Busy;
     if (r == T_OK) {
-        ticket_t *tk = &W()->tickets[t];
+        ticket_t *tk = &L.w->tickets[t];
         memset(tk, 0, sizeof *tk);
         tk->used = 1;
         tk->proc = L.me;
-        tk->persona = W()->procs[L.me].persona;
+        tk->persona = L.w->procs[L.me].persona;
         copy_str(tk->gameType, sizeof tk->gameType, gameType);
         copy_str(tk->lbType, sizeof tk->lbType, lbType && *lbType ? lbType : "standard");
         tk->nfilters = L.nfilters;
@@ -389,8 +387,8 @@ TACHYON_EXPORT int32_t AcceptMatch(void)
         return T_NotInitialized;
     world_lock();
     t = my_ticket(L.me);
-    if (t >= 0 && W()->tickets[t].match >= 0 && W()->matches[W()->tickets[t].match].state == M_FORMING) {
-        match_t *mt = &W()->matches[W()->tickets[t].match];
+    if (t >= 0 && L.w->tickets[t].match >= 0 && L.w->matches[L.w->tickets[t].match].state == M_FORMING) {
+        match_t *mt = &L.w->matches[L.w->tickets[t].match];
         for (k = 0; k < mt->nmembers; k++)
             if (mt->members[k].proc == L.me)
                 mt->members[k].accepted = 1;
@@ -408,8 +406,8 @@ TACHYON_EXPORT int32_t CancelMatchRequest(void)
     world_lock();
     t = my_ticket(L.me);
     if (t >= 0) {
-        int m = W()->tickets[t].match;
-        W()->tickets[t].used = 0;
+        int m = L.w->tickets[t].match;
+        L.w->tickets[t].used = 0;
         if (m >= 0)
             match_dissolve(m, L.me, MM_MatchTeamCancel, NULL);
         mm_status(L.me, MM_QueueUpdate, NULL, UP_Canceled);
@@ -426,7 +424,7 @@ TACHYON_EXPORT int32_t HostMatch(const char *token)
         return T_NotInitialized;
     world_lock();
     for (i = 0; i < MAX_MATCHES && token; i++) {
-        match_t *mt = &W()->matches[i];
+        match_t *mt = &L.w->matches[i];
         if (mt->state != M_HOSTING || strcmp(mt->token, token))
             continue;
         if (mt->server != L.me) {
@@ -449,13 +447,13 @@ TACHYON_EXPORT int32_t SetMatchConnectionInformation(uint64_t steamId, uint32_t 
         return T_NotInitialized;
     world_lock();
     for (i = 0; i < MAX_MATCHES; i++) {
-        match_t *mt = &W()->matches[i];
+        match_t *mt = &L.w->matches[i];
         if (mt->host == L.me && (mt->state == M_FOUND || mt->state == M_READY) &&
-            (found < 0 || mt->startedAt >= W()->matches[found].startedAt))
+            (found < 0 || mt->startedAt >= L.w->matches[found].startedAt))
             found = i;
     }
     if (found >= 0) {
-        match_t *mt = &W()->matches[found];
+        match_t *mt = &L.w->matches[found];
         StatusNotification_t n;
         memset(&n, 0, sizeof n);
         n.h.type = CB_MatchmakingStatus;
@@ -483,12 +481,12 @@ TACHYON_EXPORT uint64_t RegisterServer(uint8_t localAgent)
     if (!L.initialized)
         return 0;
     world_lock();
-    if (!W()->procs[L.me].server) {
-        W()->procs[L.me].server = 1;
-        W()->procs[L.me].serverMatch = -1;
-        world_new_guid(W()->procs[L.me].serverId);
+    if (!L.w->procs[L.me].server) {
+        L.w->procs[L.me].server = 1;
+        L.w->procs[L.me].serverMatch = -1;
+        world_new_guid(L.w->procs[L.me].serverId);
     }
-    W()->procs[L.me].lastHeartbeat = now_s();
+    L.w->procs[L.me].lastHeartbeat = now_s();
     world_unlock();
     memset(&r, 0, sizeof r);
     call = new_call();
@@ -508,12 +506,12 @@ TACHYON_EXPORT int32_t UnregisterServer(void)
     if (!L.initialized)
         return T_NotInitialized;
     world_lock();
-    if (W()->procs[L.me].server) {
-        int m = W()->procs[L.me].serverMatch;
-        if (m >= 0 && W()->matches[m].state == M_HOSTING)
+    if (L.w->procs[L.me].server) {
+        int m = L.w->procs[L.me].serverMatch;
+        if (m >= 0 && L.w->matches[m].state == M_HOSTING)
             match_dissolve(m, -1, MM_Error, "The server hosting the match was lost");
-        W()->procs[L.me].server = 0;
-        W()->procs[L.me].serverMatch = -1;
+        L.w->procs[L.me].server = 0;
+        L.w->procs[L.me].serverMatch = -1;
         r = T_OK;
     }
     world_unlock();
@@ -527,8 +525,8 @@ TACHYON_EXPORT int32_t SendHeartbeat(const uint8_t (*matches)[16], uint32_t coun
     if (!L.initialized)
         return T_NotInitialized;
     world_lock();
-    if (W()->procs[L.me].server) {
-        W()->procs[L.me].lastHeartbeat = now_s();
+    if (L.w->procs[L.me].server) {
+        L.w->procs[L.me].lastHeartbeat = now_s();
         r = T_OK;
     }
     world_unlock();
@@ -544,7 +542,7 @@ TACHYON_EXPORT int32_t ReportMatchComplete(const uint8_t match[16], const char *
         return T_NotInitialized;
     world_lock();
     for (i = 0; i < MAX_MATCHES; i++) {
-        match_t *mt = &W()->matches[i];
+        match_t *mt = &L.w->matches[i];
         if (mt->state < M_FOUND || memcmp(mt->guid, match, 16))
             continue;
         if (mt->server != L.me) {
@@ -554,8 +552,8 @@ TACHYON_EXPORT int32_t ReportMatchComplete(const uint8_t match[16], const char *
         mt->completed = 1;
         mt->state = M_DONE;
         mt->endedAt = now_s();
-        if (W()->procs[L.me].serverMatch == i)
-            W()->procs[L.me].serverMatch = -1;
+        if (L.w->procs[L.me].serverMatch == i)
+            L.w->procs[L.me].serverMatch = -1;
         break;
     }
     world_unlock();
@@ -573,8 +571,8 @@ TACHYON_EXPORT uint64_t GetTachyonServerIdentity(void)
     call = new_call();
     r.h.result = T_UnauthorizedCaller;
     world_lock();
-    if (W()->procs[L.me].server) {
-        memcpy(r.serverId, W()->procs[L.me].serverId, 16);
+    if (L.w->procs[L.me].server) {
+        memcpy(r.serverId, L.w->procs[L.me].serverId, 16);
         r.ipAddress = L.serverIp;
         r.port = (uint16_t)L.serverPort;
         r.h.result = T_OK;

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Reflection;
 using System.Text;
+using System.Text.Json;
 
 namespace LansaNix.Binding {
 
@@ -111,97 +112,28 @@ internal static class SolrovioSerializer {
   /// Dictionary of string to object (objects).
   /// </summary>
   internal static object Parse(string json) {
-    int position = 0;
-    return ParseValue(json, ref position);
+    using (JsonDocument document = JsonDocument.Parse(json))
+      return ToPlain(document.RootElement);
   }
 
-  private static object ParseValue(string json, ref int position) {
-    SkipSpace(json, ref position);
-    char c = json[position];
-    if (c == '{') {
-      Dictionary<string, object> result = new Dictionary<string, object>();
-      position++;
-      SkipSpace(json, ref position);
-      if (json[position] == '}') {
-        position++;
+  private static object ToPlain(JsonElement element) {
+    switch (element.ValueKind) {
+      case JsonValueKind.Object:
+        Dictionary<string, object> result = new Dictionary<string, object>();
+        foreach (JsonProperty property in element.EnumerateObject())
+          result[property.Name] = ToPlain(property.Value);
         return result;
-      }
-      while (true) {
-        SkipSpace(json, ref position);
-        string name = ParseString(json, ref position);
-        SkipSpace(json, ref position);
-        position++; // ':'
-        result[name] = ParseValue(json, ref position);
-        SkipSpace(json, ref position);
-        if (json[position++] == '}')
-          return result;
-      }
+      case JsonValueKind.Array:
+        List<object> items = new List<object>();
+        foreach (JsonElement item in element.EnumerateArray())
+          items.Add(ToPlain(item));
+        return items;
+      case JsonValueKind.String: return element.GetString();
+      case JsonValueKind.Number: return element.GetDouble();
+      case JsonValueKind.True: return true;
+      case JsonValueKind.False: return false;
+      default: return null;
     }
-    if (c == '[') {
-      List<object> result = new List<object>();
-      position++;
-      SkipSpace(json, ref position);
-      if (json[position] == ']') {
-        position++;
-        return result;
-      }
-      while (true) {
-        result.Add(ParseValue(json, ref position));
-        SkipSpace(json, ref position);
-        if (json[position++] == ']')
-          return result;
-      }
-    }
-    if (c == '"')
-      return ParseString(json, ref position);
-    if (string.CompareOrdinal(json, position, "true", 0, 4) == 0) {
-      position += 4;
-      return true;
-    }
-    if (string.CompareOrdinal(json, position, "false", 0, 5) == 0) {
-      position += 5;
-      return false;
-    }
-    if (string.CompareOrdinal(json, position, "null", 0, 4) == 0) {
-      position += 4;
-      return null;
-    }
-    int start = position;
-    while (position < json.Length && "+-.0123456789eE".IndexOf(json[position]) >= 0)
-      position++;
-    return double.Parse(json.Substring(start, position - start), NumberStyles.Float, CultureInfo.InvariantCulture);
-  }
-
-  private static string ParseString(string json, ref int position) {
-    StringBuilder text = new StringBuilder();
-    position++; // opening quote
-    while (json[position] != '"') {
-      char c = json[position++];
-      if (c != '\\') {
-        text.Append(c);
-        continue;
-      }
-      c = json[position++];
-      switch (c) {
-        case 'n': text.Append('\n'); break;
-        case 'r': text.Append('\r'); break;
-        case 't': text.Append('\t'); break;
-        case 'b': text.Append('\b'); break;
-        case 'f': text.Append('\f'); break;
-        case 'u':
-          text.Append((char)int.Parse(json.Substring(position, 4), NumberStyles.HexNumber, CultureInfo.InvariantCulture));
-          position += 4;
-          break;
-        default: text.Append(c); break;
-      }
-    }
-    position++; // closing quote
-    return text.ToString();
-  }
-
-  private static void SkipSpace(string json, ref int position) {
-    while (position < json.Length && char.IsWhiteSpace(json[position]))
-      position++;
   }
 
   /// <summary>

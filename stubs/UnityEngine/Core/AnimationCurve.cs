@@ -34,8 +34,6 @@ namespace UnityEngine
 			return i;
 		}
 
-		public int AddKey(float time, float value) { return AddKey(new Keyframe(time, value)); }
-
 		public float Evaluate(float time)
 		{
 			int n = mKeys.Count;

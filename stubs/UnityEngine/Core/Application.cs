@@ -87,7 +87,6 @@ namespace UnityEngine
 		public static void LoadLevelAdditive(string name) { EngineLoop.RequestLoad(name, true); }
 		public static void LoadLevelAdditive(int index) { EngineLoop.RequestLoad(index, true); }
 		public static string loadedLevelName { get { return EngineLoop.sLoadedLevelName; } }
-		public static int loadedLevel { get { return EngineLoop.sLoadedLevel; } }
 		public static int levelCount { get { return EngineLoop.SceneCount; } }
 	}
 }

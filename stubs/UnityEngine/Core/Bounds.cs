@@ -17,7 +17,6 @@ namespace UnityEngine
 
 		public Vector3 center { get { return mCenter; } set { mCenter = value; } }
 		public Vector3 size { get { return mExtents * 2f; } set { mExtents = value * 0.5f; } }
-		public Vector3 extents { get { return mExtents; } set { mExtents = value; } }
 		public Vector3 min { get { return mCenter - mExtents; } set { SetMinMax(value, max); } }
 		public Vector3 max { get { return mCenter + mExtents; } set { SetMinMax(min, value); } }
 
@@ -29,8 +28,6 @@ namespace UnityEngine
 
 		public void Encapsulate(Vector3 point) { SetMinMax(Vector3.Min(min, point), Vector3.Max(max, point)); }
 		public void Encapsulate(Bounds bounds) { Encapsulate(bounds.min); Encapsulate(bounds.max); }
-		public void Expand(float amount) { mExtents += new Vector3(amount, amount, amount) * 0.5f; }
-		public void Expand(Vector3 amount) { mExtents += amount * 0.5f; }
 
 		public bool Contains(Vector3 point)
 		{
@@ -43,14 +40,6 @@ namespace UnityEngine
 			Vector3 lo = min, hi = max, blo = bounds.min, bhi = bounds.max;
 			return lo.x <= bhi.x && hi.x >= blo.x && lo.y <= bhi.y && hi.y >= blo.y && lo.z <= bhi.z && hi.z >= blo.z;
 		}
-
-		public Vector3 ClosestPoint(Vector3 point)
-		{
-			Vector3 lo = min, hi = max;
-			return new Vector3(Mathf.Clamp(point.x, lo.x, hi.x), Mathf.Clamp(point.y, lo.y, hi.y), Mathf.Clamp(point.z, lo.z, hi.z));
-		}
-
-		public float SqrDistance(Vector3 point) { return (ClosestPoint(point) - point).sqrMagnitude; }
 
 		public bool IntersectRay(Ray ray)
 		{

@@ -10,7 +10,6 @@ namespace UnityEngine
 		internal enum Wait { None, NextFrame, Seconds, EndOfFrame, OnCoroutine }
 
 		internal readonly MonoBehaviour mOwner;
-		internal readonly IEnumerator mRoutine;
 		internal readonly Stack<IEnumerator> mStack = new Stack<IEnumerator>();
 		internal bool mDone;
 		internal Wait mWait;
@@ -21,7 +20,6 @@ namespace UnityEngine
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			mOwner = owner;
-			mRoutine = routine;
 			mStack.Push(routine);
 		}
 	}

@@ -276,7 +276,7 @@ namespace UnityEngine
 				MonoBehaviour mb = c as MonoBehaviour;
 				if (mb == null) continue;
 				DisableBehaviour(mb);
-				StopCoroutines(mb, null, null);
+				StopCoroutines(mb);
 			}
 			foreach (Transform child in go.mTransform.mChildren.ToArray())
 				if (child.gameObject.mActiveSelf) Deactivate(child.gameObject);
@@ -356,7 +356,7 @@ namespace UnityEngine
 				if (mb != null)
 				{
 					DisableBehaviour(mb);
-					StopCoroutines(mb, null, null);
+					StopCoroutines(mb);
 					if (mb.mAwoken) Call(mb, GetHooks(mb).OnDestroy, null);
 				}
 				if (c.mGameObject != null) c.mGameObject.mComponents.Remove(c);
@@ -385,7 +385,7 @@ namespace UnityEngine
 				MonoBehaviour mb = c as MonoBehaviour;
 				if (mb != null)
 				{
-					StopCoroutines(mb, null, null);
+					StopCoroutines(mb);
 					if (mb.mAwoken && !mb.mDestroyed) Call(mb, GetHooks(mb).OnDestroy, null);
 				}
 			}
@@ -484,15 +484,10 @@ namespace UnityEngine
 			return co;
 		}
 
-		internal static void StopCoroutines(MonoBehaviour owner, IEnumerator routine, Coroutine coroutine)
+		internal static void StopCoroutines(MonoBehaviour owner)
 		{
 			foreach (Coroutine co in sCoroutines.ToArray())
-			{
-				if (co.mOwner != owner || co.mDone) continue;
-				if (routine != null && co.mRoutine != routine) continue;
-				if (coroutine != null && co != coroutine) continue;
-				Finish(co);
-			}
+				if (co.mOwner == owner && !co.mDone) Finish(co);
 		}
 
 		static void Finish(Coroutine co)

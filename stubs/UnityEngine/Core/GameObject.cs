@@ -48,8 +48,6 @@ namespace UnityEngine
 			}
 		}
 
-		public bool isStatic { get; set; }
-
 		public void SetActive(bool value)
 		{
 			if (mActiveSelf == value) return;

@@ -22,12 +22,6 @@ namespace UnityEngine
 			set { mAlphaKeys = Sorted(value, k => k.time); }
 		}
 
-		public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys)
-		{
-			this.colorKeys = colorKeys;
-			this.alphaKeys = alphaKeys;
-		}
-
 		static T[] Sorted<T>(T[] keys, Func<T, float> time)
 		{
 			T[] copy = (T[])(keys ?? new T[0]).Clone();

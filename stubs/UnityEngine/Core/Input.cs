@@ -1,9 +1,9 @@
 // Stand-in for the Unity engine's UnityEngine.Input, scriptable by a run: nothing is pressed unless the host or a
 // test says so. Press/Release set a key's state for the next frame (GetKeyDown/GetKeyUp are true during that
-// one frame, GetKey while held); the same for mouse buttons. Per-frame edges and inputString clear after each frame.
+// one frame, GetKey while held); the same for mouse buttons. Per-frame edges clear after each frame.
 //   Input.PressKey(KeyCode) / Input.ReleaseKey(KeyCode)
 //   Input.PressMouseButton(int) / Input.ReleaseMouseButton(int)
-//   Input.SetMousePosition(Vector3), Input.SetAxis(string, float), Input.SetInputString(string)
+//   Input.SetMousePosition(Vector3), Input.SetAxis(string, float)
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -15,7 +15,6 @@ namespace UnityEngine
 		static readonly HashSet<KeyCode> sUp = new HashSet<KeyCode>();
 		static readonly Dictionary<string, float> sAxes = new Dictionary<string, float>();
 		static Vector3 sMousePosition;
-		static string sInputString = string.Empty;
 
 		// scripting
 
@@ -33,7 +32,6 @@ namespace UnityEngine
 		public static void ReleaseMouseButton(int button) { ReleaseKey(KeyCode.Mouse0 + button); }
 		public static void SetMousePosition(Vector3 position) { sMousePosition = position; }
 		public static void SetAxis(string axisName, float value) { sAxes[axisName] = value; }
-		public static void SetInputString(string text) { sInputString = text ?? string.Empty; }
 
 		// nothing held, for another start in the same process (EngineLoop.Reset)
 		internal static void Reset()
@@ -48,7 +46,6 @@ namespace UnityEngine
 		{
 			sDown.Clear();
 			sUp.Clear();
-			sInputString = string.Empty;
 		}
 
 		// the engine's API
@@ -65,16 +62,11 @@ namespace UnityEngine
 		public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
 
 		public static Vector3 mousePosition { get { return sMousePosition; } }
-		public static bool anyKey { get { return sHeld.Count > 0; } }
-		public static bool anyKeyDown { get { return sDown.Count > 0; } }
-		public static string inputString { get { return sInputString; } }
 
 		public static float GetAxisRaw(string axisName)
 		{
 			float v;
 			return sAxes.TryGetValue(axisName, out v) ? v : 0f;
 		}
-
-		public static float GetAxis(string axisName) { return GetAxisRaw(axisName); }
 	}
 }

@@ -12,26 +12,9 @@ namespace UnityEngine
 		internal bool mStarted;
 		internal bool mStartQueued;
 
-		public bool useGUILayout { get; set; } = true;
-
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
 			return EngineLoop.StartCoroutine(this, routine);
-		}
-
-		public void StopCoroutine(IEnumerator routine)
-		{
-			EngineLoop.StopCoroutines(this, routine, null);
-		}
-
-		public void StopCoroutine(Coroutine routine)
-		{
-			EngineLoop.StopCoroutines(this, null, routine);
-		}
-
-		public void StopAllCoroutines()
-		{
-			EngineLoop.StopCoroutines(this, null, null);
 		}
 
 		public static void print(object message)

@@ -29,8 +29,6 @@ namespace UnityEngine
 
 		public HideFlags hideFlags { get; set; }
 
-		public int GetInstanceID() { return mInstanceId; }
-
 		internal static bool IsAlive(Object o) { return !ReferenceEquals(o, null) && !o.mDestroyed; }
 
 		internal void MarkDestroyed()

@@ -66,7 +66,6 @@ namespace UnityEngine
 			map[src] = dst;
 			dst.layer = src.layer;
 			dst.tag = src.tag;
-			dst.isStatic = src.isStatic;
 			dst.hideFlags = src.hideFlags;
 			dst.mActiveSelf = src.mActiveSelf;
 			if (src.mTransform.GetType() != typeof(Transform)) dst.AddComponentSilently(src.mTransform.GetType());

@@ -29,10 +29,6 @@ namespace UnityEngine
 		public Vector3 normal { get { return mNormal; } set { mNormal = value; } }
 		public float distance { get { return mDistance; } set { mDistance = value; } }
 
-		public float GetDistanceToPoint(Vector3 point) { return Vector3.Dot(mNormal, point) + mDistance; }
-		public bool GetSide(Vector3 point) { return GetDistanceToPoint(point) > 0f; }
-		public bool SameSide(Vector3 a, Vector3 b) { return GetSide(a) == GetSide(b); }
-
 		public bool Raycast(Ray ray, out float enter)
 		{
 			float vdot = Vector3.Dot(ray.direction, mNormal);

@@ -10,8 +10,6 @@ namespace UnityEngine
 		public static string[] names { get { return (string[])sNames.Clone(); } }
 		public static int vSyncCount { get; set; } = 1;
 
-		public static int GetQualityLevel() { return sLevel; }
-
 		public static void SetQualityLevel(int index) { SetQualityLevel(index, true); }
 
 		public static void SetQualityLevel(int index, bool applyExpensiveChanges)

@@ -115,29 +115,5 @@ namespace UnityEngine
 			GetLocalCorners(fourCornersArray);
 			for (int i = 0; i < 4; i++) fourCornersArray[i] = TransformPoint(fourCornersArray[i]);
 		}
-
-		public void SetSizeWithCurrentAnchors(Axis axis, float size)
-		{
-			int i = (int)axis;
-			Vector2 sd = mSizeDelta;
-			sd[i] = size - ParentRect.size[i] * (mAnchorMax[i] - mAnchorMin[i]);
-			mSizeDelta = sd;
-		}
-
-		public void SetInsetAndSizeFromParentEdge(Edge edge, float inset, float size)
-		{
-			int axis = (edge == Edge.Top || edge == Edge.Bottom) ? 1 : 0;
-			bool end = edge == Edge.Top || edge == Edge.Right;
-			Vector2 ap = anchoredPosition;
-			Vector2 min = mAnchorMin, max = mAnchorMax, sd = mSizeDelta;
-			min[axis] = end ? 1f : 0f;
-			max[axis] = end ? 1f : 0f;
-			sd[axis] = size;
-			ap[axis] = end ? -inset - size * (1f - mPivot[axis]) : inset + size * mPivot[axis];
-			mAnchorMin = min;
-			mAnchorMax = max;
-			mSizeDelta = sd;
-			anchoredPosition = ap;
-		}
 	}
 }

@@ -18,10 +18,8 @@ namespace UnityEngine
 		public static float unscaledTime { get { return (float)sUnscaledTime; } }
 		public static float unscaledDeltaTime { get { return sUnscaledDeltaTime; } }
 		public static float realtimeSinceStartup { get { return (float)sUnscaledTime; } }
-		public static float fixedTime { get { return (float)sFixedTime; } }
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float maximumDeltaTime { get; set; } = 0.333333343f;
-		public static float smoothDeltaTime { get { return sDeltaTime; } }
 		public static int frameCount { get; private set; }
 
 		public static float timeScale

@@ -85,10 +85,6 @@ namespace UnityEngine
 
 		public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
 		public Vector3 TransformDirection(float x, float y, float z) { return TransformDirection(new Vector3(x, y, z)); }
-		public Vector3 InverseTransformDirection(Vector3 direction) { return Quaternion.Inverse(rotation) * direction; }
-		public Vector3 InverseTransformDirection(float x, float y, float z) { return InverseTransformDirection(new Vector3(x, y, z)); }
-		public Vector3 TransformVector(Vector3 vector) { return localToWorldMatrix.MultiplyVector(vector); }
-		public Vector3 InverseTransformVector(Vector3 vector) { return worldToLocalMatrix.MultiplyVector(vector); }
 
 		public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
 
@@ -119,13 +115,6 @@ namespace UnityEngine
 		{
 			if (relativeTo == Space.Self) localRotation = mLocalRotation * Quaternion.AngleAxis(angle, axis);
 			else rotation = Quaternion.AngleAxis(angle, axis) * rotation;
-		}
-
-		public void RotateAround(Vector3 point, Vector3 axis, float angle)
-		{
-			Quaternion q = Quaternion.AngleAxis(angle, axis);
-			position = point + q * (position - point);
-			rotation = q * rotation;
 		}
 
 		public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
@@ -210,8 +199,6 @@ namespace UnityEngine
 
 		List<Transform> SiblingList { get { return mParent != null ? mParent.mChildren : EngineLoop.sRootObjects; } }
 
-		public int GetSiblingIndex() { return Math.Max(0, SiblingList.IndexOf(this)); }
-
 		public void SetSiblingIndex(int index)
 		{
 			List<Transform> list = SiblingList;
@@ -219,20 +206,7 @@ namespace UnityEngine
 			list.Insert(Mathf.Clamp(index, 0, list.Count), this);
 		}
 
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
 		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-
-		public void DetachChildren()
-		{
-			foreach (Transform c in mChildren.ToArray()) c.SetParent(null, true);
-		}
-
-		public bool IsChildOf(Transform parent)
-		{
-			for (Transform t = this; t != null; t = t.mParent)
-				if (t == parent) return true;
-			return false;
-		}
 
 		// direct child by name, or a path "a/b/c" below this transform
 		public Transform Find(string name)

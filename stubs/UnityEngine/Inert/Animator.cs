@@ -60,8 +60,6 @@ namespace UnityEngine
 
 		public void SetInteger(string name, int value) { Parameters[StringToHash(name)] = value; }
 		public void SetInteger(int id, int value) { Parameters[id] = value; }
-		public int GetInteger(string name) { return Get<int>(StringToHash(name)); }
-		public int GetInteger(int id) { return Get<int>(id); }
 
 		// Jumps straight to the state, at the given point of it (0..1).
 		public void Play(int stateNameHash, int layer, float normalizedTime)

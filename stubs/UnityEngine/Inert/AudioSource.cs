@@ -34,14 +34,5 @@ namespace UnityEngine
 		{
 			m_Playing = false;
 		}
-
-		// A one-shot does not take over the source's clip, so it changes nothing that can be read back.
-		public void PlayOneShot(AudioClip clip)
-		{
-		}
-
-		public void PlayOneShot(AudioClip clip, float volumeScale)
-		{
-		}
 	}
 }

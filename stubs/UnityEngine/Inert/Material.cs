@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's Material. Nothing is drawn: the shader, render queue, keywords and every
+// Stand-in for the Unity engine's Material. Nothing is drawn: the shader, render queue and every
 // property set on it are kept and read back. Colour properties never set read as white, as shaders default them.
 using System.Collections.Generic;
 
@@ -7,7 +7,6 @@ namespace UnityEngine
 	public class Material : Object
 	{
 		private readonly Dictionary<int, object> m_Properties = new Dictionary<int, object>();
-		private readonly HashSet<string> m_Keywords = new HashSet<string>();
 		private int m_RenderQueue = -1;
 
 		public Shader shader { get; set; }
@@ -27,7 +26,6 @@ namespace UnityEngine
 			m_RenderQueue = source.m_RenderQueue;
 			foreach (KeyValuePair<int, object> property in source.m_Properties)
 				m_Properties[property.Key] = property.Value;
-			m_Keywords.UnionWith(source.m_Keywords);
 		}
 
 		// -1 (the default) means "the shader's queue": geometry, 2000.
@@ -48,8 +46,6 @@ namespace UnityEngine
 			get { return GetTexture("_MainTex"); }
 			set { SetTexture("_MainTex", value); }
 		}
-
-		public bool HasProperty(string name) { return m_Properties.ContainsKey(Shader.PropertyToID(name)); }
 
 		public void SetFloat(string name, float value) { m_Properties[Shader.PropertyToID(name)] = value; }
 		public void SetFloat(int nameID, float value) { m_Properties[nameID] = value; }
@@ -74,7 +70,6 @@ namespace UnityEngine
 
 		public void SetMatrix(string name, Matrix4x4 value) { m_Properties[Shader.PropertyToID(name)] = value; }
 		public void SetMatrix(int nameID, Matrix4x4 value) { m_Properties[nameID] = value; }
-		public Matrix4x4 GetMatrix(string name) { return Get<Matrix4x4>(Shader.PropertyToID(name)); }
 
 		public void SetTexture(string name, Texture value) { m_Properties[Shader.PropertyToID(name)] = value; }
 		public void SetTexture(int nameID, Texture value) { m_Properties[nameID] = value; }
@@ -92,13 +87,6 @@ namespace UnityEngine
 			Vector4 st = GetTextureST(name);
 			SetVector(name + "_ST", new Vector4(st.x, st.y, value.x, value.y));
 		}
-
-		public Vector2 GetTextureScale(string name) { Vector4 st = GetTextureST(name); return new Vector2(st.x, st.y); }
-		public Vector2 GetTextureOffset(string name) { Vector4 st = GetTextureST(name); return new Vector2(st.z, st.w); }
-
-		public void EnableKeyword(string keyword) { m_Keywords.Add(keyword); }
-		public void DisableKeyword(string keyword) { m_Keywords.Remove(keyword); }
-		public bool IsKeywordEnabled(string keyword) { return m_Keywords.Contains(keyword); }
 
 		private Vector4 GetTextureST(string name)
 		{

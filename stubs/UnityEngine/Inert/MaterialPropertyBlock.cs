@@ -29,8 +29,6 @@ namespace UnityEngine
 
 		public void SetVector(string name, Vector4 value) { m_Properties[Shader.PropertyToID(name)] = value; }
 		public void SetVector(int nameID, Vector4 value) { m_Properties[nameID] = value; }
-		public void AddVector(string name, Vector4 value) { SetVector(name, value); }
-		public void AddVector(int nameID, Vector4 value) { SetVector(nameID, value); }
 		// A colour set on the block reads back as a vector too, as in the engine.
 		public Vector4 GetVector(string name) { return GetVector(Shader.PropertyToID(name)); }
 		public Vector4 GetVector(int nameID)
@@ -45,7 +43,6 @@ namespace UnityEngine
 		public void SetMatrix(int nameID, Matrix4x4 value) { m_Properties[nameID] = value; }
 		public void AddMatrix(string name, Matrix4x4 value) { SetMatrix(name, value); }
 		public void AddMatrix(int nameID, Matrix4x4 value) { SetMatrix(nameID, value); }
-		public Matrix4x4 GetMatrix(string name) { return Get<Matrix4x4>(Shader.PropertyToID(name)); }
 
 		public void SetTexture(string name, Texture value) { m_Properties[Shader.PropertyToID(name)] = value; }
 		public void SetTexture(int nameID, Texture value) { m_Properties[nameID] = value; }

@@ -43,12 +43,6 @@ namespace UnityEngine
 		public static void SetGlobalMatrix(int nameID, Matrix4x4 value) { s_Globals[nameID] = value; }
 		public static void SetGlobalTexture(string name, Texture value) { s_Globals[PropertyToID(name)] = value; }
 
-		public static float GetGlobalFloat(string name) { return Get<float>(PropertyToID(name)); }
-		public static Color GetGlobalColor(string name) { return Get<Color>(PropertyToID(name)); }
-		public static Vector4 GetGlobalVector(string name) { return Get<Vector4>(PropertyToID(name)); }
-		public static Matrix4x4 GetGlobalMatrix(string name) { return Get<Matrix4x4>(PropertyToID(name)); }
-		public static Texture GetGlobalTexture(string name) { return Get<Texture>(PropertyToID(name)); }
-
 		private static T Get<T>(int nameID)
 		{
 			object value;

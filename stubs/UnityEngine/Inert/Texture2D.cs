@@ -39,14 +39,6 @@ namespace UnityEngine
 				m_Pixels[y * width + x] = color;
 		}
 
-		// Outside the texture the wrap mode decides the pixel read, as when sampling.
-		public Color GetPixel(int x, int y)
-		{
-			if (m_Pixels.Length == 0)
-				return Color.clear;
-			return m_Pixels[Wrap(y, height) * width + Wrap(x, width)];
-		}
-
 		public void SetPixels(Color[] colors)
 		{
 			SetPixels(colors, 0);
@@ -69,14 +61,6 @@ namespace UnityEngine
 			int count = System.Math.Min(colors.Length, m_Pixels.Length);
 			for (int i = 0; i < count; i++)
 				m_Pixels[i] = colors[i];
-		}
-
-		public Color32[] GetPixels32()
-		{
-			Color32[] colors = new Color32[m_Pixels.Length];
-			for (int i = 0; i < colors.Length; i++)
-				colors[i] = m_Pixels[i];
-			return colors;
 		}
 
 		public void Apply()

@@ -10,7 +10,6 @@ namespace UnityEngine.UI
 		private Material m_Material;
 
 		public virtual Color color { get; set; } = Color.white;
-		public bool raycastTarget { get; set; } = true;
 
 		public static Material defaultGraphicMaterial
 		{

@@ -12,7 +12,6 @@ namespace UnityEngine.EventSystems
 
 		public InputButton button { get; set; }
 		public Vector2 position { get; set; }
-		public int clickCount { get; set; }
 
 		public PointerEventData(EventSystem eventSystem) : base(eventSystem)
 		{

@@ -31,10 +31,5 @@ namespace UnityEngine.Events
 		{
 			listeners.Clear();
 		}
-
-		public int GetListenerCount()
-		{
-			return listeners.Count;
-		}
 	}
 }
