@@ -85,6 +85,7 @@ public class FindLobbyScreenListener : BaseScreenListener
 
         // build UI Layout
         BuildLayout();
+        BuildFiltersLayout();
     }
 
     public override void Begin(MainScreenListener parent)
@@ -281,7 +282,7 @@ public class FindLobbyScreenListener : BaseScreenListener
                 .Select(info => new DropdownOption(TEXT(info.meName), new GuiActionInfo((int)FindCreateLobbyUIItem.MAP_SIZE_FILTER, startOffset + info.miType))));
         
             IxretecUI.createLabel(TEXT("TEXT_FINDLOBBY_MAP_SIZE_FILTER"), filterOptionsGrid.gameObject);
-            IxretecUI.createDropdownControl(this, new GuiActionInfo((int)FindCreateLobbyUIItem.AI_PLAYERS_FILTER), options, lobbyFilter.mapSize, filterOptionsGrid.gameObject);
+            IxretecUI.createDropdownControl(this, new GuiActionInfo((int)FindCreateLobbyUIItem.MAP_SIZE_FILTER), options, lobbyFilter.mapSize, filterOptionsGrid.gameObject);
         }
 
         // Build Terrain Type Filter
@@ -326,7 +327,7 @@ public class FindLobbyScreenListener : BaseScreenListener
                 .Select(info => new DropdownOption(TEXT(info.meName), new GuiActionInfo((int)FindCreateLobbyUIItem.RESOURCE_PRESENCE_FILTER, startOffset + info.miType))));
 
             IxretecUI.createLabel(TEXT("TEXT_FINDLOBBY_RESOURCE_PRESENCE_FILTER"), filterOptionsGrid.gameObject);
-            IxretecUI.createDropdownControl(this, new GuiActionInfo((int)FindCreateLobbyUIItem.RESOURCE_PRESENCE_FILTER, lobbyFilter.resourcePresence), options, lobbyFilter.resourceMinimum, filterOptionsGrid.gameObject);
+            IxretecUI.createDropdownControl(this, new GuiActionInfo((int)FindCreateLobbyUIItem.RESOURCE_PRESENCE_FILTER, lobbyFilter.resourcePresence), options, lobbyFilter.resourcePresence, filterOptionsGrid.gameObject);
         }
 
         // Build Latitude Filter
@@ -354,7 +355,7 @@ public class FindLobbyScreenListener : BaseScreenListener
                 .Select(info => new DropdownOption(TEXT(info.meName), new GuiActionInfo((int)FindCreateLobbyUIItem.GAME_SPEED_FILTER, startOffset + info.miType))));
 
             IxretecUI.createLabel(TEXT("TEXT_FINDLOBBY_GAME_SPEED_FILTER"), filterOptionsGrid.gameObject);
-            IxretecUI.createDropdownControl(this, new GuiActionInfo((int)FindCreateLobbyUIItem.GAME_SPEED_FILTER, lobbyFilter.gameSpeed), options, lobbyFilter.resourceMinimum, filterOptionsGrid.gameObject);
+            IxretecUI.createDropdownControl(this, new GuiActionInfo((int)FindCreateLobbyUIItem.GAME_SPEED_FILTER, lobbyFilter.gameSpeed), options, lobbyFilter.gameSpeed, filterOptionsGrid.gameObject);
         }
 
         // Build Game Option Filters
