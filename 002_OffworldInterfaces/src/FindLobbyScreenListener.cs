@@ -447,8 +447,6 @@ public class FindLobbyScreenListener : BaseScreenListener
     {
         if (result)
         {
-            // clear any messages so the global multiplayer status panel starts with a clean slate
-            APP.SteamManager.ClearMessagesBuffer();
             // The screen changes only on a successful entry. A failed entry leaves the user on
             // this list.
             mParent.SwitchScreens(MainScreenListener.MenuScreen.Lobby);

@@ -29,11 +29,12 @@ public class PopupManager : MonoBehaviour
     }
 
     // One button per label; a missing or null callback leaves that button's own click action.
-    public static void addPopup(string title, string body, List<string> buttonLabels, List<PopupDefault.OnClickCallback> callbacks)
+    public static PopupDefault addPopup(string title, string body, List<string> buttonLabels, List<PopupDefault.OnClickCallback> callbacks)
     {
         PopupManager manager = getPopupManager();
         PopupDefault popup = manager.createPopup<PopupDefault>(manager.popupDefaultPrefab, title, body, buttonLabels, callbacks);
         manager.AddPopup(popup.gameObject);
+        return popup;
     }
 
     public static PopupEditHotkey addPopupEditHotkey(string title, string body, List<string> buttonLabels, List<PopupDefault.OnClickCallback> callbacks)
@@ -94,9 +95,14 @@ public class PopupManager : MonoBehaviour
         {
             return;
         }
-        GameObject top = mPopups[mPopups.Count - 1];
-        mPopups.RemoveAt(mPopups.Count - 1);
-        Destroy(top);
+        RemovePopup(mPopups[mPopups.Count - 1]);
+    }
+
+    // Removes this popup wherever it is in the stack; the one on top is shown.
+    public void RemovePopup(GameObject popup)
+    {
+        mPopups.Remove(popup);
+        Destroy(popup);
         if (mPopups.Count > 0)
         {
             mPopups[mPopups.Count - 1].SetActive(true);

@@ -43,6 +43,7 @@ public class StartScreenListener : BaseScreenListener {
 	private CSteamID		lobbyID;
 	private bool			launchIntoLobby = false;
 	private bool			isTryingToJoin = false;
+	private PopupDefault	mJoiningLobbyPopup;
 	private bool			standAloneServer = false;
 
 	ChangeLists changeLists;
@@ -373,8 +374,8 @@ public class StartScreenListener : BaseScreenListener {
     {
 		string title = TEXT("TEXT_STARTSCREEN_MESSAGE_JOINING_LOBBY_TITLE");
 		string desc = TEXT("TEXT_STARTSCREEN_MESSAGE_JOINING_LOBBY_DESC");
-		// No buttons; OnLobbyEntered removes it as the top popup.
-		PopupManager.addPopup(title, desc, null, null);
+		// No buttons; OnLobbyEntered removes it.
+		mJoiningLobbyPopup = PopupManager.addPopup(title, desc, null, null);
     }
 
     public void showChangelog(bool isAutomatic)
@@ -473,17 +474,13 @@ public class StartScreenListener : BaseScreenListener {
 	public override void OnLobbyEntered(bool result)
 	{
 		// surpress the Entering Lobby popup if the game was launched from the command line
-		if ((launchIntoLobby || isTryingToJoin))
+		if ((launchIntoLobby || isTryingToJoin) && mJoiningLobbyPopup != null)
 		{
-            PopupManager.removeTopPopup();
+            PopupManager.getPopupManager().RemovePopup(mJoiningLobbyPopup.gameObject);
         }
 
         if ( result )
 		{
-			// A friend's lobby is entered without CreateLobby, so stale messages must also be
-			// cleared here.
-			APP.SteamManager.ClearMessagesBuffer();	// Need to do this here as well as CreateLobby because we could be joined a friends game - as indicated by launchIntoLobby == true
-
 			if( launchIntoLobby )
 			{
 				string versionNumber = AppMain.gApp.SteamManager.GetLobbyVersionNumber(lobbyID);

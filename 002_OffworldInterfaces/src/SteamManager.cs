@@ -1679,6 +1679,8 @@ public class SteamManager : P2PObject
 
     public void JoinLobby(CSteamID lobbyID)
     {
+        // what is queued now is from before this lobby; what its owner sends once we are in (a kick) is kept
+        ClearMessagesBuffer();
         SteamAPICall_t hSteamAPICall = SteamMatchmaking.JoinLobby(lobbyID);
         mLobbyEnterResult.Set(hSteamAPICall);
     }

@@ -91,4 +91,81 @@ public class MultiplayerJobTests : IDisposable
 			Assert.Equal("1 / 2", browser.serverListStack.GetComponentInChildren<FindLobbyListing>().serverPlayersText.text);
 		}
 	}
+
+	// A new process started as "<program> +connect_lobby <id>": the runtime's copy of the command line, and the start
+	// screen's once-per-process look at it.
+	static void LaunchArguments(params string[] args)
+	{
+		typeof(Environment).GetField("s_commandLineArgs", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, args);
+		typeof(StartScreenListener).GetField("mFirstTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
+	}
+
+	static PopupDefault[] Popups()
+	{
+		return PopupManager.getPopupManager().GetComponentsInChildren<PopupDefault>(true);
+	}
+
+	[Fact]
+	public void FirstStartIntoAFriendsLobbyEndsOnTheLobbyWithOnlyTheWelcomeToClose()
+	{
+		string[] args = Environment.GetCommandLineArgs();
+		SteamStandIn.HubFolder = null;
+		using (SteamPeer bob = Player("Bob"))
+		{
+			try
+			{
+				CSteamID lobbyId = HostLobby(bob, 4);
+				LaunchArguments(args[0], "+connect_lobby", lobbyId.m_SteamID.ToString());
+				HostTests.BehindTheChecks();
+				HostTests.Start(false);	// an empty user folder: the first start, which welcomes the player
+				Assert.True(HostTests.RunUntil(() => UnityEngine.Object.FindObjectOfType<LobbyScreenListener>() != null, 600));
+				EngineLoop.RunFrame();
+
+				PopupDefault welcome = Popups().Single();
+				Assert.Equal(AppMain.TEXT("TEXT_STARTSCREEN_WELCOME_TITLE"), welcome.title.text);
+				Menus.Click(welcome.buttonGroup.GetComponentInChildren<TextButton>());
+				EngineLoop.RunFrame();
+				Assert.Empty(Popups());
+				Assert.True(AppMain.gApp.SteamManager.IsCurrentLobby(lobbyId));
+			}
+			finally
+			{
+				LaunchArguments(args);
+			}
+		}
+	}
+
+	// The owner kicks a player, and kicks him again as soon as he comes back in.
+	[Fact]
+	public void KickedPlayerWhoJoinsAgainIsKickedAgain()
+	{
+		SteamStandIn.HubFolder = null;
+		using (SteamPeer bob = Player("Bob"))
+		{
+			CSteamID lobbyId = HostLobby(bob, 4);
+			bool entered = false;
+			bob.Run(() => Callback<LobbyChatUpdate_t>.Create(u => entered |= u.m_rgfChatMemberStateChange == (uint)EChatMemberStateChange.k_EChatMemberStateChangeEntered));
+			FindLobbyScreenListener browser = Menus.Open<FindLobbyScreenListener>(Menus.Start(), MenuScreen.FindLobby);
+			Assert.True(Menus.RunUntil(() => Listed(browser) == 1, 120));
+			EngineLoop.RunFrame();
+			Menus.Click(browser.buttonJoin);
+			Assert.True(Menus.RunUntil(() => UnityEngine.Object.FindObjectOfType<LobbyScreenListener>() != null, 60));
+			CSteamID me = AppMain.gApp.SteamManager.GetSteamID;
+
+			PeerSend(bob, me, 131);
+			Assert.True(Menus.RunUntil(() => (browser = UnityEngine.Object.FindObjectOfType<FindLobbyScreenListener>()) != null, 60));
+			Assert.True(Menus.RunUntil(() => Listed(browser) == 1, 120));
+			EngineLoop.RunFrame();
+			bob.RunCallbacks();
+			entered = false;
+			Menus.Click(browser.buttonJoin);
+			bob.RunCallbacks();	// the owner sees him enter and kicks him again before his game has seen the lobby
+			Assert.True(entered);
+			PeerSend(bob, me, 131);
+
+			Assert.True(Menus.RunUntil(() => UnityEngine.Object.FindObjectOfType<LobbyScreenListener>() != null, 60));
+			Assert.True(Menus.RunUntil(() => UnityEngine.Object.FindObjectOfType<FindLobbyScreenListener>() != null, 120));
+			Assert.False(AppMain.gApp.SteamManager.IsCurrentLobby(lobbyId));
+		}
+	}
 }
