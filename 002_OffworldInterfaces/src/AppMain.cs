@@ -685,6 +685,10 @@ public class AppMain : MonoBehaviour
 			mbObserver = true;
 			mbPlayback = mSteamManager.PlayingBackReplayFile();
 		}
+		else
+		{
+			((GameClient)this.mGameClient).steamStats().MarkStartOfGame();
+		}
 
 		AppEventManager.GameBegin();
 		

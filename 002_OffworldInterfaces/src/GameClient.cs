@@ -398,7 +398,7 @@ public class GameClient : IGameClient
 	{
 		if (mSteamStats == null)
 		{
-			mSteamStats = new SteamStats(this, AppMain.gApp.SteamManager);
+			mSteamStats = new SteamStats(this, AppMain.gApp.GameMode != GameModeType.MULTIPLAYER);
 		}
 		return mSteamStats;
 	}

@@ -15,7 +15,7 @@ public class SteamStats: GameEventAdapter
     private         bool mSinglePlayer = true;
 
     /// <summary>
-    /// Depreciated. Do not use.
+    /// The constructor for a game that begins, whose mode is known.
     /// </summary>
     /// <param name="game"></param>
     /// <param name="singlePlayer"></param>

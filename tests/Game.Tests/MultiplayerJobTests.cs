@@ -168,4 +168,62 @@ public class MultiplayerJobTests : IDisposable
 			Assert.False(AppMain.gApp.SteamManager.IsCurrentLobby(lobbyId));
 		}
 	}
+
+	// The statistics screen's chain (stats board, its players, my stats) run to the end; the stats it shows.
+	static SteamStatsData StatsScreen(MainScreenListener main)
+	{
+		SteamStatsScreenListener screen = Menus.Open<SteamStatsScreenListener>(main, MenuScreen.SteamStats);
+		FieldInfo shown = typeof(SteamStatsScreenListener).GetField("statsData", BindingFlags.Instance | BindingFlags.NonPublic);
+		Assert.True(Menus.RunUntil(() => shown.GetValue(screen) != null, 60));
+		return (SteamStatsData)shown.GetValue(screen);
+	}
+
+	[Fact]
+	public void MultiplayerGameWonByTheOthersConcessionCountsInTheStatisticsUnderTheMultiplayerNames()
+	{
+		MainScreenListener main = Menus.Start();
+		SteamStatsData before = StatsScreen(main);
+		using (SteamPeer bob = Player("Bob"))
+		{
+			uint page = Menus.OpenPage(main, MenuScreen.CreateLobby, "createlobby.html");
+			Assert.Equal(1, RendererStandIn.CallBound(page, "buttonClick", "[\"1,2,0\"]"));	// MAX_PLAYERS 2
+			Assert.Equal(1, RendererStandIn.CallBound(page, "buttonClick", "[\"3,0,0\"]"));	// CREATE_LOBBY
+			Assert.True(Menus.RunUntil(() => UnityEngine.Object.FindObjectOfType<LobbyScreenListener>() != null, 60));
+			LobbyScreenListener lobby = UnityEngine.Object.FindObjectOfType<LobbyScreenListener>();
+			CSteamID me = AppMain.gApp.SteamManager.GetSteamID;
+			CSteamID lobbyId = bob.Run(() =>
+			{
+				SteamMatchmaking.AddRequestLobbyListStringFilter("marsGame", ModPath.VersionPlusModOnly, ELobbyComparison.k_ELobbyComparisonEqual);
+				SteamMatchmaking.RequestLobbyList();
+				return SteamMatchmaking.GetLobbyByIndex(0);
+			});
+			bob.Run(() => SteamMatchmaking.JoinLobby(lobbyId));
+			PeerSend(bob, me, 69, 0, 1, 1, 0);	// LobbyData: handicap, ready, team, gender
+			Assert.True(Menus.RunUntil(() => lobby.buttonStartGame.GetComponent<UnityEngine.UI.Button>().interactable, 120));
+			Menus.Click(lobby.buttonStartGame);
+			Assert.True(HostTests.RunUntil(() => { PeerSend(bob, me, 64, 0); return PeerRead(bob).Any(p => p[0] == 134); }, 600));
+			Assert.True(HostTests.RunUntil(() => HostTests.Client != null && UnityEngine.Object.FindObjectOfType<HUDListener>() != null, 600));
+			IGameClient game = HostTests.Client;
+			IPlayerClient mine = AppMain.gApp.activePlayerClient();
+			HQType hq = Enumerable.Range(0, (int)game.infos().HQsNum()).Select(h => (HQType)h).First(h => game.tileClientAll().Any(t => mine.canFound(t, h)));
+			GameAction.sendFound(game.tileClientAll().First(t => mine.canFound(t, hq)), hq);
+			Assert.True(HostTests.RunUntil(() => mine.getHQ() == hq, 600));
+
+			// Bob concedes: [ACTION][player][CONCEDE][no values]
+			int player = AppMain.gApp.NetworkP2P.ConnectionData.FindPlayerIndex(new CombinedID(bob.SteamID));
+			byte[] concede = new byte[13];
+			concede[0] = 66;
+			BitConverter.GetBytes(player).CopyTo(concede, 1);
+			BitConverter.GetBytes((int)GameAction.ItemType.CONCEDE).CopyTo(concede, 5);
+			PeerSend(bob, me, concede);
+			Assert.True(HostTests.RunUntil(() => game.isGameOver(), 600));
+			EngineLoop.RunFrame();
+		}
+		MainScreenListener.screenIndex = MenuScreen.Splash;	// the next start, as a new process opens it
+		SteamStatsData after = StatsScreen(Menus.Start());
+		Assert.Equal(before.NumMultiPlayerGamesStarted + 1, after.NumMultiPlayerGamesStarted);
+		Assert.Equal(before.totalMultiPlayerGamesWon + 1, after.totalMultiPlayerGamesWon);
+		Assert.Equal(before.NumSinglePlayerGamesStarted, after.NumSinglePlayerGamesStarted);
+		Assert.Equal(before.totalSinglePlayerGamesWon, after.totalSinglePlayerGamesWon);
+	}
 }
