@@ -178,6 +178,33 @@ public class MultiplayerJobTests : IDisposable
 		return (SteamStatsData)shown.GetValue(screen);
 	}
 
+	// The "stats3" board as another player downloads it: each ranked player's score.
+	static Dictionary<CSteamID, int> StatsBoard(SteamPeer peer)
+	{
+		Dictionary<CSteamID, int> scores = new Dictionary<CSteamID, int>();
+		CallResult<LeaderboardScoresDownloaded_t> downloaded = null;
+		peer.Run(() =>
+		{
+			CallResult<LeaderboardFindResult_t> found = CallResult<LeaderboardFindResult_t>.Create((board, failed) =>
+			{
+				downloaded = CallResult<LeaderboardScoresDownloaded_t>.Create((list, failed2) =>
+				{
+					for (int i = 0; i < list.m_cEntryCount; i++)
+					{
+						LeaderboardEntry_t entry;
+						SteamUserStats.GetDownloadedLeaderboardEntry(list.m_hSteamLeaderboardEntries, i, out entry, new int[1], 1);
+						scores[entry.m_steamIDUser] = entry.m_nScore;
+					}
+				});
+				downloaded.Set(SteamUserStats.DownloadLeaderboardEntries(board.m_hSteamLeaderboard, ELeaderboardDataRequest.k_ELeaderboardDataRequestGlobal, 1, 100));
+			});
+			found.Set(SteamUserStats.FindOrCreateLeaderboard("stats3", ELeaderboardSortMethod.k_ELeaderboardSortMethodAscending, ELeaderboardDisplayType.k_ELeaderboardDisplayTypeNumeric));
+			peer.RunCallbacks();
+			peer.RunCallbacks();
+		});
+		return scores;
+	}
+
 	[Fact]
 	public void MultiplayerGameWonByTheOthersConcessionCountsInTheStatisticsUnderTheMultiplayerNames()
 	{
@@ -225,5 +252,7 @@ public class MultiplayerJobTests : IDisposable
 		Assert.Equal(before.totalMultiPlayerGamesWon + 1, after.totalMultiPlayerGamesWon);
 		Assert.Equal(before.NumSinglePlayerGamesStarted, after.NumSinglePlayerGamesStarted);
 		Assert.Equal(before.totalSinglePlayerGamesWon, after.totalSinglePlayerGamesWon);
+		using (SteamPeer carol = Player("Carol"))
+			Assert.Equal(after.NumMultiPlayerGamesStarted, StatsBoard(carol)[AppMain.gApp.SteamManager.GetSteamID]);
 	}
 }
