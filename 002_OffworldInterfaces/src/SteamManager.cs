@@ -1543,7 +1543,7 @@ public class SteamManager : P2PObject
     // asks steam for a specific leader board handle from the app ID generated on steam
     public void FindLeaderBoard(string name)
     {
-        SteamAPICall_t hSteamAPICall = SteamUserStats.FindOrCreateLeaderboard(name, ELeaderboardSortMethod.k_ELeaderboardSortMethodAscending, ELeaderboardDisplayType.k_ELeaderboardDisplayTypeNumeric);
+        SteamAPICall_t hSteamAPICall = SteamUserStats.FindOrCreateLeaderboard(name, ELeaderboardSortMethod.k_ELeaderboardSortMethodDescending, ELeaderboardDisplayType.k_ELeaderboardDisplayTypeNumeric);
         mLeaderboardFindResult.Set(hSteamAPICall);
     }
 

@@ -198,7 +198,7 @@ public class MultiplayerJobTests : IDisposable
 				});
 				downloaded.Set(SteamUserStats.DownloadLeaderboardEntries(board.m_hSteamLeaderboard, ELeaderboardDataRequest.k_ELeaderboardDataRequestGlobal, 1, 100));
 			});
-			found.Set(SteamUserStats.FindOrCreateLeaderboard("stats3", ELeaderboardSortMethod.k_ELeaderboardSortMethodAscending, ELeaderboardDisplayType.k_ELeaderboardDisplayTypeNumeric));
+			found.Set(SteamUserStats.FindOrCreateLeaderboard("stats3", ELeaderboardSortMethod.k_ELeaderboardSortMethodDescending, ELeaderboardDisplayType.k_ELeaderboardDisplayTypeNumeric));
 			peer.RunCallbacks();
 			peer.RunCallbacks();
 		});
