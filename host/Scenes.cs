@@ -186,6 +186,9 @@ namespace Host
 			// the renderer's system first: the page's clicks reach the HUD before HUDListener updates
 			new GameObject("LansaNixSystem").AddComponent<LansaNixSystem>();
 			GameObject mainCamera = new GameObject("Main Camera", typeof(Camera));
+			// above the map's centre, looking down on it (MMainCamera takes its look-at and zoom from this)
+			mainCamera.transform.position = new Vector3(0f, 150f, -150f);
+			mainCamera.transform.rotation = Quaternion.Euler(45f, 0f, 0f);
 			mainCamera.AddComponent<LansaNixView>().Page = HUD_PAGE;
 			mainCamera.AddComponent<HUDEventHandler>();
 			mainCamera.AddComponent<MMainCamera>();

@@ -13,6 +13,7 @@ namespace Host
 		public static void Build()
 		{
 			Fill("InternalData/Properties/RenderingProperties", go => go.AddComponent<RenderingProperties>());
+			Fill("Terrain/EdgedHex", TerrainPiece);
 			Fill(WORLD + "FogOfWarProjector", go => Projector(go));
 			Fill(WORLD + "FogOfWarCamera", TextureCamera);
 			Fill(WORLD + "HexGridProjector", go => Projector(go));
@@ -24,7 +25,8 @@ namespace Host
 			Fill(WORLD + "ShippingContainer", Mesh);
 			Fill(WORLD + "ShippingContainersRow", Mesh);
 			Fill(WORLD + "DeliveryShip", Mesh);
-			Fill("Prefabs/Highlights/TeamColorTile", Mesh);
+			foreach (string highlight in new[] { "TeamColorTile", "HighlightNormal", "ResourceNone", "ResourceTrace", "ResourceLow", "ResourceMedium", "ResourceHigh", "ScanNormal", "ScanResourceFound", "ScanEmpty", "BestTile" })
+				Fill("Prefabs/Highlights/" + highlight, Mesh);
 			Fill(WORLD + "BuildingDebugText", go => go.AddComponent<IxretecText>());
 		}
 
@@ -43,6 +45,15 @@ namespace Host
 		{
 			go.AddComponent<MeshFilter>();
 			go.AddComponent<MeshRenderer>();
+		}
+
+		// one hex of the terrain: the ray that finds the tile under the mouse hits its box, whose top is the piece's height
+		static void TerrainPiece(GameObject go)
+		{
+			Mesh(go);
+			BoxCollider box = go.AddComponent<BoxCollider>();
+			box.center = new Vector3(0f, -0.5f, 0f);
+			box.size = new Vector3(TileClient.TILE_WIDTH, 1f, TileClient.TILE_LENGTH);
 		}
 
 		// a mesh laid along a spline (tracks, borders)

@@ -139,9 +139,10 @@ public class MapClient : IMapClient
 	{
 		return getMapWidth() * getMapLength();
 	}
+	// null for an id off the map (-1 from TileClient.IDFromWorldPosition), as the mouse-over callers take it
 	public ITileClient tileClient(int iID)
 	{
-		return maTiles[iID];
+		return (iID >= 0 && iID < maTiles.Count) ? maTiles[iID] : null;
 	}
 	public List<ITileClient> tileClientAll()
 	{

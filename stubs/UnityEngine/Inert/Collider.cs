@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's Collider. There is no physics world here, so nothing collides with it.
+// Stand-in for the Unity engine's Collider: the base of the colliders Physics.Raycast hits (BoxCollider).
 namespace UnityEngine
 {
 	public class Collider : Component

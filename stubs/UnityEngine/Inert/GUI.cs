@@ -1,6 +1,6 @@
-// Stand-in for the Unity engine's GUI (immediate-mode GUI). Nothing is drawn and no input reaches it, so no
-// button is ever pressed and every control hands back the value it was given; colour, enabled, the skin and
-// the focus are kept.
+// Stand-in for the Unity engine's GUI (immediate-mode GUI). Nothing is drawn. A button is clicked in the OnGUI of
+// the frame in which the left mouse button (Input) is released inside it; every other control hands back the value
+// it was given; colour, enabled, the skin and the focus are kept.
 namespace UnityEngine
 {
 	public static class GUI
@@ -36,8 +36,14 @@ namespace UnityEngine
 		public static void Box(Rect position, string text) { }
 		public static void Box(Rect position, GUIContent content) { }
 
-		public static bool Button(Rect position, string text) { return false; }
-		public static bool Button(Rect position, GUIContent content) { return false; }
+		public static bool Button(Rect position, string text) { return Clicked(position); }
+		public static bool Button(Rect position, GUIContent content) { return Clicked(position); }
+
+		// GUI coordinates run from the top of the screen, the mouse's from the bottom.
+		static bool Clicked(Rect position)
+		{
+			return enabled && Input.GetMouseButtonUp(0) && position.Contains(new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y));
+		}
 
 		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend) { }
 

@@ -1,0 +1,85 @@
+using System;
+using System.Linq;
+using OffworldInterfaces;
+using UnityEngine;
+using Xunit;
+using MenuScreen = MainScreenListener.MenuScreen;
+
+// A player's click as the engine hands it on: the tile under the scripted mouse (the ray against the terrain's
+// colliders) and the immediate-mode buttons.
+public class ClickJobTests : IDisposable
+{
+	public void Dispose() { new HostTests().Dispose(); }
+
+	// the mouse kept over a tile until the game's smoothed mouse has settled there, then the left button pressed and
+	// released, a frame each
+	internal static void ClickTile(ITileClient tile)
+	{
+		for (int i = 0; i < 20; i++)
+		{
+			Input.SetMousePosition(Camera.main.WorldToScreenPoint(tile.getWorldPosition()));
+			EngineLoop.RunFrame();
+		}
+		Input.PressMouseButton(0);
+		EngineLoop.RunFrame();
+		Input.ReleaseMouseButton(0);
+		EngineLoop.RunFrame();
+	}
+
+	// the old HUD's page: its item clicked (ItemType, data), then the tile
+	static void ClickItemThenTile(uint page, ItemType item, int data, ITileClient tile)
+	{
+		Assert.Equal(1, RendererStandIn.CallBound(page, "buttonClick", "[\"" + (int)item + "," + data + ",0\"]"));
+		ClickTile(tile);
+	}
+
+	[Fact]
+	public void AClickOnTheMapFoundsTheHQAndPlacesABuilding()
+	{
+		MainScreenListener main = Menus.Start();
+		SkirmishScreenListener skirmish = Menus.Open<SkirmishScreenListener>(main, MenuScreen.Skirmish);
+		Menus.Click(skirmish.GetComponentsInChildren<TextButton>(true).Single(b => b.label.text == AppMain.TEXT("TEXT_SKIRMISH_PLAY_GAME")));
+		LansaNixView hud = null;
+		Assert.True(Menus.RunUntil(() => Utils.isGameReady() && (hud = Camera.main.GetComponent<LansaNixView>()).View != null, 600));
+		uint page = hud.View.GetId();
+		RendererStandIn.CallBound(page, "guiLoaded", "[]");
+		EngineLoop.RunFrame();
+		IGameClient game = HostTests.Client;
+		IPlayerClient me = AppMain.gApp.activePlayerClient();
+		HQType hq = Enumerable.Range(0, (int)game.infos().HQsNum()).Select(h => (HQType)h).First(h => game.tileClientAll().Any(t => me.canFound(t, h)));
+		ITileClient site = game.tileClientAll().First(t => me.canFound(t, hq));
+
+		ClickItemThenTile(page, ItemType.FOUND, (int)hq, site);
+		Assert.True(Menus.RunUntil(() => me.getHQ() == hq, 600));
+		Assert.Equal(me.getPlayer(), game.tileClient(site.getID()).getOwner());
+
+		BuildingType building = Enumerable.Range(0, (int)game.infos().buildingsNum()).Select(b => (BuildingType)b).First(b => game.tileClientAll().Any(t => me.canConstruct(t, b, true, true, true)));
+		ITileClient plot = game.tileClientAll().First(t => me.canConstruct(t, building, true, true, true));
+		ClickItemThenTile(page, ItemType.CONSTRUCT, (int)building, plot);
+		// the constructor sets off from the HQ; the building goes up when it arrives
+		ITileServer plotOnServer = AppMain.gApp.gameServer().tileServer(plot.getID());
+		Assert.Equal(1, plotOnServer.getUnitMissionCount(me.getPlayer(), MissionType.CLAIM_CONSTRUCT) + plotOnServer.getUnitMissionCount(me.getPlayer(), MissionType.CONSTRUCT));
+	}
+
+	// the left button pressed and released at a point of the screen (y from the bottom), a frame each
+	static void ClickAt(float x, float y)
+	{
+		Input.SetMousePosition(new Vector3(x, y, 0f));
+		Input.PressMouseButton(0);
+		EngineLoop.RunFrame();
+		Input.ReleaseMouseButton(0);
+		EngineLoop.RunFrame();
+	}
+
+	[Fact]
+	public void TheStatisticsScreensBackButtonReturnsToTheMainMenu()
+	{
+		MainScreenListener main = Menus.Start();
+		Menus.Open<SteamStatsScreenListener>(main, MenuScreen.SteamStats);
+
+		ClickAt(125f, 70f);	// above Back (drawn 40 to 60 pixels from the bottom): nothing
+		Assert.NotNull(UnityEngine.Object.FindObjectOfType<SteamStatsScreenListener>());
+		ClickAt(125f, 50f);
+		Assert.True(Menus.RunUntil(() => UnityEngine.Object.FindObjectOfType<StartScreenListener>() != null, 60));
+	}
+}
