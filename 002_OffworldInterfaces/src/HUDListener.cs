@@ -1138,8 +1138,19 @@ public class HUDListener : MonoBehaviour, IGameEventListener, ISelectionDirector
     }
 
     /// <summary>
-    /// Runs only from Update through mbRequestPopScreen, so a screen asking to close from its own
-    /// click handler is not popped while its code is still on the stack. An empty stack is a no-op.
+    /// Pops the top screen at once, for a screen that must be gone before its click's next step
+    /// (an exit that saves, a concede that pushes the loss screen), as HUDDirector.PopScreen does.
+    /// </summary>
+    public void popScreenNow()
+    {
+        popScreen();
+        mbRequestPopScreen = false;
+    }
+
+    /// <summary>
+    /// Runs from Update through mbRequestPopScreen, so a screen asking to close from its own
+    /// click handler is not popped while its code is still on the stack, or from popScreenNow.
+    /// An empty stack is a no-op.
     /// </summary>
     private void popScreen()
     {

@@ -67,12 +67,12 @@ public class OptionScreen : BaseGameScreenOld
                 }
                 else if ( userData2 == ( int )Choices.CONCEDE )
                 {
-                    closeScreen( );
+                    listener.popScreenNow( );
                     listener.Concede( );
                 }
                 else if ( userData2 == ( int )Choices.EXIT_GAME )
                 {
-                    closeScreen( );
+                    listener.popScreenNow( );
                     APP.setExitCurrentGame( true );
                 }
                 else if ( userData2 == ( int )Choices.RESTART_GAME )
