@@ -328,7 +328,7 @@ public class AppMain : MonoBehaviour
 			}
 		}
 		
-		for(int i = 0; i < (int)GameOptionType.NUM_GAME_OPTIONS; i++)
+		for(int i = 0; i < (int)GameOptionType.NUM_TYPES; i++)
 		{
 			settings.mabGameOptions.Add(lobby.GameOptions(i));
 		}

@@ -85,7 +85,7 @@ public class BorderRenderer
         int[] splineIndices = new int[2];
         // Marks each tile edge once so an edge already walked as part of another loop does not
         // start a duplicate spline.
-        bool[,] visitedTiles = new bool[game.mapClient().numTiles(),(int)DirectionType.Num];
+        bool[,] visitedTiles = new bool[game.mapClient().numTiles(),(int)DirectionType.NUM_TYPES];
 
         // Traverse all tiles and generate borders for their external edges
         foreach (ITileClient tile in game.tileClientAll())
@@ -95,7 +95,7 @@ public class BorderRenderer
             if (tileOwner == PlayerType.NONE)
                 continue;
 
-            for (DirectionType edge = DirectionType.NW; edge < DirectionType.Num; ++edge)
+            for (DirectionType edge = DirectionType.NW; edge < DirectionType.NUM_TYPES; ++edge)
             {
                 if (visitedTiles[tile.getID(), (int)edge])
                     continue;

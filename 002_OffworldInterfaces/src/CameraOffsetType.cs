@@ -4,6 +4,5 @@ public enum CameraOffsetType {
     /// </summary>
     USE_PARENT_SETTING,
     CENTERED,
-    OFF_CENTERED,
-    NO_CHANGE = USE_PARENT_SETTING, OFFSET_MAP = CENTERED, OFFSET_PANEL = OFF_CENTERED
+    OFF_CENTERED
 }

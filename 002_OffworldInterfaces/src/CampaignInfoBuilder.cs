@@ -897,7 +897,7 @@ public class CampaignInfoBuilder : TextHelpers
 			if( !exec.mbHuman )
 				continue;
 
-			ceos.Add( new CampaignUIExecutiveData( TextHelpers.TEXT( exec.meName ), TextHelpers.TEXT( exec.meShortDesc ), exec.mzIcon, (startScreenListener.getExec() == exec.meType ? "selected" : null), GuiUtils.buildActionInfo( (int)CampaignUIStartItem.CEO, exec.miType, 0 ) ) );
+			ceos.Add( new CampaignUIExecutiveData( TextHelpers.TEXT( exec.meName ), TextHelpers.TEXT( exec.meShortDesc ), exec.mzIcon, (startScreenListener.getExec() == exec.meType ? "selected" : null), GuiUtils.buildActionInfo( (int)CampaignUIStartItem.EXECUTIVE, exec.miType, 0 ) ) );
 		}
 		startData.ceos = ceos;
 

@@ -388,7 +388,7 @@ public class CampaignScreenListener : BaseScreenListener
         kEntry.Level = eLevel;
 
         // Any campaign state before ACTIVE starts the match with the campaign tutorial option.
-        if (APP.Campaign.getCampaignState() < CampaignState.ACTIVE)
+        if (APP.Campaign.getCampaignState() < CampaignState.ELIMINATION_ROUND)
         {
             kEntry.GameOptions((int)OFFWORLD_GAME_OPTIONS.MATCHMAKING_CAMPAIGN_TUTORIAL, true);
         }

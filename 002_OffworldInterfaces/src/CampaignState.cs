@@ -6,7 +6,5 @@ public enum CampaignState {
     /// NONE is -1 so GROWTH_ROUND stays 0; LOST and WON are 3 and 4.
     /// </summary>
     NONE = -1, 
-    GROWTH_ROUND = 0, ELIMINATION_ROUND, FINAL_ROUND, LOST, WON,
-    // The campaign proper starts after the growth round.
-    ACTIVE = ELIMINATION_ROUND
+    GROWTH_ROUND = 0, ELIMINATION_ROUND, FINAL_ROUND, LOST, WON
 }

@@ -21,7 +21,6 @@ public enum CampaignUIStartItem {
     /// value.
     /// </summary>
     NUM_ITEMS = 4,
-    // The names the info builder uses: an executive entry, and an executive's perk (shown only).
-    CEO = EXECUTIVE,
+    // An executive's perk (shown only).
     CEO_PERK = 5
 }

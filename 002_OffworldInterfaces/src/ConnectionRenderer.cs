@@ -36,7 +36,7 @@ public class ConnectionRenderer
     {
         // Get connection prefabs
         int numBuildings = APP.infos().buildings().Count;
-        int numDirections = (int)DirectionType.Num;
+        int numDirections = (int)DirectionType.NUM_TYPES;
 
         connectorIndexes = new int[numBuildings, numDirections];
         baseConnectors = new GameObject[numBuildings, numDirections];

@@ -242,7 +242,7 @@ public class DeliveryManager
 
         // Colony and HQ directions run the same cycle: time counts down only while something is
         // traded, and at zero all traded resources are sent out at once.
-        for (PlayerType player = PlayerType.P0; player < mGame.getNumPlayers(); player++)
+        for (PlayerType player = PlayerType.PLAYER_1; player < mGame.getNumPlayers(); player++)
         {
             if (playerDeliveryData[(int)player] != null)
             {
@@ -308,7 +308,7 @@ public class DeliveryManager
 
     private void UpdatePlayerTracks()
     {
-        for (PlayerType p = PlayerType.P0; p < mGame.getNumPlayers(); p++)
+        for (PlayerType p = PlayerType.PLAYER_1; p < mGame.getNumPlayers(); p++)
         {
             // Players without an HQ get no track.
             if (mGame.playerClient(p).getHQ() == HQType.NONE)

@@ -151,7 +151,7 @@ public static class GameHelpers {
 	}
 	public static GamePhaseType getGamePhase(PlayerType player) {
 		// A player with no HQ chosen is still in the placement phase.
-		return AppMain.gApp.gameClient().playerClient(player).getHQ() == HQType.NONE ? GamePhaseType.PRE_PLACEMENT : GamePhaseType.GAME_PLAY;
+		return AppMain.gApp.gameClient().playerClient(player).getHQ() == HQType.NONE ? GamePhaseType.GAMEPHASE_SCAN : GamePhaseType.GAMEPHASE_FOUNDED;
 	}
 	public static BuildingType getBuildingTypeForOrder(OrderType orderType) {
 		var app = AppMain.gApp;

@@ -12,9 +12,5 @@ public enum GameModeType {
     CAMPAIGN,
     MULTIPLAYER,
     STAND_ALONE_SERVER,
-    SCENARIOS,
-    /// <summary>
-    /// A single-player game on a random map.
-    /// </summary>
-    RANDOM = SKIRMISH
+    SCENARIOS
 }

@@ -61,7 +61,7 @@ public class GameServer : GameClient, OffworldInterfaces.IGameClient, OffworldIn
             maePatentPlayer = infos().patents().Select(i => OffworldInterfaces.PlayerType.NONE).ToList();
             maePatentReservedPlayer = infos().patents().Select(i => OffworldInterfaces.PlayerType.NONE).ToList();
 
-            for (OffworldInterfaces.GameOptionType eGameOption = 0; eGameOption < OffworldInterfaces.GameOptionType.NUM_GAMEOPTIONS; eGameOption++)
+            for (OffworldInterfaces.GameOptionType eGameOption = 0; eGameOption < OffworldInterfaces.GameOptionType.NUM_TYPES; eGameOption++)
             {
                 mabGameOptions.Add(gameSettings().mabGameOptions[(int)eGameOption] || infos().rulesSet(getRulesSet()).mabGameOption[(int)eGameOption]);
             }
@@ -955,7 +955,7 @@ public class GameServer : GameClient, OffworldInterfaces.IGameClient, OffworldIn
                     {
                         if (Utils.stepDistanceTile(p_FoundTile, p_Tile) > 4)
                         {
-                            p_Tile.setVisibility(ePlayer, OffworldInterfaces.VisibilityType.FOGGED, false);
+                            p_Tile.setVisibility(ePlayer, OffworldInterfaces.VisibilityType.HIDDEN, false);
                         }
                         else if (Utils.stepDistanceTile(p_FoundTile, p_Tile) > 2)
                         {
@@ -1634,7 +1634,7 @@ public class GameServer : GameClient, OffworldInterfaces.IGameClient, OffworldIn
             }
             else
             {
-                eAuction = (OffworldInterfaces.AuctionType)randomAuction().Next((int)OffworldInterfaces.AuctionType.NUM_AUCTIONS);
+                eAuction = (OffworldInterfaces.AuctionType)randomAuction().Next((int)OffworldInterfaces.AuctionType.NUM_TYPES);
                 if (eAuction == OffworldInterfaces.AuctionType.PATENT)
                 {
 
@@ -1932,7 +1932,7 @@ public class GameServer : GameClient, OffworldInterfaces.IGameClient, OffworldIn
                 addMessage(TextHelpers.TEXT("TEXT_GAME_NO_ONE_BID_AUCTION"), OffworldInterfaces.AudioTypeT.NONE, getTurnCount(), auctionTile());
             }
         }
-        gameEventsServer().addAuctionEvent(getAuction(), (getAuctionLeader() != OffworldInterfaces.PlayerType.NONE) ? OffworldInterfaces.AuctionState.END_WIN : OffworldInterfaces.AuctionState.END_LOSE, getAuctionLeader(), getAuctionBid(), getAuctionData());
+        gameEventsServer().addAuctionEvent(getAuction(), (getAuctionLeader() != OffworldInterfaces.PlayerType.NONE) ? OffworldInterfaces.AuctionState.END_WINNER : OffworldInterfaces.AuctionState.END_NO_WINNER, getAuctionLeader(), getAuctionBid(), getAuctionData());
         setAuction(OffworldInterfaces.AuctionType.NONE);
         setAuctionLeader(OffworldInterfaces.PlayerType.NONE);
         setAuctionBid(0);
@@ -1988,7 +1988,7 @@ public class GameServer : GameClient, OffworldInterfaces.IGameClient, OffworldIn
                 playerServer(eNewLeader).addMessage(TextHelpers.TEXT("TEXT_GAME_LEADING_BIDDER"), OffworldInterfaces.AudioTypeT.NONE, getTurnCount(), null);
             }
         }
-        gameEventsServer().addAuctionEvent(getAuction(), (eOldLeader == OffworldInterfaces.PlayerType.NONE) ? OffworldInterfaces.AuctionState.BID_FIRST : OffworldInterfaces.AuctionState.BID, eNewLeader, getAuctionBid(), getAuctionData());
+        gameEventsServer().addAuctionEvent(getAuction(), (eOldLeader == OffworldInterfaces.PlayerType.NONE) ? OffworldInterfaces.AuctionState.FIRST_BID : OffworldInterfaces.AuctionState.OUTBID, eNewLeader, getAuctionBid(), getAuctionData());
     }
     private OffworldInterfaces.ITileServer findBestTile(Func<OffworldInterfaces.ITileServer, int, object, int> valueFunc, int iData, object pData)
     {

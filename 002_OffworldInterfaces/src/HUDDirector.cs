@@ -42,7 +42,7 @@ public class HUDDirector : HUDPanel
 
     private HUDScreenManager screenManager;
 
-    private BaseGameScreen[] screens = new BaseGameScreen[(int)ScreenType.NUM_TYPES];
+    private BaseGameScreen[] screens = new BaseGameScreen[(int)ScreenType.NUM_SCREENS];
 
     /// <summary>
     /// Runs before any Start, so the screen manager and screen table exist before other panels'
@@ -120,12 +120,12 @@ public class HUDDirector : HUDPanel
     private void AssignScreens()
     {
         screens[(int)ScreenType.MAIN] = mainGameScreen;
-        screens[(int)ScreenType.MENU] = gameMenuScreen;
+        screens[(int)ScreenType.GAME_MENU] = gameMenuScreen;
         screens[(int)ScreenType.WIN] = winGameScreen;
-        screens[(int)ScreenType.LOSE] = loseGameScreen;
+        screens[(int)ScreenType.LOSS] = loseGameScreen;
 
         // Slots not assigned in the inspector stay null and are skipped.
-        for (int i = 0; i < (int)ScreenType.NUM_TYPES; i++)
+        for (int i = 0; i < (int)ScreenType.NUM_SCREENS; i++)
         {
             if (screens[i] != null)
             {

@@ -43,7 +43,7 @@ public partial class HUDInfoBuilder : TextHelpers
         List<string> list = new List<string>();
         List<string> list2 = new List<string>();
         List<string> list3 = new List<string>();
-        for (ResourceType resourceType = ResourceType.ENERGY; resourceType < this.mInfo.resourcesNum(); resourceType++) {
+        for (ResourceType resourceType = ResourceType.FIRST; resourceType < this.mInfo.resourcesNum(); resourceType++) {
             InfoResource infoResource = this.mInfo.resource(resourceType);
             ResourceLevelType resourceLevel = tile.getResourceLevel(resourceType, false);
             if (resourceLevel != ResourceLevelType.NONE) {
@@ -137,7 +137,7 @@ public partial class HUDInfoBuilder : TextHelpers
             // unstyled and shows no bonus line.
             int num2 = this.mGame.getConnectionModifier(num) - 100;
             bool flag = false;
-            for (ResourceType resourceType = ResourceType.ENERGY; resourceType < this.mInfo.resourcesNum(); resourceType++) {
+            for (ResourceType resourceType = ResourceType.FIRST; resourceType < this.mInfo.resourcesNum(); resourceType++) {
                 int num3 = this.mGame.resourceMiningTile(eBuilding, resourceType, tile, activePlayer, this.mInfo.building(eBuilding).maiResourceMining[(int)resourceType], num, false);
                 int num4 = this.mGame.resourceOutput(eBuilding, resourceType, tile, activePlayer, num, false);
                 int num5 = 0;
@@ -228,7 +228,7 @@ public partial class HUDInfoBuilder : TextHelpers
         HelpInfo helpInfo = new HelpInfo();
         if (player.canFound(tile, eHQ, true, helpInfo)) {
             List<int> hQResourceGeneration = player.getHQResourceGeneration(eHQ, tile, false);
-            for (ResourceType resourceType = ResourceType.ENERGY; resourceType < this.mInfo.resourcesNum(); resourceType++) {
+            for (ResourceType resourceType = ResourceType.FIRST; resourceType < this.mInfo.resourcesNum(); resourceType++) {
                 // Only resources with positive HQ generation get a row. Placing an HQ shows no
                 // percent or tick marks.
                 if (hQResourceGeneration[(int)resourceType] > 0) {
@@ -410,7 +410,7 @@ public partial class HUDInfoBuilder : TextHelpers
                         }));
                         }
                     }
-                    for (ResourceType resourceType = ResourceType.ENERGY; resourceType < this.mInfo.resourcesNum(); resourceType++)
+                    for (ResourceType resourceType = ResourceType.FIRST; resourceType < this.mInfo.resourcesNum(); resourceType++)
                     {
                         ResourceLevelType resourceLevel = selectedTile.getResourceLevel(resourceType, false);
                         if (resourceLevel != ResourceLevelType.NONE)

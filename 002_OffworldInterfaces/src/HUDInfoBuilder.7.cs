@@ -127,7 +127,7 @@ public partial class HUDInfoBuilder : TextHelpers
                                 OffworldInterfaces.ResourceLevelType eType2 = client.getResourceLevel(eResource, false);
                                 // Resource levels at VERY_LOW are left out, so that only notable
                                 // deposits are listed.
-                                if (eType2 != OffworldInterfaces.ResourceLevelType.VERY_LOW)
+                                if (eType2 != OffworldInterfaces.ResourceLevelType.NONE)
                                 {
                                     strResources.AppendLine(GuiUtils.resourceIconAndText(eResource, eType2, GuiUtils.IconSize.MEDIUM));
                                 }

@@ -602,7 +602,7 @@ public class HUDListener : MonoBehaviour, IGameEventListener, ISelectionDirector
             zExitGameText = TEXT("TEXT_HUDLISTENER_EXIT_GAME");
             zConcedeClass = "hidden";
         }
-        else if (APP.GameMode == GameModeType.CAMPAIGN || APP.GameMode == GameModeType.RANDOM || APP.GameMode == GameModeType.DAILY_CHALLENGE)
+        else if (APP.GameMode == GameModeType.CAMPAIGN || APP.GameMode == GameModeType.SKIRMISH || APP.GameMode == GameModeType.DAILY_CHALLENGE)
         {
             zExitGameText = TEXT("TEXT_HUDLISTENER_EXIT_GAME_AND_SAVE");
         }
@@ -1099,7 +1099,7 @@ public class HUDListener : MonoBehaviour, IGameEventListener, ISelectionDirector
         if (!UIVisible) { return false; }
         foreach (BaseGameScreenOld curScreen in msGameScreens)
         {
-            if (curScreen.getCameraOffsetType() != CameraOffsetType.NO_CHANGE)
+            if (curScreen.getCameraOffsetType() != CameraOffsetType.USE_PARENT_SETTING)
             {
                 return curScreen.getCameraOffsetType() == CameraOffsetType.OFF_CENTERED;
             }

@@ -77,7 +77,7 @@ public class HUDScreenManager
         gameScreen = director.GetScreen(item.screen);
         gameScreen.gameObject.SetActive(false);
 
-        for (ScreenType screen = ScreenType.MAIN; screen < ScreenType.NUM_TYPES; screen++)
+        for (ScreenType screen = ScreenType.MAIN; screen < ScreenType.NUM_SCREENS; screen++)
         {
             BaseGameScreen go = null;
             go = director.GetScreen(screen);
@@ -111,8 +111,8 @@ public class HUDScreenManager
 
     private bool[] MakeHiddenScreenArray()
     {
-        bool[] screensHidden = new bool[(int)ScreenType.NUM_TYPES];
-        for (int i = 0; i < (int)ScreenType.NUM_TYPES; i++)
+        bool[] screensHidden = new bool[(int)ScreenType.NUM_SCREENS];
+        for (int i = 0; i < (int)ScreenType.NUM_SCREENS; i++)
         {
             screensHidden[i] = false;
         }

@@ -294,7 +294,7 @@ public class MSelectionManager : OffworldInterfaces.GameEventAdapter
 				maSelectedGroup.Add( selectedHQ.tileClient() );
 
 				InfoHQ hqInfo = APP.infos().HQ( selectedHQ.getOriginalType() );
-				for ( DirectionType dir = DirectionType.NW; dir < DirectionType.NUM; ++dir )
+				for ( DirectionType dir = DirectionType.NW; dir < DirectionType.NUM_TYPES; ++dir )
 				{
 					if ( hqInfo.mabFootprint[(int)dir] )
 					{
@@ -869,7 +869,7 @@ public class MSelectionManager : OffworldInterfaces.GameEventAdapter
 	private static void MarkAdjacentTiles( bool [] markedTiles, ITileClient tile )
 	{
 		AppMain appCopy = AppMain.gApp;
-		for (DirectionType dir = DirectionType.NW; dir < DirectionType.NUM; ++dir)
+		for (DirectionType dir = DirectionType.NW; dir < DirectionType.NUM_TYPES; ++dir)
 		{
 			ITileClient adjacentTile = appCopy.gameClient().mapClient().tileClientAdjacent(tile, dir);
 			// Edge tiles have fewer neighbours. A null adjacent tile is skipped.

@@ -299,9 +299,9 @@ public class MainGameScreen : BaseGameScreen, OffworldInterfaces.IGameEventListe
     {
         if (APP.activePlayerClient().isHQFounded())
         {
-            return OffworldInterfaces.GamePhaseType.FOUNDED;
+            return OffworldInterfaces.GamePhaseType.GAMEPHASE_FOUNDED;
         }
-        return OffworldInterfaces.GamePhaseType.UNFOUNDED;
+        return OffworldInterfaces.GamePhaseType.GAMEPHASE_SCAN;
     }
 
     public HUDAudio GetHUDAudio()
@@ -572,7 +572,7 @@ public class MainGameScreen : BaseGameScreen, OffworldInterfaces.IGameEventListe
         // Only the active player's own win or loss opens the results screen.
         if (winLoseEvent.mePlayer == APP.getActivePlayer())
         {
-            ScreenType type = winLoseEvent.mbHasWon ? ScreenType.RESULTS_WIN : ScreenType.RESULTS_LOSE;
+            ScreenType type = winLoseEvent.mbHasWon ? ScreenType.WIN : ScreenType.LOSS;
             APP.HUDDirector.PushScreen(type);
         }
     }

@@ -1452,7 +1452,7 @@ public class MainGameScreenOld : BaseGameScreenOld
     public override CameraOffsetType getCameraOffsetType()
     {
         // The camera offset accounts for the side panel only once the player has founded.
-        return (listener.GetGamePhase() == GamePhaseType.GAMEPHASE_FOUNDED) ? CameraOffsetType.OFFSET_PANEL : CameraOffsetType.OFFSET_MAP;
+        return (listener.GetGamePhase() == GamePhaseType.GAMEPHASE_FOUNDED) ? CameraOffsetType.OFF_CENTERED : CameraOffsetType.CENTERED;
     }
     #endregion
 

@@ -422,21 +422,7 @@ public static class OptionsScreenCommon
 
         TABS,
 
-        NUM_ITEMS,
-
-        // The names the uGUI options screen uses for the same items.
-        SWITCH_TO_FULLSCREEN = FULL_SCREEN,
-        VIGNETTE = VIGNETTING,
-        MUTE_AUDIO = MUTE,
-        EDGE_SCROLL_ENABLE = EDGE_SCROLLING,
-        UNITY_QUALITY_LEVEL = RENDERING_QUALITY,
-        QUICK_MATCH_SKIRMISH_HANDICAP = QUICKMATCH_SKIRMISH_DIFFICULTY,
-        MOD_NUMBER = MODS,
-        SET_BOOLEAN_OPTIONS = PLAYER_OPTIONS,
-        CHANGE_HOTKEY = HOTKEY,
-        APPLY_HOTKEYS = SAVE_HOTKEYS,
-        RESET_HOTKEYS_TO_DEFAULT = DEFAULT_HOTKEYS,
-        TAB_TOGGLE_GROUP = TABS
+        NUM_ITEMS
     }
 
     public static OptionsScreenUIData CreateOptionScreenData()

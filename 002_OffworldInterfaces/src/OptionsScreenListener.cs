@@ -76,7 +76,7 @@ public class OptionsScreenListener : BaseScreenListener
             fullScreenMode = Screen.fullScreen;
             // The graphics panel must already exist, since this indexes the toggles dictionary
             // without checking.
-            toggles[(int)OptionsScreenCommon.OptionsScreenUIItem.SWITCH_TO_FULLSCREEN].isOn = fullScreenMode;
+            toggles[(int)OptionsScreenCommon.OptionsScreenUIItem.FULL_SCREEN].isOn = fullScreenMode;
         }
 
         // Update the visibility of the scroll bar.
@@ -139,7 +139,7 @@ public class OptionsScreenListener : BaseScreenListener
             // The toggle group fires this for the toggle turning off as well as the one turning
             // on, so the argument is ignored and each call makes its own tab active.
             control.toggle.onValueChanged.AddListener( (bool boolValue) => { switchTab( tabIndex ); } );
-            control.setData(null, name, new GuiActionInfo((int)OptionsScreenCommon.OptionsScreenUIItem.TAB_TOGGLE_GROUP, i), tabToggleGroup );
+            control.setData(null, name, new GuiActionInfo((int)OptionsScreenCommon.OptionsScreenUIItem.TABS, i), tabToggleGroup );
             IxretecUI.assignDefaultSounds(control);
             // Set after the listener is attached, so the active tab's toggle also calls switchTab
             // for itself, which leaves it shown.
@@ -238,12 +238,12 @@ public class OptionsScreenListener : BaseScreenListener
             presetDropdown, 0, panel, true);
     
         var qualityValues = (UnityQualityLevel[])Enum.GetValues(typeof(UnityQualityLevel));
-        var qualityDropdown =  qualityValues.Select((q, i) => new DropdownOption(OptionsScreenCommon.GetUnityQualityLevelString(q), new GuiActionInfo((int)OptionsScreenCommon.OptionsScreenUIItem.UNITY_QUALITY_LEVEL, (int)q)))
+        var qualityDropdown =  qualityValues.Select((q, i) => new DropdownOption(OptionsScreenCommon.GetUnityQualityLevelString(q), new GuiActionInfo((int)OptionsScreenCommon.OptionsScreenUIItem.RENDERING_QUALITY, (int)q)))
             .ToList();
         //Make sure there is one quality level entry for each of Unity's quality settings.
         MAssert.Equal(qualityDropdown.Count, QualitySettings.names.Length);
         IxretecUI.createLabel(TEXT("TEXT_OPTIONSSCREEN_RENDERING"), panel);
-        dropdowns[(int)OptionsScreenCommon.OptionsScreenUIItem.UNITY_QUALITY_LEVEL] =  IxretecUI.createDropdownControl(this, new GuiActionInfo((int)OptionsScreenCommon.OptionsScreenUIItem.UNITY_QUALITY_LEVEL, -1, -1),
+        dropdowns[(int)OptionsScreenCommon.OptionsScreenUIItem.RENDERING_QUALITY] =  IxretecUI.createDropdownControl(this, new GuiActionInfo((int)OptionsScreenCommon.OptionsScreenUIItem.RENDERING_QUALITY, -1, -1),
             qualityDropdown, 0, panel, true);
 
         toggles[(int)OptionsScreenCommon.OptionsScreenUIItem.SSAO] = IxretecUI.createToggleControl( this,
@@ -271,14 +271,14 @@ public class OptionsScreenListener : BaseScreenListener
                 new GuiActionInfo((int)OptionsScreenCommon.OptionsScreenUIItem.MOTION_BLUR),
                 false, true, panel);
 
-        toggles[(int)OptionsScreenCommon.OptionsScreenUIItem.VIGNETTE] = IxretecUI.createToggleControl( this,
+        toggles[(int)OptionsScreenCommon.OptionsScreenUIItem.VIGNETTING] = IxretecUI.createToggleControl( this,
                 TEXT("TEXT_OPTIONSSCREEN_VIGNETTING"),
-                new GuiActionInfo((int)OptionsScreenCommon.OptionsScreenUIItem.VIGNETTE),
+                new GuiActionInfo((int)OptionsScreenCommon.OptionsScreenUIItem.VIGNETTING),
                 false, true, panel);
 
-        toggles[(int)OptionsScreenCommon.OptionsScreenUIItem.SWITCH_TO_FULLSCREEN] = IxretecUI.createToggleControl( this,
+        toggles[(int)OptionsScreenCommon.OptionsScreenUIItem.FULL_SCREEN] = IxretecUI.createToggleControl( this,
                 TEXT("TEXT_OPTIONSSCREEN_FULL_SCREEN"),
-                new GuiActionInfo((int)OptionsScreenCommon.OptionsScreenUIItem.SWITCH_TO_FULLSCREEN),
+                new GuiActionInfo((int)OptionsScreenCommon.OptionsScreenUIItem.FULL_SCREEN),
                 false, true, panel);
 
         // Needs every dropdown and toggle above to be registered first, since it indexes the
@@ -293,14 +293,14 @@ public class OptionsScreenListener : BaseScreenListener
     public void UpdateGraphicsValues()
     {
         dropdowns[(int)OptionsScreenCommon.OptionsScreenUIItem.GRAPHICS_PRESET].changeOption((int)APP.GameOptions.graphicsSettings.CurrentPreset);
-        dropdowns[(int)OptionsScreenCommon.OptionsScreenUIItem.UNITY_QUALITY_LEVEL].changeOption((int)APP.GameOptions.graphicsSettings.unityQualityLevel);
+        dropdowns[(int)OptionsScreenCommon.OptionsScreenUIItem.RENDERING_QUALITY].changeOption((int)APP.GameOptions.graphicsSettings.unityQualityLevel);
         toggles[(int)OptionsScreenCommon.OptionsScreenUIItem.BLOOM].isOn = APP.GameOptions.graphicsSettings.bloomEnabled;
         toggles[(int)OptionsScreenCommon.OptionsScreenUIItem.SSAO].isOn = APP.GameOptions.graphicsSettings.ssaoEnabled;
         toggles[(int)OptionsScreenCommon.OptionsScreenUIItem.ANTIALIASING].isOn = APP.GameOptions.graphicsSettings.antialiasingEnabled;
-        toggles[(int)OptionsScreenCommon.OptionsScreenUIItem.VIGNETTE].isOn = APP.GameOptions.graphicsSettings.vignettingEnabled;
+        toggles[(int)OptionsScreenCommon.OptionsScreenUIItem.VIGNETTING].isOn = APP.GameOptions.graphicsSettings.vignettingEnabled;
         toggles[(int)OptionsScreenCommon.OptionsScreenUIItem.MOTION_BLUR].isOn = APP.GameOptions.graphicsSettings.motionBlurEnabled;
         toggles[(int)OptionsScreenCommon.OptionsScreenUIItem.DEPTH_OF_FIELD].isOn = APP.GameOptions.graphicsSettings.depthOfFieldEnabled;
-        toggles[(int)OptionsScreenCommon.OptionsScreenUIItem.SWITCH_TO_FULLSCREEN].isOn = APP.GameOptions.fullscreen;
+        toggles[(int)OptionsScreenCommon.OptionsScreenUIItem.FULL_SCREEN].isOn = APP.GameOptions.fullscreen;
     }
 
     void createAudioPanel(GameObject panel)
@@ -313,9 +313,9 @@ public class OptionsScreenListener : BaseScreenListener
         IxretecUI.createSliderControl( this, new GuiActionInfo((int)OptionsScreenCommon.OptionsScreenUIItem.FX_VOLUME),
                 panel.gameObject, 0.0f, 1.0f, false, MAudioManager.getFXVolume(), true );
 
-        toggles[(int)OptionsScreenCommon.OptionsScreenUIItem.MUTE_AUDIO] = IxretecUI.createToggleControl(this,
+        toggles[(int)OptionsScreenCommon.OptionsScreenUIItem.MUTE] = IxretecUI.createToggleControl(this,
                 TEXT("TEXT_OPTIONSSCREEN_MUTE"),
-                new GuiActionInfo((int)OptionsScreenCommon.OptionsScreenUIItem.MUTE_AUDIO),
+                new GuiActionInfo((int)OptionsScreenCommon.OptionsScreenUIItem.MUTE),
                 APP.GameOptions.muteAudio, true, panel);
             
         toggles[(int)OptionsScreenCommon.OptionsScreenUIItem.MUTE_MUSIC] = IxretecUI.createToggleControl(this,
@@ -356,7 +356,7 @@ public class OptionsScreenListener : BaseScreenListener
         // Quick Match Skirmish Handicap
         var handicapDropdownOptions = APP.infos().handicaps()
             .Select((info, i) => new DropdownOption(TEXT(info.meName, TextExtensions.ToText(string.Empty, APP.GameOptions.playerGender)),
-                                    new GuiActionInfo((int)OptionsScreenCommon.OptionsScreenUIItem.QUICK_MATCH_SKIRMISH_HANDICAP, (int)info.miType)))
+                                    new GuiActionInfo((int)OptionsScreenCommon.OptionsScreenUIItem.QUICKMATCH_SKIRMISH_DIFFICULTY, (int)info.miType)))
             .ToList();
 
         // Display the handicap based just on what difficulty level we are allowed to play against in QM.
@@ -372,7 +372,7 @@ public class OptionsScreenListener : BaseScreenListener
             displayedHandicap       =  Mathf.Clamp(displayedHandicap, (int)HandicapType.VERY_EASY, (int)APP.infos().handicapsNum());
 
             IxretecUI.createLabel(TEXT("TEXT_OPTIONSSCREEN_SELECT_QM_SKIRMISH_DIFF"), panel.gameObject);
-            dropdowns[(int)OptionsScreenCommon.OptionsScreenUIItem.QUICK_MATCH_SKIRMISH_HANDICAP] = IxretecUI.createDropdownControl(this, new GuiActionInfo((int)OptionsScreenCommon.OptionsScreenUIItem.QUICK_MATCH_SKIRMISH_HANDICAP, -1, -1),
+            dropdowns[(int)OptionsScreenCommon.OptionsScreenUIItem.QUICKMATCH_SKIRMISH_DIFFICULTY] = IxretecUI.createDropdownControl(this, new GuiActionInfo((int)OptionsScreenCommon.OptionsScreenUIItem.QUICKMATCH_SKIRMISH_DIFFICULTY, -1, -1),
                 handicapDropdownOptions, displayedHandicap, panel, true);
         }
 
@@ -383,17 +383,17 @@ public class OptionsScreenListener : BaseScreenListener
         int defaultMod = Mathf.Max(0, Array.FindIndex(mods, s => s == APP.GameOptions.Mod));
         // The action carries the mod's position in the list, not its name, so reordering
         // AvailableMods changes what each index means.
-        var modDropdownOptions = mods.Select((s, i) => new DropdownOption(OptionsScreenCommon.GetModString(s), new GuiActionInfo((int)OptionsScreenCommon.OptionsScreenUIItem.MOD_NUMBER, i)))
+        var modDropdownOptions = mods.Select((s, i) => new DropdownOption(OptionsScreenCommon.GetModString(s), new GuiActionInfo((int)OptionsScreenCommon.OptionsScreenUIItem.MODS, i)))
             .ToList();
 
         IxretecUI.createLabel(TEXT("TEXT_OPTIONSSCREEN_MOD"), panel.gameObject);
-        dropdowns[(int)OptionsScreenCommon.OptionsScreenUIItem.MOD_NUMBER] =  IxretecUI.createDropdownControl(this, new GuiActionInfo((int)OptionsScreenCommon.OptionsScreenUIItem.MOD_NUMBER, -1, -1),
+        dropdowns[(int)OptionsScreenCommon.OptionsScreenUIItem.MODS] =  IxretecUI.createDropdownControl(this, new GuiActionInfo((int)OptionsScreenCommon.OptionsScreenUIItem.MODS, -1, -1),
                 modDropdownOptions, defaultMod, panel, true);
 
         // Edge Scrolling Disable
-        toggles[(int)OptionsScreenCommon.OptionsScreenUIItem.EDGE_SCROLL_ENABLE] = IxretecUI.createToggleControl( this,
+        toggles[(int)OptionsScreenCommon.OptionsScreenUIItem.EDGE_SCROLLING] = IxretecUI.createToggleControl( this,
                 TEXT("TEXT_OPTIONSSCREEN_EDGE_SCROLL"),
-                new GuiActionInfo((int)OptionsScreenCommon.OptionsScreenUIItem.EDGE_SCROLL_ENABLE),
+                new GuiActionInfo((int)OptionsScreenCommon.OptionsScreenUIItem.EDGE_SCROLLING),
                 APP.GameOptions.edgeScrolling, true, panel);
 
         // Player options
@@ -403,8 +403,8 @@ public class OptionsScreenListener : BaseScreenListener
             var player_option = player_options[i];
             // Player option toggles are stored at SET_BOOLEAN_OPTIONS plus the option's type, so
             // their keys must not collide with any other item's key in the toggles dictionary.
-            toggles[(int)OptionsScreenCommon.OptionsScreenUIItem.SET_BOOLEAN_OPTIONS + player_option.miType] = IxretecUI.createToggleControl( this,
-                    TEXT(player_option.meName), new GuiActionInfo((int)OptionsScreenCommon.OptionsScreenUIItem.SET_BOOLEAN_OPTIONS, player_option.miType),
+            toggles[(int)OptionsScreenCommon.OptionsScreenUIItem.PLAYER_OPTIONS + player_option.miType] = IxretecUI.createToggleControl( this,
+                    TEXT(player_option.meName), new GuiActionInfo((int)OptionsScreenCommon.OptionsScreenUIItem.PLAYER_OPTIONS, player_option.miType),
                     APP.GameOptions.playerOptions[(int)player_option.miType], true, panel);
         }
     }
@@ -422,7 +422,7 @@ public class OptionsScreenListener : BaseScreenListener
         // checking.
         hotkeyTabController = panelInstance.GetComponent<HotkeyTabController>();
 
-        hotkeyTabController.buttonResetToDefaults.SetData(this, TEXT("TEXT_OPTIONSSCREEN_DEFAULT_HOTKEYS"), new GuiActionInfo((int)OptionsScreenCommon.OptionsScreenUIItem.RESET_HOTKEYS_TO_DEFAULT));
+        hotkeyTabController.buttonResetToDefaults.SetData(this, TEXT("TEXT_OPTIONSSCREEN_DEFAULT_HOTKEYS"), new GuiActionInfo((int)OptionsScreenCommon.OptionsScreenUIItem.DEFAULT_HOTKEYS));
         hotkeyTabController.buttonRestorePrevious.SetData(this, TEXT("TEXT_OPTIONSSCREEN_RESTORE_HOTKEYS"), new GuiActionInfo((int)OptionsScreenCommon.OptionsScreenUIItem.RESTORE_HOTKEYS));
         hotkeyTabController.textActionColumnHeading.text = TEXT("TEXT_OPTIONSSCREEN_HOTKEY_ACTION_TITLE");
         hotkeyTabController.textHotkeyColumnHeading.text = TEXT("TEXT_OPTIONSSCREEN_HOTKEY_COMBO_TITLE");
@@ -434,7 +434,7 @@ public class OptionsScreenListener : BaseScreenListener
                                         hotkeyTabController.stackHotkeys);
             HotkeyListing listingController = listingInstance.GetComponent<HotkeyListing>();
             listingController.textActionLabel.text = TEXT(info.meText);
-            listingController.buttonListing.SetData(this, string.Empty, new GuiActionInfo((int)OptionsScreenCommon.OptionsScreenUIItem.CHANGE_HOTKEY, (int)info.meType));
+            listingController.buttonListing.SetData(this, string.Empty, new GuiActionInfo((int)OptionsScreenCommon.OptionsScreenUIItem.HOTKEY, (int)info.meType));
 
             // Each listing button is registered with the hotkey editor by binding type so the
             // editor can update its label when a key is rebound.
@@ -590,7 +590,7 @@ public class OptionsScreenListener : BaseScreenListener
 
         switch ( actionInfo.data1 )
         {
-            case (int)OptionsScreenCommon.OptionsScreenUIItem.EDGE_SCROLL_ENABLE:
+            case (int)OptionsScreenCommon.OptionsScreenUIItem.EDGE_SCROLLING:
                 TooltipControl.instance.BuildTooltip( rect,
                     new TooltipGeneralData(null, TEXT("TEXT_OPTIONSSCREEN_EDGE_SCROLL_TT_DESC")));
                 break;
@@ -605,7 +605,7 @@ public class OptionsScreenListener : BaseScreenListener
                     new TooltipGeneralData(null, TEXT("TEXT_OPTIONSSCREEN_GRAPHICS_TT_DESC")));
                 break;
 
-            case (int)OptionsScreenCommon.OptionsScreenUIItem.MUTE_AUDIO:
+            case (int)OptionsScreenCommon.OptionsScreenUIItem.MUTE:
                 TooltipControl.instance.BuildTooltip( rect,
                     new TooltipGeneralData(null, TEXT("TEXT_OPTIONSSCREEN_MUTE_TT_DESC")));
                 break;
@@ -615,12 +615,12 @@ public class OptionsScreenListener : BaseScreenListener
                     new TooltipGeneralData(null, TEXT("TEXT_OPTIONSSCREEN_MUTE_MUSIC_TT_DESC")));
                 break;
 
-            case (int)OptionsScreenCommon.OptionsScreenUIItem.SWITCH_TO_FULLSCREEN:
+            case (int)OptionsScreenCommon.OptionsScreenUIItem.FULL_SCREEN:
                 TooltipControl.instance.BuildTooltip( rect,
                     new TooltipGeneralData(null, TEXT("TEXT_OPTIONSSCREEN_FULL_SCREEN")));
                 break;
 
-            case (int)OptionsScreenCommon.OptionsScreenUIItem.SET_BOOLEAN_OPTIONS:
+            case (int)OptionsScreenCommon.OptionsScreenUIItem.PLAYER_OPTIONS:
                 // data2 is used as a list index here, which matches only while each player
                 // option's miType equals its position in playerOptions.
                 var player_option = AppMain.gApp.infos().playerOptions()[actionInfo.data2];
@@ -633,12 +633,12 @@ public class OptionsScreenListener : BaseScreenListener
                     new TooltipGeneralData(null, TEXT("TEXT_OPTIONSSCREEN_CREDITS_TT_DESC")));
                 break;
 
-            case (int)OptionsScreenCommon.OptionsScreenUIItem.CHANGE_HOTKEY:
+            case (int)OptionsScreenCommon.OptionsScreenUIItem.HOTKEY:
                 TooltipControl.instance.BuildTooltip( rect,
                     new TooltipGeneralData(null, TEXT("TEXT_OPTIONSSCREEN_HOTKEY_BUTTON_TT")));
                 break;
 
-            case (int)OptionsScreenCommon.OptionsScreenUIItem.APPLY_HOTKEYS:
+            case (int)OptionsScreenCommon.OptionsScreenUIItem.SAVE_HOTKEYS:
                 TooltipControl.instance.BuildTooltip( rect,
                     new TooltipGeneralData(null, TEXT("TEXT_OPTIONSSCREEN_SAVE_HOTKEYS_TT")));
                 break;
@@ -648,7 +648,7 @@ public class OptionsScreenListener : BaseScreenListener
                     new TooltipGeneralData(null, TextManager.ConvertMarkupToUnityUI(TEXT("TEXT_OPTIONSSCREEN_RESTORE_HOTKEYS_TT"))));
                 break;
 
-            case (int)OptionsScreenCommon.OptionsScreenUIItem.RESET_HOTKEYS_TO_DEFAULT:
+            case (int)OptionsScreenCommon.OptionsScreenUIItem.DEFAULT_HOTKEYS:
                 TooltipControl.instance.BuildTooltip( rect,
                     new TooltipGeneralData(null, TextManager.ConvertMarkupToUnityUI(TEXT("TEXT_OPTIONSSCREEN_DEFAULT_HOTKEYS_TT"))));
                 break;
@@ -658,7 +658,7 @@ public class OptionsScreenListener : BaseScreenListener
                     new TooltipGeneralData(null, TextManager.ConvertMarkupToUnityUI(TEXT("TEXT_OPTIONSSCREEN_GENDER_TT_DESC"))));
                 break;
 
-            case (int)OptionsScreenCommon.OptionsScreenUIItem.QUICK_MATCH_SKIRMISH_HANDICAP:
+            case (int)OptionsScreenCommon.OptionsScreenUIItem.QUICKMATCH_SKIRMISH_DIFFICULTY:
                 var handicapIndex   =  HandicapType.NONE;
                 bool isMenuItem     =  false;
 

@@ -125,7 +125,7 @@ public partial class PlayerServer : PlayerClient, IPlayerClient, IPlayerServer {
 
                             if (iResourceRate < AI_resourceProductionMax(eBuilding, bHQConnection)) {
                                 if (!bHQConnection) {
-                                    for (DirectionType eDirection = (DirectionType)0; eDirection < DirectionType.NUM; eDirection++) {
+                                    for (DirectionType eDirection = (DirectionType)0; eDirection < DirectionType.NUM_TYPES; eDirection++) {
                                         ITileServer pDirTile = gameServer().tileServerAdjacent(pTile, eDirection);
                                         if (pDirTile != null) {
                                             if (pDirTile.getUnitMissionCount(getPlayer(), MissionType.CLAIM) > 0 || pDirTile.getUnitMissionCount(getPlayer(), MissionType.CLAIM_CONSTRUCT) > 0) {
@@ -173,7 +173,7 @@ public partial class PlayerServer : PlayerClient, IPlayerClient, IPlayerServer {
                                                         if (iAdjacentRequired > 0 && iInputRate == 0 && !bHQConnection && !isTeleportation()) {
                                                             bValid = false;
                                                         } else {
-                                                            for (DirectionType eDirection = (DirectionType)0; eDirection < DirectionType.NUM; eDirection++) {
+                                                            for (DirectionType eDirection = (DirectionType)0; eDirection < DirectionType.NUM_TYPES; eDirection++) {
                                                                 ITileServer pAdjacentTile = gameServer().tileServerAdjacent(pTile, eDirection);
 
                                                                 for (ResourceType eInput = (ResourceType)0; eInput < infos().resourcesNum(); eInput++) {
@@ -237,7 +237,7 @@ public partial class PlayerServer : PlayerClient, IPlayerClient, IPlayerServer {
                         if (canConstructTile(pTile, eBuilding, true, true, true)) {
                             if (pTile.getTotalUnitMissionCount(MissionType.CLAIM) == 0 && pTile.getTotalUnitMissionCount(MissionType.CLAIM_CONSTRUCT) == 0 && pTile.getUnitMissionCount(getPlayer(), MissionType.CONSTRUCT) == 0) {
                                 bool bValid = true;
-                                for (DirectionType eDirection = (DirectionType)0; eDirection < DirectionType.NUM; eDirection++) {
+                                for (DirectionType eDirection = (DirectionType)0; eDirection < DirectionType.NUM_TYPES; eDirection++) {
                                     ITileServer pAdjacentTile = gameServer().tileServerAdjacent(pTile, eDirection);
                                     if (pAdjacentTile != null) {
                                         if (pAdjacentTile.isBuilding()) {
@@ -284,7 +284,7 @@ public partial class PlayerServer : PlayerClient, IPlayerClient, IPlayerServer {
                                 IBuildingServer pBuilding = pTile.buildingServer();
                                 if (pBuilding != null && pBuilding.canScrap() && pBuilding.getType() != eBuilding && infos().buildingClass(pBuilding.getClass()).meOrderType == OrderType.NONE) {
                                     bool bValid = true;
-                                    for (DirectionType eDirection = (DirectionType)0; eDirection < DirectionType.NUM; eDirection++) {
+                                    for (DirectionType eDirection = (DirectionType)0; eDirection < DirectionType.NUM_TYPES; eDirection++) {
                                         ITileServer pAdjacentTile = gameServer().tileServerAdjacent(pTile, eDirection);
                                         if (pAdjacentTile != null) {
                                             if (pAdjacentTile.isBuilding()) {

@@ -984,7 +984,7 @@ public partial class PlayerServer : PlayerClient, IPlayerClient, IPlayerServer
 	            OrderType eBestOrder = OrderType.NONE;
 	            int iBestRoll = 0;
 
-	            for (OrderType eOrder = OrderType.PATENT; eOrder < OrderType.VOTE; ++eOrder)
+	            for (OrderType eOrder = OrderType.PATENT; eOrder < OrderType.NUM_TYPES; ++eOrder)
 	            {
 	                int iRoll = gameServer().random().Next(1000);
 	                // Dividing a roll up to 999 by the personality value plus one favours order
@@ -1010,7 +1010,7 @@ public partial class PlayerServer : PlayerClient, IPlayerClient, IPlayerServer
 
 	            // Gives each order type a separate chance, at a higher price multiplier than the
 	            // pick above.
-	            for (OrderType eOrder = OrderType.PATENT; eOrder < OrderType.VOTE; ++eOrder)
+	            for (OrderType eOrder = OrderType.PATENT; eOrder < OrderType.NUM_TYPES; ++eOrder)
 	            {
 	                if (gameServer().random().Next(infos().personality(getPersonality()).maiOrderConstructRoll[(int)eOrder]) == 0)
 	                {

@@ -610,7 +610,7 @@ public partial class PlayerServer : PlayerClient, IPlayerServer
 										}
 
 										//Account for tiles adjacent to target tile
-										for (DirectionType eDirection = DirectionType.NW; eDirection < DirectionType.TOTAL; eDirection++)
+										for (DirectionType eDirection = DirectionType.NW; eDirection < DirectionType.NUM_TYPES; eDirection++)
 										{
 											ITileServer pAdjacentTile = gameServer().tileServerAdjacent(pTile, eDirection);
 											if (pAdjacentTile != null)
@@ -839,7 +839,7 @@ public partial class PlayerServer : PlayerClient, IPlayerServer
 						{
 							if (pTile.getRealTeam() == getTeam())
 							{
-								for (DirectionType eDirection = DirectionType.NW; eDirection < DirectionType.TOTAL; eDirection++)
+								for (DirectionType eDirection = DirectionType.NW; eDirection < DirectionType.NUM_TYPES; eDirection++)
 								{
 									ITileServer pAdjacentTile = gameServer().tileServerAdjacent(pTile, eDirection);
 									if (pAdjacentTile != null)
@@ -880,7 +880,7 @@ public partial class PlayerServer : PlayerClient, IPlayerServer
 								}
 
 								//Check if adjacent tile being sabotaged
-								for (DirectionType eDirection = DirectionType.NW; eDirection < DirectionType.TOTAL; eDirection++)
+								for (DirectionType eDirection = DirectionType.NW; eDirection < DirectionType.NUM_TYPES; eDirection++)
 								{
 									ITileServer pAdjacentTile = gameServer().tileServerAdjacent(pTile, eDirection);
 									if (pAdjacentTile != null && pAdjacentTile.getOwner() == getPlayer())

@@ -71,7 +71,7 @@ public partial class PlayerServer : PlayerClient, IPlayerServer
 							// charged the full cost; with cost 50 and 30 in stock the stat gets
 							// 30.
 							int iPaid = Math.Min(iCost, getWholeResourceStockpile(eResource, true));
-							gameServer().statsServer().changeStat(StatsType.RESOURCE, (int)ResourceStatType.PATENTS_SPENT, getPlayer(), (int)eResource, iPaid);
+							gameServer().statsServer().changeStat(StatsType.RESOURCE, (int)ResourceStatType.PATENT_CONSUMED, getPlayer(), (int)eResource, iPaid);
 							spend(eResource, iCost);
 						}
 
@@ -87,7 +87,7 @@ public partial class PlayerServer : PlayerClient, IPlayerServer
 						{
 							int iCost = getResearchResourceCost(eTechnologyType, eResource);
 							int iPaid = Math.Min(iCost, getWholeResourceStockpile(eResource, true));
-							gameServer().statsServer().changeStat(StatsType.RESOURCE, (int)ResourceStatType.RESEARCH_SPENT, getPlayer(), (int)eResource, iPaid);
+							gameServer().statsServer().changeStat(StatsType.RESOURCE, (int)ResourceStatType.RESEARCH_CONSUMED, getPlayer(), (int)eResource, iPaid);
 							spend(eResource, iCost);
 						}
 
@@ -111,11 +111,11 @@ public partial class PlayerServer : PlayerClient, IPlayerServer
 							{
 								if (infos().espionage(eEspionage).mbSurplus)
 								{
-									gameServer().statsServer().changeStat(StatsType.RESOURCE, (int)ResourceStatType.RESOURCE_SPENT_ON_ESPIONAGE_SURPLUS, getPlayer(), pInfo.miType, iMoneyCost);
+									gameServer().statsServer().changeStat(StatsType.RESOURCE, (int)ResourceStatType.SURPLUSES_SPENT, getPlayer(), pInfo.miType, iMoneyCost);
 								}
 								else
 								{
-									gameServer().statsServer().changeStat(StatsType.RESOURCE, (int)ResourceStatType.RESOURCE_SPENT_ON_ESPIONAGE_SHORTAGE, getPlayer(), pInfo.miType, iMoneyCost);
+									gameServer().statsServer().changeStat(StatsType.RESOURCE, (int)ResourceStatType.SHORTAGES_SPENT, getPlayer(), pInfo.miType, iMoneyCost);
 								}
 							}
 						}
@@ -219,11 +219,11 @@ public partial class PlayerServer : PlayerClient, IPlayerServer
 								{
 									if (infos().espionage(eEspionageType).mbSurplus)
 									{
-										gameServer().statsServer().changeStat(StatsType.RESOURCE, (int)ResourceStatType.RESOURCE_SPENT_ON_ESPIONAGE_SURPLUS_FINISHED, getPlayer(), (int)eResource, 1);
+										gameServer().statsServer().changeStat(StatsType.RESOURCE, (int)ResourceStatType.SURPLUSES_STARTED, getPlayer(), (int)eResource, 1);
 									}
 									else
 									{
-										gameServer().statsServer().changeStat(StatsType.RESOURCE, (int)ResourceStatType.RESOURCE_SPENT_ON_ESPIONAGE_SHORTAGE_FINISHED, getPlayer(), (int)eResource, 1);
+										gameServer().statsServer().changeStat(StatsType.RESOURCE, (int)ResourceStatType.SHORTAGES_STARTED, getPlayer(), (int)eResource, 1);
 									}
 								}
 							}
@@ -246,8 +246,8 @@ public partial class PlayerServer : PlayerClient, IPlayerServer
 							int iMoneyGain = iQuantity * gameServer().marketServer().getWholeOffworldPrice(eResourceType);
 							changeMoney(iMoneyGain);
 
-							gameServer().statsServer().changeStat(StatsType.RESOURCE, (int)ResourceStatType.MONEY_FROM_LAUNCHES, getPlayer(), (int)eResourceType, iMoneyGain);
-							gameServer().statsServer().changeStat(StatsType.RESOURCE, (int)ResourceStatType.RESOURCE_LAUNCHED, getPlayer(), (int)eResourceType, iQuantity);
+							gameServer().statsServer().changeStat(StatsType.RESOURCE, (int)ResourceStatType.OFFWORLD_SOLD, getPlayer(), (int)eResourceType, iMoneyGain);
+							gameServer().statsServer().changeStat(StatsType.RESOURCE, (int)ResourceStatType.LAUNCHED, getPlayer(), (int)eResourceType, iQuantity);
 
 							if (gameServer().isCampaign())
 							{
@@ -316,11 +316,11 @@ public partial class PlayerServer : PlayerClient, IPlayerServer
 								{
 									if (infos().espionage(eEspionageType).mbSurplus)
 									{
-										gameServer().statsServer().changeStat(StatsType.RESOURCE, (int)ResourceStatType.RESOURCE_SPENT_ON_ESPIONAGE_SURPLUS, getPlayer(), pInfo.miType, -iMoneyCost);
+										gameServer().statsServer().changeStat(StatsType.RESOURCE, (int)ResourceStatType.SURPLUSES_SPENT, getPlayer(), pInfo.miType, -iMoneyCost);
 									}
 									else
 									{
-										gameServer().statsServer().changeStat(StatsType.RESOURCE, (int)ResourceStatType.RESOURCE_SPENT_ON_ESPIONAGE_SHORTAGE, getPlayer(), pInfo.miType, -iMoneyCost);
+										gameServer().statsServer().changeStat(StatsType.RESOURCE, (int)ResourceStatType.SHORTAGES_SPENT, getPlayer(), pInfo.miType, -iMoneyCost);
 									}
 								}
 							}

@@ -287,7 +287,7 @@ public partial class PlayerServer : PlayerClient, IPlayerClient, IPlayerServer {
     // sell all resources for cash on hand
     public void sellAllResources()
     {
-        for (ResourceType eResource = ResourceType.PRODUCT_1; eResource < infos().resourcesNum(); ++eResource)
+        for (ResourceType eResource = ResourceType.FIRST; eResource < infos().resourcesNum(); ++eResource)
         {
             int iValue = getWholeResourceStockpile(eResource, false);
             if (iValue > 0) trade(eResource, -iValue, true);

@@ -48,11 +48,11 @@ public class PostGameInfoBuilder : TextHelpers
 		UIPostGameMapTabData mapTabData = new UIPostGameMapTabData(mapTabInfo);
 
 		// right tabs
-		UIButton continueTab = new UIButton(TextHelpers.TEXT("TEXT_POSTGAME_CONTINUE_PLAYING"),null,GuiUtils.buildActionInfo((int)PostGameScreen.PostGameScreenItemTypes.CONTINUE_PLAYING,0,0),"hidden");
+		UIButton continueTab = new UIButton(TextHelpers.TEXT("TEXT_POSTGAME_CONTINUE_PLAYING"),null,GuiUtils.buildActionInfo((int)PostGameScreen.PostGameScreenItemTypes.KEEP_PLAYING,0,0),"hidden");
 		// Observe is shown only to observers, during playback, or once the game is over for this
 		// player. In every other case it is hidden.
-		UIButton observeTab = new UIButton(TextHelpers.TEXT("TEXT_POSTGAME_OBSERVE"),null,GuiUtils.buildActionInfo((int)PostGameScreen.PostGameScreenItemTypes.OBSERVE_GAME,0,0), APP.IsObserver || APP.IsPlayback || APP.gameOverForPlayer() ? null : "hidden");
-		UIButton exitTab = new UIButton(AppMain.TEXT("TEXT_POST_GAME_EXIT_GAME_BUTTON"), null, GuiUtils.buildActionInfo((int)PostGameScreen.PostGameScreenItemTypes.EXIT_TO_MENU,0,0), null);
+		UIButton observeTab = new UIButton(TextHelpers.TEXT("TEXT_POSTGAME_OBSERVE"),null,GuiUtils.buildActionInfo((int)PostGameScreen.PostGameScreenItemTypes.OBSERVE,0,0), APP.IsObserver || APP.IsPlayback || APP.gameOverForPlayer() ? null : "hidden");
+		UIButton exitTab = new UIButton(AppMain.TEXT("TEXT_POST_GAME_EXIT_GAME_BUTTON"), null, GuiUtils.buildActionInfo((int)PostGameScreen.PostGameScreenItemTypes.EXIT_GAME,0,0), null);
 
 		// The first action info carries the active tab id, and the view can use it to pick which
 		// tab body to show.
@@ -65,7 +65,7 @@ public class PostGameInfoBuilder : TextHelpers
 		// The loop starts at NONE on purpose. The switch leaves screenName null for NONE and any
 		// value it doesn't list, so those are skipped. A new display needs a case here to appear
 		// in the list.
-		for(PostGameScreen.StatsDisplay iScreen = PostGameScreen.StatsDisplay.NONE; iScreen < PostGameScreen.StatsDisplay.NUMBER_OF_DISPLAYS; iScreen++)
+		for(PostGameScreen.StatsDisplay iScreen = PostGameScreen.StatsDisplay.NONE; iScreen < PostGameScreen.StatsDisplay.NUM_STATS; iScreen++)
 		{
 			string screenName = null;
 			

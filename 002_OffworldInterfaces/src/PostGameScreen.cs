@@ -31,11 +31,7 @@ public class PostGameScreen : BaseGameScreenOld
         NUM_TYPES,
         //CONVIENENCE START AND END MARKERS FOR IMPORTANT BITS
         TAB_BEGIN = VIEW_STATS,
-        TAB_END = STATS_CHOOSE_PLAYER,
-        // The names the info builder uses for the same items.
-        CONTINUE_PLAYING = KEEP_PLAYING,
-        OBSERVE_GAME = OBSERVE,
-        EXIT_TO_MENU = EXIT_GAME
+        TAB_END = STATS_CHOOSE_PLAYER
     }
 
     public enum StatsDisplay
@@ -59,8 +55,7 @@ public class PostGameScreen : BaseGameScreenOld
         GRAPH_START = STOCK_GRAPH,
         GRAPH_END = RESOURCES,
         CHART_START = RESOURCES,
-        CHART_END = NUM_STATS,
-        NUMBER_OF_DISPLAYS = NUM_STATS
+        CHART_END = NUM_STATS
     }
 
     public StatsDisplay mStatsDisplay;

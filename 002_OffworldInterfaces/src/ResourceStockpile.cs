@@ -81,7 +81,7 @@ public class ResourceStockpile
 	/// </summary>
 	public void UpdateStockpile() 
 	{
-		if( parentType == AssetType.NONE ) {
+		if( parentType == AssetType.UNDEFINED ) {
 			return;
 		}
 

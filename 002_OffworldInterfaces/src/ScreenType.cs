@@ -23,13 +23,5 @@ public enum ScreenType {
     /// <summary>
     /// NUM_SCREENS is 11 and must stay last to count the screens.
     /// </summary>
-    NUM_SCREENS,
-
-    // Other names the screens use for the same values.
-    MENU = GAME_MENU,
-    LOSE = LOSS,
-    COLONY_ABANDONED_LOSE = ABANDONED_COLONY_LOSS,
-    RESULTS_WIN = WIN,
-    RESULTS_LOSE = LOSS,
-    NUM_TYPES = NUM_SCREENS
+    NUM_SCREENS
 }

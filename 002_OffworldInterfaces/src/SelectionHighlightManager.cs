@@ -157,7 +157,7 @@ public class SelectionHighlightManager
         if (eVisibility != VisibilityType.VISIBLE)
         {
             //resource found
-            if( eVisibility != VisibilityType.NOT_LOS && (tile.isGeothermal() || APP.infos().resources().Any(pLoopResource => (int)tile.getResourceLevel(pLoopResource.meType , false) > 0)))
+            if( eVisibility != VisibilityType.HIDDEN && (tile.isGeothermal() || APP.infos().resources().Any(pLoopResource => (int)tile.getResourceLevel(pLoopResource.meType , false) > 0)))
             {
                 scanObject = GetScanObject(ScanTypes.SOMETHING_FOUND);
                 scanObject.GetComponent <Renderer>().material.color = APP.HUDListener.mScanHighlightResource;

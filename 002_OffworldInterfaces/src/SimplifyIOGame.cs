@@ -234,7 +234,7 @@ public static class SimplifyIOGame
         {
             value.Clear();
         }
-        for(OffworldInterfaces.OrderType type = OffworldInterfaces.OrderType.PATENT; type < OffworldInterfaces.OrderType.COUNT; type++)
+        for(OffworldInterfaces.OrderType type = OffworldInterfaces.OrderType.PATENT; type < OffworldInterfaces.OrderType.NUM_TYPES; type++)
         {
             if(stream is BinaryWriter)
             {

@@ -90,7 +90,7 @@ public class StockpileData
         // 8.66 times 0.5 places the edge point 4.33 from the centre, rotated by each edge's
         // rotation.
         Vector3 edgePos = Vector3.right * 8.66f;
-        for (DirectionType i = DirectionType.NW; i < DirectionType.COUNT; i++)
+        for (DirectionType i = DirectionType.NW; i < DirectionType.NUM_TYPES; i++)
         {
             Quaternion quat = TileClient.getEdgeRotation(i);
             Vector3 cPos = (quat * edgePos) * 0.5f;

@@ -147,7 +147,7 @@ public class TileRenderer : TextHelpers
 			if (updateChanged)
 			{
 				// If this tile's update caused it to change, go through all of it's direct neighbors and mark them as needing updates as well
-				for (DirectionType e = DirectionType.NW; (int)e < (int)DirectionType.TOTAL; ++e)
+				for (DirectionType e = DirectionType.NW; (int)e < (int)DirectionType.NUM_TYPES; ++e)
 				{
 					ITileClient tile = mGame.mapClient ().tileClientAdjacent (mTile, e);
 					if (tile != null)
@@ -822,7 +822,7 @@ public class TileRenderer : TextHelpers
 		// direction; off-map neighbours are skipped.
 		yield return tile;
 		DirectionType eDirection = DirectionType.NW;
-		while ((int)eDirection < (int)DirectionType.TOTAL)
+		while ((int)eDirection < (int)DirectionType.NUM_TYPES)
 		{
 			if (moduleInfo.mabFootprint [(int)eDirection])
 			{

@@ -137,7 +137,7 @@ public class TrackRenderer
         UpdateBuildingEdges();
         
         // Relies on PlayerType values running contiguously from PLAYER_A up to the player count.
-        for (PlayerType ePlayerType = PlayerType.PLAYER_A; ePlayerType < mGame.getNumPlayers(); ePlayerType++)
+        for (PlayerType ePlayerType = PlayerType.PLAYER_1; ePlayerType < mGame.getNumPlayers(); ePlayerType++)
         {
             UpdatePlayerTracks(ePlayerType);
         }
@@ -198,7 +198,7 @@ public class TrackRenderer
         {
             ITileClient tile = mGame.tileClient(i);
 
-            for (DirectionType direction = DirectionType.NW; direction < DirectionType.MAX; direction++)
+            for (DirectionType direction = DirectionType.NW; direction < DirectionType.NUM_TYPES; direction++)
             {
                 Edge newEdge = new Edge(tile, direction, this);
                 tileEdges[newEdge.ID] = newEdge;
@@ -352,7 +352,7 @@ public class TrackRenderer
             ITileClient tileHQ = AppMain.gApp.gameClient().tileClient(iTile);
 
             // From the edges
-            for (DirectionType direction = DirectionType.NW; direction < DirectionType.MAX; direction++)
+            for (DirectionType direction = DirectionType.NW; direction < DirectionType.NUM_TYPES; direction++)
             {
                 edges.Add(GetEdge(tileHQ, direction));
             }
@@ -467,7 +467,7 @@ public class TrackRenderer
     private void InitTrackData()
     {
         ITileClient centerTile = mGame.mapClient().tileClientAdjacent(mGame.tileClient(1), DirectionType.NE);
-        for (DirectionType direction = DirectionType.NW; direction < DirectionType.MAX; direction++)
+        for (DirectionType direction = DirectionType.NW; direction < DirectionType.NUM_TYPES; direction++)
         {
             Edge start1 = GetEdge(centerTile, direction);
             Edge end1 = start1.GetSharedEdge();
@@ -677,7 +677,7 @@ public class TrackRenderer
         if (mouseTile != null)
         {
             Edge mouseEdge = null;
-            for (DirectionType direction = DirectionType.NW; direction < DirectionType.MAX; direction++)
+            for (DirectionType direction = DirectionType.NW; direction < DirectionType.NUM_TYPES; direction++)
             {
                 Edge edge = GetEdge(mouseTile, direction);
                 // Picks the tile edge closest to the hit point in 2D.

@@ -6,8 +6,7 @@ namespace Jalmetro.TachyonNET
     ///</summary>
     public enum TResult : int
     {
-        OK = 0,
-        Success = OK,
+        Success = 0,
         Fail = 1,
         NotInitialized = 2,
         NotLoggedIn = 3,

@@ -149,7 +149,7 @@ using System.Collections.Generic;
 			this.stringHeading = stringHeading;
 			this.stringSubheading = stringSubheading;
 			this.buttons = buttons;
-			this.screenType = (int)ScreenType.COLONY_ABANDONED_LOSE;
+			this.screenType = (int)ScreenType.ABANDONED_COLONY_LOSS;
 		}
 	}
 

@@ -11,9 +11,7 @@ namespace OffworldInterfaces {
 		/// <summary>
 		/// NUM_TYPES is 5; START is 0 and OUTBID is 4.
 		/// </summary>
-		NUM_TYPES,
-
-		END_WIN = END_WINNER, END_LOSE = END_NO_WINNER, BID_FIRST = FIRST_BID, BID = OUTBID
+		NUM_TYPES
 	}
 
 }

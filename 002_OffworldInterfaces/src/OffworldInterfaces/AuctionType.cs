@@ -6,7 +6,6 @@ namespace OffworldInterfaces {
         PATENT = 0, SABOTAGE, TILE, CLAIM, 
 
         NUM_TYPES,
-        NUM_AUCTIONS = NUM_TYPES,
 
         /// <summary>
         /// PERK comes after NUM_TYPES, so it is 5 and falls outside the count of 4.

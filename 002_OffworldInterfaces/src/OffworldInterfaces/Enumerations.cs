@@ -28,8 +28,7 @@ namespace OffworldInterfaces
         /// arrays.
         /// </summary>
         NW, NE, E, SE, SW, W,
-        NUM_TYPES,
-        NUM = NUM_TYPES, TOTAL = NUM_TYPES, MAX = NUM_TYPES, Num = NUM_TYPES, COUNT = NUM_TYPES
+        NUM_TYPES
     }
 
     public enum EspionageType
@@ -87,15 +86,13 @@ namespace OffworldInterfaces
         /// Values are positional: NUM_TYPES is 13, and inserting an option shifts every later
         /// value.
         /// </summary>
-        NUM_TYPES,
-        NUM_GAMEOPTIONS = NUM_TYPES, NUM_GAME_OPTIONS = NUM_TYPES
+        NUM_TYPES
     }
 
     public enum GamePhaseType
     {
         NONE = -1,
-        GAMEPHASE_SCAN, GAMEPHASE_FOUNDED, NUM_TYPES,
-        UNFOUNDED = GAMEPHASE_SCAN, PRE_PLACEMENT = GAMEPHASE_SCAN, FOUNDED = GAMEPHASE_FOUNDED, GAME_PLAY = GAMEPHASE_FOUNDED
+        GAMEPHASE_SCAN, GAMEPHASE_FOUNDED, NUM_TYPES
     }
 
     public enum GameSetupType

@@ -9,7 +9,5 @@ namespace OffworldInterfaces {
 		ESPIONAGE,
 		LAUNCH,
 		NUM_TYPES,
-		COUNT = NUM_TYPES,
-		VOTE = NUM_TYPES,
 	}
 }

@@ -9,7 +9,5 @@ namespace OffworldInterfaces {
 		/// </summary>
 		UNKNOWN = -2,
 		PLAYER_1 = 0,
-		P0 = PLAYER_1,
-		PLAYER_A = PLAYER_1,
 	}
 }

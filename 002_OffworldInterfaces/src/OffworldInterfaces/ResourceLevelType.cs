@@ -5,7 +5,6 @@ namespace OffworldInterfaces {
 		/// "no resource" and higher values are richer deposits.
 		/// </summary>
 		NONE = 0,
-		VERY_LOW = NONE,
 		MEDIUM = 3,
 	}
 }

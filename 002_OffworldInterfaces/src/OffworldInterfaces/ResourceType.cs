@@ -8,7 +8,5 @@ namespace OffworldInterfaces {
 		/// Loop starts: the first resource of the data.
 		/// </summary>
 		FIRST = 0,
-		ENERGY = FIRST,
-		PRODUCT_1 = FIRST,
 	}
 }

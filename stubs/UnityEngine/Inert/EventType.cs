@@ -1,10 +1,10 @@
-// Stand-in for the Unity engine's EventType (the kind of an IMGUI event), with the older lowercase name the
-// game still uses.
+// Stand-in for the Unity engine's EventType (the kind of an IMGUI event); the mouse-down value goes by the older
+// lowercase name the game uses.
 namespace UnityEngine
 {
 	public enum EventType
 	{
-		MouseDown,
+		mouseDown,
 		MouseUp,
 		MouseMove,
 		MouseDrag,
@@ -13,9 +13,6 @@ namespace UnityEngine
 		ScrollWheel,
 		Repaint,
 		Layout,
-		Used,
-
-		[System.Obsolete("Use MouseDown instead.")]
-		mouseDown = MouseDown
+		Used
 	}
 }
