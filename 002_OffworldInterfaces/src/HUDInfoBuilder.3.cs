@@ -533,8 +533,8 @@ public partial class HUDInfoBuilder : TextHelpers
         
         List<UIWorldDisplayResourceInfo> resourceData = new List<UIWorldDisplayResourceInfo>();
 
-        // Three conditions must all hold: a tile selection mode, a hovered tile, and tile hover
-        // tips enabled.
+        // Three conditions must all hold: the plain tile-picking mode (NONE: no claim, HQ, building
+        // or sabotage target pending), a hovered tile, and tile hover tips enabled.
         if (mListener.getSelectionManager().GetSelectionType() == MSelectionManager.SelectionType.NONE
             && mListener.getHighlightItemType() == ItemType.TILE
             && mListener.isTileHoverShow())
