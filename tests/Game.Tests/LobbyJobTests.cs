@@ -9,8 +9,9 @@ using UnityEngine.UI;
 using Xunit;
 using MenuScreen = MainScreenListener.MenuScreen;
 
-// Multiplayer lobbies as the menus drive them (J10, J11): the game's Steam lobby and P2P against a scripted player
-// (SteamPeer) who speaks the other game's messages.
+// Multiplayer lobbies as the menus drive them (creating and joining a lobby, chat, ready, kick, the command-line and
+// invite joins): the game's Steam lobby and P2P against a scripted player (SteamPeer) who speaks the other game's
+// messages.
 public class LobbyJobTests : IDisposable
 {
 	public void Dispose()

@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
 
-// J12 (quick match through the online service) and J17 (the stand-alone servers), started as HostTests starts the
+// The quick match through the online service and the stand-alone servers, started as HostTests starts the
 // program. The online service keeps its state where this test's tachyon.cfg (under streamingAssets) says: a folder of
 // its own, so no other run on this machine meets these players. The direct transport dials RakNetManagerP2P.ServerAddress
 // (no raknet.cfg here: this machine's loopback address).

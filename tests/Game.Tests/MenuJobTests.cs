@@ -8,7 +8,8 @@ using Xunit;
 using MenuScreen = MainScreenListener.MenuScreen;
 using Item = OptionsScreenCommon.OptionsScreenUIItem;
 
-// Jobs reached from the menus and the HUD (J1, J13, J14, J20), driven through the screens' own controls.
+// Jobs reached from the menus and the HUD (options, the loss and post-game screens, the review prompt, a HUD click
+// reaching the server as a game action), driven through the screens' own controls.
 public class MenuJobTests : IDisposable
 {
 	public void Dispose()

@@ -7,7 +7,7 @@ using UnityEngine;
 using Xunit;
 using MenuScreen = MainScreenListener.MenuScreen;
 
-// Jobs J5 (daily challenge), J16 (stats), J18 (screenshots), J21 (map editor), J22 (micro-benchmarks), each through the
+// The daily challenge, the stats screen, screenshots, the map editor and the micro-benchmarks, each through the
 // program's own code.
 public class ToolJobTests : IDisposable
 {
