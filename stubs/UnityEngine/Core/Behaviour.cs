@@ -18,10 +18,5 @@ namespace UnityEngine
 				else EngineLoop.DisableBehaviour(mb);
 			}
 		}
-
-		public bool isActiveAndEnabled
-		{
-			get { return mEnabled && mGameObject != null && mGameObject.activeInHierarchy; }
-		}
 	}
 }

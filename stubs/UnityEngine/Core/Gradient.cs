@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine's UnityEngine.Gradient: colour keys and alpha keys (default white, opaque),
-// each blended linearly between the keys around the time and clamped outside them.
+// Stand-in for the Unity engine's UnityEngine.Gradient: colour keys and alpha keys (white, opaque: nothing in the
+// project sets them), each blended linearly between the keys around the time and clamped outside them.
 using System;
 
 namespace UnityEngine
@@ -9,25 +9,6 @@ namespace UnityEngine
 	{
 		GradientColorKey[] mColorKeys = { new GradientColorKey(Color.white, 0f), new GradientColorKey(Color.white, 1f) };
 		GradientAlphaKey[] mAlphaKeys = { new GradientAlphaKey(1f, 0f), new GradientAlphaKey(1f, 1f) };
-
-		public GradientColorKey[] colorKeys
-		{
-			get { return (GradientColorKey[])mColorKeys.Clone(); }
-			set { mColorKeys = Sorted(value, k => k.time); }
-		}
-
-		public GradientAlphaKey[] alphaKeys
-		{
-			get { return (GradientAlphaKey[])mAlphaKeys.Clone(); }
-			set { mAlphaKeys = Sorted(value, k => k.time); }
-		}
-
-		static T[] Sorted<T>(T[] keys, Func<T, float> time)
-		{
-			T[] copy = (T[])(keys ?? new T[0]).Clone();
-			Array.Sort(copy, (a, b) => time(a).CompareTo(time(b)));
-			return copy;
-		}
 
 		public Color Evaluate(float time)
 		{

@@ -120,16 +120,6 @@ namespace UnityEngine
 			}
 		}
 
-		public float determinant
-		{
-			get
-			{
-				float[] inv; float det;
-				Invert(this, out inv, out det);
-				return det;
-			}
-		}
-
 		public Matrix4x4 inverse
 		{
 			get

@@ -51,15 +51,5 @@ namespace UnityEngine
 			if (min > max) return min - (int)(NextUInt() % (uint)((long)min - max));
 			return min;
 		}
-
-		public static Vector2 insideUnitCircle
-		{
-			get
-			{
-				float angle = value * 2f * Mathf.PI;
-				float r = (float)Math.Sqrt(value);
-				return new Vector2(r * (float)Math.Cos(angle), r * (float)Math.Sin(angle));
-			}
-		}
 	}
 }

@@ -40,12 +40,6 @@ namespace UnityEngine
 			set { Vector2 r = AnchorReference; localPosition = new Vector3(value.x + r.x, value.y + r.y, mLocalPosition.z); }
 		}
 
-		public Vector3 anchoredPosition3D
-		{
-			get { Vector2 a = anchoredPosition; return new Vector3(a.x, a.y, mLocalPosition.z); }
-			set { anchoredPosition = new Vector2(value.x, value.y); mLocalPosition.z = value.z; }
-		}
-
 		public Vector2 anchorMin
 		{
 			get { return mAnchorMin; }

@@ -20,12 +20,6 @@ namespace UnityEngine
 		public Quaternion localRotation { get { return mLocalRotation; } set { mLocalRotation = Quaternion.Normalize(value); hasChanged = true; } }
 		public Vector3 localScale { get { return mLocalScale; } set { mLocalScale = value; hasChanged = true; } }
 
-		public Vector3 localEulerAngles
-		{
-			get { return mLocalRotation.eulerAngles; }
-			set { localRotation = Quaternion.Euler(value); }
-		}
-
 		public Vector3 position
 		{
 			get { return mParent == null ? mLocalPosition : mParent.TransformPoint(mLocalPosition); }

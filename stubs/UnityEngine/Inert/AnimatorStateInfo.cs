@@ -12,11 +12,6 @@ namespace UnityEngine
 
 		public int shortNameHash { get; private set; }
 
-		public int fullPathHash
-		{
-			get { return shortNameHash; }
-		}
-
 		// 0 at the start of the state, 1 at its end, above 1 once it has played through.
 		public float normalizedTime { get; private set; }
 

@@ -35,20 +35,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static Camera[] allCameras
-		{
-			get
-			{
-				List<Camera> cameras = new List<Camera>();
-				foreach (Camera camera in FindObjectsOfType<Camera>())
-				{
-					if (camera != null && camera.enabled && camera.gameObject.activeInHierarchy)
-						cameras.Add(camera);
-				}
-				return cameras.ToArray();
-			}
-		}
-
 		public int pixelWidth
 		{
 			get { return (int)((targetTexture != null ? targetTexture.width : Screen.width) * rect.width); }

@@ -41,12 +41,6 @@ namespace UnityEngine
 			set { SetColor("_Color", value); }
 		}
 
-		public Texture mainTexture
-		{
-			get { return GetTexture("_MainTex"); }
-			set { SetTexture("_MainTex", value); }
-		}
-
 		public void SetFloat(string name, float value) { m_Properties[Shader.PropertyToID(name)] = value; }
 		public void SetFloat(int nameID, float value) { m_Properties[nameID] = value; }
 		public float GetFloat(string name) { return Get<float>(Shader.PropertyToID(name)); }

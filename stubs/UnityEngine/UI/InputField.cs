@@ -38,12 +38,6 @@ namespace UnityEngine.UI
 		public ContentType contentType { get; set; }
 		public bool isFocused { get; private set; }
 
-		// The older name of onValueChanged.
-		public OnChangeEvent onValueChange
-		{
-			get { return onValueChanged; }
-		}
-
 		public string text
 		{
 			get { return m_Text; }
