@@ -195,9 +195,10 @@ template <typename F> static F slot(View *v, int i) {
 
 static const char *const page_headers[] = {"Content-Type", "text/html; charset=utf-8", nullptr, nullptr};
 
-/* One page load, in the order a page is loaded: the previous page's bindings are released, then
- * start, navigation, ready for bindings (listener and binder), finish, stop. Any URL loads as an
- * empty page; an empty path fails. A Load or Destroy made from a callback ends this one. */
+/* One page load, in the order a page is loaded: the previous page's bindings and record of events
+ * are released, then start, navigation, ready for bindings (listener and binder), finish, stop. Any
+ * URL loads as an empty page; an empty path fails. A Load or Destroy made from a callback ends this
+ * one. */
 static void load(View *v) {
     unsigned int generation = v->loadedGeneration = v->loadGeneration;
     auto superseded = [&] { return v->destroyed || v->loadGeneration != generation; };
@@ -205,6 +206,7 @@ static void load(View *v) {
     if (v->pageReady) {
         v->pageReady = false;
         v->registrations.clear();
+        v->events.clear();
         if (FrameSlot f = slot<FrameSlot>(v, 8)) f(0, previous.c_str(), 1);
         if (!v->destroyed && v->binder.released) v->binder.released(v->binder.releasedId, 0, 1);
         if (superseded()) return;
