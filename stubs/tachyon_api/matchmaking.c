@@ -533,10 +533,10 @@ TACHYON_EXPORT int32_t SendHeartbeat(const uint8_t (*matches)[16], uint32_t coun
     return r;
 }
 
-/* the hosting server ends its match and is free for the next one; an unknown id changes nothing */
+/* the hosting server ends its match and is free for the next one; an unknown id is ResultNotFound */
 TACHYON_EXPORT int32_t ReportMatchComplete(const uint8_t match[16], const char *reason)
 {
-    int i, r = T_OK;
+    int i, r = T_ResultNotFound;
     (void)reason;
     if (!L.initialized)
         return T_NotInitialized;
@@ -554,6 +554,7 @@ TACHYON_EXPORT int32_t ReportMatchComplete(const uint8_t match[16], const char *
         mt->endedAt = now_s();
         if (L.w->procs[L.me].serverMatch == i)
             L.w->procs[L.me].serverMatch = -1;
+        r = T_OK;
         break;
     }
     world_unlock();
