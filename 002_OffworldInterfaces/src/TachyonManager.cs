@@ -111,7 +111,7 @@ public class TachyonManager : OffworldInterfaces.GameEventAdapter, AppEventListe
       // created. Update, Shutdown and RequestMyWinLossInfo check that flag, but other entry points
       // do not.
       TResult tachyonLoadResult = Tachyon.Initialize(TACHYON_APP_ID, "Northwind Studio", "Offworld Trading Company", Version.VersionString, Application.streamingAssetsPath + "/tachyon.cfg");
-      if (tachyonLoadResult != TResult.Success)
+      if (tachyonLoadResult != TResult.OK)
       {
         Debug.LogError("Tachyon failed to initialize with result: " + tachyonLoadResult.ToString());
       }
@@ -302,7 +302,7 @@ public class TachyonManager : OffworldInterfaces.GameEventAdapter, AppEventListe
     case MatchHostType.HOSTED:
       {
         var result = Matchmaking.AddFilter("host", "trusted");
-        if (result != TResult.Success)
+        if (result != TResult.OK)
         {
           Debug.LogError("Unable to add matchmaking filter: host");
           return false;
@@ -312,7 +312,7 @@ public class TachyonManager : OffworldInterfaces.GameEventAdapter, AppEventListe
     case MatchHostType.HOSTED_DEBUG:
       {
         var result = Matchmaking.AddFilter("host", "trusteddebug");
-        if (result != TResult.Success)
+        if (result != TResult.OK)
         {
           Debug.LogError("Unable to add matchmaking filter: host");
           return false;
@@ -323,7 +323,7 @@ public class TachyonManager : OffworldInterfaces.GameEventAdapter, AppEventListe
 
     {
       var filterResult = Matchmaking.AddFilter("type", "1v1");
-      if (filterResult != TResult.Success)
+      if (filterResult != TResult.OK)
       {
         Debug.LogError("Unable to add matchmaking filter: type");
         return false;
@@ -334,7 +334,7 @@ public class TachyonManager : OffworldInterfaces.GameEventAdapter, AppEventListe
       // Matching on the exact version string keeps players on different builds out of the same
       // match.
       var filterResult = Matchmaking.AddFilter("version", Version.VersionString);
-      if (filterResult != TResult.Success)
+      if (filterResult != TResult.OK)
       {
         Debug.LogError("Unable to add matchmaking filter: version");
         return false;
@@ -344,7 +344,7 @@ public class TachyonManager : OffworldInterfaces.GameEventAdapter, AppEventListe
     {
       // The game type is "default", with 2 players in teams of 1, matching the 1v1 filter above.
       TResult requestResult = Matchmaking.RequestMatch(mGameType, 2, 1);
-      if (requestResult != TResult.Success)
+      if (requestResult != TResult.OK)
       {
         // Sequence of events:  Request match -> NoticationResponse to ask if we're ready for a match
         Debug.LogError("Unable to request a match with error code: " + requestResult.ToString());   
@@ -367,7 +367,7 @@ public class TachyonManager : OffworldInterfaces.GameEventAdapter, AppEventListe
     if (mMatchStatus == MatchmakerStatus.MatchForming)
     {
       Debug.Log("Accepting match");
-      if (Matchmaking.AcceptMatch() != TResult.Success)
+      if (Matchmaking.AcceptMatch() != TResult.OK)
       {
         Debug.Log("Tachyon AcceptMatch: Accept match failed");
       }
@@ -384,7 +384,7 @@ public class TachyonManager : OffworldInterfaces.GameEventAdapter, AppEventListe
     if ((mMatchID != Guid.Empty) && (mMatchID != mSetMatchConnectionInfo))
     {
       Debug.Log("I'm the server - Sending connection information to clients");
-      if (Matchmaking.SetMatchConnectionInformation(hostIp, hostPort) != TResult.Success)
+      if (Matchmaking.SetMatchConnectionInformation(hostIp, hostPort) != TResult.OK)
       {
         Debug.Log("Tachyon SetMatchConnectionInformation: Set match connection information failed");
       }
@@ -396,7 +396,7 @@ public class TachyonManager : OffworldInterfaces.GameEventAdapter, AppEventListe
     if ((mMatchID != Guid.Empty) && (mMatchID != mSetMatchConnectionInfo))
     {
       Debug.Log("I'm the server - Sending connection information to clients");
-      if (Matchmaking.SetMatchConnectionInformation(steamID) != TResult.Success)
+      if (Matchmaking.SetMatchConnectionInformation(steamID) != TResult.OK)
       {
         Debug.Log("Tachyon SetMatchConnectionInformation: Set match connection information failed");
       }
@@ -414,17 +414,17 @@ public class TachyonManager : OffworldInterfaces.GameEventAdapter, AppEventListe
     
     Debug.Log("Tell Tachyon that we " + (winner ? "won" : "lost"));
 
-    if (MatchReporting.SetToken(mMatchToken) != TResult.Success)
+    if (MatchReporting.SetToken(mMatchToken) != TResult.OK)
     {
       Debug.Log("Tachyon EndOfGameUpdate: Failed to set Tachyon Token");
     }
 
-    if (MatchReporting.SetStatus(Jalmetro.TachyonNET.MatchStatus.Complete) != TResult.Success)
+    if (MatchReporting.SetStatus(Jalmetro.TachyonNET.MatchStatus.Complete) != TResult.OK)
     {
       Debug.Log("Tachyon EndOfGameUpdate: Failed to set Tachyon match status");
     }
 
-    if (MatchReporting.AddAttributeString("type", "standard") != TResult.Success)
+    if (MatchReporting.AddAttributeString("type", "standard") != TResult.OK)
     {
       Debug.Log("Tachyon EndOfGameUpdate: Failed to set Tachyon match attribute");
     }
@@ -464,12 +464,12 @@ public class TachyonManager : OffworldInterfaces.GameEventAdapter, AppEventListe
 
         // Failures are logged and reporting continues, so one failed attribute does not stop the
         // transmit.
-        if (MatchReporting.SetPlayerStatus(mTachyonPlayers[i].PersonaId, PlayerStatus.Complete) != TResult.Success)
+        if (MatchReporting.SetPlayerStatus(mTachyonPlayers[i].PersonaId, PlayerStatus.Complete) != TResult.OK)
         {
           Debug.Log("Failed to set Tachyon player status");
         }
 
-        if (MatchReporting.AddPlayerAttributeInt(mTachyonPlayers[i].PersonaId, mResult, (long)playerResult) != TResult.Success)
+        if (MatchReporting.AddPlayerAttributeInt(mTachyonPlayers[i].PersonaId, mResult, (long)playerResult) != TResult.OK)
         {
           Debug.Log("Failed to set Tachyon player attribute");
         }
@@ -485,7 +485,7 @@ public class TachyonManager : OffworldInterfaces.GameEventAdapter, AppEventListe
   public void EndOfHostedGame(string reason)
   {
     Debug.Log("ReportMatchComplete with reason: " + reason);
-    if (Server.ReportMatchComplete(mMatchID, reason) != TResult.Success)
+    if (Server.ReportMatchComplete(mMatchID, reason) != TResult.OK)
     {
       Debug.Log("ReportMatchComplete failed");
     }
@@ -563,7 +563,7 @@ public class TachyonManager : OffworldInterfaces.GameEventAdapter, AppEventListe
       return;
     }
 
-    if (response.result == TResult.Success)
+    if (response.result == TResult.OK)
     {
       Debug.Log("[Tachyon.NET] Authentication Success.");
       // The player is marked authenticated before the profile request, so matchmaking does not
@@ -585,7 +585,7 @@ public class TachyonManager : OffworldInterfaces.GameEventAdapter, AppEventListe
       return;
     }
 
-    if (response.result == TResult.Success)
+    if (response.result == TResult.OK)
     {
       if (response.isEmailUISuppressed)
       {
@@ -603,7 +603,7 @@ public class TachyonManager : OffworldInterfaces.GameEventAdapter, AppEventListe
   private void OnMatchMakerStatus(Jalmetro.TachyonNET.Matchmaking.StatusNotification_t matchNotification)
   {
     Debug.Log("[Tachyon.NET] Tachyon Match response.");
-    if (matchNotification.Result != TResult.Success)
+    if (matchNotification.Result != TResult.OK)
     {
       Debug.Log("OnMatchMakerStatus: Notification result has an error");
       mMatchStatus = MatchmakerStatus.Error;
@@ -800,7 +800,7 @@ public class TachyonManager : OffworldInterfaces.GameEventAdapter, AppEventListe
   private void OnLeaderboardPageResponse(LeaderboardPageResponse_t response, bool failure)
   {
     Debug.Log("[Tachyon.NET] Tachyon leader board page response.");
-    if (failure || (response.Result != TResult.Success))
+    if (failure || (response.Result != TResult.OK))
     {
       return;
     }
@@ -829,7 +829,7 @@ public class TachyonManager : OffworldInterfaces.GameEventAdapter, AppEventListe
   private void OnServerRegisterResponse(RegisterServerResponse_t response, bool failure)
   {
     Debug.Log("[Tachyon.NET] Tachyon server register response.");
-    if (failure || (response.Result != TResult.Success))
+    if (failure || (response.Result != TResult.OK))
     {
       Debug.Log("[Tachyon.NET] Tachyon server registration failed.");
       return;
@@ -875,7 +875,7 @@ public class TachyonManager : OffworldInterfaces.GameEventAdapter, AppEventListe
   private void OnServerNotification(ServerNotification_t notification)
   {
     Debug.Log("[Tachyon.NET] Tachyon server notification.");
-    if (notification.Result != TResult.Success)
+    if (notification.Result != TResult.OK)
     {
       return;
     }
@@ -889,7 +889,7 @@ public class TachyonManager : OffworldInterfaces.GameEventAdapter, AppEventListe
     case ServerNotification_t.MessageType.MatchNotification:
       Debug.Log("[Tachyon.NET] Notification looking for match. Calling HostMatch.");
       // The server state becomes Running even when HostMatch fails.
-      if (Matchmaking.HostMatch(notification.MatchData.Token) != TResult.Success)
+      if (Matchmaking.HostMatch(notification.MatchData.Token) != TResult.OK)
       {
         Debug.Log("[Tachyon.NET] HostMatch call failed");
       }

@@ -574,7 +574,7 @@ namespace Jalmetro.TachyonNET
             }
 
             /**
-             * Result of the call. If it wasn't TResult.Success then it is up to you to either retry
+             * Result of the call. If it wasn't TResult.OK then it is up to you to either retry
              * or implement some other approach.
              *
              * Currently no conditions are defined that would require retries.
@@ -709,7 +709,7 @@ namespace Jalmetro.TachyonNET
             }
 
             /**
-             * Result of the call. If it wasn't TResult.Success then it is up to you to either retry
+             * Result of the call. If it wasn't TResult.OK then it is up to you to either retry
              * or implement some other approach.
              *
              * Currently no conditions are defined that would require retries.
@@ -832,7 +832,7 @@ namespace Jalmetro.TachyonNET
             }
 
             /**
-             * Result of the call. If it wasn't TResult.Success then it is up to you to either retry
+             * Result of the call. If it wasn't TResult.OK then it is up to you to either retry
              * or implement some other approach.
              *
              * Currently no conditions are defined that would require retries.
@@ -1011,7 +1011,7 @@ namespace Jalmetro.TachyonNET
             }
 
             /**
-             * Result of the call. If it wasn't TResult.Success then it is up to you to either retry
+             * Result of the call. If it wasn't TResult.OK then it is up to you to either retry
              * or implement some other approach.
              *
              * Currently no conditions are defined that would require retries.
@@ -1110,7 +1110,7 @@ namespace Jalmetro.TachyonNET
             }
 
             /**
-             * Result of the call. If it wasn't TResult.Success then it is up to you to either retry
+             * Result of the call. If it wasn't TResult.OK then it is up to you to either retry
              * or implement some other approach.
              *
              * Currently no conditions are defined that would require retries.

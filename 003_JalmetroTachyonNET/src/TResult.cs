@@ -6,7 +6,7 @@ namespace Jalmetro.TachyonNET
     ///</summary>
     public enum TResult : int
     {
-        Success = 0,
+        OK = 0,
         Fail = 1,
         NotInitialized = 2,
         NotLoggedIn = 3,

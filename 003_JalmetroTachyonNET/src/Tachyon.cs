@@ -28,7 +28,7 @@ namespace Jalmetro.TachyonNET
             IntPtr pointer = IntPtr.Zero;
             TResult result = NativeInterop.GetMatchAttachment(handle, out pointer, 1);
 
-            if (result == TResult.Success)
+            if (result == TResult.OK)
             {
                 // The native structure is copied into a managed value. On failure, report is a
                 // default instance, so callers must check the returned TResult.
@@ -67,7 +67,7 @@ namespace Jalmetro.TachyonNET
             attributeNames = Marshal.AllocHGlobal((int)attributeCount * IntPtr.Size);
             result = NativeInterop.GetAttributesInt(handle, attributeNames, out attributeValues, ref attributeCount);
 
-            if (result != TResult.Success)
+            if (result != TResult.OK)
             {
                 return result;
             }
@@ -96,7 +96,7 @@ namespace Jalmetro.TachyonNET
             // read through this buffer.
             Marshal.FreeHGlobal(attributeNames);
 
-            return TResult.Success;
+            return TResult.OK;
         }
 
         public static TResult GetAttributesFloat(uint handle, out System.Collections.Generic.IDictionary<string, double> attributes)
@@ -118,7 +118,7 @@ namespace Jalmetro.TachyonNET
             attributeNames = Marshal.AllocHGlobal((int)attributeCount * IntPtr.Size);
             result = NativeInterop.GetAttributesFloat(handle, attributeNames, out attributeValues, ref attributeCount);
 
-            if (result != TResult.Success)
+            if (result != TResult.OK)
             {
                 return result;
             }
@@ -141,7 +141,7 @@ namespace Jalmetro.TachyonNET
 
             Marshal.FreeHGlobal(attributeNames);
 
-            return TResult.Success;
+            return TResult.OK;
         }
 
         public static TResult GetAttributesString(uint handle, out System.Collections.Generic.IDictionary<string, string> attributes)
@@ -166,7 +166,7 @@ namespace Jalmetro.TachyonNET
             attributeValues = Marshal.AllocHGlobal((int)attributeCount * IntPtr.Size);
             result = NativeInterop.GetAttributesString(handle, attributeNames, attributeValues, ref attributeCount);
 
-            if (result != TResult.Success)
+            if (result != TResult.OK)
             {
                 return result;
             }
@@ -190,7 +190,7 @@ namespace Jalmetro.TachyonNET
             // dictionary.
             Marshal.FreeHGlobal(attributeValues);
 
-            return TResult.Success;
+            return TResult.OK;
         }
 
         public static TResult GetMatchPlayerAttachment(uint handle, uint index, out MatchPlayerAttachment_t report)
@@ -200,7 +200,7 @@ namespace Jalmetro.TachyonNET
             IntPtr pointer = IntPtr.Zero;
             TResult result = NativeInterop.GetMatchPlayerAttachment(handle, index, out pointer, 2);
 
-            if (result == TResult.Success)
+            if (result == TResult.OK)
             {
                 report = (MatchPlayerAttachment_t)Marshal.PtrToStructure(pointer, typeof(MatchPlayerAttachment_t));
             }
@@ -231,7 +231,7 @@ namespace Jalmetro.TachyonNET
             attributeNames = Marshal.AllocHGlobal((int)attributeCount * IntPtr.Size);
             result = NativeInterop.GetPlayerAttributesInt(handle, index, attributeNames, out attributeValues, ref attributeCount);
 
-            if (result != TResult.Success)
+            if (result != TResult.OK)
             {
                 return result;
             }
@@ -252,7 +252,7 @@ namespace Jalmetro.TachyonNET
 
             Marshal.FreeHGlobal(attributeNames);
 
-            return TResult.Success;
+            return TResult.OK;
         }
 
         public static TResult GetPlayerAttributesFloat(uint handle, uint index, out System.Collections.Generic.IDictionary<string, double> attributes)
@@ -274,7 +274,7 @@ namespace Jalmetro.TachyonNET
             attributeNames = Marshal.AllocHGlobal((int)attributeCount * IntPtr.Size);
             result = NativeInterop.GetPlayerAttributesFloat(handle, index, attributeNames, out attributeValues, ref attributeCount);
 
-            if (result != TResult.Success)
+            if (result != TResult.OK)
             {
                 return result;
             }
@@ -295,7 +295,7 @@ namespace Jalmetro.TachyonNET
 
             Marshal.FreeHGlobal(attributeNames);
 
-            return TResult.Success;
+            return TResult.OK;
         }
 
         public static TResult GetPlayerAttributesString(uint handle, uint index, out System.Collections.Generic.IDictionary<string, string> attributes)
@@ -318,7 +318,7 @@ namespace Jalmetro.TachyonNET
             attributeValues = Marshal.AllocHGlobal((int)attributeCount * IntPtr.Size);
             result = NativeInterop.GetPlayerAttributesString(handle, index, attributeNames, attributeValues, ref attributeCount);
 
-            if (result != TResult.Success)
+            if (result != TResult.OK)
             {
                 return result;
             }
@@ -340,7 +340,7 @@ namespace Jalmetro.TachyonNET
             Marshal.FreeHGlobal(attributeNames);
             Marshal.FreeHGlobal(attributeValues);
 
-            return TResult.Success;
+            return TResult.OK;
         }
     }
 

@@ -67,7 +67,7 @@ namespace Jalmetro.TachyonNET
         {
             NativeInterop.TestIfPlatformSupported();
             byte[] guid = new byte[16];
-            if (NativeInterop.GetPersonaId(guid) != TResult.Success)
+            if (NativeInterop.GetPersonaId(guid) != TResult.OK)
             {
                 return PersonaID_t.Invalid;
             }

@@ -40,7 +40,7 @@ namespace TachyonNET.Tests
             mDetail = CallResult<MatchDetailResponse_t>.Create(OnDetail);
             mUpload = CallResult<Storage.UploadStorageResponse_t>.Create((r, f) => mEvents.Add("upload " + r.result + " " + r.storageId));
             mDownload = CallResult<Storage.DownloadStorageResponse_t>.Create((r, f) =>
-                mEvents.Add("download " + r.result + " " + r.name + (r.result == TResult.Success ? " " + File.ReadAllText(r.dataFile) : "")));
+                mEvents.Add("download " + r.result + " " + r.name + (r.result == TResult.OK ? " " + File.ReadAllText(r.dataFile) : "")));
             mHandlers.AddRange(new IDisposable[] { mAuth, mProfile, mRegister, mPage, mDetail, mUpload, mDownload,
                 Callback<Matchmaking.StatusNotification_t>.Create(OnStatus), Server.RegisterForServerCallbacks(OnServer) });
             return result.ToString();
@@ -176,7 +176,7 @@ namespace TachyonNET.Tests
         /// </summary>
         void OnDetail(MatchDetailResponse_t r, bool failure)
         {
-            if (r.result != TResult.Success)
+            if (r.result != TResult.OK)
             {
                 mEvents.Add("detail " + r.result);
                 return;
