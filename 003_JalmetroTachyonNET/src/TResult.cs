@@ -7,7 +7,6 @@ namespace Jalmetro.TachyonNET
     public enum TResult : int
     {
         OK = 0,
-        Success = OK,
         Fail = 1,
         NotInitialized = 2,
         NotLoggedIn = 3,
