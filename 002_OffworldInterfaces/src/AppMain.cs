@@ -520,7 +520,10 @@ public class AppMain : MonoBehaviour
 		{
 			bool campaignGame = gameServer().isCampaign();
 			
-			LoadGame(campaignGame, DefaultSlot);
+			if(LoadGame(campaignGame, DefaultSlot) && mHUDListener != null)
+			{
+				mHUDListener.ResetFromLoad();
+			}
 		}
 	}
 
@@ -693,6 +696,10 @@ public class AppMain : MonoBehaviour
 	
 	public void CreateGameRenderer()
 	{
+		if(this.mGameRenderer != null)
+		{
+			this.mGameRenderer.DestroyWorld();
+		}
 		this.mGameRenderer = new MGameRenderer();
 		
 		this.mGameRenderer.init(this.mInfos, this.gameClient(), mRenderManager);

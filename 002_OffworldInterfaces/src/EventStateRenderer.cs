@@ -18,6 +18,11 @@ public class EventStateRenderer
     container = new GameObject("EventStates (Weather)");
   }
 
+  public GameObject Container
+  {
+    get { return container; }
+  }
+
   public bool Visible
   {
     get

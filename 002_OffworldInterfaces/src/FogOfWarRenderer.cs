@@ -21,6 +21,11 @@ public class FogOfWarRenderer
     this.Update();
   }
 
+  public GameObject Container
+  {
+    get { return this.parentContainer; }
+  }
+
   public bool Visible
   {
     get

@@ -155,6 +155,9 @@ public class HUDListener : MonoBehaviour, IGameEventListener, ISelectionDirector
     public void ResetFromLoad()
     {
         game = APP.gameClient();
+        game.gameEventsClient().addGameEventListener(mAudio);
+        game.gameEventsClient().addGameEventListener(this);
+        game.gameEventsClient().addGameEventListener(((GameClient)game).steamStats());
         if (floatyResourceManager != null)
         {
             floatyResourceManager.SetGame(game);

@@ -397,6 +397,19 @@ public class MGameRenderer : GameEventAdapter
 		}
 	}
 	
+	// A game loaded in place gets a renderer of its own; this one's world goes, as it would with the scene.
+	public void DestroyWorld()
+	{
+		GameObject[] aRoots = { mBorderContainer, mTerrainContainer, mResourceContainer, mWorldTextContainer, mWindContainer, mHeightContainer,
+		                        mTileColorContainer, mBuildingContainer, mTemporaryBuildingsContainer, mUnitContainer, mDeliveryContainer,
+		                        mEffectsContainer, mTemplateContainer, mConnectionContainer, mRenderingProperties.gameObject,
+		                        mTrackRenderer.TrackContainer, mFogOfWarRenderer.Container, mShipmentPathRenderer.Container, mEventStateRenderer.Container };
+		foreach(GameObject root in aRoots)
+		{
+			GameObject.Destroy(root);
+		}
+	}
+	
 	#endregion
 
 	#region Renderers	

@@ -28,6 +28,11 @@ public class ShipmentPathRenderer
 		mGame = game;
 		mContainer = new GameObject("ShipmentPaths");
 	}
+
+	public GameObject Container
+	{
+		get { return mContainer; }
+	}
 	
 	/// <summary>
 	/// Paths are rebuilt every frame while a view is set, so they follow changes in ownership and

@@ -12,7 +12,7 @@ namespace OffworldInterfaces
     public TextType meTooltip = TextType.NONE;
     public TextType meDescription = TextType.NONE;
     public string mzBackgroundAsset = string.Empty;
-    public string mzModName = string.Empty;
+    public string mzModName = ModPath.NoMod;
     public string mzGameSetup = string.Empty;
     public List<string> prerequisites = new List<string>();
     public bool mbTutorial;
