@@ -155,6 +155,9 @@ public class HUDListener : MonoBehaviour, IGameEventListener, ISelectionDirector
     public void ResetFromLoad()
     {
         game = APP.gameClient();
+        game.gameEventsClient().addGameEventListener(mAudio);
+        game.gameEventsClient().addGameEventListener(this);
+        game.gameEventsClient().addGameEventListener(((GameClient)game).steamStats());
         if (floatyResourceManager != null)
         {
             floatyResourceManager.SetGame(game);
@@ -602,7 +605,7 @@ public class HUDListener : MonoBehaviour, IGameEventListener, ISelectionDirector
             zExitGameText = TEXT("TEXT_HUDLISTENER_EXIT_GAME");
             zConcedeClass = "hidden";
         }
-        else if (APP.GameMode == GameModeType.CAMPAIGN || APP.GameMode == GameModeType.RANDOM || APP.GameMode == GameModeType.DAILY_CHALLENGE)
+        else if (APP.GameMode == GameModeType.CAMPAIGN || APP.GameMode == GameModeType.SKIRMISH || APP.GameMode == GameModeType.DAILY_CHALLENGE)
         {
             zExitGameText = TEXT("TEXT_HUDLISTENER_EXIT_GAME_AND_SAVE");
         }
@@ -1099,7 +1102,7 @@ public class HUDListener : MonoBehaviour, IGameEventListener, ISelectionDirector
         if (!UIVisible) { return false; }
         foreach (BaseGameScreenOld curScreen in msGameScreens)
         {
-            if (curScreen.getCameraOffsetType() != CameraOffsetType.NO_CHANGE)
+            if (curScreen.getCameraOffsetType() != CameraOffsetType.USE_PARENT_SETTING)
             {
                 return curScreen.getCameraOffsetType() == CameraOffsetType.OFF_CENTERED;
             }
@@ -1138,8 +1141,19 @@ public class HUDListener : MonoBehaviour, IGameEventListener, ISelectionDirector
     }
 
     /// <summary>
-    /// Runs only from Update through mbRequestPopScreen, so a screen asking to close from its own
-    /// click handler is not popped while its code is still on the stack. An empty stack is a no-op.
+    /// Pops the top screen at once, for a screen that must be gone before its click's next step
+    /// (an exit that saves, a concede that pushes the loss screen), as HUDDirector.PopScreen does.
+    /// </summary>
+    public void popScreenNow()
+    {
+        popScreen();
+        mbRequestPopScreen = false;
+    }
+
+    /// <summary>
+    /// Runs from Update through mbRequestPopScreen, so a screen asking to close from its own
+    /// click handler is not popped while its code is still on the stack, or from popScreenNow.
+    /// An empty stack is a no-op.
     /// </summary>
     private void popScreen()
     {
