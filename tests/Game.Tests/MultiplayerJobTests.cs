@@ -205,54 +205,83 @@ public class MultiplayerJobTests : IDisposable
 		return scores;
 	}
 
+	static void HudClick(uint page, ItemType item, int data)
+	{
+		Assert.Equal(1, RendererStandIn.CallBound(page, "buttonClick", "[\"" + (int)item + "," + data + ",0\"]"));
+	}
+
+	// A lobby of two made here, the other's part scripted; both found, then one concedes: the other by his message,
+	// or this player through the game menu. Played until the game is over.
+	static void PlayUntilOneConcedes(MainScreenListener main, SteamPeer other, bool iConcede)
+	{
+		uint page = Menus.OpenPage(main, MenuScreen.CreateLobby, "createlobby.html");
+		Assert.Equal(1, RendererStandIn.CallBound(page, "buttonClick", "[\"1,2,0\"]"));	// MAX_PLAYERS 2
+		Assert.Equal(1, RendererStandIn.CallBound(page, "buttonClick", "[\"3,0,0\"]"));	// CREATE_LOBBY
+		Assert.True(Menus.RunUntil(() => UnityEngine.Object.FindObjectOfType<LobbyScreenListener>() != null, 60));
+		LobbyScreenListener lobby = UnityEngine.Object.FindObjectOfType<LobbyScreenListener>();
+		CSteamID me = AppMain.gApp.SteamManager.GetSteamID;
+		other.Run(() =>
+		{
+			SteamMatchmaking.AddRequestLobbyListStringFilter("marsGame", ModPath.VersionPlusModOnly, ELobbyComparison.k_ELobbyComparisonEqual);
+			SteamMatchmaking.RequestLobbyList();
+			SteamMatchmaking.JoinLobby(Enumerable.Range(0, 10).Select(SteamMatchmaking.GetLobbyByIndex).First(l => SteamMatchmaking.GetLobbyOwner(l) == me));
+		});
+		PeerSend(other, me, 69, 0, 1, 1, 0);	// LobbyData: handicap, ready, team, gender
+		Assert.True(Menus.RunUntil(() => lobby.buttonStartGame.GetComponent<UnityEngine.UI.Button>().interactable, 120));
+		Menus.Click(lobby.buttonStartGame);
+		Assert.True(HostTests.RunUntil(() => { PeerSend(other, me, 64, 0); return PeerRead(other).Any(p => p[0] == 134); }, 600));
+		LansaNixView hud = null;
+		Assert.True(Menus.RunUntil(() => Utils.isGameReady() && (hud = Camera.main.GetComponent<LansaNixView>()).View != null, 600));
+		page = hud.View.GetId();
+		RendererStandIn.CallBound(page, "guiLoaded", "[]");
+		EngineLoop.RunFrame();
+		IGameClient game = HostTests.Client;
+		IPlayerClient mine = AppMain.gApp.activePlayerClient();
+		HQType hq = Enumerable.Range(0, (int)game.infos().HQsNum()).Select(h => (HQType)h).First(h => game.tileClientAll().Any(t => mine.canFound(t, h)));
+		HudClick(page, ItemType.FOUND, (int)hq);
+		ClickJobTests.ClickTile(game.tileClientAll().First(t => mine.canFound(t, hq)));
+		Assert.True(HostTests.RunUntil(() => mine.getHQ() == hq, 600));
+
+		if (iConcede)
+		{
+			HudClick(page, ItemType.MENU, 0);
+			HudClick(page, ItemType.POPUP_CHOICE, (int)OptionScreen.Choices.CONCEDE);
+		}
+		else	// [ACTION][player][CONCEDE][no values]
+		{
+			byte[] concede = new byte[13];
+			concede[0] = 66;
+			BitConverter.GetBytes(AppMain.gApp.NetworkP2P.ConnectionData.FindPlayerIndex(new CombinedID(other.SteamID))).CopyTo(concede, 1);
+			BitConverter.GetBytes((int)GameAction.ItemType.CONCEDE).CopyTo(concede, 5);
+			PeerSend(other, me, concede);
+		}
+		Assert.True(HostTests.RunUntil(() => game.isGameOver(), 600));
+		EngineLoop.RunFrame();
+	}
+
+	static MainScreenListener Restart()
+	{
+		MainScreenListener.screenIndex = MenuScreen.Splash;	// the menu a new process opens on
+		return Menus.Start();
+	}
+
 	[Fact]
-	public void MultiplayerGameWonByTheOthersConcessionCountsInTheStatisticsUnderTheMultiplayerNames()
+	public void MultiplayerWinAndLossCountInTheStatisticsUnderTheMultiplayerNamesAndTheStatsBoardRanksThePlayer()
 	{
 		MainScreenListener main = Menus.Start();
 		SteamStatsData before = StatsScreen(main);
 		using (SteamPeer bob = Player("Bob"))
-		{
-			uint page = Menus.OpenPage(main, MenuScreen.CreateLobby, "createlobby.html");
-			Assert.Equal(1, RendererStandIn.CallBound(page, "buttonClick", "[\"1,2,0\"]"));	// MAX_PLAYERS 2
-			Assert.Equal(1, RendererStandIn.CallBound(page, "buttonClick", "[\"3,0,0\"]"));	// CREATE_LOBBY
-			Assert.True(Menus.RunUntil(() => UnityEngine.Object.FindObjectOfType<LobbyScreenListener>() != null, 60));
-			LobbyScreenListener lobby = UnityEngine.Object.FindObjectOfType<LobbyScreenListener>();
-			CSteamID me = AppMain.gApp.SteamManager.GetSteamID;
-			CSteamID lobbyId = bob.Run(() =>
-			{
-				SteamMatchmaking.AddRequestLobbyListStringFilter("marsGame", ModPath.VersionPlusModOnly, ELobbyComparison.k_ELobbyComparisonEqual);
-				SteamMatchmaking.RequestLobbyList();
-				return SteamMatchmaking.GetLobbyByIndex(0);
-			});
-			bob.Run(() => SteamMatchmaking.JoinLobby(lobbyId));
-			PeerSend(bob, me, 69, 0, 1, 1, 0);	// LobbyData: handicap, ready, team, gender
-			Assert.True(Menus.RunUntil(() => lobby.buttonStartGame.GetComponent<UnityEngine.UI.Button>().interactable, 120));
-			Menus.Click(lobby.buttonStartGame);
-			Assert.True(HostTests.RunUntil(() => { PeerSend(bob, me, 64, 0); return PeerRead(bob).Any(p => p[0] == 134); }, 600));
-			Assert.True(HostTests.RunUntil(() => HostTests.Client != null && UnityEngine.Object.FindObjectOfType<HUDListener>() != null, 600));
-			IGameClient game = HostTests.Client;
-			IPlayerClient mine = AppMain.gApp.activePlayerClient();
-			HQType hq = Enumerable.Range(0, (int)game.infos().HQsNum()).Select(h => (HQType)h).First(h => game.tileClientAll().Any(t => mine.canFound(t, h)));
-			GameAction.sendFound(game.tileClientAll().First(t => mine.canFound(t, hq)), hq);
-			Assert.True(HostTests.RunUntil(() => mine.getHQ() == hq, 600));
-
-			// Bob concedes: [ACTION][player][CONCEDE][no values]
-			int player = AppMain.gApp.NetworkP2P.ConnectionData.FindPlayerIndex(new CombinedID(bob.SteamID));
-			byte[] concede = new byte[13];
-			concede[0] = 66;
-			BitConverter.GetBytes(player).CopyTo(concede, 1);
-			BitConverter.GetBytes((int)GameAction.ItemType.CONCEDE).CopyTo(concede, 5);
-			PeerSend(bob, me, concede);
-			Assert.True(HostTests.RunUntil(() => game.isGameOver(), 600));
-			EngineLoop.RunFrame();
-		}
-		MainScreenListener.screenIndex = MenuScreen.Splash;	// the next start, as a new process opens it
-		SteamStatsData after = StatsScreen(Menus.Start());
-		Assert.Equal(before.NumMultiPlayerGamesStarted + 1, after.NumMultiPlayerGamesStarted);
-		Assert.Equal(before.totalMultiPlayerGamesWon + 1, after.totalMultiPlayerGamesWon);
-		Assert.Equal(before.NumSinglePlayerGamesStarted, after.NumSinglePlayerGamesStarted);
-		Assert.Equal(before.totalSinglePlayerGamesWon, after.totalSinglePlayerGamesWon);
+			PlayUntilOneConcedes(main, bob, false);
 		using (SteamPeer carol = Player("Carol"))
-			Assert.Equal(after.NumMultiPlayerGamesStarted, StatsBoard(carol)[AppMain.gApp.SteamManager.GetSteamID]);
+			PlayUntilOneConcedes(Restart(), carol, true);
+
+		SteamStatsData after = StatsScreen(Restart());
+		Assert.Equal(before.NumMultiPlayerGamesStarted + 2, after.NumMultiPlayerGamesStarted);
+		Assert.Equal(before.totalMultiPlayerGamesWon + 1, after.totalMultiPlayerGamesWon);
+		Assert.Equal(before.totalMultiPlayerGamesLost + 1, after.totalMultiPlayerGamesLost);
+		Assert.Equal(before.NumSinglePlayerGamesStarted, after.NumSinglePlayerGamesStarted);
+		Assert.Equal(before.totalSinglePlayerGamesWon + before.totalSinglePlayerGamesLost, after.totalSinglePlayerGamesWon + after.totalSinglePlayerGamesLost);
+		using (SteamPeer dave = Player("Dave"))
+			Assert.Equal(after.NumMultiPlayerGamesStarted, StatsBoard(dave)[AppMain.gApp.SteamManager.GetSteamID]);
 	}
 }
