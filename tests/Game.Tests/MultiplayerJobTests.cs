@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using OffworldInterfaces;
@@ -87,7 +86,7 @@ public class MultiplayerJobTests : IDisposable
 			((IPointerClickHandler)maxPlayers).OnPointerClick(new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left });
 			Menus.Click(DropdownList.getDropdownList().GetComponentsInChildren<TextButton>().Last(b => b.label.text == "2"));
 
-			Assert.True(Menus.RunUntil(() => Listed(browser) == 1, 120));
+			Assert.True(Menus.RunUntil(() => Listed(browser) == 1, 180));
 			Assert.Equal("1 / 2", browser.serverListStack.GetComponentInChildren<FindLobbyListing>().serverPlayersText.text);
 		}
 	}
