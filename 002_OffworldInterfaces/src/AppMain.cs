@@ -1022,7 +1022,8 @@ public class AppMain : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Used when a campaign match is resigned with no winner. Among living non-human players, each
+	/// Used when a campaign match is resigned with no winner. Among living non-human players that have
+	/// not conceded (a conceding human is no longer human), each
 	/// stock value is scaled by a random 50–149%, and the highest wins. With value 1000 and a roll
 	/// of 30, the score is 1000*80/100 = 800. If every score is 0 or below, no winner is set.
 	/// </summary>
@@ -1036,7 +1037,7 @@ public class AppMain : MonoBehaviour
 			
 			foreach(IPlayerServer eachPlayerServer in gameServer().getPlayerServerAliveAll())
 			{
-				if(!eachPlayerServer.isHuman())
+				if(!eachPlayerServer.isHuman() && !eachPlayerServer.isConcede())
 				{
 					int stockValue = eachPlayerServer.calculateTotalStockValue(0);
 					
