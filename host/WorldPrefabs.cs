@@ -1,7 +1,10 @@
 // The world assets the game renderer spawns by path in a match (the game data's Globals.ASSET_PATH_* outside the UI):
 // what each prefab holds, as the asset file would: the project's components and the engine components the code reads
-// off them; no art (meshes and textures stay blank). Build fills each once, like UIPrefabs.
+// off them; no art (meshes and textures stay blank). Build fills each once, like UIPrefabs. The models the game data
+// names (buildings and their construction sites, HQs, modules, units, weather events) are filled by the names in the
+// data the game ships (Resources/Data).
 using System;
+using System.Xml;
 using UnityEngine;
 
 namespace Host
@@ -26,6 +29,32 @@ namespace Host
 			Fill(WORLD + "DeliveryShip", Mesh);
 			Fill("Prefabs/Highlights/TeamColorTile", Mesh);
 			Fill(WORLD + "BuildingDebugText", go => go.AddComponent<IxretecText>());
+			Fill(WORLD + "BuildingResourceText", go => go.AddComponent<IxretecText>());
+			Fill(WORLD + "ShipmentIndicator", Spline);
+			// the selection and scan highlights: the code tints their material
+			Fill("Prefabs/Highlights/HighlightNormal", Mesh);
+			foreach (string suffix in Named("resourceLevels", "zAssetSuffix")) Fill("Prefabs/Highlights/Resource" + suffix, Mesh);
+			Fill("Prefabs/Highlights/ScanNormal", go => { Mesh(go); go.AddComponent<SimpleAnimation>(); });
+			Fill("Prefabs/Highlights/ScanResourceFound", Mesh);
+			Fill("Prefabs/Highlights/ScanEmpty", Mesh);
+			// the models: their renderers take the team colour, their Animator the working and construction states
+			foreach (string path in Named("buildings", "zBuildingAsset")) Fill(path, Animated);
+			foreach (string path in Named("buildings", "zConstructionAsset")) Fill(path, Animated);
+			foreach (string path in Named("HQs", "zAsset")) Fill(path, Animated);
+			foreach (string path in Named("modules", "zAsset")) Fill(path, Mesh);
+			foreach (string path in Named("eventStates", "zAsset")) Fill(path, Animated);
+			foreach (string path in Named("units", "zAsset")) Fill(path, go => { Animated(go); go.AddComponent<MAnimationController>(); });
+		}
+
+		// the values of one element in a data file the game ships
+		static string[] Named(string data, string element)
+		{
+			XmlDocument doc = new XmlDocument();
+			doc.LoadXml(Resources.Load<TextAsset>("Data/" + data).text);
+			XmlNodeList nodes = doc.GetElementsByTagName(element);
+			string[] values = new string[nodes.Count];
+			for (int i = 0; i < values.Length; i++) values[i] = nodes[i].InnerText;
+			return values;
 		}
 
 		// A prefab is filled once: the blank one holds nothing but its transform.
@@ -43,6 +72,13 @@ namespace Host
 		{
 			go.AddComponent<MeshFilter>();
 			go.AddComponent<MeshRenderer>();
+		}
+
+		// a model that animates
+		static void Animated(GameObject go)
+		{
+			Mesh(go);
+			go.AddComponent<Animator>();
 		}
 
 		// a mesh laid along a spline (tracks, borders)
