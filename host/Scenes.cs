@@ -252,7 +252,10 @@ namespace Host
 
 		static LobbyPlayerListing PlayerListing(string name, LobbyScreenListener lobby)
 		{
-			LobbyPlayerListing listing = EngineLoop.CreatePrefab(name).AddComponent<LobbyPlayerListing>();
+			// a row of the players' list, under its canvas: a RectTransform, as are its controls
+			GameObject row = EngineLoop.CreatePrefab(name);
+			row.AddComponent<RectTransform>();
+			LobbyPlayerListing listing = row.AddComponent<LobbyPlayerListing>();
 			listing.listener = lobby;
 			listing.imageSteamAvatar = Add<Image>(listing.gameObject, "Avatar");
 			listing.imageStatusIcon = Add<Image>(listing.gameObject, "Status");

@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Text;
 using Steamworks;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 using MenuScreen = MainScreenListener.MenuScreen;
@@ -207,9 +208,17 @@ public class LobbyJobTests : IDisposable
 		}
 	}
 
-	// The owner's kick (context menu, then Yes): the player is told to leave, and told again each time he comes back.
+	// a row's control clicked, then the entry of the list it opens
+	static void Pick(Component control, string label)
+	{
+		((IPointerClickHandler)control).OnPointerClick(new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left });
+		Menus.Click(DropdownList.getDropdownList().GetComponentsInChildren<TextButton>().Last(b => b.label.text == label));
+	}
+
+	// The owner's row: team and handicap picked on its dropdowns. The owner's kick (the player's row, its menu, then
+	// Yes): the player is told to leave, and told again each time he comes back.
 	[Fact]
-	public void KickedPlayerIsKickedAgainOnComingBack()
+	public void OwnersRowSetsTeamAndHandicapAndKickedPlayerIsKickedAgainOnComingBack()
 	{
 		MainScreenListener main = Menus.Start();
 		using (SteamPeer bob = Player("Bob"))
@@ -224,7 +233,13 @@ public class LobbyJobTests : IDisposable
 			Assert.True(Menus.RunUntil(() => Chat(lobby).Any(t => t.Contains("Bob")), 60));
 			EngineLoop.RunFrame();
 
-			lobby.onContextMenuSelected(new GuiActionInfo((int)LobbyScreenListener.LobbyUIItem.KICK, (int)bob.SteamID.m_SteamID, 0));
+			LobbyPlayerListing[] rows = lobby.stackPlayers.GetComponentsInChildren<LobbyPlayerListing>();
+			Pick(rows[0].dropdownTeam, "3");
+			Pick(rows[0].dropdownDifficulty, AppMain.TEXT(AppMain.gApp.infos().handicaps()[1].meName));
+			Assert.Equal(2, AppMain.gApp.SteamManager.lobbyMemberSettings.TeamNumber);
+			Assert.Equal(1, AppMain.gApp.SteamManager.lobbyMemberSettings.Handicap);
+
+			Pick(rows.Single(r => r.SteamID == bob.SteamID.m_SteamID), AppMain.TEXT("TEXT_LOBBYSCREEN_CONTEXT_MENU_KICK"));
 			TextButton yes = PopupManager.getPopupManager().GetComponentsInChildren<PopupDefault>().Last().buttonGroup.GetComponentsInChildren<TextButton>()[0];
 			Menus.Click(yes);
 			Assert.Equal(new byte[] { 131 }, PeerRead(bob).Single(p => p[0] != 130));
