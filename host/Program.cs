@@ -6,7 +6,7 @@
 //   --scene <name>           first scene, as the engine's editor allows (default StartScreen)
 //   --frames <n>             frame limit (default: none)
 //   --quick-launch           MainGame's AppMain resumes the single-player save (mQuickLaunch)
-//   --server-listener <kind> the stand-alone server listener ServerScreen holds: steam (default), raknet, tachyon
+//   --server-listener <kind> the stand-alone server listener ServerScreen holds: raknet (default), steam, tachyon
 using System;
 using UnityEngine;
 
@@ -28,7 +28,7 @@ namespace Host
 			string firstScene = Scenes.START_SCREEN;
 			int frameLimit = int.MaxValue;
 			Scenes.QuickLaunch = false;
-			Scenes.ServerListener = "steam";
+			Scenes.ServerListener = "raknet";
 			for (int i = 0; i < args.Length; i++)
 			{
 				switch (args[i])

@@ -200,9 +200,9 @@ namespace Host
 			GameObject server = new GameObject("ServerListener");
 			switch (ServerListener)
 			{
-				case "raknet": server.AddComponent<StandAloneRNServerListener>(); break;
+				case "steam": server.AddComponent<StandAloneServerListener>(); break;
 				case "tachyon": server.AddComponent<StandAloneTachyonServerListener>(); break;
-				default: server.AddComponent<StandAloneServerListener>(); break;
+				default: server.AddComponent<StandAloneRNServerListener>(); break;
 			}
 		}
 

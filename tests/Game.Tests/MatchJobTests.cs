@@ -155,7 +155,7 @@ public class MatchJobTests : IDisposable
 	[Fact]
 	public void RakNetServerRunsTheGameALobbyOwnerStartsWithNoLocalClient()
 	{
-		HostTests.Start(false, "--scene", "ServerScreen", "--server-listener", "raknet");
+		HostTests.Start(false, "--scene", "ServerScreen");	// the direct-connection listener, the default
 		Assert.True(HostTests.RunUntil(() => RakNetManagerP2P.instance.IsPlayerServer(), 10));
 
 		// the lobby owner, as LobbyScreenListener.PassGameOverToStandAloneServer sends the start: a client of the transport
