@@ -4,6 +4,7 @@
 // MainScreenListener.Start turns every camera off; it then turns on the one of the current screen.
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using MenuScreen = MainScreenListener.MenuScreen;
 
@@ -26,6 +27,9 @@ namespace Host
 			EngineLoop.RegisterScene("MainGame", MainGame);
 			EngineLoop.RegisterScene("NewGameScreen", HudScene.Build);
 			EngineLoop.RegisterScene("ServerScreen", ServerScreen);
+			// the tools' scenes, which the engine's editor opens
+			EngineLoop.RegisterScene("MapEditor", MapEditorScene);
+			EngineLoop.RegisterScene("PerformanceTest", PerformanceTestScene);
 		}
 
 		static void StartScreen()
@@ -204,6 +208,42 @@ namespace Host
 				case "tachyon": server.AddComponent<StandAloneTachyonServerListener>(); break;
 				default: server.AddComponent<StandAloneRNServerListener>(); break;
 			}
+		}
+
+		// The map editor: a camera over the map's middle, looking down; the editor, its listener with the cursor's
+		// coordinates on a canvas, and its cursor. The editor lays out Terrain/EdgedHex (WorldPrefabs) per tile.
+		static void MapEditorScene()
+		{
+			GameObject camera = new GameObject("Main Camera", typeof(Camera));
+			camera.transform.position = new Vector3(0, 100, 0);
+			camera.transform.rotation = Quaternion.Euler(90, 0, 0);
+			new GameObject("EventSystem").AddComponent<EventSystem>();
+			GameObject editorObject = new GameObject("MapEditor");
+			MapEditorListener listener = editorObject.AddComponent<MapEditorListener>();
+			GameObject canvas = new GameObject("Canvas");
+			canvas.AddComponent<RectTransform>();
+			canvas.AddComponent<Canvas>();
+			listener.textCursorCoords = Add<Text>(canvas, "CursorCoords");
+			MapEditor editor = editorObject.AddComponent<MapEditor>();
+			editor.cursorThing = new GameObject("Cursor", typeof(MeshFilter), typeof(MeshRenderer));
+			// the tiles' colours by terrain (GetTypeColor): normal, rocky, crack, crater, sand, volcanic, ice,
+			// lake and river beds, slope, canyon, hills; each fades to a darker shade
+			Color[] colors = { new Color(0.8f, 0.5f, 0.3f), new Color(0.6f, 0.4f, 0.3f), new Color(0.3f, 0.2f, 0.2f),
+				new Color(0.7f, 0.4f, 0.2f), new Color(0.9f, 0.7f, 0.4f), new Color(0.4f, 0.1f, 0.1f), Color.white,
+				new Color(0.5f, 0.5f, 0.6f), new Color(0.5f, 0.3f, 0.2f), new Color(0.2f, 0.1f, 0.1f), new Color(0.7f, 0.6f, 0.3f) };
+			editor.typeColors = new Color32[colors.Length];
+			editor.typeFades = new Color32[colors.Length];
+			for (int i = 0; i < colors.Length; i++)
+			{
+				editor.typeColors[i] = colors[i];
+				editor.typeFades[i] = Color.Lerp(colors[i], Color.black, 0.5f);
+			}
+		}
+
+		// the micro-benchmarks: they run and log in the runner's Start
+		static void PerformanceTestScene()
+		{
+			new GameObject("PerformanceTestRunner").AddComponent<PerformanceTestRunner>();
 		}
 
 		// parts

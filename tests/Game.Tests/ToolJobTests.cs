@@ -118,20 +118,10 @@ public class ToolJobTests : IDisposable
 	[Fact]
 	public void MapEditorBrushesResizeAndGenerateTheGrid()
 	{
-		// the editor's own scene, as its scene file would hold it: a camera over the map's middle, the editor and its cursor
-		EngineLoop.Reset();
-		GameObject hex = Resources.Load<GameObject>("Terrain/EdgedHex");
-		if (hex.GetComponent<MeshRenderer>() == null) hex.AddComponent<MeshRenderer>();
-		GameObject camera = new GameObject("Main Camera", typeof(Camera));
-		camera.transform.position = new Vector3(0, 100, 0);
-		camera.transform.rotation = Quaternion.Euler(90, 0, 0);
-		GameObject editorObject = new GameObject("MapEditor");
-		editorObject.AddComponent<MapEditorListener>();
-		MapEditor editor = editorObject.AddComponent<MapEditor>();
-		editor.cursorThing = new GameObject("Cursor");
-		editor.typeColors = new Color32[11];
-		editor.typeFades = new Color32[11];
+		// the editor's own scene, as the start opens it
+		HostTests.Start(false, "--scene", "MapEditor");
 		EngineLoop.RunFrame();
+		MapEditor editor = UnityEngine.Object.FindObjectOfType<MapEditor>();
 		Assert.Equal(56 * 56, Grid().Length);	// the terrain grid rims the 48 x 48 tiles
 		float flat = Grid()[0];
 
@@ -155,13 +145,12 @@ public class ToolJobTests : IDisposable
 	[Fact]
 	public void MicroBenchmarksLogTheirCostPerIteration()
 	{
-		EngineLoop.Reset();
 		System.Collections.Generic.List<string> log = new System.Collections.Generic.List<string>();
 		Application.LogCallback listen = (text, stack, type) => log.Add(text);
 		Application.logMessageReceived += listen;
 		try
 		{
-			new GameObject("PerformanceTestRunner").AddComponent<PerformanceTestRunner>();
+			HostTests.Start(false, "--scene", "PerformanceTest");
 			EngineLoop.RunFrame();
 		}
 		finally
