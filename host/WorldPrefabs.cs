@@ -16,6 +16,7 @@ namespace Host
 		public static void Build()
 		{
 			Fill("InternalData/Properties/RenderingProperties", go => go.AddComponent<RenderingProperties>());
+			Fill("Terrain/EdgedHex", TerrainPiece);
 			Fill(WORLD + "FogOfWarProjector", go => Projector(go));
 			Fill(WORLD + "FogOfWarCamera", TextureCamera);
 			Fill(WORLD + "HexGridProjector", go => Projector(go));
@@ -27,16 +28,11 @@ namespace Host
 			Fill(WORLD + "ShippingContainer", Mesh);
 			Fill(WORLD + "ShippingContainersRow", Mesh);
 			Fill(WORLD + "DeliveryShip", Mesh);
-			Fill("Prefabs/Highlights/TeamColorTile", Mesh);
+			foreach (string highlight in new[] { "TeamColorTile", "HighlightNormal", "ResourceNone", "ResourceTrace", "ResourceLow", "ResourceMedium", "ResourceHigh", "ScanNormal", "ScanResourceFound", "ScanEmpty", "BestTile" })
+				Fill("Prefabs/Highlights/" + highlight, Mesh);
 			Fill(WORLD + "BuildingDebugText", go => go.AddComponent<IxretecText>());
 			Fill(WORLD + "BuildingResourceText", go => go.AddComponent<IxretecText>());
 			Fill(WORLD + "ShipmentIndicator", Spline);
-			// the selection and scan highlights: the code tints their material
-			Fill("Prefabs/Highlights/HighlightNormal", Mesh);
-			foreach (string suffix in Named("resourceLevels", "zAssetSuffix")) Fill("Prefabs/Highlights/Resource" + suffix, Mesh);
-			Fill("Prefabs/Highlights/ScanNormal", go => { Mesh(go); go.AddComponent<SimpleAnimation>(); });
-			Fill("Prefabs/Highlights/ScanResourceFound", Mesh);
-			Fill("Prefabs/Highlights/ScanEmpty", Mesh);
 			// the models: their renderers take the team colour, their Animator the working and construction states
 			foreach (string path in Named("buildings", "zBuildingAsset")) Fill(path, Animated);
 			foreach (string path in Named("buildings", "zConstructionAsset")) Fill(path, Animated);
@@ -79,6 +75,15 @@ namespace Host
 		{
 			Mesh(go);
 			go.AddComponent<Animator>();
+		}
+
+		// one hex of the terrain: the ray that finds the tile under the mouse hits its box, whose top is the piece's height
+		static void TerrainPiece(GameObject go)
+		{
+			Mesh(go);
+			BoxCollider box = go.AddComponent<BoxCollider>();
+			box.center = new Vector3(0f, -0.5f, 0f);
+			box.size = new Vector3(TileClient.TILE_WIDTH, 1f, TileClient.TILE_LENGTH);
 		}
 
 		// a mesh laid along a spline (tracks, borders)
