@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Host;
 using OffworldInterfaces;
 using Steamworks;
@@ -139,6 +140,39 @@ public class HostTests : IDisposable
 		Assert.True(new FileInfo(UserData("replay.bin")).Length > replay);
 		Assert.True(AppMain.gApp.ValidSaveGame(false, 0));
 		Assert.True(RunUntil(() => UnityEngine.Object.FindObjectOfType<SinglePlayerScreenListener>() != null, 600));
+	}
+
+	// the HUD page's click as its script sends it ("data1,data2,data3")
+	static void HudClick(ItemType item, int data2, int data3)
+	{
+		Assert.Equal(1, RendererStandIn.CallBound(Camera.main.GetComponent<LansaNixView>().View.GetId(), "buttonClick", "[\"" + (int)item + "," + data2 + "," + data3 + "\"]"));
+	}
+
+	// The player founds with the HUD's button and a click of the scripted mouse on the map, then orders a building from
+	// the HUD; the AIs build too. Two thousand frames go by, no exception logged, then the game menu's "Save and
+	// exit" writes the save and the menu comes back.
+	[Fact]
+	public void SkirmishWithConstructionsRunsCleanThenSaveAndExitReturnsToTheMenu()
+	{
+		long replay;
+		IGameClient client = PlaySkirmish(0, out replay);
+		IPlayerClient me = AppMain.gApp.activePlayerClient();
+		HudClick(ItemType.FOUND, 0, 0);
+		ClickJobTests.ClickTile(client.tileClientAll().First(t => me.canFound(t, 0)));
+		Assert.True(RunUntil(() => me.getHQ() != HQType.NONE, 600));
+		HudClick(ItemType.CONSTRUCT, 0, 0);
+		ClickJobTests.ClickTile(client.tileClientAll().First(t => me.canConstruct(t, 0, true, true, true)));
+
+		int ordered = Time.frameCount;
+		RunUntil(() => Time.frameCount >= ordered + 2000, 2000);
+		Assert.Contains(client.tileClientAll(), t => (t.isConstruction() || t.isBuilding()) && t.getOwner() == me.getPlayer());
+		Assert.Contains(client.tileClientAll(), t => (t.isConstruction() || t.isBuilding()) && t.getOwner() != me.getPlayer());
+		Assert.DoesNotContain("[Exception]", File.ReadAllText(UserData("Logs/output.txt")));
+
+		HudClick(ItemType.MENU, 0, 0);
+		HudClick(ItemType.POPUP_CHOICE, (int)OptionScreen.Choices.EXIT_GAME, 0);
+		Assert.True(RunUntil(() => UnityEngine.Object.FindObjectOfType<SinglePlayerScreenListener>() != null, 600));
+		Assert.True(AppMain.gApp.ValidSaveGame(false, 0));
 	}
 
 	[Fact]
