@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Text;
+using OffworldInterfaces;
 using Steamworks;
 using UnityEngine;
 using UnityEngine.UI;
@@ -33,6 +34,21 @@ public class LobbyJobTests : IDisposable
 	static void PeerSend(SteamPeer peer, CSteamID to, params byte[] msg)
 	{
 		peer.Run(() => SteamNetworking.SendP2PPacket(to, msg, (uint)msg.Length, EP2PSend.k_EP2PSendReliable));
+	}
+
+	// an action as the other game sends it (MNetwork.sendAction): the message type, then GameAction's fields
+	static byte[] Action(PlayerType player, GameAction.ItemType item, params int[] values)
+	{
+		using (System.IO.MemoryStream stream = new System.IO.MemoryStream())
+		using (System.IO.BinaryWriter writer = new System.IO.BinaryWriter(stream))
+		{
+			writer.Write((byte)MessageType.ACTION);
+			List<int> list = values.ToList();
+			SimplifyIO.Data(writer, ref player, "Player");
+			SimplifyIO.Data(writer, ref item, "Item");
+			SimplifyIO.Data(writer, ref list, "Values");
+			return stream.ToArray();
+		}
 	}
 
 	static List<byte[]> PeerRead(SteamPeer peer)
@@ -134,11 +150,28 @@ public class LobbyJobTests : IDisposable
 			Assert.True(Menus.RunUntil(() => { got.AddRange(PeerRead(bob)); return got.Any(p => p[0] == 132 || p[0] == 133); }, 600));
 			Assert.Equal(GameModeType.MULTIPLAYER, AppMain.gApp.GameMode);
 			Assert.Equal(2, AppMain.gApp.NetworkP2P.ConnectionData.NumActivePlayers);
+
+			// each founds: I by a click on the map, Bob by the action his click sends; then the turns count
+			IGameClient game = AppMain.gApp.gameClient();
+			LansaNixView hud = null;
+			Assert.True(Menus.RunUntil(() => Utils.isGameReady() && (hud = Camera.main.GetComponent<LansaNixView>()).View != null, 600));
+			RendererStandIn.CallBound(hud.View.GetId(), "guiLoaded", "[]");
+			EngineLoop.RunFrame();
+			IPlayerClient mine = AppMain.gApp.activePlayerClient();
+			IPlayerClient bobs = game.playerClient((PlayerType)(1 - (int)mine.getPlayer()));
+			HQType hq = Enumerable.Range(0, (int)game.infos().HQsNum()).Select(h => (HQType)h).First(h => game.tileClientAll().Count(t => mine.canFound(t, h)) > 1);
+			ITileClient site = game.tileClientAll().First(t => mine.canFound(t, hq));
+			Assert.Equal(1, RendererStandIn.CallBound(hud.View.GetId(), "buttonClick", "[\"" + (int)ItemType.FOUND + "," + (int)hq + ",0\"]"));
+			ClickJobTests.ClickTile(site);
+			Assert.True(Menus.RunUntil(() => mine.getHQ() == hq, 600));
+			ITileClient bobsSite = game.tileClientAll().First(t => bobs.canFound(t, hq));
+			PeerSend(bob, me, Action(bobs.getPlayer(), GameAction.ItemType.FOUND, bobsSite.getID(), (int)hq));
+			Assert.True(Menus.RunUntil(() => bobs.getHQ() == hq && game.getTurnCount() > 1, 600));
 		}
 	}
 
 	[Fact]
-	public void CommandLineJoinsTheFriendsLobbyAndAnInviteElsewhereOpensTheJoinPrompt()
+	public void CommandLineJoinsTheFriendsLobbyAndTheJoinPromptsYesJoinsAnother()
 	{
 		string[] args = Environment.GetCommandLineArgs();
 		SteamStandIn.HubFolder = null;
@@ -154,19 +187,12 @@ public class LobbyJobTests : IDisposable
 				Assert.True(AppMain.gApp.SteamManager.IsCurrentLobby(lobbyId));
 				Assert.Equal(2, bob.Run(() => SteamMatchmaking.GetNumLobbyMembers(lobbyId)));
 
-				// "Join game" on Bob in the overlay: already there, so no prompt; on Carol, in another lobby: the prompt
+				// "Join game" on Bob in the overlay: already there, so no prompt
 				Assert.True(SteamStandIn.JoinFriendFromOverlay(bob.SteamID));
 				EngineLoop.RunFrame();
 				Assert.False(JoinLobbyDialog.displayDialog);
-				CSteamID other = HostLobby(carol);
-				Assert.True(SteamStandIn.JoinFriendFromOverlay(carol.SteamID));
-				EngineLoop.RunFrame();
-				Assert.True(JoinLobbyDialog.displayDialog);
-				Assert.Equal(other, JoinLobbyDialog.lobbyID);
-				Assert.Equal(carol.SteamID, JoinLobbyDialog.friendID);
 
-				// the owner kicks: out of the lobby, back to the browser, which lists the lobby again (Carol has gone); Join goes back in
-				carol.Dispose();
+				// the owner kicks: out of the lobby, back to the browser, which lists the lobby again; Join goes back in
 				PeerSend(bob, AppMain.gApp.SteamManager.GetSteamID, 131);
 				Assert.True(Menus.RunUntil(() => UnityEngine.Object.FindObjectOfType<FindLobbyScreenListener>() != null, 60));
 				Assert.Equal(1, bob.Run(() => SteamMatchmaking.GetNumLobbyMembers(lobbyId)));
@@ -176,6 +202,18 @@ public class LobbyJobTests : IDisposable
 				Menus.Click(browser.buttonJoin);
 				Assert.True(Menus.RunUntil(() => UnityEngine.Object.FindObjectOfType<LobbyScreenListener>() != null, 60));
 				Assert.True(AppMain.gApp.SteamManager.IsCurrentLobby(lobbyId));
+
+				// on Carol, in another lobby: the prompt, whose Yes (drawn 80 to 100 pixels below the screen's middle) joins hers
+				CSteamID other = HostLobby(carol);
+				Assert.True(SteamStandIn.JoinFriendFromOverlay(carol.SteamID));
+				EngineLoop.RunFrame();
+				Assert.True(JoinLobbyDialog.displayDialog);
+				Input.SetMousePosition(new Vector3(Screen.width * 0.5f - 180f, Screen.height * 0.5f - 90f, 0f));
+				Input.PressMouseButton(0);
+				EngineLoop.RunFrame();
+				Input.ReleaseMouseButton(0);
+				Assert.True(Menus.RunUntil(() => AppMain.gApp.SteamManager.IsCurrentLobby(other), 60));
+				Assert.False(JoinLobbyDialog.displayDialog);
 			}
 			finally
 			{

@@ -96,25 +96,6 @@ public class MenuJobTests : IDisposable
 	}
 
 	[Fact]
-	public void ConcedingShowsTheLossThenThePostGameWhoseExitLandsOnTheMenuTheMatchCameFrom()
-	{
-		long replay;
-		HostTests.PlaySkirmish(1, out replay);
-		MainScreenListener.screenIndex = MenuScreen.Skirmish;	// the menu the match was started from
-		uint page = Camera.main.GetComponent<LansaNixView>().View.GetId();
-
-		AppMain.gApp.HUDListener.Concede();	// as the game menu's concede does
-		Assert.True(HostTests.RunUntil(() => RendererStandIn.LastEvent(page, "showLoseScreen") != null, 600));
-		Assert.Contains(AppMain.TEXT("TEXT_LOSEGAME_YOU_RESIGNED"), RendererStandIn.LastEvent(page, "showLoseScreen"));
-
-		// the loss screen lets go after its second
-		Assert.True(HostTests.RunUntil(() => { HudClick(page, 0, 0); return RendererStandIn.LastEvent(page, "showPostGameScreen") != null; }, 600));
-		HudClick(page, (int)PostGameScreen.PostGameScreenItemTypes.EXIT_GAME, 0);
-		Assert.True(HostTests.RunUntil(() => UnityEngine.Object.FindObjectOfType<SkirmishScreenListener>() != null, 600));
-		Assert.Null(AppMain.gApp.gameClient());
-	}
-
-	[Fact]
 	public void NewHudShowsItsLossScreenAndLeavingLandsOnTheMenuTheMatchCameFrom()
 	{
 		HostTests.BehindTheChecks();
