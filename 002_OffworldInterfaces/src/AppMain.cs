@@ -328,7 +328,7 @@ public class AppMain : MonoBehaviour
 			}
 		}
 		
-		for(int i = 0; i < (int)GameOptionType.NUM_GAME_OPTIONS; i++)
+		for(int i = 0; i < (int)GameOptionType.NUM_TYPES; i++)
 		{
 			settings.mabGameOptions.Add(lobby.GameOptions(i));
 		}
@@ -520,7 +520,10 @@ public class AppMain : MonoBehaviour
 		{
 			bool campaignGame = gameServer().isCampaign();
 			
-			LoadGame(campaignGame, DefaultSlot);
+			if(LoadGame(campaignGame, DefaultSlot) && mHUDListener != null)
+			{
+				mHUDListener.ResetFromLoad();
+			}
 		}
 	}
 
@@ -693,6 +696,10 @@ public class AppMain : MonoBehaviour
 	
 	public void CreateGameRenderer()
 	{
+		if(this.mGameRenderer != null)
+		{
+			this.mGameRenderer.DestroyWorld();
+		}
 		this.mGameRenderer = new MGameRenderer();
 		
 		this.mGameRenderer.init(this.mInfos, this.gameClient(), mRenderManager);

@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
 
-// J12 (quick match through the online service) and J17 (the stand-alone servers), started as HostTests starts the
+// The quick match through the online service and the stand-alone servers, started as HostTests starts the
 // program. The online service keeps its state where this test's tachyon.cfg (under streamingAssets) says: a folder of
 // its own, so no other run on this machine meets these players. The direct transport dials RakNetManagerP2P.ServerAddress
 // (no raknet.cfg here: this machine's loopback address).
@@ -155,7 +155,7 @@ public class MatchJobTests : IDisposable
 	[Fact]
 	public void RakNetServerRunsTheGameALobbyOwnerStartsWithNoLocalClient()
 	{
-		HostTests.Start(false, "--scene", "ServerScreen", "--server-listener", "raknet");
+		HostTests.Start(false, "--scene", "ServerScreen");	// the direct-connection listener, the default
 		Assert.True(HostTests.RunUntil(() => RakNetManagerP2P.instance.IsPlayerServer(), 10));
 
 		// the lobby owner, as LobbyScreenListener.PassGameOverToStandAloneServer sends the start: a client of the transport

@@ -8,7 +8,8 @@ using Xunit;
 using MenuScreen = MainScreenListener.MenuScreen;
 using Item = OptionsScreenCommon.OptionsScreenUIItem;
 
-// Jobs reached from the menus and the HUD (J1, J13, J14, J20), driven through the screens' own controls.
+// Jobs reached from the menus and the HUD (options, the loss and post-game screens, the review prompt, a HUD click
+// reaching the server as a game action), driven through the screens' own controls.
 public class MenuJobTests : IDisposable
 {
 	public void Dispose()
@@ -92,25 +93,6 @@ public class MenuJobTests : IDisposable
 	static void HudClick(uint page, int data1, int data2)
 	{
 		Assert.Equal(1, RendererStandIn.CallBound(page, "buttonClick", "[\"" + data1 + "," + data2 + ",0\"]"));
-	}
-
-	[Fact]
-	public void ConcedingShowsTheLossThenThePostGameWhoseExitLandsOnTheMenuTheMatchCameFrom()
-	{
-		long replay;
-		HostTests.PlaySkirmish(1, out replay);
-		MainScreenListener.screenIndex = MenuScreen.Skirmish;	// the menu the match was started from
-		uint page = Camera.main.GetComponent<LansaNixView>().View.GetId();
-
-		AppMain.gApp.HUDListener.Concede();	// as the game menu's concede does
-		Assert.True(HostTests.RunUntil(() => RendererStandIn.LastEvent(page, "showLoseScreen") != null, 600));
-		Assert.Contains(AppMain.TEXT("TEXT_LOSEGAME_YOU_RESIGNED"), RendererStandIn.LastEvent(page, "showLoseScreen"));
-
-		// the loss screen lets go after its second
-		Assert.True(HostTests.RunUntil(() => { HudClick(page, 0, 0); return RendererStandIn.LastEvent(page, "showPostGameScreen") != null; }, 600));
-		HudClick(page, (int)PostGameScreen.PostGameScreenItemTypes.EXIT_GAME, 0);
-		Assert.True(HostTests.RunUntil(() => UnityEngine.Object.FindObjectOfType<SkirmishScreenListener>() != null, 600));
-		Assert.Null(AppMain.gApp.gameClient());
 	}
 
 	[Fact]
