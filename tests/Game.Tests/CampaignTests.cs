@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using OffworldInterfaces;
+using UnityEngine;
 using Xunit;
 using MenuScreen = MainScreenListener.MenuScreen;
 
@@ -162,5 +163,66 @@ public class CampaignTests : IDisposable
 
 		File.WriteAllBytes(SaveFile, save);
 		Assert.True(MCampaign.ValidSaveGame());
+	}
+
+	// a menu page once loaded, its guiLoaded played
+	static uint Page(string page)
+	{
+		LansaNixView view = null;
+		Assert.True(Menus.RunUntil(() => (view = UnityEngine.Object.FindObjectOfType<LansaNixView>()) != null && view.View != null && view.View.GetLastLoadedPath() == "coui://uiresources/MarsGameUI/" + page, 600));
+		Assert.Equal(1, RendererStandIn.CallBound(view.View.GetId(), "guiLoaded", "[]"));
+		EngineLoop.RunFrame();
+		return view.View.GetId();
+	}
+
+	// a page's button as its script sends it: ItemType, data ("data1,data2,data3")
+	static int Click(uint page, object item, int data = 0) { return RendererStandIn.CallBound(page, "buttonClick", "[\"" + (int)item + "," + data + ",0\"]"); }
+
+	static uint Hud { get { return Camera.main.GetComponent<LansaNixView>().View.GetId(); } }
+
+	// Each mission: a site picked on the campaign screen, the HQ founded by a click on the map, turns played, then the
+	// game menu's Concede, the loss and post-game screens' Exit; the campaign screen shows the next turn with an AI as
+	// the site's winner, until the campaign has ended and the Single Player screen no longer offers to resume it.
+	[Fact]
+	public void MissionsFoundedByClickEndByConcedeTheCampaignGoesOnToItsEndAndIsNotResumed()
+	{
+		MainScreenListener main = Menus.Start();
+		File.Delete(SaveFile);
+		Click(Menus.OpenPage(main, MenuScreen.CampaignStart, "ceo-selection.html"), CampaignUIStartItem.START);
+		MCampaign campaign = AppMain.gApp.Campaign;
+		uint page = Menus.OpenPage(main, MenuScreen.Campaign, "campaign.html");
+		while (campaign.getCampaignState() < CampaignState.LOST)
+		{
+			int turn = campaign.getTurn();
+			CampaignScreenListener screen = UnityEngine.Object.FindObjectOfType<CampaignScreenListener>();
+			Click(page, CampaignUIItem.ROTATE_RIGHT);	// a site selected
+			LevelType level = screen.getSelection();
+			Click(page, CampaignUIItem.START);
+			// the HUD up, and paused while it shows the campaign's intro (first mission only)
+			Assert.True(HostTests.RunUntil(() => HostTests.Client != null && Camera.main.GetComponent<LansaNixView>().View != null && RendererStandIn.LastEvent(Hud, "initGameData") != null &&
+				HostTests.Client.isPaused() == (RendererStandIn.LastEvent(Hud, "openPopup") != null), 600));
+			IGameClient game = HostTests.Client;
+			IPlayerClient human = AppMain.gApp.activePlayerClient();
+			if (game.isPaused()) Click(Hud, ItemType.CLOSE_POPUP);
+			Assert.True(HostTests.RunUntil(() => !game.isPaused(), 60));
+			HQType hq = AppMain.gApp.infos().HQs().First(h => human.canFound(h.meType)).meType;
+			Click(Hud, ItemType.FOUND, (int)hq);
+			ClickJobTests.ClickTile(game.tileClientAll().First(t => human.canFound(t, hq)));
+			Assert.True(HostTests.RunUntil(() => human.isHQFounded(), 60));
+			Assert.True(HostTests.RunUntil(() => game.getPlayerClientAll().Count(p => p.isHQFounded()) > 1 && game.getTurnCount() > 5, 5000));	// an AI founds too
+
+			Click(Hud, ItemType.MENU);
+			Click(Hud, ItemType.POPUP_CHOICE, (int)OptionScreen.Choices.CONCEDE);
+			Assert.True(HostTests.RunUntil(() => Click(Hud, 0) == 1 && RendererStandIn.LastEvent(Hud, "showPostGameScreen") != null, 600));	// the loss screen's Continue
+			Click(Hud, PostGameScreen.PostGameScreenItemTypes.EXIT_GAME);
+			page = Page("campaign.html");
+			Assert.Equal(turn + 1, campaign.getTurn());
+			Assert.Equal(LevelState.CLOSED, campaign.getLevelState(level));
+			Assert.NotEqual(CorporationType.HUMAN, campaign.getLevelWinner(level));
+		}
+		Click(page, CampaignUIItem.EXIT);
+		Assert.True(Menus.RunUntil(() => UnityEngine.Object.FindObjectOfType<SinglePlayerScreenListener>() != null, 60));
+		TextButton resume = UnityEngine.Object.FindObjectsOfType<TextButton>().Single(b => b.label.text == AppMain.TEXT("TEXT_SINGLEPLAYER_RESUME_CAMPAIGN"));
+		Assert.False(resume.GetComponent<UnityEngine.UI.Button>().interactable);
 	}
 }
