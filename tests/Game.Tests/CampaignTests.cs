@@ -207,7 +207,7 @@ public class CampaignTests : IDisposable
 			Assert.True(HostTests.RunUntil(() => !game.isPaused(), 60));
 			HQType hq = AppMain.gApp.infos().HQs().First(h => human.canFound(h.meType)).meType;
 			Click(Hud, ItemType.FOUND, (int)hq);
-			ClickJobTests.ClickTile(game.tileClientAll().First(t => human.canFound(t, hq)));
+			ClickJobTests.ClickTile(t => human.canFound(t, hq));
 			Assert.True(HostTests.RunUntil(() => human.isHQFounded(), 60));
 			Assert.True(HostTests.RunUntil(() => game.getPlayerClientAll().Count(p => p.isHQFounded()) > 1 && game.getTurnCount() > 5, 5000));	// an AI founds too
 

@@ -11,10 +11,14 @@ public class ClickJobTests : IDisposable
 {
 	public void Dispose() { new HostTests().Dispose(); }
 
-	// the mouse kept over a tile until the game's smoothed mouse has settled there, then the left button pressed and
-	// released, a frame each
-	internal static void ClickTile(ITileClient tile)
+	// The mouse brought onto the map (off the screen's edges, where the camera scrolls) until the game's smoothed mouse
+	// and the camera have settled, then kept over the first tile on screen that `which` takes and the left button
+	// pressed and released there; returns that tile.
+	internal static ITileClient ClickTile(Func<ITileClient, bool> which)
 	{
+		Input.SetMousePosition(new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0f));
+		for (int i = 0; i < 30; i++) EngineLoop.RunFrame();
+		ITileClient tile = AppMain.gApp.gameClient().tileClientAll().First(t => which(t) && OnScreen(Camera.main.WorldToScreenPoint(t.getWorldPosition())));
 		for (int i = 0; i < 20; i++)
 		{
 			Input.SetMousePosition(Camera.main.WorldToScreenPoint(tile.getWorldPosition()));
@@ -24,13 +28,19 @@ public class ClickJobTests : IDisposable
 		EngineLoop.RunFrame();
 		Input.ReleaseMouseButton(0);
 		EngineLoop.RunFrame();
+		return tile;
+	}
+
+	static bool OnScreen(Vector3 point)
+	{
+		return point.z > 0f && point.x > 100f && point.x < Screen.width - 100f && point.y > 100f && point.y < Screen.height - 100f;
 	}
 
 	// the old HUD's page: its item clicked (ItemType, data), then the tile
-	static void ClickItemThenTile(uint page, ItemType item, int data, ITileClient tile)
+	static ITileClient ClickItemThenTile(uint page, ItemType item, int data, Func<ITileClient, bool> which)
 	{
 		Assert.Equal(1, RendererStandIn.CallBound(page, "buttonClick", "[\"" + (int)item + "," + data + ",0\"]"));
-		ClickTile(tile);
+		return ClickTile(which);
 	}
 
 	[Fact]
@@ -47,15 +57,13 @@ public class ClickJobTests : IDisposable
 		IGameClient game = HostTests.Client;
 		IPlayerClient me = AppMain.gApp.activePlayerClient();
 		HQType hq = Enumerable.Range(0, (int)game.infos().HQsNum()).Select(h => (HQType)h).First(h => game.tileClientAll().Any(t => me.canFound(t, h)));
-		ITileClient site = game.tileClientAll().First(t => me.canFound(t, hq));
 
-		ClickItemThenTile(page, ItemType.FOUND, (int)hq, site);
+		ITileClient site = ClickItemThenTile(page, ItemType.FOUND, (int)hq, t => me.canFound(t, hq));
 		Assert.True(Menus.RunUntil(() => me.getHQ() == hq, 600));
 		Assert.Equal(me.getPlayer(), game.tileClient(site.getID()).getOwner());
 
 		BuildingType building = Enumerable.Range(0, (int)game.infos().buildingsNum()).Select(b => (BuildingType)b).First(b => game.tileClientAll().Any(t => me.canConstruct(t, b, true, true, true)));
-		ITileClient plot = game.tileClientAll().First(t => me.canConstruct(t, building, true, true, true));
-		ClickItemThenTile(page, ItemType.CONSTRUCT, (int)building, plot);
+		ITileClient plot = ClickItemThenTile(page, ItemType.CONSTRUCT, (int)building, t => me.canConstruct(t, building, true, true, true));
 		// the constructor sets off from the HQ; the building goes up when it arrives
 		ITileServer plotOnServer = AppMain.gApp.gameServer().tileServer(plot.getID());
 		Assert.Equal(1, plotOnServer.getUnitMissionCount(me.getPlayer(), MissionType.CLAIM_CONSTRUCT) + plotOnServer.getUnitMissionCount(me.getPlayer(), MissionType.CONSTRUCT));

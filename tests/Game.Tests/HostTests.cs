@@ -158,10 +158,10 @@ public class HostTests : IDisposable
 		IGameClient client = PlaySkirmish(0, out replay);
 		IPlayerClient me = AppMain.gApp.activePlayerClient();
 		HudClick(ItemType.FOUND, 0, 0);
-		ClickJobTests.ClickTile(client.tileClientAll().First(t => me.canFound(t, 0)));
+		ClickJobTests.ClickTile(t => me.canFound(t, 0));
 		Assert.True(RunUntil(() => me.getHQ() != HQType.NONE, 600));
 		HudClick(ItemType.CONSTRUCT, 0, 0);
-		ClickJobTests.ClickTile(client.tileClientAll().First(t => me.canConstruct(t, 0, true, true, true)));
+		ClickJobTests.ClickTile(t => me.canConstruct(t, 0, true, true, true));
 
 		int ordered = Time.frameCount;
 		RunUntil(() => Time.frameCount >= ordered + 2000, 2000);

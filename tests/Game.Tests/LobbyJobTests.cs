@@ -161,9 +161,8 @@ public class LobbyJobTests : IDisposable
 			IPlayerClient mine = AppMain.gApp.activePlayerClient();
 			IPlayerClient bobs = game.playerClient((PlayerType)(1 - (int)mine.getPlayer()));
 			HQType hq = Enumerable.Range(0, (int)game.infos().HQsNum()).Select(h => (HQType)h).First(h => game.tileClientAll().Count(t => mine.canFound(t, h)) > 1);
-			ITileClient site = game.tileClientAll().First(t => mine.canFound(t, hq));
 			Assert.Equal(1, RendererStandIn.CallBound(hud.View.GetId(), "buttonClick", "[\"" + (int)ItemType.FOUND + "," + (int)hq + ",0\"]"));
-			ClickJobTests.ClickTile(site);
+			ClickJobTests.ClickTile(t => mine.canFound(t, hq));
 			Assert.True(Menus.RunUntil(() => mine.getHQ() == hq, 600));
 			ITileClient bobsSite = game.tileClientAll().First(t => bobs.canFound(t, hq));
 			PeerSend(bob, me, Action(bobs.getPlayer(), GameAction.ItemType.FOUND, bobsSite.getID(), (int)hq));

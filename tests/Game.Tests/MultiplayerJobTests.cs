@@ -238,7 +238,7 @@ public class MultiplayerJobTests : IDisposable
 		IPlayerClient mine = AppMain.gApp.activePlayerClient();
 		HQType hq = Enumerable.Range(0, (int)game.infos().HQsNum()).Select(h => (HQType)h).First(h => game.tileClientAll().Any(t => mine.canFound(t, h)));
 		HudClick(page, ItemType.FOUND, (int)hq);
-		ClickJobTests.ClickTile(game.tileClientAll().First(t => mine.canFound(t, hq)));
+		ClickJobTests.ClickTile(t => mine.canFound(t, hq));
 		Assert.True(HostTests.RunUntil(() => mine.getHQ() == hq, 600));
 
 		if (iConcede)
