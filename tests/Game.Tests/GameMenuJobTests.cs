@@ -9,13 +9,7 @@ using MenuScreen = MainScreenListener.MenuScreen;
 // The old HUD's game menu (OptionScreen), opened and answered through the HUD page's own calls.
 public class GameMenuJobTests : IDisposable
 {
-	public void Dispose()
-	{
-		EngineLoop.Reset();
-		MainScreenListener.screenIndex = MenuScreen.Splash;
-		Steamworks.SteamStandIn.SetAppOwnedForTest(480, false);
-		RendererStandIn.TakeFactory();
-	}
+	public void Dispose() { new HostTests().Dispose(); }
 
 	// the menu's button as the HUD page's script sends it ("data1,data2,data3"), after the HUD's menu button opened it
 	static uint MenuChoice(OptionScreen.Choices choice)

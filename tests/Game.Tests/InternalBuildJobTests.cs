@@ -7,7 +7,7 @@ using UnityEngine;
 using Xunit;
 using MenuScreen = MainScreenListener.MenuScreen;
 
-// Jobs offered only in an internal build (J8 scenarios, J15 F11/F5): InternalData/Version is flipped in the build's
+// Jobs offered only in an internal build (the scenarios, F11 and F5): InternalData/Version is flipped in the build's
 // output for these tests alone and put back after.
 public class InternalBuildJobTests : IDisposable
 {

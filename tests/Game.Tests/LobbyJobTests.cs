@@ -25,20 +25,20 @@ public class LobbyJobTests : IDisposable
 		JoinLobbyDialog.displayDialog = false;
 	}
 
-	static SteamPeer Player(string name)
+	internal static SteamPeer Player(string name)
 	{
 		SteamPeer peer = new SteamPeer(name, 480);
 		peer.SetAppOwnedForTest(480, true);
 		return peer;
 	}
 
-	static void PeerSend(SteamPeer peer, CSteamID to, params byte[] msg)
+	internal static void PeerSend(SteamPeer peer, CSteamID to, params byte[] msg)
 	{
 		peer.Run(() => SteamNetworking.SendP2PPacket(to, msg, (uint)msg.Length, EP2PSend.k_EP2PSendReliable));
 	}
 
 	// an action as the other game sends it (MNetwork.sendAction): the message type, then GameAction's fields
-	static byte[] Action(PlayerType player, GameAction.ItemType item, params int[] values)
+	internal static byte[] Action(PlayerType player, GameAction.ItemType item, params int[] values)
 	{
 		using (System.IO.MemoryStream stream = new System.IO.MemoryStream())
 		using (System.IO.BinaryWriter writer = new System.IO.BinaryWriter(stream))
@@ -52,7 +52,7 @@ public class LobbyJobTests : IDisposable
 		}
 	}
 
-	static List<byte[]> PeerRead(SteamPeer peer)
+	internal static List<byte[]> PeerRead(SteamPeer peer)
 	{
 		List<byte[]> packets = new List<byte[]>();
 		peer.Run(() =>
@@ -93,14 +93,14 @@ public class LobbyJobTests : IDisposable
 		Assert.Equal(1, RendererStandIn.CallBound(view.View.GetId(), "guiLoaded", "[]"));
 	}
 
-	// A lobby the other game made: it carries this version under the browser's filter key.
-	static CSteamID HostLobby(SteamPeer peer, string version = null)
+	// A lobby the other game made, of the given size: it carries this version under the browser's filter key.
+	internal static CSteamID HostLobby(SteamPeer peer, string version = null, int maxPlayers = 4)
 	{
 		CSteamID lobby = CSteamID.Nil;
 		peer.Run(() =>
 		{
 			Callback<LobbyEnter_t>.Create(e => lobby = new CSteamID(e.m_ulSteamIDLobby));
-			SteamMatchmaking.CreateLobby(ELobbyType.k_ELobbyTypePublic, 4);
+			SteamMatchmaking.CreateLobby(ELobbyType.k_ELobbyTypePublic, maxPlayers);
 		});
 		peer.RunCallbacks();
 		peer.Run(() => SteamMatchmaking.SetLobbyData(lobby, "marsGame", version ?? ModPath.VersionPlusModOnly));
@@ -109,7 +109,7 @@ public class LobbyJobTests : IDisposable
 
 	// A new process started as "<program> +connect_lobby <id>": the runtime's copy of the command line, and the start
 	// screen's once-per-process look at it.
-	static void LaunchArguments(params string[] args)
+	internal static void LaunchArguments(params string[] args)
 	{
 		typeof(Environment).GetField("s_commandLineArgs", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, args);
 		typeof(StartScreenListener).GetField("mFirstTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);

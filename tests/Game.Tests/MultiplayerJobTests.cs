@@ -9,60 +9,11 @@ using UnityEngine.EventSystems;
 using Xunit;
 using MenuScreen = MainScreenListener.MenuScreen;
 
-// Two players meeting through the Steam stand-in (J10, J11, J16): the lobby browser's filters, the statistics of a
-// multiplayer game, a start into a friend's lobby; the other player is scripted (SteamPeer).
+// Two players meeting through the Steam stand-in: the lobby browser's filters, the statistics of a multiplayer game,
+// a start into a friend's lobby, a kick; the other player is scripted (SteamPeer).
 public class MultiplayerJobTests : IDisposable
 {
-	public void Dispose()
-	{
-		EngineLoop.Reset();
-		MainScreenListener.screenIndex = MenuScreen.Splash;
-		SteamStandIn.SetAppOwnedForTest(480, false);
-		RendererStandIn.TakeFactory();
-	}
-
-	static SteamPeer Player(string name)
-	{
-		SteamPeer peer = new SteamPeer(name, 480);
-		peer.SetAppOwnedForTest(480, true);
-		return peer;
-	}
-
-	static void PeerSend(SteamPeer peer, CSteamID to, params byte[] msg)
-	{
-		peer.Run(() => SteamNetworking.SendP2PPacket(to, msg, (uint)msg.Length, EP2PSend.k_EP2PSendReliable));
-	}
-
-	static List<byte[]> PeerRead(SteamPeer peer)
-	{
-		List<byte[]> packets = new List<byte[]>();
-		peer.Run(() =>
-		{
-			uint size;
-			while (SteamNetworking.IsP2PPacketAvailable(out size))
-			{
-				byte[] data = new byte[size];
-				CSteamID from;
-				SteamNetworking.ReadP2PPacket(data, size, out size, out from);
-				packets.Add(data);
-			}
-		});
-		return packets;
-	}
-
-	// A lobby the other game made for this version, of the given size.
-	static CSteamID HostLobby(SteamPeer peer, int maxPlayers)
-	{
-		CSteamID lobby = CSteamID.Nil;
-		peer.Run(() =>
-		{
-			Callback<LobbyEnter_t>.Create(e => lobby = new CSteamID(e.m_ulSteamIDLobby));
-			SteamMatchmaking.CreateLobby(ELobbyType.k_ELobbyTypePublic, maxPlayers);
-		});
-		peer.RunCallbacks();
-		peer.Run(() => SteamMatchmaking.SetLobbyData(lobby, "marsGame", ModPath.VersionPlusModOnly));
-		return lobby;
-	}
+	public void Dispose() { new HostTests().Dispose(); }
 
 	static int Listed(FindLobbyScreenListener browser)
 	{
@@ -73,11 +24,11 @@ public class MultiplayerJobTests : IDisposable
 	public void MaxPlayersFilterNarrowsTheBrowsersList()
 	{
 		SteamStandIn.HubFolder = null;
-		using (SteamPeer bob = Player("Bob"))
-		using (SteamPeer carol = Player("Carol"))
+		using (SteamPeer bob = LobbyJobTests.Player("Bob"))
+		using (SteamPeer carol = LobbyJobTests.Player("Carol"))
 		{
-			HostLobby(bob, 4);
-			HostLobby(carol, 2);
+			LobbyJobTests.HostLobby(bob);
+			LobbyJobTests.HostLobby(carol, maxPlayers: 2);
 			FindLobbyScreenListener browser = Menus.Open<FindLobbyScreenListener>(Menus.Start(), MenuScreen.FindLobby);
 			Assert.True(Menus.RunUntil(() => Listed(browser) == 2, 120));
 
@@ -91,14 +42,6 @@ public class MultiplayerJobTests : IDisposable
 		}
 	}
 
-	// A new process started as "<program> +connect_lobby <id>": the runtime's copy of the command line, and the start
-	// screen's once-per-process look at it.
-	static void LaunchArguments(params string[] args)
-	{
-		typeof(Environment).GetField("s_commandLineArgs", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, args);
-		typeof(StartScreenListener).GetField("mFirstTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
-	}
-
 	static PopupDefault[] Popups()
 	{
 		return PopupManager.getPopupManager().GetComponentsInChildren<PopupDefault>(true);
@@ -109,12 +52,12 @@ public class MultiplayerJobTests : IDisposable
 	{
 		string[] args = Environment.GetCommandLineArgs();
 		SteamStandIn.HubFolder = null;
-		using (SteamPeer bob = Player("Bob"))
+		using (SteamPeer bob = LobbyJobTests.Player("Bob"))
 		{
 			try
 			{
-				CSteamID lobbyId = HostLobby(bob, 4);
-				LaunchArguments(args[0], "+connect_lobby", lobbyId.m_SteamID.ToString());
+				CSteamID lobbyId = LobbyJobTests.HostLobby(bob);
+				LobbyJobTests.LaunchArguments(args[0], "+connect_lobby", lobbyId.m_SteamID.ToString());
 				HostTests.BehindTheChecks();
 				HostTests.Start(false);	// an empty user folder: the first start, which welcomes the player
 				Assert.True(HostTests.RunUntil(() => UnityEngine.Object.FindObjectOfType<LobbyScreenListener>() != null, 600));
@@ -129,7 +72,7 @@ public class MultiplayerJobTests : IDisposable
 			}
 			finally
 			{
-				LaunchArguments(args);
+				LobbyJobTests.LaunchArguments(args);
 			}
 		}
 	}
@@ -139,9 +82,9 @@ public class MultiplayerJobTests : IDisposable
 	public void KickedPlayerWhoJoinsAgainIsKickedAgain()
 	{
 		SteamStandIn.HubFolder = null;
-		using (SteamPeer bob = Player("Bob"))
+		using (SteamPeer bob = LobbyJobTests.Player("Bob"))
 		{
-			CSteamID lobbyId = HostLobby(bob, 4);
+			CSteamID lobbyId = LobbyJobTests.HostLobby(bob);
 			bool entered = false;
 			bob.Run(() => Callback<LobbyChatUpdate_t>.Create(u => entered |= u.m_rgfChatMemberStateChange == (uint)EChatMemberStateChange.k_EChatMemberStateChangeEntered));
 			FindLobbyScreenListener browser = Menus.Open<FindLobbyScreenListener>(Menus.Start(), MenuScreen.FindLobby);
@@ -151,7 +94,7 @@ public class MultiplayerJobTests : IDisposable
 			Assert.True(Menus.RunUntil(() => UnityEngine.Object.FindObjectOfType<LobbyScreenListener>() != null, 60));
 			CSteamID me = AppMain.gApp.SteamManager.GetSteamID;
 
-			PeerSend(bob, me, 131);
+			LobbyJobTests.PeerSend(bob, me, 131);
 			Assert.True(Menus.RunUntil(() => (browser = UnityEngine.Object.FindObjectOfType<FindLobbyScreenListener>()) != null, 60));
 			Assert.True(Menus.RunUntil(() => Listed(browser) == 1, 120));
 			EngineLoop.RunFrame();
@@ -160,7 +103,7 @@ public class MultiplayerJobTests : IDisposable
 			Menus.Click(browser.buttonJoin);
 			bob.RunCallbacks();	// the owner sees him enter and kicks him again before his game has seen the lobby
 			Assert.True(entered);
-			PeerSend(bob, me, 131);
+			LobbyJobTests.PeerSend(bob, me, 131);
 
 			Assert.True(Menus.RunUntil(() => UnityEngine.Object.FindObjectOfType<LobbyScreenListener>() != null, 60));
 			Assert.True(Menus.RunUntil(() => UnityEngine.Object.FindObjectOfType<FindLobbyScreenListener>() != null, 120));
@@ -225,10 +168,10 @@ public class MultiplayerJobTests : IDisposable
 			SteamMatchmaking.RequestLobbyList();
 			SteamMatchmaking.JoinLobby(Enumerable.Range(0, 10).Select(SteamMatchmaking.GetLobbyByIndex).First(l => SteamMatchmaking.GetLobbyOwner(l) == me));
 		});
-		PeerSend(other, me, 69, 0, 1, 1, 0);	// LobbyData: handicap, ready, team, gender
+		LobbyJobTests.PeerSend(other, me, 69, 0, 1, 1, 0);	// LobbyData: handicap, ready, team, gender
 		Assert.True(Menus.RunUntil(() => lobby.buttonStartGame.GetComponent<UnityEngine.UI.Button>().interactable, 120));
 		Menus.Click(lobby.buttonStartGame);
-		Assert.True(HostTests.RunUntil(() => { PeerSend(other, me, 64, 0); return PeerRead(other).Any(p => p[0] == 134); }, 600));
+		Assert.True(HostTests.RunUntil(() => { LobbyJobTests.PeerSend(other, me, 64, 0); return LobbyJobTests.PeerRead(other).Any(p => p[0] == 134); }, 600));
 		LansaNixView hud = null;
 		Assert.True(Menus.RunUntil(() => Utils.isGameReady() && (hud = Camera.main.GetComponent<LansaNixView>()).View != null, 600));
 		page = hud.View.GetId();
@@ -246,13 +189,10 @@ public class MultiplayerJobTests : IDisposable
 			HudClick(page, ItemType.MENU, 0);
 			HudClick(page, ItemType.POPUP_CHOICE, (int)OptionScreen.Choices.CONCEDE);
 		}
-		else	// [ACTION][player][CONCEDE][no values]
+		else
 		{
-			byte[] concede = new byte[13];
-			concede[0] = 66;
-			BitConverter.GetBytes(AppMain.gApp.NetworkP2P.ConnectionData.FindPlayerIndex(new CombinedID(other.SteamID))).CopyTo(concede, 1);
-			BitConverter.GetBytes((int)GameAction.ItemType.CONCEDE).CopyTo(concede, 5);
-			PeerSend(other, me, concede);
+			PlayerType his = (PlayerType)AppMain.gApp.NetworkP2P.ConnectionData.FindPlayerIndex(new CombinedID(other.SteamID));
+			LobbyJobTests.PeerSend(other, me, LobbyJobTests.Action(his, GameAction.ItemType.CONCEDE));
 		}
 		Assert.True(HostTests.RunUntil(() => game.isGameOver(), 600));
 		EngineLoop.RunFrame();
@@ -269,9 +209,9 @@ public class MultiplayerJobTests : IDisposable
 	{
 		MainScreenListener main = Menus.Start();
 		SteamStatsData before = StatsScreen(main);
-		using (SteamPeer bob = Player("Bob"))
+		using (SteamPeer bob = LobbyJobTests.Player("Bob"))
 			PlayUntilOneConcedes(main, bob, false);
-		using (SteamPeer carol = Player("Carol"))
+		using (SteamPeer carol = LobbyJobTests.Player("Carol"))
 			PlayUntilOneConcedes(Restart(), carol, true);
 
 		SteamStatsData after = StatsScreen(Restart());
@@ -280,7 +220,7 @@ public class MultiplayerJobTests : IDisposable
 		Assert.Equal(before.totalMultiPlayerGamesLost + 1, after.totalMultiPlayerGamesLost);
 		Assert.Equal(before.NumSinglePlayerGamesStarted, after.NumSinglePlayerGamesStarted);
 		Assert.Equal(before.totalSinglePlayerGamesWon + before.totalSinglePlayerGamesLost, after.totalSinglePlayerGamesWon + after.totalSinglePlayerGamesLost);
-		using (SteamPeer dave = Player("Dave"))
+		using (SteamPeer dave = LobbyJobTests.Player("Dave"))
 			Assert.Equal(after.NumMultiPlayerGamesStarted, StatsBoard(dave)[AppMain.gApp.SteamManager.GetSteamID]);
 	}
 }
