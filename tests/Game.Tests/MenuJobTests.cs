@@ -96,7 +96,7 @@ public class MenuJobTests : IDisposable
 	}
 
 	[Fact]
-	public void NewHudShowsItsLossScreenAndLeavingLandsOnTheMenuTheMatchCameFrom()
+	public void NewHudFoundsByAClickThenShowsItsLossScreenAndLeavingLandsOnTheMenuTheMatchCameFrom()
 	{
 		HostTests.BehindTheChecks();
 		HostTests.Start(false);	// an empty user folder, then the new HUD chosen among the player options
@@ -105,6 +105,16 @@ public class MenuJobTests : IDisposable
 		Assert.True(HostTests.RunUntil(() => HostTests.Client != null && UnityEngine.Object.FindObjectOfType<HUDDirector>() != null, 600));
 		MainScreenListener.screenIndex = MenuScreen.Skirmish;
 		HUDDirector hud = UnityEngine.Object.FindObjectOfType<HUDDirector>();
+
+		// the found panel's first HQ toggle, then a click on the map, found the HQ
+		ToggleControl found = UnityEngine.Object.FindObjectOfType<HUDHQFound>().GetComponentInChildren<ToggleControl>();
+		Assert.True(HostTests.RunUntil(() => Utils.isGameReady(), 60));
+		foreach (IPointerClickHandler part in found.GetComponents<IPointerClickHandler>())
+			part.OnPointerClick(new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left });
+		IPlayerClient me = AppMain.gApp.activePlayerClient();
+		HQType hq = UnityEngine.Object.FindObjectOfType<MainGameScreen>().GetSelectionManager().getFoundHQ();
+		ClickJobTests.ClickTile(t => me.canFound(t, hq));
+		Assert.True(HostTests.RunUntil(() => me.getHQ() == hq, 600));
 
 		AppMain.gApp.HUDListener.Concede();
 		Assert.True(HostTests.RunUntil(() => hud.loseGameScreen.gameObject.activeSelf, 600));
