@@ -36,11 +36,26 @@ public class ClickJobTests : IDisposable
 		return point.z > 0f && point.x > 100f && point.x < Screen.width - 100f && point.y > 100f && point.y < Screen.height - 100f;
 	}
 
-	// the old HUD's page: its item clicked (ItemType, data), then the tile
-	static ITileClient ClickItemThenTile(uint page, ItemType item, int data, Func<ITileClient, bool> which)
+	// the old HUD once the game is ready and its page has loaded (its guiLoaded played)
+	internal static void HudLoaded()
 	{
-		Assert.Equal(1, RendererStandIn.CallBound(page, "buttonClick", "[\"" + (int)item + "," + data + ",0\"]"));
-		return ClickTile(which);
+		LansaNixView hud = null;
+		Assert.True(Menus.RunUntil(() => Utils.isGameReady() && (hud = Camera.main.GetComponent<LansaNixView>()).View != null, 600));
+		RendererStandIn.CallBound(hud.View.GetId(), "guiLoaded", "[]");
+		EngineLoop.RunFrame();
+	}
+
+	// The HUD's found button for the first HQ type the player can found, then a click on the map; the tile clicked, once
+	// the HQ stands.
+	internal static ITileClient FoundByClick()
+	{
+		IGameClient game = AppMain.gApp.gameClient();
+		IPlayerClient me = AppMain.gApp.activePlayerClient();
+		HQType hq = Enumerable.Range(0, (int)game.infos().HQsNum()).Select(h => (HQType)h).First(h => game.tileClientAll().Any(t => me.canFound(t, h)));
+		HostTests.HudClick(ItemType.FOUND, (int)hq, 0);
+		ITileClient site = ClickTile(t => me.canFound(t, hq));
+		Assert.True(Menus.RunUntil(() => me.getHQ() == hq, 600));
+		return site;
 	}
 
 	[Fact]
@@ -49,21 +64,15 @@ public class ClickJobTests : IDisposable
 		MainScreenListener main = Menus.Start();
 		SkirmishScreenListener skirmish = Menus.Open<SkirmishScreenListener>(main, MenuScreen.Skirmish);
 		Menus.Click(skirmish.GetComponentsInChildren<TextButton>(true).Single(b => b.label.text == AppMain.TEXT("TEXT_SKIRMISH_PLAY_GAME")));
-		LansaNixView hud = null;
-		Assert.True(Menus.RunUntil(() => Utils.isGameReady() && (hud = Camera.main.GetComponent<LansaNixView>()).View != null, 600));
-		uint page = hud.View.GetId();
-		RendererStandIn.CallBound(page, "guiLoaded", "[]");
-		EngineLoop.RunFrame();
+		HudLoaded();
 		IGameClient game = HostTests.Client;
 		IPlayerClient me = AppMain.gApp.activePlayerClient();
-		HQType hq = Enumerable.Range(0, (int)game.infos().HQsNum()).Select(h => (HQType)h).First(h => game.tileClientAll().Any(t => me.canFound(t, h)));
-
-		ITileClient site = ClickItemThenTile(page, ItemType.FOUND, (int)hq, t => me.canFound(t, hq));
-		Assert.True(Menus.RunUntil(() => me.getHQ() == hq, 600));
+		ITileClient site = FoundByClick();
 		Assert.Equal(me.getPlayer(), game.tileClient(site.getID()).getOwner());
 
 		BuildingType building = Enumerable.Range(0, (int)game.infos().buildingsNum()).Select(b => (BuildingType)b).First(b => game.tileClientAll().Any(t => me.canConstruct(t, b, true, true, true)));
-		ITileClient plot = ClickItemThenTile(page, ItemType.CONSTRUCT, (int)building, t => me.canConstruct(t, building, true, true, true));
+		HostTests.HudClick(ItemType.CONSTRUCT, (int)building, 0);
+		ITileClient plot = ClickTile(t => me.canConstruct(t, building, true, true, true));
 		// the constructor sets off from the HQ; the building goes up when it arrives
 		ITileServer plotOnServer = AppMain.gApp.gameServer().tileServer(plot.getID());
 		Assert.Equal(1, plotOnServer.getUnitMissionCount(me.getPlayer(), MissionType.CLAIM_CONSTRUCT) + plotOnServer.getUnitMissionCount(me.getPlayer(), MissionType.CONSTRUCT));

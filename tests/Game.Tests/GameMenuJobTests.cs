@@ -14,10 +14,9 @@ public class GameMenuJobTests : IDisposable
 	// the menu's button as the HUD page's script sends it ("data1,data2,data3"), after the HUD's menu button opened it
 	static uint MenuChoice(OptionScreen.Choices choice)
 	{
-		uint page = Camera.main.GetComponent<LansaNixView>().View.GetId();
-		Assert.Equal(1, RendererStandIn.CallBound(page, "buttonClick", "[\"" + (int)ItemType.MENU + ",0,0\"]"));
-		Assert.Equal(1, RendererStandIn.CallBound(page, "buttonClick", "[\"" + (int)ItemType.POPUP_CHOICE + "," + (int)choice + ",0\"]"));
-		return page;
+		HostTests.HudClick(ItemType.MENU, 0, 0);
+		HostTests.HudClick(ItemType.POPUP_CHOICE, (int)choice, 0);
+		return Camera.main.GetComponent<LansaNixView>().View.GetId();
 	}
 
 	[Fact]

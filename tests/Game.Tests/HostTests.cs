@@ -143,7 +143,7 @@ public class HostTests : IDisposable
 	}
 
 	// the HUD page's click as its script sends it ("data1,data2,data3")
-	static void HudClick(ItemType item, int data2, int data3)
+	internal static void HudClick(ItemType item, int data2, int data3)
 	{
 		Assert.Equal(1, RendererStandIn.CallBound(Camera.main.GetComponent<LansaNixView>().View.GetId(), "buttonClick", "[\"" + (int)item + "," + data2 + "," + data3 + "\"]"));
 	}

@@ -154,16 +154,11 @@ public class LobbyJobTests : IDisposable
 
 			// each founds: I by a click on the map, Bob by the action his click sends; then the turns count
 			IGameClient game = AppMain.gApp.gameClient();
-			LansaNixView hud = null;
-			Assert.True(Menus.RunUntil(() => Utils.isGameReady() && (hud = Camera.main.GetComponent<LansaNixView>()).View != null, 600));
-			RendererStandIn.CallBound(hud.View.GetId(), "guiLoaded", "[]");
-			EngineLoop.RunFrame();
+			ClickJobTests.HudLoaded();
+			ClickJobTests.FoundByClick();
 			IPlayerClient mine = AppMain.gApp.activePlayerClient();
 			IPlayerClient bobs = game.playerClient((PlayerType)(1 - (int)mine.getPlayer()));
-			HQType hq = Enumerable.Range(0, (int)game.infos().HQsNum()).Select(h => (HQType)h).First(h => game.tileClientAll().Count(t => mine.canFound(t, h)) > 1);
-			Assert.Equal(1, RendererStandIn.CallBound(hud.View.GetId(), "buttonClick", "[\"" + (int)ItemType.FOUND + "," + (int)hq + ",0\"]"));
-			ClickJobTests.ClickTile(t => mine.canFound(t, hq));
-			Assert.True(Menus.RunUntil(() => mine.getHQ() == hq, 600));
+			HQType hq = mine.getHQ();
 			ITileClient bobsSite = game.tileClientAll().First(t => bobs.canFound(t, hq));
 			PeerSend(bob, me, Action(bobs.getPlayer(), GameAction.ItemType.FOUND, bobsSite.getID(), (int)hq));
 			Assert.True(Menus.RunUntil(() => bobs.getHQ() == hq && game.getTurnCount() > 1, 600));

@@ -89,12 +89,6 @@ public class MenuJobTests : IDisposable
 		}
 	}
 
-	// the old HUD page's click as its script sends it ("data1,data2,data3")
-	static void HudClick(uint page, int data1, int data2)
-	{
-		Assert.Equal(1, RendererStandIn.CallBound(page, "buttonClick", "[\"" + data1 + "," + data2 + ",0\"]"));
-	}
-
 	[Fact]
 	public void NewHudFoundsByAClickThenShowsItsLossScreenAndLeavingLandsOnTheMenuTheMatchCameFrom()
 	{
@@ -155,7 +149,7 @@ public class MenuJobTests : IDisposable
 		ResourceType water = AppMain.gApp.infos().getType<ResourceType>("RESOURCE_WATER");
 		bool held = me.isHoldResource(water);
 
-		HudClick(Camera.main.GetComponent<LansaNixView>().View.GetId(), (int)ItemType.TOGGLE_HOLD_RESOURCE, (int)water);
+		HostTests.HudClick(ItemType.TOGGLE_HOLD_RESOURCE, (int)water, 0);
 
 		Assert.Equal(!held, AppMain.gApp.gameServer().playerServer(AppMain.gApp.getActivePlayer()).isHoldResource(water));
 		Assert.True(HostTests.RunUntil(() => me.isHoldResource(water) != held, 60));

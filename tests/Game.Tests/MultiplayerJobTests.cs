@@ -147,11 +147,6 @@ public class MultiplayerJobTests : IDisposable
 		return scores;
 	}
 
-	static void HudClick(uint page, ItemType item, int data)
-	{
-		Assert.Equal(1, RendererStandIn.CallBound(page, "buttonClick", "[\"" + (int)item + "," + data + ",0\"]"));
-	}
-
 	// A lobby of two made here, the other's part scripted; both found, then one concedes: the other by his message,
 	// or this player through the game menu. Played until the game is over.
 	static void PlayUntilOneConcedes(MainScreenListener main, SteamPeer other, bool iConcede)
@@ -172,22 +167,14 @@ public class MultiplayerJobTests : IDisposable
 		Assert.True(Menus.RunUntil(() => lobby.buttonStartGame.GetComponent<UnityEngine.UI.Button>().interactable, 120));
 		Menus.Click(lobby.buttonStartGame);
 		Assert.True(HostTests.RunUntil(() => { LobbyJobTests.PeerSend(other, me, 64, 0); return LobbyJobTests.PeerRead(other).Any(p => p[0] == 134); }, 600));
-		LansaNixView hud = null;
-		Assert.True(Menus.RunUntil(() => Utils.isGameReady() && (hud = Camera.main.GetComponent<LansaNixView>()).View != null, 600));
-		page = hud.View.GetId();
-		RendererStandIn.CallBound(page, "guiLoaded", "[]");
-		EngineLoop.RunFrame();
+		ClickJobTests.HudLoaded();
 		IGameClient game = HostTests.Client;
-		IPlayerClient mine = AppMain.gApp.activePlayerClient();
-		HQType hq = Enumerable.Range(0, (int)game.infos().HQsNum()).Select(h => (HQType)h).First(h => game.tileClientAll().Any(t => mine.canFound(t, h)));
-		HudClick(page, ItemType.FOUND, (int)hq);
-		ClickJobTests.ClickTile(t => mine.canFound(t, hq));
-		Assert.True(HostTests.RunUntil(() => mine.getHQ() == hq, 600));
+		ClickJobTests.FoundByClick();
 
 		if (iConcede)
 		{
-			HudClick(page, ItemType.MENU, 0);
-			HudClick(page, ItemType.POPUP_CHOICE, (int)OptionScreen.Choices.CONCEDE);
+			HostTests.HudClick(ItemType.MENU, 0, 0);
+			HostTests.HudClick(ItemType.POPUP_CHOICE, (int)OptionScreen.Choices.CONCEDE, 0);
 		}
 		else
 		{
