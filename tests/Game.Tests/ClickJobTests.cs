@@ -12,23 +12,30 @@ public class ClickJobTests : IDisposable
 	public void Dispose() { new HostTests().Dispose(); }
 
 	// The mouse brought onto the map (off the screen's edges, where the camera scrolls) until the game's smoothed mouse
-	// and the camera have settled, then kept over the first tile on screen that `which` takes and the left button
-	// pressed and released there; returns that tile.
+	// and the camera have settled, then kept over a tile on screen that `which` takes until the game shows it as the
+	// tile under the mouse, and the left button pressed and released there if `which` still takes it (meanwhile a
+	// higher neighbour in front may hide it, or another player found beside it; then the next); returns that tile.
 	internal static ITileClient ClickTile(Func<ITileClient, bool> which)
 	{
 		Input.SetMousePosition(new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0f));
 		for (int i = 0; i < 30; i++) EngineLoop.RunFrame();
-		ITileClient tile = AppMain.gApp.gameClient().tileClientAll().First(t => which(t) && OnScreen(Camera.main.WorldToScreenPoint(t.getWorldPosition())));
-		for (int i = 0; i < 20; i++)
+		MMainCamera view = Camera.main.GetComponent<MMainCamera>();
+		foreach (ITileClient tile in AppMain.gApp.gameClient().tileClientAll().Where(t => which(t) && OnScreen(Camera.main.WorldToScreenPoint(t.getWorldPosition()))).ToList())
 		{
-			Input.SetMousePosition(Camera.main.WorldToScreenPoint(tile.getWorldPosition()));
+			for (int i = 0; i < 20; i++)
+			{
+				Input.SetMousePosition(Camera.main.WorldToScreenPoint(tile.getWorldPosition()));
+				EngineLoop.RunFrame();
+			}
+			if (view.GetMouseOverTile() != tile || !which(tile)) continue;
+			Input.PressMouseButton(0);
 			EngineLoop.RunFrame();
+			Input.ReleaseMouseButton(0);
+			EngineLoop.RunFrame();
+			return tile;
 		}
-		Input.PressMouseButton(0);
-		EngineLoop.RunFrame();
-		Input.ReleaseMouseButton(0);
-		EngineLoop.RunFrame();
-		return tile;
+		Assert.Fail("no tile that can be clicked is in view");
+		return null;
 	}
 
 	static bool OnScreen(Vector3 point)
