@@ -96,10 +96,19 @@ public class ClickJobTests : IDisposable
 	}
 
 	[Fact]
-	public void TheStatisticsScreensBackButtonReturnsToTheMainMenu()
+	public void TheStatisticsScreensPagesTurnOneAClickAndBackReturnsToTheMainMenu()
 	{
 		MainScreenListener main = Menus.Start();
-		Menus.Open<SteamStatsScreenListener>(main, MenuScreen.SteamStats);
+		SteamStatsScreenListener screen = Menus.Open<SteamStatsScreenListener>(main, MenuScreen.SteamStats);
+		System.Reflection.FieldInfo shown = typeof(SteamStatsScreenListener).GetField("statsData", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+		System.Reflection.FieldInfo page = typeof(SteamStatsScreenListener).GetField("mPage", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+		Assert.True(Menus.RunUntil(() => shown.GetValue(screen) != null, 60));
+
+		// Next and Previous are drawn 630 to 650 pixels from the top, at 530 and 350 from the left
+		ClickAt(600f, Screen.height - 640f);
+		Assert.Equal(1, page.GetValue(screen));
+		ClickAt(420f, Screen.height - 640f);
+		Assert.Equal(0, page.GetValue(screen));
 
 		ClickAt(125f, 70f);	// above Back (drawn 40 to 60 pixels from the bottom): nothing
 		Assert.NotNull(UnityEngine.Object.FindObjectOfType<SteamStatsScreenListener>());

@@ -150,6 +150,7 @@ namespace UnityEngine
 				if (IsRunning(mb)) Call(mb, GetHooks(mb).LateUpdate, null);
 
 			sPhase = Phase.GUI;
+			GUI.BeginFrame();
 			foreach (MonoBehaviour mb in sBehaviours.ToArray())
 				if (IsRunning(mb)) Call(mb, GetHooks(mb).OnGUI, null);
 

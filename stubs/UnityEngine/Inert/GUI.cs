@@ -1,12 +1,14 @@
 // Stand-in for the Unity engine's GUI (immediate-mode GUI). Nothing is drawn. A button is clicked in the OnGUI of
-// the frame in which the left mouse button (Input) is released inside it; every other control hands back the value
-// it was given; colour, enabled, the skin and the focus are kept.
+// the frame in which the left mouse button (Input) is released inside it; the first such button takes the release,
+// and later calls of that frame no longer see it. Every other control hands back the value it was given; colour,
+// enabled, the skin and the focus are kept.
 namespace UnityEngine
 {
 	public static class GUI
 	{
 		private static GUISkin s_Skin;
 		private static string s_NextControlName = string.Empty;
+		private static bool s_ReleaseTaken;
 
 		public static Color color { get; set; } = Color.white;
 		public static bool enabled { get; set; } = true;
@@ -42,8 +44,14 @@ namespace UnityEngine
 		// GUI coordinates run from the top of the screen, the mouse's from the bottom.
 		static bool Clicked(Rect position)
 		{
-			return enabled && Input.GetMouseButtonUp(0) && position.Contains(new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y));
+			if (s_ReleaseTaken || !enabled || !Input.GetMouseButtonUp(0) || !position.Contains(new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y)))
+				return false;
+			s_ReleaseTaken = true;
+			return true;
 		}
+
+		// a frame's OnGUI calls begin with the mouse's release not yet taken (EngineLoop)
+		internal static void BeginFrame() { s_ReleaseTaken = false; }
 
 		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend) { }
 
