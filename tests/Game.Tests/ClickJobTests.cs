@@ -99,10 +99,9 @@ public class ClickJobTests : IDisposable
 	public void TheStatisticsScreensPagesTurnOneAClickAndBackReturnsToTheMainMenu()
 	{
 		MainScreenListener main = Menus.Start();
-		SteamStatsScreenListener screen = Menus.Open<SteamStatsScreenListener>(main, MenuScreen.SteamStats);
-		System.Reflection.FieldInfo shown = typeof(SteamStatsScreenListener).GetField("statsData", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+		MultiplayerJobTests.StatsScreen(main);
+		SteamStatsScreenListener screen = UnityEngine.Object.FindObjectOfType<SteamStatsScreenListener>();
 		System.Reflection.FieldInfo page = typeof(SteamStatsScreenListener).GetField("mPage", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-		Assert.True(Menus.RunUntil(() => shown.GetValue(screen) != null, 60));
 
 		// Next and Previous are drawn 630 to 650 pixels from the top, at 530 and 350 from the left
 		ClickAt(600f, Screen.height - 640f);

@@ -112,7 +112,7 @@ public class MultiplayerJobTests : IDisposable
 	}
 
 	// The statistics screen's chain (stats board, its players, my stats) run to the end; the stats it shows.
-	static SteamStatsData StatsScreen(MainScreenListener main)
+	internal static SteamStatsData StatsScreen(MainScreenListener main)
 	{
 		SteamStatsScreenListener screen = Menus.Open<SteamStatsScreenListener>(main, MenuScreen.SteamStats);
 		FieldInfo shown = typeof(SteamStatsScreenListener).GetField("statsData", BindingFlags.Instance | BindingFlags.NonPublic);

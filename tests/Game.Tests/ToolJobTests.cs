@@ -60,10 +60,7 @@ public class ToolJobTests : IDisposable
 	static SteamStatsData StatsScreen()
 	{
 		MainScreenListener.screenIndex = MenuScreen.Splash;
-		SteamStatsScreenListener screen = Menus.Open<SteamStatsScreenListener>(Menus.Start(), MenuScreen.SteamStats);
-		System.Reflection.FieldInfo shown = typeof(SteamStatsScreenListener).GetField("statsData", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-		Assert.True(Menus.RunUntil(() => shown.GetValue(screen) != null, 60));
-		return (SteamStatsData)shown.GetValue(screen);
+		return MultiplayerJobTests.StatsScreen(Menus.Start());
 	}
 
 	[Fact]
