@@ -18,6 +18,7 @@ public class InternalBuildJobTests : IDisposable
 		File.WriteAllText(VersionFile, File.ReadAllText(VersionFile).Replace("<internalBuild>" + (!internalBuild).ToString().ToLower(), "<internalBuild>" + internalBuild.ToString().ToLower()));
 		UnityEngine.Object.DestroyImmediate(Resources.Load<TextAsset>("InternalData/Version"));	// read again
 		typeof(Version).GetField("versionData", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		typeof(FindLobbyScreenListener).GetField("lobbyFilter", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);	// its SteamVersionKey was the version's
 	}
 
 	public InternalBuildJobTests() { SetInternalBuild(true); }
