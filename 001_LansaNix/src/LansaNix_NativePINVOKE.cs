@@ -612,6 +612,12 @@ class LansaNix_NativePINVOKE {
   [global::System.Runtime.InteropServices.DllImport("LansaNix_Native", EntryPoint="CSharp_LansaNix_ViewListener_DestroySurface")]
   public static extern void ViewListener_DestroySurface(global::System.Runtime.InteropServices.HandleRef jarg1, global::System.Runtime.InteropServices.HandleRef jarg2, bool jarg3);
 
+  [global::System.Runtime.InteropServices.DllImport("LansaNix_Native", EntryPoint="CSharp_LansaNix_ViewListener_CreateSurfaceSwigExplicitViewListener")]
+  public static extern void ViewListener_CreateSurfaceSwigExplicitViewListener(global::System.Runtime.InteropServices.HandleRef jarg1, bool jarg2, uint jarg3, uint jarg4, global::System.Runtime.InteropServices.HandleRef jarg5);
+
+  [global::System.Runtime.InteropServices.DllImport("LansaNix_Native", EntryPoint="CSharp_LansaNix_ViewListener_DestroySurfaceSwigExplicitViewListener")]
+  public static extern void ViewListener_DestroySurfaceSwigExplicitViewListener(global::System.Runtime.InteropServices.HandleRef jarg1, global::System.Runtime.InteropServices.HandleRef jarg2, bool jarg3);
+
   [global::System.Runtime.InteropServices.DllImport("LansaNix_Native", EntryPoint="CSharp_LansaNix_ViewListener_GetViewListenerType")]
   public static extern int ViewListener_GetViewListenerType(global::System.Runtime.InteropServices.HandleRef jarg1);
 

@@ -206,14 +206,14 @@ public class ViewListener : ViewListenerBase {
   /// native default.
   /// </summary>
   public override void CreateSurface(bool sharedMemory, uint width, uint height, SurfaceResponse response) {
-    LansaNix_NativePINVOKE.ViewListener_CreateSurface(swigCPtr, sharedMemory, width, height, SurfaceResponse.getCPtr(response));
+    if (SwigDerivedClassHasMethod("CreateSurface", swigMethodTypes18)) LansaNix_NativePINVOKE.ViewListener_CreateSurfaceSwigExplicitViewListener(swigCPtr, sharedMemory, width, height, SurfaceResponse.getCPtr(response)); else LansaNix_NativePINVOKE.ViewListener_CreateSurface(swigCPtr, sharedMemory, width, height, SurfaceResponse.getCPtr(response));
   }
 
   /// <summary>
   /// A native exception raised during the call is rethrown here as a managed exception.
   /// </summary>
   public override void DestroySurface(SolrovioHandle surface, bool usesSharedMemory) {
-    LansaNix_NativePINVOKE.ViewListener_DestroySurface(swigCPtr, SolrovioHandle.getCPtr(surface), usesSharedMemory);
+    if (SwigDerivedClassHasMethod("DestroySurface", swigMethodTypes19)) LansaNix_NativePINVOKE.ViewListener_DestroySurfaceSwigExplicitViewListener(swigCPtr, SolrovioHandle.getCPtr(surface), usesSharedMemory); else LansaNix_NativePINVOKE.ViewListener_DestroySurface(swigCPtr, SolrovioHandle.getCPtr(surface), usesSharedMemory);
     if (LansaNix_NativePINVOKE.SWIGPendingException.Pending) throw LansaNix_NativePINVOKE.SWIGPendingException.Retrieve();
   }
 

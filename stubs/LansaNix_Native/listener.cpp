@@ -78,6 +78,8 @@ LN_EXPORT void CSharp_LansaNix_ViewListener_CreateSurface(Listener *l, int share
 LN_EXPORT void CSharp_LansaNix_BrowserViewListener_CreateSurface(Listener *l, int sharedMemory, unsigned int width, unsigned int height, void *response) {}
 LN_EXPORT void CSharp_LansaNix_ViewListener_DestroySurface(Listener *l, void *surface, int sharedMemory) { destroy_surface(surface); }
 LN_EXPORT void CSharp_LansaNix_BrowserViewListener_DestroySurface(Listener *l, void *surface, int sharedMemory) { destroy_surface(surface); }
+LN_EXPORT void CSharp_LansaNix_ViewListener_CreateSurfaceSwigExplicitViewListener(Listener *l, int sharedMemory, unsigned int width, unsigned int height, void *response) {}
+LN_EXPORT void CSharp_LansaNix_ViewListener_DestroySurfaceSwigExplicitViewListener(Listener *l, void *surface, int sharedMemory) { destroy_surface(surface); }
 
 /* The file handler: ReadFile/WriteFile slots. Pages of this stand-in are not read from files. */
 struct FileHandler {
