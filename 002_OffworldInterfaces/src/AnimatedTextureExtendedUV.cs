@@ -31,7 +31,7 @@ public class AnimatedTextureExtendedUV : MonoBehaviour
 		// Rounds the frames played so far up to whole passes over totalCells, so Update destroys
 		// the object at the end of the current pass rather than mid-cycle. Example: playTime 1.3,
 		// fps 10, totalCells 4 gives 13/4 = 3.25, so cycles becomes 4.
-		cycles = Mathf.CeilToInt((playTime*fps)/totalCells);
+		cycles = Mathf.Max(1, Mathf.CeilToInt((playTime*fps)/totalCells));
 		loopingStopped = true;
 		
 	}
