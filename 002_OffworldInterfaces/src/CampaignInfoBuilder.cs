@@ -365,8 +365,8 @@ public class CampaignInfoBuilder : TextHelpers
 			}
 			else if( APP.Campaign.getLevelState( level ) == LevelState.CLOSED )
 			{
-				text = Utils.addLineToListBR( text, TextHelpers.TEXT( "TEXT_CAMPAIGN_LEVEL_WINNER", TextExtensions.ToText( Utils.makeMoney( APP.Campaign.getLevelIncome( level ), true ) ) ) );
-				text = Utils.addLineToListBR( text, TextHelpers.TEXT( "TEXT_CAMPAIGN_LEVEL_INCOME", TextExtensions.ToText( APP.Campaign.getCorporation( APP.Campaign.getLevelWinner( level ) ).mzName ) ) );
+				text = Utils.addLineToListBR( text, TextHelpers.TEXT( "TEXT_CAMPAIGN_LEVEL_WINNER", TextExtensions.ToText( APP.Campaign.getCorporation( APP.Campaign.getLevelWinner( level ) ).mzName ) ) );
+				text = Utils.addLineToListBR( text, TextHelpers.TEXT( "TEXT_CAMPAIGN_LEVEL_INCOME", TextExtensions.ToText( Utils.makeMoney( APP.Campaign.getLevelIncome( level ), true ) ) ) );
 
 				// Only corporations with positive income on this level are listed among the
 				// shares.
