@@ -404,7 +404,7 @@ public class FindLobbyScreenListener : BaseScreenListener
 
         RectTransform scrollRectTransform = (RectTransform)serverScrollRect.transform;
 
-        serverScrollRect.verticalScrollbar.gameObject.SetActive(serverScrollRect.content.sizeDelta.x > scrollRectTransform.sizeDelta.x);
+        serverScrollRect.verticalScrollbar.gameObject.SetActive(serverScrollRect.content.sizeDelta.y > scrollRectTransform.sizeDelta.y);
 
         // emptyLobbyListRefreshTime sets the polling period. An empty list starts a full new
         // search, while a non-empty list only refreshes the data of lobbies already known, so
