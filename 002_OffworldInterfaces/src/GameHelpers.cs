@@ -180,7 +180,7 @@ public static class GameHelpers {
 		var totalLaunchCost = 0;
 		foreach(var info in infos.resources()) {
 			var launchCost = info.miLaunchCost;
-			totalLaunchCost += launchCost * marketClient.getWholePrice(resource);
+			totalLaunchCost += launchCost * marketClient.getWholePrice(info.meType);
 		}
 		// launchTotal
 		var launchAndResourceCost = resourcePurchaseLaunchTotal + totalLaunchCost;
