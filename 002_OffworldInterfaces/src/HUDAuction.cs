@@ -89,8 +89,8 @@ using OffworldInterfaces;
             info = APP.infos ();
 
             IIxretecEventHandler eventHandler = APP.HUDDirector.GetMainEventHandler ();
-            // The auction data is read once here. For tile auctions it serves as the plot the
-            // button points to, so a later auction keeps the first value until this runs again.
+            // The auction data is read here as an initial value. For tile auctions it serves as
+            // the plot the button points to, and it is refreshed while a tile auction runs.
             findPlotButton.SetData (eventHandler, TEXT("TEXT_HUDINFO_VIEW_PLOT"),new GuiActionInfo(70, game.getAuctionData(), 0),true);
             bidButton.SetData (eventHandler, new GuiActionInfo(31, 0, 0));
             minimizeButton.SetData(APP.HUDDirector.GetMainEventHandler(),new GuiActionInfo(93, 0, 0));        
@@ -143,6 +143,7 @@ using OffworldInterfaces;
         void DoTile ()
         {
             findPlotButton.gameObject.SetActive(true);
+            findPlotButton.SetData (APP.HUDDirector.GetMainEventHandler (), TEXT("TEXT_HUDINFO_VIEW_PLOT"),new GuiActionInfo(70, game.getAuctionData(), 0),true);
             auctionLabelText.text = TEXT ("TEXT_HUDINFO_PLOT_AUCTION_HEADER");
             auctionNameText.text = TEXT ("TEXT_HUDINFO_PLOT_AUCTION_NAME");
             descriptionText.text = HUDHelpText.BuildAuctionDescription (AuctionType.TILE, game.getAuctionData ());
