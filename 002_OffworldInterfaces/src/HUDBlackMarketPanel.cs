@@ -53,6 +53,7 @@ public class HUDBlackMarketPanel : HUDPanel {
 				var textButton = dictionaryBlackMarketItems[i];
 
 				if( isSabotage || isBM ) {
+					textButton.gameObject.SetActive(true);
 					// When the item is buyable and its sabotage is also held, the sabotage display
 					// wins. The purchase setup runs only when none is held.
 					if( isBM && !isSabotage) {
