@@ -106,9 +106,9 @@ public class HUDFlyoutResearch : HUDFlyoutBase
 				}
 				
 				numOrders++;
-				// The order goes on the row whose index equals the resource, though rows were
+				// The order goes on the row of its technology, as rows were
 				// built one per technology.
-				HUDFlyoutOrderButton button = rows[(int)relevantResource].getOrderButton();
+				HUDFlyoutOrderButton button = rows[(int)data].getOrderButton();
 				button.SetData(APP.HUDDirector.GetMainEventHandler(), new GuiActionInfo(EventCode.BUTTON_CANCEL, (int)order.meType, order.miIndex));
 				button.SetText("+");
 				button.SetQueueNum(totalOrders > 1 ? numOrders : 0);
