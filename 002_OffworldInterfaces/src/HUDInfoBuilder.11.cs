@@ -320,10 +320,10 @@ public partial class HUDInfoBuilder : TextHelpers {
             }
         }
 
-        // The search runs from the highest level down and stops at the first level with any tiles.
-        // maxLevel stays -1 only when no visible tile was counted at all.
+        // The search runs from the highest level down to level one and stops at the first level with any tiles.
+        // maxLevel stays -1 when no visible tile has a deposit above level zero.
         int maxLevel = -1;
-        for (int i = tileResourceCounts.Count - 1; i >= 0; --i) {
+        for (int i = tileResourceCounts.Count - 1; i > 0; --i) {
             if (tileResourceCounts[i] > 0) {
                 maxLevel = i;
                 break;
