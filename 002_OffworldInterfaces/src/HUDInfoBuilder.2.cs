@@ -131,10 +131,10 @@ public partial class HUDInfoBuilder : TextHelpers
                         int minOrderProgress = -1;
                         string progressResource = null;
                         string resourceIcon = null;
-                        // Good buildings are those neither frozen nor lost. Damaged and captured
+                        // Good buildings are those neither frozen, lost nor damaged. Captured
                         // buildings are not subtracted. Example: 4 total, 1 frozen, 1 lost gives
                         // 2.
-                        int numGoodBuildings = numBuildings - (numFrozenBuildings + numLostBuildings);
+                        int numGoodBuildings = numBuildings - (numFrozenBuildings + numLostBuildings + numDamagedBuildings);
                         if (numGoodBuildings > 0)
                         {
                             // The highest progress over all queued orders is kept, despite the
