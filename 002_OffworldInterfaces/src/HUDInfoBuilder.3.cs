@@ -197,8 +197,10 @@ public partial class HUDInfoBuilder : TextHelpers
         {
             UIResearchRow data = mResearchTab.researchRows[researchRow];
          
-            // The row's id is read back as the technology type.
-            OffworldInterfaces.TechnologyType technology = (OffworldInterfaces.TechnologyType)mResearchTab.researchRows[researchRow].id;
+            // The row's technology and resource are found from its position, in build order.
+            OffworldInterfaces.TechnologyType technology;
+            OffworldInterfaces.ResourceType rowResource;
+            getResearchRowInfo(researchRow, out technology, out rowResource);
             
             string researchButtonState = null;
 
@@ -251,7 +253,7 @@ public partial class HUDInfoBuilder : TextHelpers
 
             data.researchLevelFilledIn = researchLevelFilledIns;
 
-            data.aOrders = aaResearchOrders[researchRow];
+            data.aOrders = aaResearchOrders[(int)rowResource];
 
             // Rows are written back by index, so a row value changed only in the local copy still
             // reaches the tab.
@@ -259,6 +261,29 @@ public partial class HUDInfoBuilder : TextHelpers
         }
     }
     
+    private void getResearchRowInfo(int researchRow, out OffworldInterfaces.TechnologyType eRowTech, out OffworldInterfaces.ResourceType eRowResource)
+    {
+        eRowTech = default(OffworldInterfaces.TechnologyType);
+        eRowResource = default(OffworldInterfaces.ResourceType);
+        int rowIndex = 0;
+        for (OffworldInterfaces.ResourceType eResource = 0; eResource < mInfo.resourcesNum(); ++eResource)
+        {
+            for (OffworldInterfaces.TechnologyType eTech = 0; eTech < mInfo.technologiesNum(); ++eTech)
+            {
+                if (mInfo.technology(eTech).mabResouceProduction[(int)eResource])
+                {
+                    if (rowIndex == researchRow)
+                    {
+                        eRowTech = eTech;
+                        eRowResource = eResource;
+                        return;
+                    }
+                    ++rowIndex;
+                }
+            }
+        }
+    }
+
     public UIResearchTab getResearchTab()
     {
         // Refreshes the dynamic parts (button state, level text, filled-in states, orders) before
