@@ -209,14 +209,15 @@ public partial class HUDInfoBuilder : TextHelpers
                 if (!mGame.isGameOption(GameOptionType.NO_AUCTIONS))
                 {
                     var hours = mGame.getHour();
-                    int hoursLeft = 0;
+                    int hoursLeft = 1;
                     // Minutes left in the current hour. This is zero when the minute counter is
                     // zero, so the start of an hour counts as a whole hour rather than as a full
                     // hour of leftover minutes.
                     int totalTimeLeft = mGame.getMinutes() != 0 ? mInfo.hour(hours).miMinutes - mGame.getMinutes() : 0;
                     // This walks forward at most one full day of hours, stopping before the first
                     // hour flagged for an auction. If no hour has the flag, hoursLeft reaches
-                    // hoursNum. The modulo wraps the last hour back to hour zero.
+                    // hoursNum, plus one for the current hour. The modulo wraps the
+                    // last hour back to hour zero.
                     for (int i = 0; i < (int)mInfo.hoursNum(); i++)
                     {
                         HourType nextHour = (HourType)(((int)hours + 1) % (int)mInfo.hoursNum());
@@ -229,7 +230,7 @@ public partial class HUDInfoBuilder : TextHelpers
                     }
                     // The current hour was already counted as a whole hour, so it is removed when
                     // its leftover minutes are reported separately. Example: at 10:40, with an
-                    // auction at 13:00, the loop counts 2 and the display shows 1 hour 20 minutes.
+                    // auction at 13:00, the count is 3 and the display shows 2 hours 20 minutes.
                     if (totalTimeLeft > 0 && hoursLeft > 0)
                     {
                         hoursLeft--;
