@@ -658,7 +658,7 @@ public partial class HUDInfoBuilder : TextHelpers {
             objectName = TEXT("TEXT_HUDINFO_RESEARCH_TECHNOLOGY_TITLE",
                               TextExtensions.ToText(technologyLevel.meName),
                               TextExtensions.ToText(research.meName));
-            description.AppendLine(TEXT("TEXT_HUDINFO_RESEARCH_TECHNOLOGY_TITLE",
+            description.AppendLine(TEXT("TEXT_HUDINFO_RESEARCH_TECHNOLOGY_DESCRIPTION",
                                         TextExtensions.ToText(technologyLevel.meName),
                                         TextExtensions.ToText(research.meName),
                                         TextExtensions.ToText(Utils.getSecondsFromTurns(order.miTime / APP.activePlayerClient().getOrderRate(OffworldInterfaces.OrderType.RESEARCH, order.miBuildingID), 
