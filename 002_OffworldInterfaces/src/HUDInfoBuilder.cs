@@ -272,6 +272,7 @@ public partial class HUDInfoBuilder : TextHelpers
 
         //rate display
         bool display = false;
+        resource.rate = null;
         int playerResourceRate = currentPlayer.getResourceRate(eResource);
         int teamResourceRate = Utils.getTeamResourceRate(eResource);
 
@@ -312,8 +313,7 @@ public partial class HUDInfoBuilder : TextHelpers
             if (resourceTraded > 0)
             {
                 // Appending to resource.rate relies on the rate label set above. When the rate
-                // display was skipped, the money text is appended to whatever value the row
-                // already held.
+                // display was skipped, the rate is null and the label holds only the money text.
                 resource.rate += " (" + Utils.makeMoney(resourceTraded, false) + ")";
             }
             else if (resourceTraded < 0)
