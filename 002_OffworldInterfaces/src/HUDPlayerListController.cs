@@ -127,9 +127,15 @@ public class HUDPlayerListController : HUDPanel
             playerListing.iconHQ.color = Color.clear;
             playerListing.stockTicks = new List<Image>();
 
-            // One tick is created per share available at creation time; UpdateShareMeter indexes
+            // One tick is created per share owned or available at creation time; UpdateShareMeter indexes
             // these ticks and assumes their count never needs to grow.
-            for (int i = 0; i < p.getSharesAvailable(); i++)
+            int totalShares = p.getSharesAvailable();
+            for (PlayerType o = 0; o < mGame.getNumPlayers(); o++)
+            {
+                totalShares += mGame.playerClient(o).getSharesOwned(p.getPlayer());
+            }
+
+            for (int i = 0; i < totalShares; i++)
             {
                 playerListing.stockTicks.Add(IxretecUI.CloneUI(prefabStockTick, playerListing.stackStockTicks).GetComponent<Image>());
             }
