@@ -111,7 +111,7 @@ public class HUDSelectedBuildingPanel : HUDPanel
             Toggle(false);
             return;
         }
-        if (selectedTile.getOwner() == OffworldInterfaces.PlayerType.NONE)
+        if (selectedTile.isClaimed())
         {
             UpdateTileOptionList(selectedTile);
         }
@@ -125,6 +125,8 @@ public class HUDSelectedBuildingPanel : HUDPanel
         if (ibuildingClient != null)
         {
             UpdateBuildingOptionList(ibuildingClient);
+            Toggle(true);
+            return;
         }
         var iconstructionClient = selectedTile.constructionClient();
         if (iconstructionClient != null)
@@ -157,7 +159,7 @@ public class HUDSelectedBuildingPanel : HUDPanel
         {
             guiActionInfo = new GuiActionInfo(21, building.getID(), -1);
         }
-        if (!building.canToggleOff())
+        if (building.canToggleOff())
         {
             flag2 = true;
         }
@@ -191,6 +193,10 @@ public class HUDSelectedBuildingPanel : HUDPanel
             buttonSupply.SetData(APP.HUDDirector.GetMainEventHandler(), guiActionInfo2);
             buttonSupply.SetInteractable(flag3);
         }
+        else
+        {
+            buttonSupply.SetInteractable(false);
+        }
         // Auto-supply is a setting for the whole building type, so the action carries the type
         // rather than this building's ID.
         if (building.wantsAnyInput())
@@ -203,6 +209,10 @@ public class HUDSelectedBuildingPanel : HUDPanel
             buttonAutoSupply.SetIcon(icon2);
             buttonAutoSupply.SetData(APP.HUDDirector.GetMainEventHandler(), guiActionInfo3);
             buttonAutoSupply.SetInteractable(value);
+        }
+        else
+        {
+            buttonAutoSupply.SetInteractable(false);
         }
         if (building.canSendResourcesManual())
         {
@@ -236,6 +246,10 @@ public class HUDSelectedBuildingPanel : HUDPanel
             buttonShipResources.SetData(APP.HUDDirector.GetMainEventHandler(), guiActionInfo4);
             buttonShipResources.SetInteractable(flag5);
         }
+        else
+        {
+            buttonShipResources.SetInteractable(false);
+        }
         if (building.canScrap())
         {
             GuiActionInfo guiActionInfo5;
@@ -250,6 +264,10 @@ public class HUDSelectedBuildingPanel : HUDPanel
             }
             buttonScrap.SetData(APP.HUDDirector.GetMainEventHandler(), guiActionInfo5);
             buttonScrap.SetInteractable(value2);
+        }
+        else
+        {
+            buttonScrap.SetInteractable(false);
         }
     }
 
