@@ -111,7 +111,7 @@ using OffworldInterfaces;
                 {
                     // Uses the first resource the technology produces. A result of -1 means none
                     // was flagged in the searched range.
-                    ResourceType resource = (ResourceType)mInfo.technology (technology).mabResouceProduction.IndexOf (true, 0, (int)mInfo.technologiesNum ());
+                    ResourceType resource = (ResourceType)mInfo.technology (technology).mabResouceProduction.IndexOf (true, 0, (int)mInfo.resourcesNum ());
 
                     data.spriteResearchIcon = APP.HUDDirector.GetResourceIcon (resource);                           
                     data.iProgress = ((100 - ((order.miTime * 100) / mInfo.technology (technology).miTime)));
