@@ -167,9 +167,8 @@ public static class HUDTooltipBuilder
 		}
 		int[] resourceCostList = getResourceCostList(
 			APP.infos(), (ResourceType resource) => player.getBuildingResourceCost(building, resource));
-		// This replaces the requirement list built above for HQ level and perks, so those rows are
-		// not shown; only their blocking text and affordability flag survive.
-		data.requirements = getResourceRequirements(APP, game, resourceCostList, ref data);
+		// Resource rows are appended after the HQ level and perk rows built above.
+		data.requirements.AddRange(getResourceRequirements(APP, game, resourceCostList, ref data));
 		TooltipControl.instance.BuildTooltip(rect, data);
 	}
 
