@@ -116,6 +116,7 @@ public class HotkeysEditor : TextHelpers
     {
         if (currentComboIndex >= binding.mcKeyCodes.Count)
         {
+            currentComboIndex = binding.mcKeyCodes.Count;
             binding.mcKeyCodes.Add(combo);
             binding.mcKeyCodesSorted.Add(new KeyCombo(combo.OrderBy(delegate(KeyCode key) { return key; })));
         }
@@ -294,6 +295,7 @@ public class HotkeysEditor : TextHelpers
     /// </summary>
     private void ClearHotkey()
     {
+        currentConflicts.Clear();
         ClearHotkey(tempKeyBinding, currentComboIndex);
         ApplyTempKeyBinding();
     }
