@@ -56,6 +56,14 @@ public class IxretecLighting : MonoBehaviour
 		UpdateGlobalShaderConstants();
     }
 
+    void OnDisable()
+    {
+        if (activeLighting == this)
+        {
+            activeLighting = null;
+        }
+    }
+
     void Update()
     {
 		UpdateCallbacks();
