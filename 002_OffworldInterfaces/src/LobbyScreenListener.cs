@@ -1093,7 +1093,7 @@ public class LobbyScreenListener : GameSetupScreenListener
                 settings.WantReplayFile = lobbySettings.WantReplayFile;
                 if (settings != null && !lobbySettings.StrictEquals(settings))
                 {
-                    bool shouldReset = lobbySettings.ImportantEquals(settings);
+                    bool shouldReset = !lobbySettings.ImportantEquals(settings);
                     writeOutLobbyComparison(lobbySettings, settings);
                     lobbySettings = settings;
                     if (shouldReset)
