@@ -716,11 +716,15 @@ public class MConnectionData
 
         if (lobbySettings.WantAIplayers == true)
         {
-            // The AI loop starts at 1, so slot 0 is left as the local player's. It only assigns a
-            // team equal to the slot index and the default handicap, and these slots stay
-            // inactive.
-            for (int lastIndex = (lobbySettings.MaxPlayers - 1), i = 1; i <= lastIndex; i++)
+            // The AI loop skips the local player's slot (0, or the last one for an observer). It
+            // only assigns a team equal to the slot index and the default handicap, and these
+            // slots stay inactive.
+            for (int lastIndex = (lobbySettings.MaxPlayers - 1), i = 0; i <= lastIndex; i++)
             {
+                if (i == myIndex)
+                {
+                    continue;
+                }
                 //We dont want to set the observrers to active incase the server wants to join the game later.
                 mClientConnectionData[i].teamNumber = (sbyte)i;
                 mClientConnectionData[i].handicap = DefaultHandicap;
