@@ -335,6 +335,7 @@ public class MKeyBindingManager : TextHelpers
     private void UpdatePressedKeys()
     {
         pressedKeys = new List<KeyCode>();
+        keyUp = false;
 
         List<KeyCode> checkKeyCodes = KeycodeDictionary.keyCodes.Values.ToList();
 
