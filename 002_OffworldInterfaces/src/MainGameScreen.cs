@@ -172,15 +172,15 @@ public class MainGameScreen : BaseGameScreen, OffworldInterfaces.IGameEventListe
     }
 
     /// <summary>
-    /// In multiplayer the index counts only alive, non-observer players from 1; in single player it
-    /// is used as the player type as is. An index with no match leaves playerIndex at -1 and
-    /// changes nothing.
+    /// In multiplayer the index counts only alive, non-observer players from 0, as the number keys
+    /// give it; in single player it is used as the player type as is. An index with no match leaves
+    /// playerIndex at -1 and changes nothing.
     /// </summary>
     public void SetActivePlayer(int index)
     {
         int playerIndex = -1;
 
-        // Example: with four players where player 1 is an observer, index 2 matches on the second
+        // Example: with four players where player 1 is an observer, index 1 matches on the second
         // counted player and yields playerIndex 2.
         if (APP.isMultiplayer())
         {
@@ -201,9 +201,9 @@ public class MainGameScreen : BaseGameScreen, OffworldInterfaces.IGameEventListe
                     continue; // skip dead players (e.g. resigned)
                 }
 
-                if(index == listIndex + 1)
+                if(index == listIndex)
                 {
-                    playerIndex = listIndex+1;
+                    playerIndex = i;
                     break;
                 }
 
