@@ -111,6 +111,10 @@ public class MapEditor : MonoBehaviour
                     switch (mode)
                     {
                         case MapEditorMode.HEIGHT:
+                            if ((cursorTileCoords.x < 0) || (cursorTileCoords.z < 0) ||
+                                (cursorTileCoords.x >= map.getTerrainWidth()) ||
+                                (cursorTileCoords.z >= map.getTerrainLength()))
+                                break;
                             isPainting = true;
                             // A fresh mask per stroke means each tile changes at most once while
                             // the button is held, even if the cursor passes over it again.
@@ -584,6 +588,11 @@ public class MapEditor : MonoBehaviour
         {
             Destroy(go);
         }
+        foreach (CraterGroup cg in placedCraters)
+        {
+            Destroy(cg.groupObject);
+        }
+        placedCraters.Clear();
 
         // Create new map
         GameSettings newSettings = new GameSettings();
