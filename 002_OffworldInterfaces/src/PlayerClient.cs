@@ -2977,7 +2977,7 @@ public class PlayerClient : TextHelpers, IPlayerClient
 		iNeeded -= iStockpile / 1000;
 		if (iStockpile < 0)
 		{
-			iNeeded--;
+			iNeeded++;
 		}
 		if (iNeeded > 0)
 		{
