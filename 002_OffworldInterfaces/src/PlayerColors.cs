@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Xml;
+using System.Globalization;
 
 /// <summary>
 /// Holds the tile, icon and text colours for eight colour slots, read from the XML resource
@@ -28,11 +29,11 @@ public class PlayerColors {
     Load();
   }
   public void WriteColor(XmlWriter writer, Color color) {
-    // The colours use the current culture's float format, and LoadColor parses them back the same
+    // The colours use the invariant culture's float format, and LoadColor parses them back the same
     // way. Alpha is not written.
-    writer.WriteAttributeString("r", color.r.ToString());
-    writer.WriteAttributeString("g", color.g.ToString());
-    writer.WriteAttributeString("b", color.b.ToString());
+    writer.WriteAttributeString("r", color.r.ToString(CultureInfo.InvariantCulture));
+    writer.WriteAttributeString("g", color.g.ToString(CultureInfo.InvariantCulture));
+    writer.WriteAttributeString("b", color.b.ToString(CultureInfo.InvariantCulture));
   }
   /// <summary>
   /// Writes every slot back to the file the resource came from. Returns false and shows a dialog if
@@ -95,9 +96,9 @@ public class PlayerColors {
     Color color = Color.white;
     // A failed parse sets the channel to 0, not white. A missing attribute or child element throws
     // an exception.
-    float.TryParse(colorNode.Attributes.GetNamedItem("r").InnerText, out color.r);
-    float.TryParse(colorNode.Attributes.GetNamedItem("g").InnerText, out color.g);
-    float.TryParse(colorNode.Attributes.GetNamedItem("b").InnerText, out color.b);
+    float.TryParse(colorNode.Attributes.GetNamedItem("r").InnerText, NumberStyles.Float, CultureInfo.InvariantCulture, out color.r);
+    float.TryParse(colorNode.Attributes.GetNamedItem("g").InnerText, NumberStyles.Float, CultureInfo.InvariantCulture, out color.g);
+    float.TryParse(colorNode.Attributes.GetNamedItem("b").InnerText, NumberStyles.Float, CultureInfo.InvariantCulture, out color.b);
     return color;
   }
   public bool Load() {
