@@ -87,8 +87,8 @@ public partial class PlayerServer : PlayerClient, IPlayerClient, IPlayerServer
 
 	private void AI_doLaunch()
 	{
-		// Several launches may fit in one call only through the continue on line 145. A successful
-		// launch returns at once.
+		// At most one launch is made per call: a successful launch returns at once, and a failed
+		// funding picks again among the candidates.
 		while (getRealOrderCount(OrderType.LAUNCH) < getOrderCapacity(OrderType.LAUNCH))
 		{
 			if (!canLaunch())
@@ -388,7 +388,7 @@ public partial class PlayerServer : PlayerClient, IPlayerClient, IPlayerServer
 					int iAmount = gameServer().powerConsumption(loopBuilding.getType(), loopBuilding.tileServer(), loopBuilding.getOwner());
 					if (iAmount > 0)
 					{
-						iCost += -iAmount;
+						iCost += iAmount;
 					}
 				}
 				int iSavings = 0;
