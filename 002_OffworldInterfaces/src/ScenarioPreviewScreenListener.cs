@@ -86,7 +86,7 @@ public class ScenarioPreviewScreenListener : BaseScreenListener
         // Each helper below takes its own scratch builder, so the nested calls here do not share
         // text.
         System.Text.StringBuilder strBld = AppMain.gApp.PoolManager.AcquireScratchStringBuilder();
-        InfoGameSetup gameSetup = APP.infos().gameSetup(APP.infos().getType<GameSetupType>(scenario.mzGameSetup));
+        InfoGameSetup gameSetup = APP.infos().gameSetup((scenario.mzGameSetup != string.Empty) ? APP.infos().getType<GameSetupType>(scenario.mzGameSetup) : APP.infos().Globals.DEFAULT_GAMESETUP);
 
         strBld.AppendLine(TEXT(scenario.meDescription));
 
