@@ -13,12 +13,14 @@ public class ScenariosSaveData : Dictionary<string, int>
 
 /// <summary>
 /// Keeps each mod's best scenario scores, keyed by mod name. The constructor loads the file, and
-/// every update rewrites the whole file.
+/// every update rewrites the whole file; a file that could not be read is kept beside it as
+/// ScenariosSave.bin.unreadable.
 /// </summary>
 [System.Serializable]
 public class ScenariosSave
 {
     private Dictionary<string, ScenariosSaveData> modScenariosData = new Dictionary<string, ScenariosSaveData>();
+    private bool saveFileUnreadable = false;
     private static string ScenariosSaveFileName = "/ScenariosSave.bin";
     private static string ScenariosSaveFilePath { get { return GameFileIO.UserDataPath + ScenariosSaveFileName; } }
 
@@ -116,6 +118,7 @@ public class ScenariosSave
 	/// </summary>
 	public Dictionary<string, ScenariosSaveData> ReadSave(string filePath)
 	{
+        saveFileUnreadable = false;
         try
         {
             Dictionary<string, ScenariosSaveData> newModScenariosData = new Dictionary<string, ScenariosSaveData>();
@@ -179,12 +182,44 @@ public class ScenariosSave
         catch (System.Exception e)
         {
             Debug.LogException(e);
+            saveFileUnreadable = true;
             return new Dictionary<string, ScenariosSaveData>();
         }
 	}
 
     public void SaveScenarios()
     {        
+        if (saveFileUnreadable)
+        {
+            // Read the stored file again and merge its scores in before writing; a file that still
+            // cannot be read is copied aside first.
+            Dictionary<string, ScenariosSaveData> stored = ReadSave(ScenariosSaveFilePath);
+            if (saveFileUnreadable)
+            {
+                try
+                {
+                    File.Copy(ScenariosSaveFilePath, ScenariosSaveFilePath + ".unreadable", true);
+                }
+                catch (System.Exception e)
+                {
+                    Debug.LogException(e);
+                    return;
+                }
+                saveFileUnreadable = false;
+            }
+            foreach (KeyValuePair<string, ScenariosSaveData> modData in stored)
+            {
+                if (!modScenariosData.ContainsKey(modData.Key))
+                {
+                    modScenariosData[modData.Key] = new ScenariosSaveData();
+                }
+                ScenariosSaveData current = modScenariosData[modData.Key];
+                foreach (KeyValuePair<string, int> entry in modData.Value)
+                {
+                    current[entry.Key] = current.ContainsKey(entry.Key) ? System.Math.Max(current[entry.Key], entry.Value) : entry.Value;
+                }
+            }
+        }
         SaveScenarios(ScenariosSaveFilePath, modScenariosData);
     }
 
