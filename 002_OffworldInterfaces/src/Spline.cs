@@ -336,6 +336,8 @@ public class Spline {
     /// <param name="uniformLength">Whether or not the spline should consider the path as uniform, based on the length of each segment.</param>
     /// <returns>The segment struct.</returns>
     public SplineSegment CalculateSegment(float percentage, bool uniformLength) {
+        UpdateDirty();
+
         // Looping wraps the input, so 1.25 becomes 0.25; otherwise it is clamped to 0..1.
         percentage = shouldLoop ? Mathf.Repeat(percentage, 1.0f) : Mathf.Clamp01(percentage);
         // For uniform sampling, maps a fraction of the arc length to the matching curve parameter.
@@ -629,9 +631,10 @@ public class Spline {
     /// <returns>A copy of the spline.</returns>
     public Spline DeepClone() {
         Spline copySpline = new Spline();
-        // Copies node references, so both splines share nodes, and UpdateDirty on either changes
-        // tangents in both.
-        copySpline.nodes.AddRange(nodes);
+        // Copies each node, so UpdateDirty on either spline changes only its own tangents.
+        foreach (SplineNode node in nodes) {
+            copySpline.nodes.Add(new SplineNode(node.position, node.leftTangent, node.rightTangent));
+        }
         copySpline.automaticTangentScale = automaticTangentScale;
         copySpline.automaticTangents = automaticTangents;
         copySpline.shouldLoop = shouldLoop;
