@@ -285,6 +285,7 @@ public class SplineComponent : MonoBehaviour
 				{
 					// The point is read again on every call because the array may have been
 					// rebuilt since the closure was made; i is captured by the closure.
+					if(i >= controlPoints.Length) { selectionAction = null; return false; }
 					Vector3 c0 = transform.TransformPoint(controlPoints[i].center);
 					Vector3 c1 = GizmoUtilities.DrawPositionHandle(c0);
 					if(c0 != c1)
@@ -302,6 +303,7 @@ public class SplineComponent : MonoBehaviour
 				/* Left tangent */
 				Func<bool> func = delegate()
 				{
+					if(i >= controlPoints.Length) { selectionAction = null; return false; }
 					r0 = Spline.CalculateLeftControlPoint(controlPoints[i].center, controlPoints[i].leftTangent);
 					Vector3 l0 = transform.TransformPoint(r0);
 					Vector3 l1 = GizmoUtilities.DrawPositionHandle(l0);
@@ -323,6 +325,7 @@ public class SplineComponent : MonoBehaviour
 				/* Right tangent */
 				Func<bool> func = delegate()
 				{
+					if(i >= controlPoints.Length) { selectionAction = null; return false; }
 					r1 = Spline.CalculateRightControlPoint(controlPoints[i].center, controlPoints[i].rightTangent);
 					Vector3 h0 = transform.TransformPoint(r1);
 					Vector3 h1 = GizmoUtilities.DrawPositionHandle(h0);
