@@ -132,8 +132,8 @@ public class SplineMeshWorker
 		for(int i = 0; i < this.sourceVertices.Length; i++)
 		{
 			Vector3 point = this.sourceVertices[i];
-			Vector3 normal = this.sourceNormals[i];
-			Vector3 tangent = this.sourceTangents[i];
+			Vector3 normal = this.sourceNormals.Length == 0 ? Vector3.zero : this.sourceNormals[i];
+			Vector3 tangent = this.sourceTangents.Length == 0 ? Vector3.zero : (Vector3)this.sourceTangents[i];
 
 			/* Apply deformation in local space */
 			point = sourceTransform.MultiplyPoint(point);
@@ -156,8 +156,8 @@ public class SplineMeshWorker
 			this.outputVertices[startVertex + i] = position + rotation * point;
 			Vector3 tang = rotation * tangent;
 			this.outputNormals[startVertex + i] = rotation * normal;
-			this.outputTangents[startVertex + i].Set(tang.x, tang.y, tang.z, this.sourceTangents[i].w);
-			this.outputTexCoords[startVertex + i] = this.sourceTexCoords[i];
+			this.outputTangents[startVertex + i].Set(tang.x, tang.y, tang.z, this.sourceTangents.Length == 0 ? 0.0f : this.sourceTangents[i].w);
+			this.outputTexCoords[startVertex + i] = this.sourceTexCoords.Length == 0 ? Vector2.zero : this.sourceTexCoords[i];
 			// A mesh without vertex colours gets white in every copy.
 			this.outputColors[startVertex + i] = this.sourceColors.Length == 0 ? Color.white : this.sourceColors[i];
 		}
