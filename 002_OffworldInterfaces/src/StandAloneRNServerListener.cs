@@ -92,6 +92,7 @@ public class StandAloneRNServerListener : MonoBehaviour
 			{
 				APP.GameMode = GameModeType.NONE;
 				APP.RakNetManager.LeaveGame();
+				serverState = ServerState.WaitingForGame;
 			}
 			else
 			{
