@@ -119,7 +119,7 @@ public class StandAloneTachyonServerListener : MonoBehaviour
                 // whatever phase is active.
                 case TachyonManager.ServerStatus.ShutDown:
                     //something happened and tachyon says to shutdown the server. game may not be in a valid state so end match
-                    if (!APP.TachyonManager.HostingAMatch)
+                    if (APP.TachyonManager.HostingAMatch)
                     {
                         APP.TachyonManager.EndOfHostedGame("Match completed prematurely. Agent requested host shutdown");
                     }
