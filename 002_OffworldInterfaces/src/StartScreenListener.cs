@@ -496,6 +496,8 @@ public class StartScreenListener : BaseScreenListener {
 					UnityEngine.Debug.Log("Lobby version: " + versionNumber + " doesn't match our version number: " + ModPath.VersionPlusModOnly );
 					PopupManager.addWarning(TEXT("TEXT_STARTSCREEN_MESSAGE_DIFFERENT_VERSION_TITLE"), TEXT("TEXT_STARTSCREEN_MESSAGE_DIFFERENT_VERSION_DESC"));
 					APP.SteamManager.LeaveActiveLobby();
+					launchIntoLobby = false;
+					isTryingToJoin = false;
 				}
 			}
 			else
