@@ -763,6 +763,10 @@ public class SteamManager : P2PObject
         CombinedID fromWho;
         while (ReadMessage(out message, out fromWho))
         {
+            // in a lobby, only its owner may start the game or kick players
+            if (activeLobbyID.IsValid() && !IsLobbyOwner(fromWho.steamID))
+                continue;
+
             switch (message[0])
             {
                 case MSG_START_GAME:
