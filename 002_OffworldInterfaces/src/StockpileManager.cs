@@ -278,6 +278,12 @@ public class StockpileManager
     private StockpileData GetUnitStockpileInfo(InfoUnit unitInfo)
     {
         GameObject asset = AppMain.gApp.RenderManager.GetPrefab(unitInfo.mzAsset);
+
+        if (asset == null)
+        {
+            return null;
+        }
+
         StockpileData result = new StockpileData();
 
         int id = 1;
