@@ -52,11 +52,11 @@ public class TerrainCollector : MonoBehaviour
 		int prevId = -1;
 		for( int i = 0; i < numMaps; i++ )
 		{
-			while(  prevId == id )
+			while(  prevId == id && ( heightMaps.Length > 1 || id == -1 ) )
 			{
 				// The 0.9999 factor keeps the index below Length when Random.value returns 1. The
 				// loop redraws until the index differs from the previous pick, so consecutive maps
-				// never repeat. With exactly one height map it never ends.
+				// never repeat. With exactly one height map that map is reused.
 				id = Mathf.FloorToInt( UnityEngine.Random.value * heightMaps.Length * 0.9999f );
 			}
 			heightMapsTemp[ i ] = heightMaps[ id ];
@@ -290,6 +290,7 @@ public class TerrainCollector : MonoBehaviour
 				if( i % width == 0 )
 				{
 					emptyAreaDirPoint = -1;
+					prevIsSlope = false;
 				}
 				if( !prevIsSlope && cratePresets[ p ].slopes[ i ] )
 				{
