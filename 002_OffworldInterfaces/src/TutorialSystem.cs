@@ -84,9 +84,13 @@ public class TutorialSystem : MonoBehaviour, IGameEventListener
             return;
         }
 
-        // First() throws InvalidOperationException when no incomplete check passes. The check
-        // found here is never executed and its state is never set to COMPLETED.
-        TutorialCheck check = tutorialChecks.First(loopCheck => loopCheck.state == TutorialState.INCOMPLETE && loopCheck.check());
+        // FirstOrDefault() returns null when no incomplete check passes. The check found here is
+        // executed and, once execution succeeds, its state is set to COMPLETED.
+        TutorialCheck check = tutorialChecks.FirstOrDefault(loopCheck => loopCheck.state == TutorialState.INCOMPLETE && loopCheck.check());
+        if(check != null && check.execute())
+        {
+            check.state = TutorialState.COMPLETED;
+        }
     }
 
     /// <summary>
