@@ -229,6 +229,12 @@ public class UnitRenderer
             asset.transform.position = Vector3.MoveTowards(asset.transform.position, forwardCorrectedPos, speed * Time.deltaTime);
             asset.transform.rotation = targetRotation;
             lastHeight = forwardCorrectedTile.getWorldPosition().y;
+
+            if (isVisible != visible)
+            {
+                isVisible = visible;
+                asset.SetActive(isVisible);
+            }
         }
     }
     #endregion
