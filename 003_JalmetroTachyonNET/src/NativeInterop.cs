@@ -333,8 +333,8 @@ namespace Jalmetro.TachyonNET
             public IntPtr name;
             public Storage.StorageType type;
             /// <summary>
-            /// Judging by their names, these fields hold local-time values as 64-bit integers, and
-            /// the two fields presumably bound a time range.
+            /// Despite their names, these fields hold UTC seconds since the Unix epoch, the bounds of
+            /// a time range; 0 is no bound.
             /// </summary>
             public ulong startTimeLocal;
             public ulong endTimeLocal;

@@ -1102,7 +1102,7 @@ namespace Jalmetro.TachyonNET
 					}
 					else
 					{
-						TimeSpan ts = (filters.StartTime.ToLocalTime() - EpochTime);
+						TimeSpan ts = (filters.StartTime.ToUniversalTime() - EpochTime);
 						filtersInternal.startTimeLocal = (UInt64) ts.TotalSeconds;
 					}
 				}
@@ -1122,7 +1122,7 @@ namespace Jalmetro.TachyonNET
 					}
 					else
 					{
-						TimeSpan ts = (filters.EndTime.ToLocalTime() - EpochTime);
+						TimeSpan ts = (filters.EndTime.ToUniversalTime() - EpochTime);
 						filtersInternal.endTimeLocal = (UInt64) ts.TotalSeconds;
 					}
 				}
