@@ -191,15 +191,15 @@ public class BrowserViewListener : BrowserViewListenerBase {
   }
 
   /// <summary>
-  /// Calls the native CreateSurface directly. DestroySurface below also checks for an exception
+  /// Calls the native default of CreateSurface. DestroySurface below also checks for an exception
   /// raised on the native side.
   /// </summary>
   public override void CreateSurface(bool sharedMemory, uint width, uint height, SurfaceResponse response) {
-    LansaNix_NativePINVOKE.BrowserViewListener_CreateSurface(swigCPtr, sharedMemory, width, height, SurfaceResponse.getCPtr(response));
+    if (SwigDerivedClassHasMethod("CreateSurface", swigMethodTypes18)) LansaNix_NativePINVOKE.BrowserViewListener_CreateSurfaceSwigExplicitBrowserViewListener(swigCPtr, sharedMemory, width, height, SurfaceResponse.getCPtr(response)); else LansaNix_NativePINVOKE.BrowserViewListener_CreateSurface(swigCPtr, sharedMemory, width, height, SurfaceResponse.getCPtr(response));
   }
 
   public override void DestroySurface(SolrovioHandle surface, bool usesSharedMemory) {
-    LansaNix_NativePINVOKE.BrowserViewListener_DestroySurface(swigCPtr, SolrovioHandle.getCPtr(surface), usesSharedMemory);
+    if (SwigDerivedClassHasMethod("DestroySurface", swigMethodTypes19)) LansaNix_NativePINVOKE.BrowserViewListener_DestroySurfaceSwigExplicitBrowserViewListener(swigCPtr, SolrovioHandle.getCPtr(surface), usesSharedMemory); else LansaNix_NativePINVOKE.BrowserViewListener_DestroySurface(swigCPtr, SolrovioHandle.getCPtr(surface), usesSharedMemory);
     // An exception recorded by the native call is rethrown here as a managed exception.
     if (LansaNix_NativePINVOKE.SWIGPendingException.Pending) throw LansaNix_NativePINVOKE.SWIGPendingException.Retrieve();
   }

@@ -654,6 +654,12 @@ class LansaNix_NativePINVOKE {
   [global::System.Runtime.InteropServices.DllImport("LansaNix_Native", EntryPoint="CSharp_LansaNix_BrowserViewListener_DestroySurface")]
   public static extern void BrowserViewListener_DestroySurface(global::System.Runtime.InteropServices.HandleRef jarg1, global::System.Runtime.InteropServices.HandleRef jarg2, bool jarg3);
 
+  [global::System.Runtime.InteropServices.DllImport("LansaNix_Native", EntryPoint="CSharp_LansaNix_BrowserViewListener_CreateSurfaceSwigExplicitBrowserViewListener")]
+  public static extern void BrowserViewListener_CreateSurfaceSwigExplicitBrowserViewListener(global::System.Runtime.InteropServices.HandleRef jarg1, bool jarg2, uint jarg3, uint jarg4, global::System.Runtime.InteropServices.HandleRef jarg5);
+
+  [global::System.Runtime.InteropServices.DllImport("LansaNix_Native", EntryPoint="CSharp_LansaNix_BrowserViewListener_DestroySurfaceSwigExplicitBrowserViewListener")]
+  public static extern void BrowserViewListener_DestroySurfaceSwigExplicitBrowserViewListener(global::System.Runtime.InteropServices.HandleRef jarg1, global::System.Runtime.InteropServices.HandleRef jarg2, bool jarg3);
+
   [global::System.Runtime.InteropServices.DllImport("LansaNix_Native", EntryPoint="CSharp_LansaNix_BrowserViewListener_GetViewListenerType")]
   public static extern int BrowserViewListener_GetViewListenerType(global::System.Runtime.InteropServices.HandleRef jarg1);
 

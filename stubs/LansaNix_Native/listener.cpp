@@ -79,7 +79,9 @@ LN_EXPORT void CSharp_LansaNix_BrowserViewListener_CreateSurface(Listener *l, in
 LN_EXPORT void CSharp_LansaNix_ViewListener_DestroySurface(Listener *l, void *surface, int sharedMemory) { destroy_surface(surface); }
 LN_EXPORT void CSharp_LansaNix_BrowserViewListener_DestroySurface(Listener *l, void *surface, int sharedMemory) { destroy_surface(surface); }
 LN_EXPORT void CSharp_LansaNix_ViewListener_CreateSurfaceSwigExplicitViewListener(Listener *l, int sharedMemory, unsigned int width, unsigned int height, void *response) {}
+LN_EXPORT void CSharp_LansaNix_BrowserViewListener_CreateSurfaceSwigExplicitBrowserViewListener(Listener *l, int sharedMemory, unsigned int width, unsigned int height, void *response) {}
 LN_EXPORT void CSharp_LansaNix_ViewListener_DestroySurfaceSwigExplicitViewListener(Listener *l, void *surface, int sharedMemory) { destroy_surface(surface); }
+LN_EXPORT void CSharp_LansaNix_BrowserViewListener_DestroySurfaceSwigExplicitBrowserViewListener(Listener *l, void *surface, int sharedMemory) { destroy_surface(surface); }
 
 /* The file handler: ReadFile/WriteFile slots. Pages of this stand-in are not read from files. */
 struct FileHandler {
