@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Xml;
+using System.Globalization;
 
 /// <summary>
 /// Holds six colours for each of 13 resource slots, read from Data/resource-colors. It follows the
@@ -35,11 +36,11 @@ public class ResourceColors {
     Load();
   }
   public void WriteColor(XmlWriter writer, Color color) {
-    // Only r, g and b are saved, in the current culture's format. Alpha is lost when the file is
+    // Only r, g and b are saved, in the invariant culture's format. Alpha is lost when the file is
     // saved and loaded again.
-    writer.WriteAttributeString("r", color.r.ToString());
-    writer.WriteAttributeString("g", color.g.ToString());
-    writer.WriteAttributeString("b", color.b.ToString());
+    writer.WriteAttributeString("r", color.r.ToString(CultureInfo.InvariantCulture));
+    writer.WriteAttributeString("g", color.g.ToString(CultureInfo.InvariantCulture));
+    writer.WriteAttributeString("b", color.b.ToString(CultureInfo.InvariantCulture));
   }
   public bool Save() {
     bool fileSaved = true;
@@ -116,9 +117,9 @@ public class ResourceColors {
     Color color = Color.white;
     // A channel that fails to parse becomes 0. A missing attribute or child tag throws an
     // exception.
-    float.TryParse(colorNode.Attributes.GetNamedItem("r").InnerText, out color.r);
-    float.TryParse(colorNode.Attributes.GetNamedItem("g").InnerText, out color.g);
-    float.TryParse(colorNode.Attributes.GetNamedItem("b").InnerText, out color.b);
+    float.TryParse(colorNode.Attributes.GetNamedItem("r").InnerText, NumberStyles.Float, CultureInfo.InvariantCulture, out color.r);
+    float.TryParse(colorNode.Attributes.GetNamedItem("g").InnerText, NumberStyles.Float, CultureInfo.InvariantCulture, out color.g);
+    float.TryParse(colorNode.Attributes.GetNamedItem("b").InnerText, NumberStyles.Float, CultureInfo.InvariantCulture, out color.b);
     return color;
   }
   public bool Load() {
