@@ -55,6 +55,9 @@ public class InternalBuildJobTests : IDisposable
 		{
 			HostTests.BehindTheChecks();
 			HostTests.Start(false);
+			// an earlier score in a file with one entry the game cannot read: the win's save keeps that file beside it
+			File.WriteAllText(GameFileIO.UserDataPath + "/ScenariosSave.bin", "<ScenariosSave><Mod><ModName>NONE</ModName><Completed><Scenario><Name>SCENARIO_EARLIER</Name><Score>3</Score></Scenario></Completed></Mod><Mod><ModName>Broken</ModName></Mod></ScenariosSave>");
+			HostTests.Start(true);
 			Assert.True(HostTests.RunUntil(() => UnityEngine.Object.FindObjectOfType<StartScreenListener>() != null, 600));
 			SinglePlayerScreenListener single = Menus.Open<SinglePlayerScreenListener>(UnityEngine.Object.FindObjectOfType<MainScreenListener>(), MenuScreen.SinglePlayer);
 			Menus.Click(Button(single.buttonStack, AppMain.TEXT("TEXT_SINGLEPLAYER_SCENARIOS")));
@@ -80,6 +83,7 @@ public class InternalBuildJobTests : IDisposable
 			Assert.True(HostTests.RunUntil(() => UnityEngine.Object.FindObjectOfType<ScenariosScreenListener>() != null, 600));
 			Assert.Contains("SCENARIO_FIRST_CLAIM", File.ReadAllText(GameFileIO.UserDataPath + "/ScenariosSave.bin"));
 			Assert.True(AppMain.gApp.ScenariosData.IsScenarioComplete("SCENARIO_FIRST_CLAIM"));
+			Assert.Contains("SCENARIO_EARLIER", File.ReadAllText(GameFileIO.UserDataPath + "/ScenariosSave.bin.unreadable"));
 		}
 		finally
 		{
