@@ -89,18 +89,16 @@ public class MenuJobTests : IDisposable
 		}
 	}
 
-	[Fact]
-	public void NewHudFoundsByAClickThenShowsItsLossScreenAndLeavingLandsOnTheMenuTheMatchCameFrom()
+	// A skirmish on the new HUD (chosen among the player options of an empty user folder): the found panel's first HQ
+	// toggle, then a click on the map, found the HQ.
+	static void FoundOnTheNewHud()
 	{
 		HostTests.BehindTheChecks();
-		HostTests.Start(false);	// an empty user folder, then the new HUD chosen among the player options
+		HostTests.Start(false);
 		File.WriteAllText(OptionsFile, "<OptionsSave><playerOptions><boolean>false</boolean><boolean>false</boolean><boolean>false</boolean><boolean>true</boolean></playerOptions></OptionsSave>");
 		HostTests.Start(true, "--scene", "MainGame");
 		Assert.True(HostTests.RunUntil(() => HostTests.Client != null && UnityEngine.Object.FindObjectOfType<HUDDirector>() != null, 600));
-		MainScreenListener.screenIndex = MenuScreen.Skirmish;
-		HUDDirector hud = UnityEngine.Object.FindObjectOfType<HUDDirector>();
 
-		// the found panel's first HQ toggle, then a click on the map, found the HQ
 		ToggleControl found = UnityEngine.Object.FindObjectOfType<HUDHQFound>().GetComponentInChildren<ToggleControl>();
 		Assert.True(HostTests.RunUntil(() => Utils.isGameReady(), 60));
 		foreach (IPointerClickHandler part in found.GetComponents<IPointerClickHandler>())
@@ -109,6 +107,14 @@ public class MenuJobTests : IDisposable
 		HQType hq = UnityEngine.Object.FindObjectOfType<MainGameScreen>().GetSelectionManager().getFoundHQ();
 		ClickJobTests.ClickTile(t => me.canFound(t, hq));
 		Assert.True(HostTests.RunUntil(() => me.getHQ() == hq, 600));
+	}
+
+	[Fact]
+	public void NewHudFoundsByAClickThenShowsItsLossScreenAndLeavingLandsOnTheMenuTheMatchCameFrom()
+	{
+		FoundOnTheNewHud();
+		MainScreenListener.screenIndex = MenuScreen.Skirmish;
+		HUDDirector hud = UnityEngine.Object.FindObjectOfType<HUDDirector>();
 
 		AppMain.gApp.HUDListener.Concede();
 		Assert.True(HostTests.RunUntil(() => hud.loseGameScreen.gameObject.activeSelf, 600));
@@ -116,6 +122,21 @@ public class MenuJobTests : IDisposable
 		// the match is left as the game menu's exit leaves it
 		AppMain.gApp.setExitCurrentGame(true);
 		Assert.True(HostTests.RunUntil(() => UnityEngine.Object.FindObjectOfType<SkirmishScreenListener>() != null, 600));
+	}
+
+	// Left with a save after the founding and resumed: the new HUD is made again while the founders' shares are owned,
+	// not available, and a hundred frames go by with no exception logged.
+	[Fact]
+	public void NewHudResumedAfterFoundingRunsClean()
+	{
+		FoundOnTheNewHud();
+		HostTests.LeaveGame(HostTests.Client);
+		HostTests.Start(true, "--scene", "MainGame", "--quick-launch");
+		Assert.True(HostTests.RunUntil(() => HostTests.Client != null && UnityEngine.Object.FindObjectOfType<HUDDirector>() != null, 600));
+
+		int resumed = Time.frameCount;
+		HostTests.RunUntil(() => Time.frameCount >= resumed + 100, 100);
+		Assert.DoesNotContain("[Exception]", File.ReadAllText(GameFileIO.UserDataPath + "/Logs/output.txt"));
 	}
 
 	// the top popup's button, as the player clicks it
