@@ -15,8 +15,8 @@ public partial class PlayerServer : PlayerClient, IPlayerClient, IPlayerServer
 		if (getRealOrderCount(OrderType.ESPIONAGE) < getOrderCapacity(OrderType.ESPIONAGE))
 		{
 			EspionageType eEspionage = EspionageType.NONE;
-			// Starting at zero means only a choice with a positive value can win, and line 49 also
-			// requires it to beat the espionage cost.
+			// Starting at zero means only a choice with a positive value can win, and the choice below
+			// also requires it to beat the espionage cost.
 			int iBestValue = 0;
 			for (EspionageType eLoopEspionage = (EspionageType)0; eLoopEspionage < infos().espionagesNum(); eLoopEspionage = (EspionageType)(int)(eLoopEspionage + 1))
 			{
@@ -39,7 +39,7 @@ public partial class PlayerServer : PlayerClient, IPlayerClient, IPlayerServer
 						}
 						// Our own loss counts against the choice, weighted by (players - 1) / 2.
 						// With 4 players our loss counts 1.5 times, which balances it against the
-						// sum over the three opponents on line 44.
+						// sum over the three opponents in the loop below.
 						iValue += -iChange * getResourceRate(eResource) * gameServer().marketServer().getWholePrice(eResource) / 1000 * ((int)gameServer().getNumPlayers() - 1) / 2;
 						for (PlayerType eLoopPlayer = (PlayerType)0; eLoopPlayer < gameServer().getNumPlayers(); eLoopPlayer = (PlayerType)(int)(eLoopPlayer + 1))
 						{
@@ -120,7 +120,7 @@ public partial class PlayerServer : PlayerClient, IPlayerClient, IPlayerServer
 				{
 					aiCost.Add(getLaunchResourceCost(eCostResource, eLoopResource));
 				}
-				// Same cost list as line 136, differing only in the third argument. Here it
+				// Same cost list as the real call below, differing only in the third argument. Here it
 				// filters out candidates before any value is computed.
 				if (!AI_fundResources(0, 10, true, aiCost))
 				{

@@ -85,7 +85,7 @@ public class PostGameInfoBuilder : TextHelpers
 			if(screenName != null)
 			{
 				// Action id 4 marks a stats-screen choice, and the display value travels in the
-				// second slot. The list's own action on line 83 uses the same id with the current
+				// second slot. The list's own action below uses the same id with the current
 				// display, which is what marks the selected entry.
 				UIPullDownOption screen = new UIPullDownOption(screenName, GuiUtils.buildActionInfo(4, (int)iScreen, 0));
 				options.Add(screen);
