@@ -103,6 +103,17 @@ public class UiTests : IDisposable
 			Menus.Click(popup.buttonGroup.GetComponentsInChildren<TextButton>().Single(b => b.label.text == AppMain.TEXT("TEXT_OPTIONSSCREEN_EDIT_HOTKEY_OK")));
 			Assert.StartsWith("F8", button.label.text);
 
+			// Clear after pressing a key another binding uses (Tab cycles the HQs) leaves the edited binding with none
+			TextButton hide = listings.Single(l => l.buttonListing.actionInfo.data2 == (int)AppMain.gApp.infos().getType<KeyBindingType>("KEYBINDING_HIDE_BUILDINGS")).buttonListing;
+			EngineLoop.RunFrame();	// F8's release goes by first
+			Menus.Click(hide);
+			Input.PressKey(KeyCode.Tab);
+			EngineLoop.RunFrame();
+			Input.ReleaseKey(KeyCode.Tab);
+			popup = UnityEngine.Object.FindObjectOfType<PopupEditHotkey>();
+			Menus.Click(popup.buttonGroup.GetComponentsInChildren<TextButton>().Single(b => b.label.text == AppMain.TEXT("TEXT_OPTIONSSCREEN_EDIT_HOTKEY_CLEAR")));
+			Assert.Contains(AppMain.TEXT("TEXT_OPTIONSSCREEN_NO_HOTKEY"), hide.label.text);
+
 			Menus.Click(options.buttonStack.GetComponentsInChildren<TextButton>()[0]);	// the screen's OK
 			Assert.Contains("KEYBINDING_PAUSE=F8,Pause", File.ReadAllText(GameFileIO.UserDataPath + "/Hotkeys.xml"));
 		}
