@@ -113,6 +113,24 @@ public class MenuJobTests : IDisposable
 	public void NewHudFoundsByAClickThenShowsItsLossScreenAndLeavingLandsOnTheMenuTheMatchCameFrom()
 	{
 		FoundOnTheNewHud();
+
+		// a hotkey works on the press: Ctrl+M kept held does not toggle the sound again on the frames after
+		bool muted = MAudioManager.IsMuted;
+		try
+		{
+			Input.PressKey(KeyCode.LeftControl);
+			Input.PressKey(KeyCode.M);
+			EngineLoop.RunFrame();
+			bool pressed = MAudioManager.IsMuted;
+			Assert.False(HostTests.RunUntil(() => MAudioManager.IsMuted != pressed, 4));
+			Input.ReleaseKey(KeyCode.M);
+			Input.ReleaseKey(KeyCode.LeftControl);
+		}
+		finally
+		{
+			MAudioManager.IsMuted = muted;
+		}
+
 		MainScreenListener.screenIndex = MenuScreen.Skirmish;
 		HUDDirector hud = UnityEngine.Object.FindObjectOfType<HUDDirector>();
 
