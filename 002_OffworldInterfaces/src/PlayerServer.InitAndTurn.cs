@@ -5,7 +5,7 @@ using System.Linq;
 using OffworldInterfaces;
 
 /// <summary>
-/// First part of PlayerServer: the server-only fields (AI bookkeeping, order and message
+/// The part of PlayerServer with the server-only fields (AI bookkeeping, order and message
 /// counters), construction, setup and the per-turn entry points GameServer calls.
 /// </summary>
 public partial class PlayerServer : PlayerClient, IPlayerServer
