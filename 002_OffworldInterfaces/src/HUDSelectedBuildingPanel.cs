@@ -141,7 +141,7 @@ public class HUDSelectedBuildingPanel : HUDPanel
     private void UpdateBuildingOptionList(OffworldInterfaces.IBuildingClient building)
     {
         // Holding either Shift key switches several buttons to their alternate action code.
-        bool flag = (UnityEngine.Input.GetKey(KeyCode.RightShift) ||
+        bool shiftHeld = (UnityEngine.Input.GetKey(KeyCode.RightShift) ||
                      UnityEngine.Input.GetKey(KeyCode.LeftShift));
         var infoBuilding = APP.infos().building(building.getType());
         imageSelectedBuilding.sprite = APP.HUDDirector.GetBuildingIcon(building.getType());
@@ -149,28 +149,28 @@ public class HUDSelectedBuildingPanel : HUDPanel
         // The icon shows the building's current power state, not the action the click will
         // perform.
         Sprite icon = (!building.isOff()) ? spritePowerOnIcon : spritePowerOffIcon;
-        bool flag2 = false;
-        GuiActionInfo guiActionInfo = null;
-        if (!flag)
+        bool canToggle = false;
+        GuiActionInfo powerAction = null;
+        if (!shiftHeld)
         {
-            guiActionInfo = new GuiActionInfo(20, building.getID(), 0);
+            powerAction = new GuiActionInfo(20, building.getID(), 0);
         }
         else
         {
-            guiActionInfo = new GuiActionInfo(21, building.getID(), -1);
+            powerAction = new GuiActionInfo(21, building.getID(), -1);
         }
         if (building.canToggleOff())
         {
-            flag2 = true;
+            canToggle = true;
         }
         buttonPower.SetIcon(icon);
-        buttonPower.SetData(APP.HUDDirector.GetMainEventHandler(), guiActionInfo);
-        buttonPower.SetInteractable(flag2);
+        buttonPower.SetData(APP.HUDDirector.GetMainEventHandler(), powerAction);
+        buttonPower.SetInteractable(canToggle);
         if (building.canSupplyBuilding())
         {
-            GuiActionInfo guiActionInfo2 = new GuiActionInfo(19, building.getID(), -1);
-            bool flag3 = false;
-            bool flag4 = false;
+            GuiActionInfo supplyAction = new GuiActionInfo(19, building.getID(), -1);
+            bool canSupply = false;
+            bool inputRunningShort = false;
             // Goes through every resource type by index, from 0 up to resourcesNum() - 1.
             for (OffworldInterfaces.ResourceType resourceType = (OffworldInterfaces.ResourceType) 0;
                 resourceType < mInfo.resourcesNum();
@@ -183,15 +183,15 @@ public class HUDSelectedBuildingPanel : HUDPanel
                     building.getResourceStockpile(resourceType) &&
                     !Utils.isBuildingBeingResupplied(building, resourceType, APP.gameClient()))
                 {
-                    flag4 = true;
+                    inputRunningShort = true;
                 }
             }
-            if (flag4)
+            if (inputRunningShort)
             {
-                flag3 = true;
+                canSupply = true;
             }
-            buttonSupply.SetData(APP.HUDDirector.GetMainEventHandler(), guiActionInfo2);
-            buttonSupply.SetInteractable(flag3);
+            buttonSupply.SetData(APP.HUDDirector.GetMainEventHandler(), supplyAction);
+            buttonSupply.SetInteractable(canSupply);
         }
         else
         {
@@ -201,13 +201,13 @@ public class HUDSelectedBuildingPanel : HUDPanel
         // rather than this building's ID.
         if (building.wantsAnyInput())
         {
-            GuiActionInfo guiActionInfo3 = new GuiActionInfo(23, (int) building.getType(), 0);
-            Sprite icon2 = (!building.ownerClient().isAutoSupplyBuildingsInput(building.getType()))
+            GuiActionInfo autoSupplyAction = new GuiActionInfo(23, (int) building.getType(), 0);
+            Sprite autoSupplyIcon = (!building.ownerClient().isAutoSupplyBuildingsInput(building.getType()))
                 ? spriteStartAutoSupplyIcon
                 : spriteStopAutoSupplyIcon;
             bool value = true;
-            buttonAutoSupply.SetIcon(icon2);
-            buttonAutoSupply.SetData(APP.HUDDirector.GetMainEventHandler(), guiActionInfo3);
+            buttonAutoSupply.SetIcon(autoSupplyIcon);
+            buttonAutoSupply.SetData(APP.HUDDirector.GetMainEventHandler(), autoSupplyAction);
             buttonAutoSupply.SetInteractable(value);
         }
         else
@@ -216,35 +216,35 @@ public class HUDSelectedBuildingPanel : HUDPanel
         }
         if (building.canSendResourcesManual())
         {
-            GuiActionInfo guiActionInfo4;
-            bool flag5 = true;
+            GuiActionInfo shipAction;
+            bool canShip = true;
             // Without Shift, shipping is disabled when every whole stockpile is zero; with Shift
             // it stays enabled whatever the stockpile.
-            if (!flag)
+            if (!shiftHeld)
             {
-                guiActionInfo4 = new GuiActionInfo(17, building.getID(), 0);
-                bool flag6 = false;
-                for (OffworldInterfaces.ResourceType resourceType2 = (OffworldInterfaces.ResourceType) 0;
-                    resourceType2 < mInfo.resourcesNum();
-                    resourceType2++)
+                shipAction = new GuiActionInfo(17, building.getID(), 0);
+                bool hasWholeStockpile = false;
+                for (OffworldInterfaces.ResourceType resourceType = (OffworldInterfaces.ResourceType) 0;
+                    resourceType < mInfo.resourcesNum();
+                    resourceType++)
                 {
-                    if (building.getWholeResourceStockpile(resourceType2) > 0)
+                    if (building.getWholeResourceStockpile(resourceType) > 0)
                     {
-                        flag6 = true;
+                        hasWholeStockpile = true;
                         break;
                     }
                 }
-                if (!flag6)
+                if (!hasWholeStockpile)
                 {
-                    flag5 = false;
+                    canShip = false;
                 }
             }
             else
             {
-                guiActionInfo4 = new GuiActionInfo(18, building.getID(), 0);
+                shipAction = new GuiActionInfo(18, building.getID(), 0);
             }
-            buttonShipResources.SetData(APP.HUDDirector.GetMainEventHandler(), guiActionInfo4);
-            buttonShipResources.SetInteractable(flag5);
+            buttonShipResources.SetData(APP.HUDDirector.GetMainEventHandler(), shipAction);
+            buttonShipResources.SetInteractable(canShip);
         }
         else
         {
@@ -252,18 +252,18 @@ public class HUDSelectedBuildingPanel : HUDPanel
         }
         if (building.canScrap())
         {
-            GuiActionInfo guiActionInfo5;
-            bool value2 = true;
-            if (flag)
+            GuiActionInfo scrapAction;
+            bool canScrap = true;
+            if (shiftHeld)
             {
-                guiActionInfo5 = new GuiActionInfo(16, building.getID(), 0);
+                scrapAction = new GuiActionInfo(16, building.getID(), 0);
             }
             else
             {
-                guiActionInfo5 = new GuiActionInfo(15, building.getID(), 0);
+                scrapAction = new GuiActionInfo(15, building.getID(), 0);
             }
-            buttonScrap.SetData(APP.HUDDirector.GetMainEventHandler(), guiActionInfo5);
-            buttonScrap.SetInteractable(value2);
+            buttonScrap.SetData(APP.HUDDirector.GetMainEventHandler(), scrapAction);
+            buttonScrap.SetInteractable(canScrap);
         }
         else
         {
@@ -277,23 +277,23 @@ public class HUDSelectedBuildingPanel : HUDPanel
     /// </summary>
     private void UpdateTileOptionList(OffworldInterfaces.ITileClient tile)
     {
-        bool flag = APP.activePlayerClient().canCancelClaim(tile);
-        bool flag2 = APP.activePlayerClient().canCancelConstruct(tile);
-        if (flag)
+        bool canCancelClaim = APP.activePlayerClient().canCancelClaim(tile);
+        bool canCancelConstruct = APP.activePlayerClient().canCancelConstruct(tile);
+        if (canCancelClaim)
         {
-            GuiActionInfo guiActionInfo = new GuiActionInfo(10, tile.getID(), 0);
+            GuiActionInfo cancelClaimAction = new GuiActionInfo(10, tile.getID(), 0);
             buttonContextualActionButton.SetText(HUDPanel.TEXT("TEXT_HUDINFO_CANCEL_CLAIM"));
-            buttonContextualActionButton.SetData(APP.HUDDirector.GetMainEventHandler(), guiActionInfo);
+            buttonContextualActionButton.SetData(APP.HUDDirector.GetMainEventHandler(), cancelClaimAction);
             buttonContextualActionButton.SetInteractable(true);
         }
-        else if (flag2)
+        else if (canCancelConstruct)
         {
-            GuiActionInfo guiActionInfo2 = new GuiActionInfo(11, tile.getID(), 0);
+            GuiActionInfo cancelConstructAction = new GuiActionInfo(11, tile.getID(), 0);
             buttonContextualActionButton.SetText(HUDPanel.TEXT("TEXT_HUDINFO_CANCEL_CONSTRUCT"));
-            buttonContextualActionButton.SetData(APP.HUDDirector.GetMainEventHandler(), guiActionInfo2);
+            buttonContextualActionButton.SetData(APP.HUDDirector.GetMainEventHandler(), cancelConstructAction);
             buttonContextualActionButton.SetInteractable(true);
         }
-        buttonContextualActionButton.gameObject.SetActive(flag || flag2);
+        buttonContextualActionButton.gameObject.SetActive(canCancelClaim || canCancelConstruct);
     }
 
     /// <summary>
@@ -302,11 +302,11 @@ public class HUDSelectedBuildingPanel : HUDPanel
     /// </summary>
     private void UpdateHQOptionList(OffworldInterfaces.IHQClient hq)
     {
-        GuiActionInfo guiActionInfo = new GuiActionInfo(9, hq.getID(), 0);
+        GuiActionInfo upgradeAction = new GuiActionInfo(9, hq.getID(), 0);
         buttonContextualActionButton.SetInteractable(hq.canUpgrade(true));
         buttonContextualActionButton.gameObject.SetActive(!hq.isMaxUpgrade());
         buttonContextualActionButton.SetText(HUDPanel.TEXT("TEXT_HUDINFO_UPGRADE_HQ"));
-        buttonContextualActionButton.SetData(APP.HUDDirector.GetMainEventHandler(), guiActionInfo);
+        buttonContextualActionButton.SetData(APP.HUDDirector.GetMainEventHandler(), upgradeAction);
         imageSelectedBuilding.sprite = APP.HUDDirector.GetHQIcon(hq.getOriginalType());
         textSelectedBuildingName.text = HUDPanel.TEXT("TEXT_HUDINFO_HQ_LEVEL_TYPE",
             TextExtensions.ToText(mInfo.HQLevel(hq.getLevel()).meName),
@@ -322,29 +322,29 @@ public class HUDSelectedBuildingPanel : HUDPanel
     {
         textSelectedBuildingName.text = HUDPanel.TEXT("TEXT_HUDINFO_CONSTRUCTION_OF_BUILDING",
             TextExtensions.ToText(mInfo.building(construction.getType()).meName));
-        GuiActionInfo guiActionInfo = null;
+        GuiActionInfo action = null;
         string text = null;
-        bool flag = false;
-        bool flag2 = false;
+        bool showButton = false;
+        bool interactable = false;
         if (construction.canAbandon())
         {
-            guiActionInfo = new GuiActionInfo(13, construction.getID(), 0);
+            action = new GuiActionInfo(13, construction.getID(), 0);
             text = HUDPanel.TEXT("TEXT_HUDINFO_ABANDON_CONSTRUCTION");
-            flag = true;
+            showButton = true;
         }
         if (construction.canRepair(false))
         {
-            guiActionInfo = new GuiActionInfo(14, construction.getID(), 0);
+            action = new GuiActionInfo(14, construction.getID(), 0);
             // canRepair(false) decides whether repair is offered; canRepair(true) decides whether
             // it can be clicked now.
-            flag2 = construction.canRepair(true);
+            interactable = construction.canRepair(true);
             text = HUDPanel.TEXT("TEXT_HUDINFO_REPAIR");
-            flag = true;
+            showButton = true;
         }
         buttonContextualActionButton.SetText(text);
-        buttonContextualActionButton.SetData(APP.HUDDirector.GetMainEventHandler(), guiActionInfo);
-        buttonContextualActionButton.SetInteractable(flag2);
-        buttonContextualActionButton.gameObject.SetActive(flag);
+        buttonContextualActionButton.SetData(APP.HUDDirector.GetMainEventHandler(), action);
+        buttonContextualActionButton.SetInteractable(interactable);
+        buttonContextualActionButton.gameObject.SetActive(showButton);
     }
 
     /// <summary>
