@@ -153,11 +153,11 @@ public class HUDSelectedBuildingPanel : HUDPanel
         GuiActionInfo powerAction = null;
         if (!shiftHeld)
         {
-            powerAction = new GuiActionInfo(20, building.getID(), 0);
+            powerAction = new GuiActionInfo((int) ItemType.TOGGLE_OFF, building.getID(), 0);
         }
         else
         {
-            powerAction = new GuiActionInfo(21, building.getID(), -1);
+            powerAction = new GuiActionInfo((int) ItemType.TOGGLE_OFF_ALL, building.getID(), -1);
         }
         if (building.canToggleOff())
         {
@@ -168,7 +168,7 @@ public class HUDSelectedBuildingPanel : HUDPanel
         buttonPower.SetInteractable(canToggle);
         if (building.canSupplyBuilding())
         {
-            GuiActionInfo supplyAction = new GuiActionInfo(19, building.getID(), -1);
+            GuiActionInfo supplyAction = new GuiActionInfo((int) ItemType.SUPPLY_BUILDING, building.getID(), -1);
             bool canSupply = false;
             bool inputRunningShort = false;
             // Goes through every resource type by index, from 0 up to resourcesNum() - 1.
@@ -201,7 +201,7 @@ public class HUDSelectedBuildingPanel : HUDPanel
         // rather than this building's ID.
         if (building.wantsAnyInput())
         {
-            GuiActionInfo autoSupplyAction = new GuiActionInfo(23, (int) building.getType(), 0);
+            GuiActionInfo autoSupplyAction = new GuiActionInfo((int) ItemType.AUTO_PURCHASE_BUILDING_INPUT, (int) building.getType(), 0);
             Sprite autoSupplyIcon = (!building.ownerClient().isAutoSupplyBuildingsInput(building.getType()))
                 ? spriteStartAutoSupplyIcon
                 : spriteStopAutoSupplyIcon;
@@ -222,7 +222,7 @@ public class HUDSelectedBuildingPanel : HUDPanel
             // it stays enabled whatever the stockpile.
             if (!shiftHeld)
             {
-                shipAction = new GuiActionInfo(17, building.getID(), 0);
+                shipAction = new GuiActionInfo((int) ItemType.SEND_RESOURCES, building.getID(), 0);
                 bool hasWholeStockpile = false;
                 for (OffworldInterfaces.ResourceType resourceType = (OffworldInterfaces.ResourceType) 0;
                     resourceType < mInfo.resourcesNum();
@@ -241,7 +241,7 @@ public class HUDSelectedBuildingPanel : HUDPanel
             }
             else
             {
-                shipAction = new GuiActionInfo(18, building.getID(), 0);
+                shipAction = new GuiActionInfo((int) ItemType.SEND_RESOURCES_ALL, building.getID(), 0);
             }
             buttonShipResources.SetData(APP.HUDDirector.GetMainEventHandler(), shipAction);
             buttonShipResources.SetInteractable(canShip);
@@ -256,11 +256,11 @@ public class HUDSelectedBuildingPanel : HUDPanel
             bool canScrap = true;
             if (shiftHeld)
             {
-                scrapAction = new GuiActionInfo(16, building.getID(), 0);
+                scrapAction = new GuiActionInfo((int) ItemType.SCRAP_ALL, building.getID(), 0);
             }
             else
             {
-                scrapAction = new GuiActionInfo(15, building.getID(), 0);
+                scrapAction = new GuiActionInfo((int) ItemType.SCRAP, building.getID(), 0);
             }
             buttonScrap.SetData(APP.HUDDirector.GetMainEventHandler(), scrapAction);
             buttonScrap.SetInteractable(canScrap);
@@ -281,14 +281,14 @@ public class HUDSelectedBuildingPanel : HUDPanel
         bool canCancelConstruct = APP.activePlayerClient().canCancelConstruct(tile);
         if (canCancelClaim)
         {
-            GuiActionInfo cancelClaimAction = new GuiActionInfo(10, tile.getID(), 0);
+            GuiActionInfo cancelClaimAction = new GuiActionInfo((int) ItemType.CANCEL_CLAIM, tile.getID(), 0);
             buttonContextualActionButton.SetText(HUDPanel.TEXT("TEXT_HUDINFO_CANCEL_CLAIM"));
             buttonContextualActionButton.SetData(APP.HUDDirector.GetMainEventHandler(), cancelClaimAction);
             buttonContextualActionButton.SetInteractable(true);
         }
         else if (canCancelConstruct)
         {
-            GuiActionInfo cancelConstructAction = new GuiActionInfo(11, tile.getID(), 0);
+            GuiActionInfo cancelConstructAction = new GuiActionInfo((int) ItemType.CANCEL_CONSTRUCT, tile.getID(), 0);
             buttonContextualActionButton.SetText(HUDPanel.TEXT("TEXT_HUDINFO_CANCEL_CONSTRUCT"));
             buttonContextualActionButton.SetData(APP.HUDDirector.GetMainEventHandler(), cancelConstructAction);
             buttonContextualActionButton.SetInteractable(true);
@@ -302,7 +302,7 @@ public class HUDSelectedBuildingPanel : HUDPanel
     /// </summary>
     private void UpdateHQOptionList(OffworldInterfaces.IHQClient hq)
     {
-        GuiActionInfo upgradeAction = new GuiActionInfo(9, hq.getID(), 0);
+        GuiActionInfo upgradeAction = new GuiActionInfo((int) ItemType.UPGRADE, hq.getID(), 0);
         buttonContextualActionButton.SetInteractable(hq.canUpgrade(true));
         buttonContextualActionButton.gameObject.SetActive(!hq.isMaxUpgrade());
         buttonContextualActionButton.SetText(HUDPanel.TEXT("TEXT_HUDINFO_UPGRADE_HQ"));
@@ -328,13 +328,13 @@ public class HUDSelectedBuildingPanel : HUDPanel
         bool interactable = false;
         if (construction.canAbandon())
         {
-            action = new GuiActionInfo(13, construction.getID(), 0);
+            action = new GuiActionInfo((int) ItemType.ABANDON, construction.getID(), 0);
             text = HUDPanel.TEXT("TEXT_HUDINFO_ABANDON_CONSTRUCTION");
             showButton = true;
         }
         if (construction.canRepair(false))
         {
-            action = new GuiActionInfo(14, construction.getID(), 0);
+            action = new GuiActionInfo((int) ItemType.REPAIR, construction.getID(), 0);
             // canRepair(false) decides whether repair is offered; canRepair(true) decides whether
             // it can be clicked now.
             interactable = construction.canRepair(true);
