@@ -141,16 +141,15 @@ public class HUDSelectedBuildingPanel : HUDPanel
     private void UpdateBuildingOptionList(OffworldInterfaces.IBuildingClient building)
     {
         // Holding either Shift key switches several buttons to their alternate action code.
-        bool shiftHeld = (UnityEngine.Input.GetKey(KeyCode.RightShift) ||
-                     UnityEngine.Input.GetKey(KeyCode.LeftShift));
+        bool shiftHeld = UnityEngine.Input.GetKey(KeyCode.RightShift) ||
+                         UnityEngine.Input.GetKey(KeyCode.LeftShift);
         var infoBuilding = APP.infos().building(building.getType());
         imageSelectedBuilding.sprite = APP.HUDDirector.GetBuildingIcon(building.getType());
         textSelectedBuildingName.text = HUDPanel.TEXT(infoBuilding.meName);
         // The icon shows the building's current power state, not the action the click will
         // perform.
         Sprite icon = (!building.isOff()) ? spritePowerOnIcon : spritePowerOffIcon;
-        bool canToggle = false;
-        GuiActionInfo powerAction = null;
+        GuiActionInfo powerAction;
         if (!shiftHeld)
         {
             powerAction = new GuiActionInfo((int) ItemType.TOGGLE_OFF, building.getID(), 0);
@@ -159,10 +158,7 @@ public class HUDSelectedBuildingPanel : HUDPanel
         {
             powerAction = new GuiActionInfo((int) ItemType.TOGGLE_OFF_ALL, building.getID(), -1);
         }
-        if (building.canToggleOff())
-        {
-            canToggle = true;
-        }
+        bool canToggle = building.canToggleOff();
         buttonPower.SetIcon(icon);
         buttonPower.SetData(APP.HUDDirector.GetMainEventHandler(), powerAction);
         buttonPower.SetInteractable(canToggle);
@@ -170,7 +166,6 @@ public class HUDSelectedBuildingPanel : HUDPanel
         {
             GuiActionInfo supplyAction = new GuiActionInfo((int) ItemType.SUPPLY_BUILDING, building.getID(), -1);
             bool canSupply = false;
-            bool inputRunningShort = false;
             // Goes through every resource type by index, from 0 up to resourcesNum() - 1.
             for (OffworldInterfaces.ResourceType resourceType = (OffworldInterfaces.ResourceType) 0;
                 resourceType < mInfo.resourcesNum();
@@ -183,12 +178,8 @@ public class HUDSelectedBuildingPanel : HUDPanel
                     building.getResourceStockpile(resourceType) &&
                     !Utils.isBuildingBeingResupplied(building, resourceType, APP.gameClient()))
                 {
-                    inputRunningShort = true;
+                    canSupply = true;
                 }
-            }
-            if (inputRunningShort)
-            {
-                canSupply = true;
             }
             buttonSupply.SetData(APP.HUDDirector.GetMainEventHandler(), supplyAction);
             buttonSupply.SetInteractable(canSupply);
@@ -205,10 +196,9 @@ public class HUDSelectedBuildingPanel : HUDPanel
             Sprite autoSupplyIcon = (!building.ownerClient().isAutoSupplyBuildingsInput(building.getType()))
                 ? spriteStartAutoSupplyIcon
                 : spriteStopAutoSupplyIcon;
-            bool value = true;
             buttonAutoSupply.SetIcon(autoSupplyIcon);
             buttonAutoSupply.SetData(APP.HUDDirector.GetMainEventHandler(), autoSupplyAction);
-            buttonAutoSupply.SetInteractable(value);
+            buttonAutoSupply.SetInteractable(true);
         }
         else
         {
@@ -223,20 +213,16 @@ public class HUDSelectedBuildingPanel : HUDPanel
             if (!shiftHeld)
             {
                 shipAction = new GuiActionInfo((int) ItemType.SEND_RESOURCES, building.getID(), 0);
-                bool hasWholeStockpile = false;
+                canShip = false;
                 for (OffworldInterfaces.ResourceType resourceType = (OffworldInterfaces.ResourceType) 0;
                     resourceType < mInfo.resourcesNum();
                     resourceType++)
                 {
                     if (building.getWholeResourceStockpile(resourceType) > 0)
                     {
-                        hasWholeStockpile = true;
+                        canShip = true;
                         break;
                     }
-                }
-                if (!hasWholeStockpile)
-                {
-                    canShip = false;
                 }
             }
             else
@@ -253,7 +239,6 @@ public class HUDSelectedBuildingPanel : HUDPanel
         if (building.canScrap())
         {
             GuiActionInfo scrapAction;
-            bool canScrap = true;
             if (shiftHeld)
             {
                 scrapAction = new GuiActionInfo((int) ItemType.SCRAP_ALL, building.getID(), 0);
@@ -263,7 +248,7 @@ public class HUDSelectedBuildingPanel : HUDPanel
                 scrapAction = new GuiActionInfo((int) ItemType.SCRAP, building.getID(), 0);
             }
             buttonScrap.SetData(APP.HUDDirector.GetMainEventHandler(), scrapAction);
-            buttonScrap.SetInteractable(canScrap);
+            buttonScrap.SetInteractable(true);
         }
         else
         {
