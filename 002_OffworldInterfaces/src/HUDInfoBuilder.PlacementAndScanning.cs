@@ -26,58 +26,58 @@ public partial class HUDInfoBuilder : TextHelpers
         List<UIWorldTipResourceInfo> resourceData = new List<UIWorldTipResourceInfo>();
         List<UIWorldTipResourceInfo> lifeData = new List<UIWorldTipResourceInfo>();
 
-        IHQClient hQ = this.mGame.hqClient(tile.getHQID());
-        InfoHQ infoHQ = this.mInfo.HQ(hQ.getOriginalType());
-        PlayerType owner = hQ.getOwner();
+        IHQClient hq = this.mGame.hqClient(tile.getHQID());
+        InfoHQ infoHQ = this.mInfo.HQ(hq.getOriginalType());
+        PlayerType owner = hq.getOwner();
         IPlayerClient player = this.mGame.playerClient(owner);
         this.getWorldDisplayLocation(tile, out tileX, out tileY);
         type = "hq";
-        tileName = TEXT("TEXT_HUDINFO_HQ_LEVEL", new ITextVariable[] { this.mInfo.HQLevel(hQ.getLevel()).meName.ToText(), infoHQ.meName.ToText() });
+        tileName = TEXT("TEXT_HUDINFO_HQ_LEVEL", new ITextVariable[] { this.mInfo.HQLevel(hq.getLevel()).meName.ToText(), infoHQ.meName.ToText() });
         // For any HQ not owned by the active player, the title also names the owner, in a span
         // styled with that player's class.
         if (owner != this.APP.getActivePlayer()) {
-            tileName = TEXT("TEXT_HUDINFO_HQ_LEVEL_OWNER", new ITextVariable[] { this.mInfo.HQLevel(hQ.getLevel()).meName.ToText(), infoHQ.meName.ToText(), GuiUtils.buildSpan(player.getNameText().Evaluate(TextManager.CurrentLanguage), "player-" + owner.ToString()).ToText()});
+            tileName = TEXT("TEXT_HUDINFO_HQ_LEVEL_OWNER", new ITextVariable[] { this.mInfo.HQLevel(hq.getLevel()).meName.ToText(), infoHQ.meName.ToText(), GuiUtils.buildSpan(player.getNameText().Evaluate(TextManager.CurrentLanguage), "player-" + owner.ToString()).ToText()});
         }
           
         icon = GuiUtils.buildSpan(string.Empty, "icon " + infoHQ.mzType + " player-" + owner.ToString());
-        List<string> list = new List<string>();
-        List<string> list2 = new List<string>();
-        List<string> list3 = new List<string>();
+        List<string> resourceLevelLines = new List<string>();
+        List<string> productionLines = new List<string>();
+        List<string> lifeSupportLines = new List<string>();
         for (ResourceType resourceType = ResourceType.FIRST; resourceType < this.mInfo.resourcesNum(); resourceType++) {
             InfoResource infoResource = this.mInfo.resource(resourceType);
             ResourceLevelType resourceLevel = tile.getResourceLevel(resourceType, false);
             if (resourceLevel != ResourceLevelType.NONE) {
-                list.Add(GuiUtils.getHTMLIcon(resourceType, GuiUtils.IconSize.SMALL) + TEXT(this.mInfo.resourceLevel(resourceLevel).meName) + " " + TEXT(infoResource.meName));
+                resourceLevelLines.Add(GuiUtils.getHTMLIcon(resourceType, GuiUtils.IconSize.SMALL) + TEXT(this.mInfo.resourceLevel(resourceLevel).meName) + " " + TEXT(infoResource.meName));
             }
             // Production lists only positive bonuses. Life support lists any nonzero amount, with
             // its sign flipped so that consumption displays as a negative rate.
-            int num = hQ.resourceBonus(resourceType);
-            int num2 = hQ.lifeSupport(resourceType);
-            if (num > 0) {
-                string rateString = Utils.getRateString(num);
-                list2.Add(GuiUtils.resourceIconAndText(resourceType, GuiUtils.IconSize.SMALL) + GuiUtils.buildSpan(rateString, GuiUtils.SpanClassType.POSITIVE));
+            int productionRate = hq.resourceBonus(resourceType);
+            int lifeSupportRate = hq.lifeSupport(resourceType);
+            if (productionRate > 0) {
+                string rateString = Utils.getRateString(productionRate);
+                productionLines.Add(GuiUtils.resourceIconAndText(resourceType, GuiUtils.IconSize.SMALL) + GuiUtils.buildSpan(rateString, GuiUtils.SpanClassType.POSITIVE));
             }
-            if (num2 != 0) {
-                list3.Add(GuiUtils.resourceIconAndText(resourceType, GuiUtils.IconSize.SMALL) + GuiUtils.buildSpan(Utils.getRateString(-num2), GuiUtils.SpanClassType.NEGATIVE));
+            if (lifeSupportRate != 0) {
+                lifeSupportLines.Add(GuiUtils.resourceIconAndText(resourceType, GuiUtils.IconSize.SMALL) + GuiUtils.buildSpan(Utils.getRateString(-lifeSupportRate), GuiUtils.SpanClassType.NEGATIVE));
             }
         }
-        if (list2.Count > 0) {
+        if (productionLines.Count > 0) {
             mouseoverInfo = Utils.addLineToListBR(mouseoverInfo, TEXT("TEXT_HUDINFO_PRODUCES_TITLE"));
-            foreach (string current in list2) {
-                mouseoverInfo = Utils.addLineToListBR(mouseoverInfo, current);
+            foreach (string line in productionLines) {
+                mouseoverInfo = Utils.addLineToListBR(mouseoverInfo, line);
             }
         }
-        if (list3.Count > 0) {
+        if (lifeSupportLines.Count > 0) {
             mouseoverInfo = Utils.addLineToListBR(mouseoverInfo, TEXT("TEXT_HUDINFO_LIFE_SUPPORT_TITLE"));
-            foreach (string current2 in list3) {
-                mouseoverInfo = Utils.addLineToListBR(mouseoverInfo, current2);
+            foreach (string line in lifeSupportLines) {
+                mouseoverInfo = Utils.addLineToListBR(mouseoverInfo, line);
             }
         }
         // Resource levels come last, after a blank line, joined into a single comma-separated
         // list.
-        if (list.Count > 0) {
+        if (resourceLevelLines.Count > 0) {
             mouseoverInfo = Utils.addNewLineBR(mouseoverInfo);
-            mouseoverInfo = Utils.addLineToListBR(mouseoverInfo, GuiUtils.buildCommaAndList(list));
+            mouseoverInfo = Utils.addLineToListBR(mouseoverInfo, GuiUtils.buildCommaAndList(resourceLevelLines));
         }
         return new UIWorldTipInfo(tileX, tileY, tileName, type, mouseoverInfo, progressInfo, icon, heightText, windText, resourceLevelText, tileOwnerText, actions, modTargets, modDetails, buildingStatuses, resourceData, lifeData);
     }
@@ -131,29 +131,29 @@ public partial class HUDInfoBuilder : TextHelpers
         // When placement is not allowed, only the reason from helpInfo is shown, and there are no
         // resource rows.
         if (player.canConstruct(tile, eBuilding, true, true, true, helpInfo)) {
-            int num = tile.countConnections(eBuilding, activePlayer, true, false);
-            // The connection modifier is a percent where 100 means no change, so num2 is the
-            // signed bonus. A modifier of 115 gives 15, and 100 gives 0, which leaves the rate
+            int connections = tile.countConnections(eBuilding, activePlayer, true, false);
+            // The connection modifier is a percent where 100 means no change, so connectionBonus is
+            // the signed bonus. A modifier of 115 gives 15, and 100 gives 0, which leaves the rate
             // unstyled and shows no bonus line.
-            int num2 = this.mGame.getConnectionModifier(num) - 100;
-            bool flag = false;
+            int connectionBonus = this.mGame.getConnectionModifier(connections) - 100;
+            bool producesResource = false;
             for (ResourceType resourceType = ResourceType.FIRST; resourceType < this.mInfo.resourcesNum(); resourceType++) {
-                int num3 = this.mGame.resourceMiningTile(eBuilding, resourceType, tile, activePlayer, this.mInfo.building(eBuilding).maiResourceMining[(int)resourceType], num, false);
-                int num4 = this.mGame.resourceOutput(eBuilding, resourceType, tile, activePlayer, num, false);
-                int num5 = 0;
+                int miningRate = this.mGame.resourceMiningTile(eBuilding, resourceType, tile, activePlayer, this.mInfo.building(eBuilding).maiResourceMining[(int)resourceType], connections, false);
+                int outputRate = this.mGame.resourceOutput(eBuilding, resourceType, tile, activePlayer, connections, false);
+                int totalRate = 0;
                 // Mining and output are each counted only when positive, so a negative value from
                 // either one never lowers the displayed rate.
-                if (num3 > 0) {
-                    num5 += num3;
+                if (miningRate > 0) {
+                    totalRate += miningRate;
                 }
-                if (num4 > 0) {
-                    num5 += num4;
+                if (outputRate > 0) {
+                    totalRate += outputRate;
                 }
-                if (num5 > 0) {
-                    flag = true;
+                if (totalRate > 0) {
+                    producesResource = true;
                     string eDisplayPercent = null;
-                    List<string> list = new List<string>();
-                    int num6 = 0;
+                    List<string> tickMarks = new List<string>();
+                    int scaleSteps = 0;
                     if (resourceType == this.mInfo.Globals.ENERGY_RESOURCE) {
                         if (GuiUtils.buildingUsesWind(eBuilding)) {
                             if ((int)this.mInfo.windsNum() > 1) {
@@ -162,41 +162,42 @@ public partial class HUDInfoBuilder : TextHelpers
                                 // Scales with a single step are skipped, so no percent or tick
                                 // marks appear for them.
                                 eDisplayPercent = (100 * ((int)tile.getWind() + 1) / (int)this.mInfo.windsNum()).ToString();
-                                num6 = (int)this.mInfo.windsNum();
+                                scaleSteps = (int)this.mInfo.windsNum();
                             }
                         }
                         else {
                             if (GuiUtils.buildingUsesHeight(eBuilding) && (int)this.mInfo.heightsNum() > 1) {
                                 eDisplayPercent = (100 * ((int)tile.getHeight() + 1) / (int)this.mInfo.heightsNum()).ToString();
-                                num6 = (int)this.mInfo.heightsNum();
+                                scaleSteps = (int)this.mInfo.heightsNum();
                             }
                         }
                     }
-                    if (num3 > 0) {
+                    if (miningRate > 0) {
                         ResourceLevelType resourceLevel = tile.getResourceLevel(resourceType, player.isAdjacentMining());
-                        int num7 = 2;
-                        int num8 = (int)this.mInfo.resourceLevelsNum() - num7;
-                        if (num8 > 1) {
+                        int skippedLevels = 2;
+                        int usableLevels = (int)this.mInfo.resourceLevelsNum() - skippedLevels;
+                        if (usableLevels > 1) {
                             // Turns the tile's resource level into a percent of the usable levels.
                             // The two lowest levels are left out of the scale, so with 6 levels
-                            // num8 is 4 and a level at index 3 shows 100 * (3 - 2 + 1) / 4 = 50.
+                            // usableLevels is 4 and a level at index 3 shows 100 * (3 - 2 + 1) / 4 = 50.
                             // Because this runs after the wind and height block, a tile that mines
                             // a resource shows the resource percent, not the wind or height
                             // percent.
-                            eDisplayPercent = (100 * ((int)resourceLevel - num7 + 1) / num8).ToString();
-                            num6 = num8;
+                            eDisplayPercent = (100 * ((int)resourceLevel - skippedLevels + 1) / usableLevels).ToString();
+                            scaleSteps = usableLevels;
                         }
                     }
                     // Tick marks are evenly spaced percents from 0 upward, never reaching 100.
-                    // With num6 = 4 they are 0, 25, 50, 75. When num6 stays 0 the list is empty.
-                    for (int i = 0; i < num6; i++) {
-                        list.Add(Convert.ToString(i * 100 / num6));
+                    // With scaleSteps = 4 they are 0, 25, 50, 75. When scaleSteps stays 0 the list is
+                    // empty.
+                    for (int i = 0; i < scaleSteps; i++) {
+                        tickMarks.Add(Convert.ToString(i * 100 / scaleSteps));
                     }
-                    string rateString = Utils.getRateString(num5);
-                    if (num2 != 0) {
+                    string rateString = Utils.getRateString(totalRate);
+                    if (connectionBonus != 0) {
                         rateString = GuiUtils.buildSpan(rateString, GuiUtils.SpanClassType.POSITIVE);
                     }
-                    resourceData.Add(new UIPlacementPreviewResourceInfo(eDisplayPercent, GuiUtils.getHTMLIcon(resourceType, GuiUtils.IconSize.MEDIUM), rateString, list));
+                    resourceData.Add(new UIPlacementPreviewResourceInfo(eDisplayPercent, GuiUtils.getHTMLIcon(resourceType, GuiUtils.IconSize.MEDIUM), rateString, tickMarks));
                 }
             }
             int finalValue = this.mGame.entertainmentProfit(eBuilding, this.APP.infos().building(eBuilding).miEntertainment, tile, this.APP.getActivePlayer(), false, true);
@@ -205,8 +206,8 @@ public partial class HUDInfoBuilder : TextHelpers
             }
             // The bonus line appears only when at least one resource would be produced, so a
             // connection bonus alone on a non-producing building is not shown.
-            if (flag && num2 != 0) {
-                revenueSummary = TEXT("TEXT_HUDINFO_BONUS", new ITextVariable[] { num2.ToText() });
+            if (producesResource && connectionBonus != 0) {
+                revenueSummary = TEXT("TEXT_HUDINFO_BONUS", new ITextVariable[] { connectionBonus.ToText() });
             }
         }
         else if (helpInfo.strHelp != null) {
@@ -294,7 +295,7 @@ public partial class HUDInfoBuilder : TextHelpers
         IGameClient game = this.mGame;
         IInfos info = this.mInfo;
         string time;
-        string text = GuiUtils.FormatTimeHoursMinutes(info.hour(game.getHour()).miValue, game.getMinutes());
+        string clockText = GuiUtils.FormatTimeHoursMinutes(info.hour(game.getHour()).miValue, game.getMinutes());
         int manConditionLastDay;
         // The seven-day option fixes the limit at 7. Otherwise the limit comes from the condition
         // manager, and a value of 0 or less means there is no final day, so the plain day counter
@@ -317,14 +318,14 @@ public partial class HUDInfoBuilder : TextHelpers
                 { 
                     time = TEXT("TEXT_HUDINFO_TIME_OVERTIME", new ITextVariable[]
                 { 
-                    text.ToText()
+                    clockText.ToText()
                 });
                 }
                 else
                 {
                     time = TEXT("TEXT_HUDINFO_TIME_LAST_DAY", new ITextVariable[]
                 { 
-                    text.ToText()
+                    clockText.ToText()
                 });
                 }
             }
@@ -335,13 +336,13 @@ public partial class HUDInfoBuilder : TextHelpers
                 {
                     (game.getDays() + 1).ToText(),
                     manConditionLastDay.ToText(),
-                    text.ToText()
+                    clockText.ToText()
                 });
             }
         }
         else
         {
-            time = TEXT("TEXT_HUDINFO_TIME_DAY_NUM", new ITextVariable[] { (game.getDays() + 1).ToText(), text.ToText() });
+            time = TEXT("TEXT_HUDINFO_TIME_DAY_NUM", new ITextVariable[] { (game.getDays() + 1).ToText(), clockText.ToText() });
         }
         string speed;
         if (game.isPaused())
@@ -439,45 +440,45 @@ public partial class HUDInfoBuilder : TextHelpers
 
     private List<UIButton> buildScanResources()
     {
-        List<UIButton> list = new List<UIButton>();
+        List<UIButton> buttons = new List<UIButton>();
         // Only resources that can appear on the map are listed. Each count is indexed by the
-        // resource's enum value, so list3 is sized to the full resource count.
-        List<ResourceType> list2 = (from info in this.mInfo.resources()
+        // resource's enum value, so tileCounts is sized to the full resource count.
+        List<ResourceType> scannableResources = (from info in this.mInfo.resources()
                                     where info.miAppearanceProb > 0
                                     select info.meType).ToList<ResourceType>();
-        List<int> list3 = Enumerable.Repeat<int>(0, (int)this.mInfo.resourcesNum()).ToList<int>();
-        int num = 0;
+        List<int> tileCounts = Enumerable.Repeat<int>(0, (int)this.mInfo.resourcesNum()).ToList<int>();
+        int geothermalTiles = 0;
 
         // Only visible tiles with no owner are counted, so resources already claimed by any player
         // do not add to the scan counts.
         var unownedTiles = this.APP.activePlayerClient().getVisibleTiles().Where(o => o.getOwner() == PlayerType.NONE);
 
-        foreach (ITileClient current in unownedTiles)
+        foreach (ITileClient tile in unownedTiles)
         {
-            for (int i = 0; i < list2.Count; i++)
+            for (int i = 0; i < scannableResources.Count; i++)
             {
-                ResourceType eType = list2[i];
-                if (current.getResourceLevel(eType, false) != ResourceLevelType.NONE)
+                ResourceType eType = scannableResources[i];
+                if (tile.getResourceLevel(eType, false) != ResourceLevelType.NONE)
                 {
-                    list3[(int)eType]++;
+                    tileCounts[(int)eType]++;
                 }
             }
-            if (current.isGeothermal())
+            if (tile.isGeothermal())
             {
-                num++;
+                geothermalTiles++;
             }
         }
-        foreach (ResourceType current2 in list2)
+        foreach (ResourceType resource in scannableResources)
         {
-            InfoResource infoResource = this.mInfo.resource(current2);
-            list.Add(new UIButton(TEXT("TEXT_HUDINFO_RESOURCE_COUNT", new ITextVariable[] { 
-            list3[(int)current2].ToText() 
-        }), infoResource.mzInlineIcon, GuiUtils.buildActionInfo(ItemType.SCAN_RESOURCE, (int)current2, -1), (list3[(int)current2] > 0) ? null : "disabled"));
+            InfoResource infoResource = this.mInfo.resource(resource);
+            buttons.Add(new UIButton(TEXT("TEXT_HUDINFO_RESOURCE_COUNT", new ITextVariable[] { 
+            tileCounts[(int)resource].ToText() 
+        }), infoResource.mzInlineIcon, GuiUtils.buildActionInfo(ItemType.SCAN_RESOURCE, (int)resource, -1), (tileCounts[(int)resource] > 0) ? null : "disabled"));
         }
         // The geothermal button is always added last, after the resource buttons, and shows its
         // count as "x" followed by the number.
-        list.Add(new UIButton("x" + num.ToString(), "images/icons/inline/geothermal.svg", GuiUtils.buildActionInfo(ItemType.SCAN_GEOTHERMAL, 0, 0), (num > 0) ? null : "disabled"));
-        return list;
+        buttons.Add(new UIButton("x" + geothermalTiles.ToString(), "images/icons/inline/geothermal.svg", GuiUtils.buildActionInfo(ItemType.SCAN_GEOTHERMAL, 0, 0), (geothermalTiles > 0) ? null : "disabled"));
+        return buttons;
     }
 
     public UIFoundOrderMouseoverInfo buildFoundOrderMouseover()
@@ -536,9 +537,9 @@ public partial class HUDInfoBuilder : TextHelpers
             });
             helpInfoMouseover = GuiUtils.buildActionInfo(ItemType.FOUND_ORDER_BONUS, -1, -1);
         }
-        UIFoundOrderInfo uIFoundOrderInfo = new UIFoundOrderInfo(nextHQOrdinal, bonusClaimText, bonusBlackMarketText, helpInfoMouseover);
+        UIFoundOrderInfo foundOrderInfo = new UIFoundOrderInfo(nextHQOrdinal, bonusClaimText, bonusBlackMarketText, helpInfoMouseover);
 
-        return uIFoundOrderInfo;
+        return foundOrderInfo;
     }
 
     private UIRevealMapGameModeInfo buildRevealMapGameMode()
