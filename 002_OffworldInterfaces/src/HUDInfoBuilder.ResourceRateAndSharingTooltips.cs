@@ -266,7 +266,7 @@ public partial class HUDInfoBuilder : TextHelpers {
         unitInfo = TEXT(terrainClass.meName);
         description = TEXT(terrainClass.meDesc);
 
-        var obj = new UIObjectCostInfo(
+        var objectCostInfo = new UIObjectCostInfo(
             unitInfo,
             defaultInfo,
             description,
@@ -277,7 +277,7 @@ public partial class HUDInfoBuilder : TextHelpers {
             unavailableMessage,
             uiRequirements);
 
-        return obj;
+        return objectCostInfo;
     }
 
     private UIObjectCostInfo buildScanResourceInfo() {
@@ -659,7 +659,7 @@ public partial class HUDInfoBuilder : TextHelpers {
             sbDescription.Append(TEXT("TEXT_HUDINFO_NOBODY_SHARING_DESCRIPTION", resourceInfo.meName));
         }
 
-        var obj = new UIObjectCostInfo(
+        var objectCostInfo = new UIObjectCostInfo(
                                 unitInfo,
                                 null,
                                 GuiUtils.ConvertToSolrovioLineEndings(sbDescription.ToString()),
@@ -670,7 +670,7 @@ public partial class HUDInfoBuilder : TextHelpers {
                                 unavailableMessage,
                                 uiRequirements);
 
-        return obj;
+        return objectCostInfo;
     }
 
     private UIObjectCostInfo buildAutoSellResourceInfo() {
@@ -698,7 +698,7 @@ public partial class HUDInfoBuilder : TextHelpers {
             description = TEXT("TEXT_HUDINFO_DISABLE_AUTO_SELL_RESOURCE_DESCRIPTION", infoResource.meName);
         }
 
-        var obj = new UIObjectCostInfo(
+        var objectCostInfo = new UIObjectCostInfo(
                                     unitInfo,
                                     null,
                                     description,
@@ -709,7 +709,7 @@ public partial class HUDInfoBuilder : TextHelpers {
                                     unavailableMessage,
                                     uiRequirements);
 
-        return obj;
+        return objectCostInfo;
 
     }
 
@@ -725,8 +725,8 @@ public partial class HUDInfoBuilder : TextHelpers {
 
         // Data1 is the threatening player. The branch below depends on whether the active player
         // is alive, not on that player.
-        PlayerType p = (PlayerType)mListener.getHighlightItemData1();
-        IPlayerClient playerClient = mGame.playerClient(p);
+        PlayerType eThreatPlayer = (PlayerType)mListener.getHighlightItemData1();
+        IPlayerClient playerClient = mGame.playerClient(eThreatPlayer);
 
 
 
@@ -742,7 +742,7 @@ public partial class HUDInfoBuilder : TextHelpers {
                 Utils.makeMoney(playerClient.getMoney() + playerClient.calculateResourceCashValue(true), false), Utils.makeMoney(playerClient.getMoney(), false)));
         }
 
-        var obj = new UIObjectCostInfo(
+        var objectCostInfo = new UIObjectCostInfo(
                                 unitInfo,
                                 null,
                                 GuiUtils.ConvertToSolrovioLineEndings(sbDescription.ToString()),
@@ -753,6 +753,6 @@ public partial class HUDInfoBuilder : TextHelpers {
                                 unavailableMessage,
                                 uiRequirements);
 
-        return obj;
+        return objectCostInfo;
     }
 }
