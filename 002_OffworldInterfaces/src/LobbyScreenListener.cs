@@ -657,7 +657,7 @@ public class LobbyScreenListener : GameSetupScreenListener
             // hidden until the team data arrives.
             if (AIplayersTeam.Count >= numberOfAIplayers)
             {
-                for (int i2 = 0; i2 < numberOfAIplayers; i2++)
+                for (int aiIndex = 0; aiIndex < numberOfAIplayers; aiIndex++)
                 {
                     LobbyPlayerListing AIplayerListing = playerListings[k];
                     AIplayerListing.gameObject.SetActive(true);
@@ -669,11 +669,11 @@ public class LobbyScreenListener : GameSetupScreenListener
                     RebuildTeamDropdownOptions(k, false);
                     if (isLobbyOwner)
                     {
-                        AIplayerListing.SetTeamDropdownSelection(AIplayersTeam[i2]);
+                        AIplayerListing.SetTeamDropdownSelection(AIplayersTeam[aiIndex]);
                     }
                     else
                     {
-                        AIplayerListing.SetTeamText((AIplayersTeam[i2] + 1).ToString());
+                        AIplayerListing.SetTeamText((AIplayersTeam[aiIndex] + 1).ToString());
                     }
                     ++k;
                 }
@@ -1489,22 +1489,22 @@ public class LobbyScreenListener : GameSetupScreenListener
 
     private LobbyPlayerListing CreatePlayerListing()
     {
-        GameObject obj = GameObject.Instantiate(lobbyPlayerTemplate.gameObject) as GameObject;
-        obj.transform.SetParent(stackPlayers.transform);
-        obj.transform.localScale = Vector3.one;
+        GameObject listingObject = GameObject.Instantiate(lobbyPlayerTemplate.gameObject) as GameObject;
+        listingObject.transform.SetParent(stackPlayers.transform);
+        listingObject.transform.localScale = Vector3.one;
 
-        IxretecUI.AddScalableComponent(obj);
-        return obj.GetComponent<LobbyPlayerListing>();
+        IxretecUI.AddScalableComponent(listingObject);
+        return listingObject.GetComponent<LobbyPlayerListing>();
     }
 
     private LobbyPlayerListing CreateEmptySlot()
     {
-        GameObject obj = GameObject.Instantiate(emptySlotTemplate.gameObject) as GameObject;
-        obj.transform.SetParent(stackPlayers.transform);
-        obj.transform.localScale = Vector3.one;
+        GameObject slotObject = GameObject.Instantiate(emptySlotTemplate.gameObject) as GameObject;
+        slotObject.transform.SetParent(stackPlayers.transform);
+        slotObject.transform.localScale = Vector3.one;
 
-        IxretecUI.AddScalableComponent(obj);
-        LobbyPlayerListing emptySlot = obj.GetComponent<LobbyPlayerListing>();
+        IxretecUI.AddScalableComponent(slotObject);
+        LobbyPlayerListing emptySlot = slotObject.GetComponent<LobbyPlayerListing>();
         // Empty slots are display only, marked with isEmpty so the row logic can tell them apart.
         emptySlot.SetPlayerName(TEXT("TEXT_LOBBYSCREEN_EMPTY"));
         emptySlot.isEmpty = true;
@@ -1516,14 +1516,14 @@ public class LobbyScreenListener : GameSetupScreenListener
     {
         PopupManager popupManager = PopupManager.getPopupManager();
 
-        GameObject obj = AppMain.gApp.RenderManager.SpawnUIAsset(AppMain.gApp.infos().Globals.ASSET_PATH_UI_POPUP_GAMERULES, popupManager.gameObject);
-        popupGameRules = obj.GetComponent<PopupGameRules>();
+        GameObject popupObject = AppMain.gApp.RenderManager.SpawnUIAsset(AppMain.gApp.infos().Globals.ASSET_PATH_UI_POPUP_GAMERULES, popupManager.gameObject);
+        popupGameRules = popupObject.GetComponent<PopupGameRules>();
         popupGameRules.build(PopupGameRules.GameOptionsScreenType.MULTIPLAYER, isLobbyOwner,
                              new System.Action(copyGameOptionsAndClosePopup),
                              new System.Action(closePopup), secondarySettings
                             );
 
-        popupManager.AddPopup(obj);
+        popupManager.AddPopup(popupObject);
     }
 
     private void copyGameOptionsAndClosePopup()
@@ -1576,9 +1576,9 @@ public class LobbyScreenListener : GameSetupScreenListener
     {
         PopupManager popupManager = PopupManager.getPopupManager();
 
-        GameObject obj = AppMain.gApp.RenderManager.SpawnUIAsset(AppMain.gApp.infos().Globals.ASSET_PATH_UI_POPUP_LOBBY_INVITE_FRIENDS, popupManager.gameObject);
+        GameObject popupObject = AppMain.gApp.RenderManager.SpawnUIAsset(AppMain.gApp.infos().Globals.ASSET_PATH_UI_POPUP_LOBBY_INVITE_FRIENDS, popupManager.gameObject);
 
-        popupInviteFriends = obj.GetComponent<PopupLobbyInviteFriends>();
+        popupInviteFriends = popupObject.GetComponent<PopupLobbyInviteFriends>();
 
         var lobbyFriends = APP.SteamManager.GetListFriendsInLobby();
 
@@ -1588,7 +1588,7 @@ public class LobbyScreenListener : GameSetupScreenListener
             && APP.SteamManager.GetPlayerState(friend) != EPersonaState.k_EPersonaStateOffline && APP.SteamManager.GetPlayerState(friend) != EPersonaState.k_EPersonaStateInvisible).ToList();
         popupInviteFriends.build(friendsList, new System.Action(inviteFriendsAndClosePopup), new System.Action(closePopup));
 
-        popupManager.AddPopup(obj);
+        popupManager.AddPopup(popupObject);
     }
 
     private void inviteFriendsAndClosePopup()
