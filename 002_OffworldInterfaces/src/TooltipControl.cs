@@ -174,19 +174,19 @@ public class TooltipControl : MonoBehaviour
     {
         // Fallback: picks the right or left side and the bottom or top band, whichever edge lies
         // farther from the hovered element, then nudges the box back on screen and clamps it.
-        float num1 = Mathf.Abs(hoveredRectTransform.position.x - GetLeftEdge());
-        float num2 = Mathf.Abs(hoveredRectTransform.position.x - GetRightEdge());
-        float num3 = Mathf.Abs(hoveredRectTransform.position.y - GetTopEdge());
-        float num4 = Mathf.Abs(hoveredRectTransform.position.y - GetBottomEdge());
-        float x = (double)num1 < (double)num2 ? preferredPositions[0].x : preferredPositions[2].x;
-        float y = (double)num3 < (double)num4 ? preferredPositions[6].y : preferredPositions[4].y;
+        float distanceToLeft = Mathf.Abs(hoveredRectTransform.position.x - GetLeftEdge());
+        float distanceToRight = Mathf.Abs(hoveredRectTransform.position.x - GetRightEdge());
+        float distanceToTop = Mathf.Abs(hoveredRectTransform.position.y - GetTopEdge());
+        float distanceToBottom = Mathf.Abs(hoveredRectTransform.position.y - GetBottomEdge());
+        float x = (double)distanceToLeft < (double)distanceToRight ? preferredPositions[0].x : preferredPositions[2].x;
+        float y = (double)distanceToTop < (double)distanceToBottom ? preferredPositions[6].y : preferredPositions[4].y;
         float z = canvasRectTransform.position.z;
-        Vector3[] vector3Array = GetPossibleCorners(new Vector3(x, y, z));
-        Vector3 vector3 = AdjustForOverdraw(vector3Array);
+        Vector3[] corners = GetPossibleCorners(new Vector3(x, y, z));
+        Vector3 adjustedPosition = AdjustForOverdraw(corners);
         tooltipParent.setPixelPosition(new Vector3()
         {
-            x = Mathf.Clamp(vector3.x, GetLeftEdge(), GetRightEdge()),
-            y = Mathf.Clamp(vector3.y, GetBottomEdge(), GetTopEdge()),
+            x = Mathf.Clamp(adjustedPosition.x, GetLeftEdge(), GetRightEdge()),
+            y = Mathf.Clamp(adjustedPosition.y, GetBottomEdge(), GetTopEdge()),
             z = z
         });
     }
@@ -217,14 +217,14 @@ public class TooltipControl : MonoBehaviour
     /// </summary>
     private Vector3 AdjustForOverdraw(Vector3[] fourCorners)
     {
-        Vector3 vector3 = Vector3.zero;
-        foreach (Vector3 fourCorner in fourCorners)
+        Vector3 correction = Vector3.zero;
+        foreach (Vector3 corner in fourCorners)
         {
-            float xOffset = GetXOffset(fourCorner.x);
-            float yOffset = GetYOffset(fourCorner.y);
-            vector3 += new Vector3(xOffset / 2f, yOffset / 2f, 0.0f);
+            float xOffset = GetXOffset(corner.x);
+            float yOffset = GetYOffset(corner.y);
+            correction += new Vector3(xOffset / 2f, yOffset / 2f, 0.0f);
         }
-        return fourCorners[1] + vector3;
+        return fourCorners[1] + correction;
     }
 
     private float GetXOffset(float xPosition)
