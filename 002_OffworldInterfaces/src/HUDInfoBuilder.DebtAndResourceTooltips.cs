@@ -28,12 +28,12 @@ public partial class HUDInfoBuilder : TextHelpers
 		OffworldInterfaces.BuildingType type = (OffworldInterfaces.BuildingType)this.mListener.getHighlightItemData1();
 		OffworldInterfaces.InfoBuilding infoBuilding = this.mInfo.building(type);
 		bool autoSupplyIsEnabled = APP.activePlayerClient().isAutoSupplyBuildingsInput(type);
-		string text = TEXT(infoBuilding.meName);
+		string buildingName = TEXT(infoBuilding.meName);
 		// The title names the action a click would take, so it is the opposite of the current
 		// state: start when off, stop when on.
 		title = !autoSupplyIsEnabled
-			? TEXT("TEXT_HUDINFO_AUTOSUPPLY_BUILDING", text.ToText())
-				: TEXT("TEXT_HUDINFO_STOP AUTOSUPPLY_BUILDING", text.ToText());
+			? TEXT("TEXT_HUDINFO_AUTOSUPPLY_BUILDING", buildingName.ToText())
+				: TEXT("TEXT_HUDINFO_STOP AUTOSUPPLY_BUILDING", buildingName.ToText());
 		string status = autoSupplyIsEnabled
 			? TEXT("TEXT_HUDINFO_AUTOSUPPLY_ON")
 			: TEXT("TEXT_HUDINFO_AUTOSUPPLY_OFF");
@@ -72,7 +72,7 @@ public partial class HUDInfoBuilder : TextHelpers
 		       disableToolTip = null;
 		var sb = APP.PoolManager.AcquireScratchStringBuilder();
 
-		List<UIRequirementInfo> list = new List<UIRequirementInfo>();
+		List<UIRequirementInfo> requirements = new List<UIRequirementInfo>();
 		OffworldInterfaces.IBuildingClient selectedBuilding = this.mListener.GetSelectedBuilding();
 		if (selectedBuilding != null)
 		{
@@ -91,7 +91,7 @@ public partial class HUDInfoBuilder : TextHelpers
 			// Describes the Left Shift variant that scraps all buildings.
 			sb.AppendLine (TEXT ("TEXT_HUDINFO_SCRAP_BUILDING_ALL_HOTKEY", KeycodeDictionary.GetKeyCodeString (KeyCode.LeftShift).ToText ()));
 		}
-		return new UIObjectCostInfo(title, subTitle, GuiUtils.ConvertToSolrovioLineEndings (sb.ToString ()), yesToolTip, noToolTip, yesDisable, noDisable, disableToolTip, list);
+		return new UIObjectCostInfo(title, subTitle, GuiUtils.ConvertToSolrovioLineEndings (sb.ToString ()), yesToolTip, noToolTip, yesDisable, noDisable, disableToolTip, requirements);
 	}
 
 	private UIObjectCostInfo buildSendResourcesInfo()
@@ -249,11 +249,11 @@ public partial class HUDInfoBuilder : TextHelpers
 		// getDebt is negated before formatting, so the title shows the owed amount with the sign
 		// flipped.
 		title = TEXT("TEXT_HUDINFO_YOU_ARE_IN_DEBT",Utils.makeMoney(-playerClient.getDebt(), false).ToText());
-		int num = 0;
+		int netChange = 0;
 		// Gains and losses are collected in separate builders so that all gains are listed before
 		// all losses, whatever the resource order.
-		StringBuilder stringBuilder2 = APP.PoolManager.AcquireScratchStringBuilder();
-		StringBuilder stringBuilder3 = APP.PoolManager.AcquireScratchStringBuilder();
+		StringBuilder gainLines = APP.PoolManager.AcquireScratchStringBuilder();
+		StringBuilder lossLines = APP.PoolManager.AcquireScratchStringBuilder();
 		for (OffworldInterfaces.ResourceType resourceType = (OffworldInterfaces.ResourceType)0; resourceType < this.mInfo.resourcesNum(); resourceType++)
 		{
 			OffworldInterfaces.InfoResource infoResource = this.mInfo.resource(resourceType);
@@ -266,18 +266,18 @@ public partial class HUDInfoBuilder : TextHelpers
 				// A zero flow adds no line and leaves the total unchanged.
 				if (resourceTraded != 0)
 				{
-					string text = Utils.makeMoney(resourceTraded, true);
+					string moneyText = Utils.makeMoney(resourceTraded, true);
 					if (resourceTraded > 0)
 					{
-						stringBuilder2.AppendLine(TEXT("TEXT_HUDINFO_MAKING_MONEY_RESOURCE", text.ToText(), GuiUtils.resourceIconAndText(resourceType, GuiUtils.IconSize.SMALL).ToText()));
+						gainLines.AppendLine(TEXT("TEXT_HUDINFO_MAKING_MONEY_RESOURCE", moneyText.ToText(), GuiUtils.resourceIconAndText(resourceType, GuiUtils.IconSize.SMALL).ToText()));
 					}
 					else
 					{
-						stringBuilder3.AppendLine(TEXT("TEXT_HUDINFO_LOSING_MONEY_RESOURCE", text.ToText (), GuiUtils.resourceIconAndText(resourceType, GuiUtils.IconSize.SMALL).ToText ()));
+						lossLines.AppendLine(TEXT("TEXT_HUDINFO_LOSING_MONEY_RESOURCE", moneyText.ToText (), GuiUtils.resourceIconAndText(resourceType, GuiUtils.IconSize.SMALL).ToText ()));
 					}
 					// Gains and losses are summed with their signs. For example, +40 and -100 give
 					// a net change of -60.
-					num += resourceTraded;
+					netChange += resourceTraded;
 				}
 			}
 		}
@@ -286,19 +286,19 @@ public partial class HUDInfoBuilder : TextHelpers
 		int entertainment = playerClient.getEntertainment();
 		if (entertainment > 0)
 		{
-			stringBuilder2.AppendLine(TEXT("TEXT_HUDINFO_MAKING_MONEY_ENTERTAINMENT", Utils.makeMoney(entertainment, true).ToText()));
-			num += entertainment;
+			gainLines.AppendLine(TEXT("TEXT_HUDINFO_MAKING_MONEY_ENTERTAINMENT", Utils.makeMoney(entertainment, true).ToText()));
+			netChange += entertainment;
 		}
 
 		// Each part already ends in a newline, so AppendLine adds a blank line after the gains and
 		// after the losses, even when a part is empty.
-		sb.AppendLine ( stringBuilder2.ToString());
+		sb.AppendLine ( gainLines.ToString());
 
-		sb.AppendLine ( stringBuilder3.ToString());
+		sb.AppendLine ( lossLines.ToString());
 		// The net line is left out when gains and losses cancel exactly or nothing was found.
-		if (num != 0)
+		if (netChange != 0)
 		{
-			sb.AppendLine(TEXT("TEXT_HUDINFO_DEBT_CHANGE" , Utils.makeMoney(num, true).ToText()));
+			sb.AppendLine(TEXT("TEXT_HUDINFO_DEBT_CHANGE" , Utils.makeMoney(netChange, true).ToText()));
 		}
 		
 		sb.AppendLine();
@@ -327,10 +327,10 @@ public partial class HUDInfoBuilder : TextHelpers
 		// With no HQ chosen, every section below is skipped and the tooltip shows only the
 		// resource name.
 		OffworldInterfaces.HQType hq = playerClient.getHQ();
-		List<string> list = new List<string>();
-		List<string> list2 = new List<string>();
-		string text = TEXT(infoResource.meName);
-		title = text;
+		List<string> producedBy = new List<string>();
+		List<string> processedBy = new List<string>();
+		string resourceName = TEXT(infoResource.meName);
+		title = resourceName;
 		if (hq != OffworldInterfaces.HQType.NONE)
 		{
 			OffworldInterfaces.InfoHQ infoHQ = this.mInfo.HQ(hq);
@@ -359,31 +359,31 @@ public partial class HUDInfoBuilder : TextHelpers
 				// building that does both adds two entries.
 				if (infoBuilding.maiResourceMining[(int)resourceType] > 0)
 				{
-					string item = TEXT("TEXT_HUDINFO_TILE_RESOURCE_BUILDING", text.ToText(), infoBuilding.meName.ToText());
-					list.Add(item);
+					string item = TEXT("TEXT_HUDINFO_TILE_RESOURCE_BUILDING", resourceName.ToText(), infoBuilding.meName.ToText());
+					producedBy.Add(item);
 				}
 				if (infoBuilding.maiResourceOutput[(int)resourceType] > 0)
 				{
-					StringBuilder stringBuilder = APP.PoolManager.AcquireScratchStringBuilder();
-					List<string> list3 = new List<string>();
-					for (OffworldInterfaces.ResourceType resourceType2 = (OffworldInterfaces.ResourceType)0; resourceType2 < this.mInfo.resourcesNum(); resourceType2++)
+					StringBuilder entryBuilder = APP.PoolManager.AcquireScratchStringBuilder();
+					List<string> inputIcons = new List<string>();
+					for (OffworldInterfaces.ResourceType otherResource = (OffworldInterfaces.ResourceType)0; otherResource < this.mInfo.resourcesNum(); otherResource++)
 					{
-						if (infoBuilding.maiResourceInput[(int)resourceType2] > 0)
+						if (infoBuilding.maiResourceInput[(int)otherResource] > 0)
 						{
-							list3.Add(GuiUtils.resourceIconAndText(resourceType2, GuiUtils.IconSize.SMALL));
+							inputIcons.Add(GuiUtils.resourceIconAndText(otherResource, GuiUtils.IconSize.SMALL));
 						}
 					}
 					string stringtoAdd = null;
 					// With no inputs, stringtoAdd stays null and the plain "produces" wording is
 					// used instead of "consumes to produce".
-					if (list3.Count > 0)
+					if (inputIcons.Count > 0)
 					{
-						stringtoAdd = GuiUtils.buildCommaAndList(list3);
+						stringtoAdd = GuiUtils.buildCommaAndList(inputIcons);
 					}
 					if (stringtoAdd != null)
 					{
 
-						stringBuilder.AppendLine(TEXT(	"TEXT_HUDINFO_BUILDING_CONSUMES_TO_PRODUCE", 
+						entryBuilder.AppendLine(TEXT(	"TEXT_HUDINFO_BUILDING_CONSUMES_TO_PRODUCE", 
 							infoBuilding.meName.ToText(),
 							stringtoAdd.ToText(),
 							GuiUtils.resourceIconAndText(resourceType, GuiUtils.IconSize.SMALL).ToText()
@@ -392,70 +392,70 @@ public partial class HUDInfoBuilder : TextHelpers
 					}
 					else
 					{
-						stringBuilder.AppendLine(TEXT( 	"TEXT_HUDINFO_BUILDING_PRODUCES" , 
+						entryBuilder.AppendLine(TEXT( 	"TEXT_HUDINFO_BUILDING_PRODUCES" , 
 							infoBuilding.meName.ToText(),
 							GuiUtils.resourceIconAndText(resourceType, GuiUtils.IconSize.SMALL).ToText()
 						));
 					}
 					// Each entry is converted on its own, and the whole text is converted again at
 					// the end.
-					list.Add(GuiUtils.ConvertToSolrovioLineEndings(stringBuilder.ToString()));
+					producedBy.Add(GuiUtils.ConvertToSolrovioLineEndings(entryBuilder.ToString()));
 				}
 				if (infoBuilding.maiResourceInput[(int)resourceType] > 0)
 				{
-					List<string> list4 = new List<string>();
+					List<string> inputIcons = new List<string>();
 					// The highlighted resource is added first, so it leads the input list. The
 					// loop below skips it to avoid listing it twice.
-					list4.Add(GuiUtils.resourceIconAndText(resourceType, GuiUtils.IconSize.SMALL));
-					for (OffworldInterfaces.ResourceType resourceType2 = (OffworldInterfaces.ResourceType)0; resourceType2 < this.mInfo.resourcesNum(); resourceType2++)
+					inputIcons.Add(GuiUtils.resourceIconAndText(resourceType, GuiUtils.IconSize.SMALL));
+					for (OffworldInterfaces.ResourceType otherResource = (OffworldInterfaces.ResourceType)0; otherResource < this.mInfo.resourcesNum(); otherResource++)
 					{
-						if (resourceType2 != resourceType)
+						if (otherResource != resourceType)
 						{
-							if (infoBuilding.maiResourceInput[(int)resourceType2] > 0)
+							if (infoBuilding.maiResourceInput[(int)otherResource] > 0)
 							{
-								list4.Add(GuiUtils.resourceIconAndText(resourceType2, GuiUtils.IconSize.SMALL));
+								inputIcons.Add(GuiUtils.resourceIconAndText(otherResource, GuiUtils.IconSize.SMALL));
 							}
 						}
 					}
-					List<string> list5 = new List<string>();
-					for (OffworldInterfaces.ResourceType resourceType2 = (OffworldInterfaces.ResourceType)0; resourceType2 < this.mInfo.resourcesNum(); resourceType2++)
+					List<string> outputIcons = new List<string>();
+					for (OffworldInterfaces.ResourceType otherResource = (OffworldInterfaces.ResourceType)0; otherResource < this.mInfo.resourcesNum(); otherResource++)
 					{
-						if (infoBuilding.maiResourceOutput[(int)resourceType2] > 0)
+						if (infoBuilding.maiResourceOutput[(int)otherResource] > 0)
 						{
-							list5.Add(GuiUtils.resourceIconAndText(resourceType2, GuiUtils.IconSize.SMALL));
+							outputIcons.Add(GuiUtils.resourceIconAndText(otherResource, GuiUtils.IconSize.SMALL));
 						}
 					}
 		
 					// All outputs of the building are listed here, not only the highlighted
 					// resource.
-					string n2 = GuiUtils.buildCommaAndList(list4);
+					string inputList = GuiUtils.buildCommaAndList(inputIcons);
 					string item = TEXT("TEXT_HUDINFO_BUILDING_CONSUMES_TO_PRODUCE",
 						infoBuilding.meName.ToText(),
-						n2.ToText(),
-						GuiUtils.buildCommaAndList(list5).ToText()
+						inputList.ToText(),
+						GuiUtils.buildCommaAndList(outputIcons).ToText()
 					);
 
-					list2.Add(item);
+					processedBy.Add(item);
 				}
 			}
 			// A heading is printed only when its list has entries, so a resource with no known
 			// producers or processors shows no heading.
-			if (list.Count > 0)
+			if (producedBy.Count > 0)
 			{
 				sb.AppendLine();
 				sb.AppendLine(TEXT("TEXT_HUDINFO_PRODUCED_BY"));
-				foreach (string current in list)
+				foreach (string line in producedBy)
 				{
-					sb.AppendLine(current);
+					sb.AppendLine(line);
 				}
 			}
-			if (list2.Count > 0)
+			if (processedBy.Count > 0)
 			{
 				sb.AppendLine();
 				sb.AppendLine(TEXT("TEXT_HUDINFO_PROCESSED_BY"));
-				foreach (string current2 in list2)
+				foreach (string line in processedBy)
 				{
-					sb.AppendLine(current2);
+					sb.AppendLine(line);
 				}
 			}
 		}
@@ -486,21 +486,21 @@ public partial class HUDInfoBuilder : TextHelpers
 		{
 			// The absolute value is used only for the zero check; the signed value is what gets
 			// formatted and drives the branch.
-			int num = Math.Abs(resourceTraded);
-			if (num != 0)
+			int absTraded = Math.Abs(resourceTraded);
+			if (absTraded != 0)
 			{
-				string text = Utils.makeMoney(resourceTraded, true);
+				string moneyText = Utils.makeMoney(resourceTraded, true);
 				if (resourceTraded > 0)
 				{
-					title = TEXT("TEXT_HUDINFO_MAKING_MONEY_RESOURCE", text.ToText (), infoResource.meName.ToText()); 
-					sb.AppendLine(TEXT("TEXT_HUDINFO_EXTRA_RESOURCE_REVENUE", infoResource.meName.ToText (), text.ToText ()));
+					title = TEXT("TEXT_HUDINFO_MAKING_MONEY_RESOURCE", moneyText.ToText (), infoResource.meName.ToText()); 
+					sb.AppendLine(TEXT("TEXT_HUDINFO_EXTRA_RESOURCE_REVENUE", infoResource.meName.ToText (), moneyText.ToText ()));
 					sb.AppendLine();
 					sb.AppendLine(TEXT("TEXT_HUDINFO_EXTRA_RESOURCE_PAYOFF_DESCRIPTION"));
 				}
 				else
 				{
-					title = TEXT("TEXT_HUDINFO_LOSING_MONEY_RESOURCE", text.ToText (), infoResource.meName.ToText ());
-					sb.AppendLine(TEXT("TEXT_HUDINFO_CONSUMING_MORE_THAN_GENERATING" , infoResource.meName.ToText (), text.ToText ()));
+					title = TEXT("TEXT_HUDINFO_LOSING_MONEY_RESOURCE", moneyText.ToText (), infoResource.meName.ToText ());
+					sb.AppendLine(TEXT("TEXT_HUDINFO_CONSUMING_MORE_THAN_GENERATING" , infoResource.meName.ToText (), moneyText.ToText ()));
 					sb.AppendLine();
 					sb.AppendLine(TEXT("TEXT_HUDINFO_HELP_GENERATE_RESOURCE", infoResource.meName.ToText()));
 					sb.AppendLine();
@@ -528,39 +528,39 @@ public partial class HUDInfoBuilder : TextHelpers
 		OffworldInterfaces.ResourceType resourceType = (OffworldInterfaces.ResourceType)this.mListener.getHighlightItemData1();
 		
 		OffworldInterfaces.InfoResource infoResource = this.mInfo.resource(resourceType);
-		string text = Utils.makeMoney(this.mGame.marketClient().getWholePrice(resourceType), false);
-		title = TEXT("TEXT_HUDINFO_RESOURCE_IS_WORTH", infoResource.meName.ToText(), text.ToText());
-		bool flag = false;
-		bool flag2 = false;
+		string priceText = Utils.makeMoney(this.mGame.marketClient().getWholePrice(resourceType), false);
+		title = TEXT("TEXT_HUDINFO_RESOURCE_IS_WORTH", infoResource.meName.ToText(), priceText.ToText());
+		bool hasSurplus = false;
+		bool hasShortage = false;
 		// All pending market changes are scanned. Several changes for one resource can set both
 		// flags, and then both lines are shown.
-		foreach (OffworldInterfaces.ResourceChange value in this.mGame.getResourceChanges()) {
-			if (value.meResource == resourceType) {
+		foreach (OffworldInterfaces.ResourceChange change in this.mGame.getResourceChanges()) {
+			if (change.meResource == resourceType) {
 				// Delayed changes count only when the active player's HQ type has early event
 				// announcement. Without an HQ, only changes with no delay count.
-				if (value.miDelay == 0 || (this.APP.activePlayerClient ().getHQ () != OffworldInterfaces.HQType.NONE && this.APP.infos ().HQ (this.APP.activePlayerClient ().getHQ ()).mbEarlyEventAnnounce)) {
+				if (change.miDelay == 0 || (this.APP.activePlayerClient ().getHQ () != OffworldInterfaces.HQType.NONE && this.APP.infos ().HQ (this.APP.activePlayerClient ().getHQ ()).mbEarlyEventAnnounce)) {
 					// A change of exactly zero sets neither flag.
-					if (value.miChange > 0) {
-						flag = true;
-					} else if (value.miChange < 0) {
-						flag2 = true;
+					if (change.miChange > 0) {
+						hasSurplus = true;
+					} else if (change.miChange < 0) {
+						hasShortage = true;
 					}
 				}
 			}
 		}
 		// The shortage line is printed before the surplus line.
-		if (flag2)
+		if (hasShortage)
 		{
 			sb.AppendLine(TEXT("TEXT_HUDINFO_SHORTAGE_OF_RESOURCE" , GuiUtils.resourceIconAndText(resourceType, GuiUtils.IconSize.SMALL).ToText ()));
 		}
-		if (flag)
+		if (hasSurplus)
 		{
 			sb.AppendLine(TEXT("TEXT_HUDINFO_SURPLUS_OF_RESOURCE", GuiUtils.resourceIconAndText(resourceType, GuiUtils.IconSize.SMALL).ToText()));
 		}
 
 		sb.AppendLine(TEXT("TEXT_HUDINFO_BUY_SELL_RESOURCE", 
 			GuiUtils.resourceIconAndText(resourceType, GuiUtils.IconSize.SMALL).ToText(),
-			text.ToText()
+			priceText.ToText()
 		));
 
 		// The offworld price is shown as a whole number without money formatting, unlike the
