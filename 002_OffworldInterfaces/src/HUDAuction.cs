@@ -91,9 +91,9 @@ using OffworldInterfaces;
             IIxretecEventHandler eventHandler = APP.HUDDirector.GetMainEventHandler ();
             // The auction data is read here as an initial value. For tile auctions it serves as
             // the plot the button points to, and it is refreshed while a tile auction runs.
-            findPlotButton.SetData (eventHandler, TEXT("TEXT_HUDINFO_VIEW_PLOT"),new GuiActionInfo(70, game.getAuctionData(), 0),true);
-            bidButton.SetData (eventHandler, new GuiActionInfo(31, 0, 0));
-            minimizeButton.SetData(APP.HUDDirector.GetMainEventHandler(),new GuiActionInfo(93, 0, 0));        
+            findPlotButton.SetData (eventHandler, TEXT("TEXT_HUDINFO_VIEW_PLOT"),new GuiActionInfo((int) ItemType.VIEW_TILE, game.getAuctionData(), 0),true);
+            bidButton.SetData (eventHandler, new GuiActionInfo((int) ItemType.AUCTION_BID, 0, 0));
+            minimizeButton.SetData(APP.HUDDirector.GetMainEventHandler(),new GuiActionInfo((int) ItemType.AUCTION_MINIMIZE, 0, 0));        
 
         }
 
@@ -143,7 +143,7 @@ using OffworldInterfaces;
         void DoTile ()
         {
             findPlotButton.gameObject.SetActive(true);
-            findPlotButton.SetData (APP.HUDDirector.GetMainEventHandler (), TEXT("TEXT_HUDINFO_VIEW_PLOT"),new GuiActionInfo(70, game.getAuctionData(), 0),true);
+            findPlotButton.SetData (APP.HUDDirector.GetMainEventHandler (), TEXT("TEXT_HUDINFO_VIEW_PLOT"),new GuiActionInfo((int) ItemType.VIEW_TILE, game.getAuctionData(), 0),true);
             auctionLabelText.text = TEXT ("TEXT_HUDINFO_PLOT_AUCTION_HEADER");
             auctionNameText.text = TEXT ("TEXT_HUDINFO_PLOT_AUCTION_NAME");
             descriptionText.text = HUDHelpText.BuildAuctionDescription (AuctionType.TILE, game.getAuctionData ());
