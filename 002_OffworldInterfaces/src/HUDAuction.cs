@@ -32,7 +32,7 @@ using OffworldInterfaces;
             // No panel fields are changed when there is no auction, so earlier text stays on
             // screen.
             AuctionType type = game.getAuction ();
-            if (game.getAuction () == AuctionType.NONE) 
+            if (type == AuctionType.NONE) 
             {
                 return;
             }
