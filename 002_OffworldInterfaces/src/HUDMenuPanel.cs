@@ -29,18 +29,18 @@ public class HUDMenuPanel : HUDPanel
         mGame = APP.gameClient();
         mInfo = APP.infos();
 
-        // The numbers are GUI action ids that the main event handler dispatches. Each button and
-        // label must keep its own id.
-        buttonMenu.SetData(APP.HUDDirector.GetMainEventHandler(), new GuiActionInfo(49));
-        buttonPausePlay.SetData(APP.HUDDirector.GetMainEventHandler(), new GuiActionInfo(43));
-        buttonSpeedUp.SetData(APP.HUDDirector.GetMainEventHandler(), new GuiActionInfo(44));
-        buttonSlowDown.SetData(APP.HUDDirector.GetMainEventHandler(), new GuiActionInfo(45));
+        // The ItemType codes are GUI action ids that the main event handler dispatches. Each button
+        // and label must keep its own id.
+        buttonMenu.SetData(APP.HUDDirector.GetMainEventHandler(), new GuiActionInfo((int)ItemType.MENU));
+        buttonPausePlay.SetData(APP.HUDDirector.GetMainEventHandler(), new GuiActionInfo((int)ItemType.TOGGLE_PAUSE));
+        buttonSpeedUp.SetData(APP.HUDDirector.GetMainEventHandler(), new GuiActionInfo((int)ItemType.SPEED_UP));
+        buttonSlowDown.SetData(APP.HUDDirector.GetMainEventHandler(), new GuiActionInfo((int)ItemType.SLOW_DOWN));
 		
 		// Mouseover handlers are added at runtime, so they are not present on the prefab.
 		IxretecMouseover speedMouseover = textSpeed.gameObject.AddComponent<IxretecMouseover>();
-		speedMouseover.SetData(APP.HUDDirector.GetMainEventHandler(), new GuiActionInfo(46));
+		speedMouseover.SetData(APP.HUDDirector.GetMainEventHandler(), new GuiActionInfo((int)ItemType.SPEED_DISPLAY));
 		IxretecMouseover timeMouseover = textTime.gameObject.AddComponent<IxretecMouseover>();
-		timeMouseover.SetData(APP.HUDDirector.GetMainEventHandler(), new GuiActionInfo(47));
+		timeMouseover.SetData(APP.HUDDirector.GetMainEventHandler(), new GuiActionInfo((int)ItemType.TIME_DISPLAY));
     }
 
     protected override void Update()
