@@ -77,7 +77,7 @@ public class HUDScanFoundInfo : HUDPanel
             ScanWorldResourceFound component = gameObject.GetComponent<ScanWorldResourceFound>();
             component.worldThingImage.sprite = APP.HUDDirector.GetResourceIcon(resourceType);
             component.SetData(APP.HUDDirector.GetMainEventHandler(),
-                new GuiActionInfo(78, (int) resourceType, -1));
+                new GuiActionInfo((int) ItemType.SCAN_RESOURCE, (int) resourceType, -1));
             // The keys of this dictionary are the only resources counted later in
             // updateResourceButtons.
             worldResourceEntries[resourceType] = component;
@@ -87,7 +87,7 @@ public class HUDScanFoundInfo : HUDPanel
         GameObject gameObject2 = APP.RenderManager.SpawnUIAsset(APP.infos().Globals.ASSET_PATH_UI_HUD_SCAN_WORLD_RESOURCE_FOUND, worldResourcePanel);
         geothermalEntry = gameObject2.GetComponent<ScanWorldResourceFound>();
         geothermalEntry.SetData(APP.HUDDirector.GetMainEventHandler(),
-            new GuiActionInfo(79, -1, -1));
+            new GuiActionInfo((int) ItemType.SCAN_GEOTHERMAL, -1, -1));
         geothermalEntry.worldThingImage.sprite = APP.HUDDirector.getGeothermalIcon();
     }
 
