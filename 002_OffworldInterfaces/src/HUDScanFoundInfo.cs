@@ -97,8 +97,7 @@ public class HUDScanFoundInfo : HUDPanel
     /// </summary>
     private void updateResourceButtons()
     {
-        List<ResourceCounter> counter = new List<ResourceCounter>();
-        counter =
+        List<ResourceCounter> counter =
             (from entry in worldResourceEntries
                 select new ResourceCounter(entry.Key, 0)).ToList<ResourceCounter>();
         int num = 0;
