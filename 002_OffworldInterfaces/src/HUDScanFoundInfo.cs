@@ -38,13 +38,13 @@ public class HUDScanFoundInfo : HUDPanel
     protected override void Update()
     {
         base.Update();
-        var iplayerClient = APP.activePlayerClient();
+        var player = APP.activePlayerClient();
         // Integer percentage, rounded down: 37 visible of 400 tiles gives 3700 / 400 = 9. Math.Max
         // keeps a zero tile count from dividing by zero.
         amountExploredText.text = (HUDPanel.TEXT("TEXT_HUDINFO_PERCENT_EXPLORED",
-            TextExtensions.ToText(100 * iplayerClient.getVisibleTilesNum() /
+            TextExtensions.ToText(100 * player.getVisibleTilesNum() /
                                   Math.Max(APP.gameClient().numTiles(), 1))));
-        scanNumText.text = (iplayerClient.getScans().ToString());
+        scanNumText.text = (player.getScans().ToString());
         updateResourceButtons();
     }
 
@@ -73,19 +73,19 @@ public class HUDScanFoundInfo : HUDPanel
         worldResourceEntries = new Dictionary<OffworldInterfaces.ResourceType, ScanWorldResourceFound>();
         foreach (OffworldInterfaces.ResourceType resourceType in resourcesThatAppear)
         {
-            GameObject gameObject = APP.RenderManager.SpawnUIAsset(APP.infos().Globals.ASSET_PATH_UI_HUD_SCAN_WORLD_RESOURCE_FOUND, worldResourcePanel);
-            ScanWorldResourceFound component = gameObject.GetComponent<ScanWorldResourceFound>();
-            component.worldThingImage.sprite = APP.HUDDirector.GetResourceIcon(resourceType);
-            component.SetData(APP.HUDDirector.GetMainEventHandler(),
+            GameObject entryObject = APP.RenderManager.SpawnUIAsset(APP.infos().Globals.ASSET_PATH_UI_HUD_SCAN_WORLD_RESOURCE_FOUND, worldResourcePanel);
+            ScanWorldResourceFound entry = entryObject.GetComponent<ScanWorldResourceFound>();
+            entry.worldThingImage.sprite = APP.HUDDirector.GetResourceIcon(resourceType);
+            entry.SetData(APP.HUDDirector.GetMainEventHandler(),
                 new GuiActionInfo((int) ItemType.SCAN_RESOURCE, (int) resourceType, -1));
             // The keys of this dictionary are the only resources counted later in
             // updateResourceButtons.
-            worldResourceEntries[resourceType] = component;
+            worldResourceEntries[resourceType] = entry;
         }
         // The vent entry is not in the dictionary, so it is counted and refreshed apart from the
         // resources.
-        GameObject gameObject2 = APP.RenderManager.SpawnUIAsset(APP.infos().Globals.ASSET_PATH_UI_HUD_SCAN_WORLD_RESOURCE_FOUND, worldResourcePanel);
-        geothermalEntry = gameObject2.GetComponent<ScanWorldResourceFound>();
+        GameObject geothermalObject = APP.RenderManager.SpawnUIAsset(APP.infos().Globals.ASSET_PATH_UI_HUD_SCAN_WORLD_RESOURCE_FOUND, worldResourcePanel);
+        geothermalEntry = geothermalObject.GetComponent<ScanWorldResourceFound>();
         geothermalEntry.SetData(APP.HUDDirector.GetMainEventHandler(),
             new GuiActionInfo((int) ItemType.SCAN_GEOTHERMAL, -1, -1));
         geothermalEntry.worldThingImage.sprite = APP.HUDDirector.getGeothermalIcon();
@@ -97,34 +97,34 @@ public class HUDScanFoundInfo : HUDPanel
     /// </summary>
     private void updateResourceButtons()
     {
-        List<ResourceCounter> counter =
+        List<ResourceCounter> counters =
             (from entry in worldResourceEntries
                 select new ResourceCounter(entry.Key, 0)).ToList<ResourceCounter>();
-        int num = 0;
+        int geothermalCount = 0;
         // Tiles owned by any player are skipped, including the active player's own.
-        var enumerable = APP.activePlayerClient().getVisibleTiles().Where<OffworldInterfaces.ITileClient>(
+        var unownedTiles = APP.activePlayerClient().getVisibleTiles().Where<OffworldInterfaces.ITileClient>(
             o => o.getOwner() == OffworldInterfaces.PlayerType.NONE);
-        foreach (OffworldInterfaces.ITileClient itileClient in enumerable)
+        foreach (OffworldInterfaces.ITileClient tile in unownedTiles)
         {
-            foreach (ResourceCounter resourceCounter in counter)
+            foreach (ResourceCounter resourceCounter in counters)
             {
                 // A tile holding several resources adds to several counters, so the counters can
                 // sum to more than the number of tiles.
-                if ((int) itileClient.getResourceLevel(resourceCounter.resource, false) != 0)
+                if ((int) tile.getResourceLevel(resourceCounter.resource, false) != 0)
                 {
                     resourceCounter.count++;
                 }
             }
-            if (itileClient.isGeothermal())
+            if (tile.isGeothermal())
             {
-                num++;
+                geothermalCount++;
             }
         }
-        foreach (ResourceCounter resourceCounter2 in counter)
+        foreach (ResourceCounter resourceCounter in counters)
         {
-            UpdateResourceDisplayWithCount(worldResourceEntries[resourceCounter2.resource], resourceCounter2.count);
+            UpdateResourceDisplayWithCount(worldResourceEntries[resourceCounter.resource], resourceCounter.count);
         }
-        UpdateResourceDisplayWithCount(geothermalEntry, num);
+        UpdateResourceDisplayWithCount(geothermalEntry, geothermalCount);
     }
 
     /// <summary>
