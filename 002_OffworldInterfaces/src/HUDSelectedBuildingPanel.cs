@@ -115,23 +115,23 @@ public class HUDSelectedBuildingPanel : HUDPanel
         {
             UpdateTileOptionList(selectedTile);
         }
-        var ihqclient = selectedTile.hqClient();
-        if (ihqclient != null)
+        var hq = selectedTile.hqClient();
+        if (hq != null)
         {
-            UpdateHQOptionList(ihqclient);
+            UpdateHQOptionList(hq);
             return;
         }
-        var ibuildingClient = selectedTile.buildingClient();
-        if (ibuildingClient != null)
+        var building = selectedTile.buildingClient();
+        if (building != null)
         {
-            UpdateBuildingOptionList(ibuildingClient);
+            UpdateBuildingOptionList(building);
             Toggle(true);
             return;
         }
-        var iconstructionClient = selectedTile.constructionClient();
-        if (iconstructionClient != null)
+        var construction = selectedTile.constructionClient();
+        if (construction != null)
         {
-            UpdateConstructionOptionList(iconstructionClient);
+            UpdateConstructionOptionList(construction);
             return;
         }
         UpdateEmptyTileOptionList(selectedTile);
