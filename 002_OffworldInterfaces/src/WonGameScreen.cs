@@ -36,6 +36,6 @@ public class WonGameScreen : BaseGameScreen
     protected override void Start()
     {
         base.Start();
-        buttonContinue.SetData(eventHandler, new GuiActionInfo(0, 0, 0));
+        buttonContinue.SetData(eventHandler, new GuiActionInfo((int)LostGameScreenEventHandler.ItemType.CONTINUE, 0, 0));
     }
 }
