@@ -1,7 +1,7 @@
 /* Stand-in for the native online-services library "tachyon_api" (sign-in, matchmaking, dedicated
  * servers, match reports, leaderboards) and the service behind it. This header is the one source of
  * truth for the callback contract, ids, result codes and struct layouts that
- * 003_JalmetroTachyonNET marshals; the _Static_asserts pin the offsets the managed side reads. */
+ * Jalmetro.TachyonNET marshals; the _Static_asserts pin the offsets the managed side reads. */
 #ifndef TACHYON_API_H
 #define TACHYON_API_H
 

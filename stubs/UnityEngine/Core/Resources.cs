@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's UnityEngine.Resources. Text assets are the files under the game's Resources
-// folder (002_OffworldInterfaces/Resources, copied beside the build: AppContext.BaseDirectory/Resources;
+// folder (OffworldInterfaces/Resources, copied beside the build: AppContext.BaseDirectory/Resources;
 // Resources.RootPath sets another), looked up by path without extension. Other asset types (prefabs, sprites,
 // materials, fonts, audio, scriptable objects, components on prefabs) are blank placeholders of the requested
 // type, one per path; LoadAll gives one placeholder per file in the folder, named after it.
