@@ -166,15 +166,14 @@ public class ConnectionRenderer
             connection = buildingConnectors[typeIndex, dirIndex][index];
         else
         {
-            // The team colour is set only when an object is created; a reused pooled object keeps
-            // the colour it was first made with.
             connection = Object.Instantiate(baseConnectors[typeIndex, dirIndex], Vector3.zero, Quaternion.identity) as GameObject;
             connection.transform.parent = mConnectionContainer.transform;
-            MRenderManager.SetTeamColor(connection, building.getOwner());
 
             buildingConnectors[typeIndex, dirIndex].Add(connection);
         }
 
+        // A pooled object may last have joined another player's buildings.
+        MRenderManager.SetTeamColor(connection, building.getOwner());
         connectorIndexes[typeIndex, dirIndex]++;
         connection.transform.position = building.getWorldPosition();
         connection.SetActive(true);

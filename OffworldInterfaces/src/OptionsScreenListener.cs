@@ -336,11 +336,10 @@ public class OptionsScreenListener : BaseScreenListener
 
         IxretecUI.createLabel(TEXT("TEXT_OPTIONSSCREEN_SELECT_LANGUAGE"), panel.gameObject);
 
-        // The saved language value is used directly as the dropdown index, so it lines up with the
-        // option list only when no languages before it were filtered out by the public-build
-        // check.
+        // The saved language is selected by its place in the option list, which the public-build
+        // check may have shortened.
         dropdowns[(int)OptionsScreenCommon.OptionsScreenUIItem.LANGUAGE] = IxretecUI.createDropdownControl(this, new GuiActionInfo((int)OptionsScreenCommon.OptionsScreenUIItem.LANGUAGE, -1, -1),
-                options, (int)APP.GameOptions.language, panel, true);
+                options, options.FindIndex(option => option.actionInfo.data2 == (int)APP.GameOptions.language), panel, true);
 
         // Gender
         var playerGenderValues = (GenderType[])Enum.GetValues(typeof(GenderType));
@@ -411,7 +410,8 @@ public class OptionsScreenListener : BaseScreenListener
 
     void RefreshGameplayValues()
     {
-        dropdowns[(int)OptionsScreenCommon.OptionsScreenUIItem.LANGUAGE].changeOption((int)APP.GameOptions.language);
+        DropdownControl languageDropdown = dropdowns[(int)OptionsScreenCommon.OptionsScreenUIItem.LANGUAGE];
+        languageDropdown.changeOption(languageDropdown.getOptions().FindIndex(option => option.actionInfo.data2 == (int)APP.GameOptions.language));
     }
 
     GameObject createHotkeyPanel()

@@ -691,7 +691,7 @@ public partial class PlayerServer : PlayerClient, IPlayerServer
 				{
 					if (canEverConstruct(pLoopBuilding.meType, true, null))
 					{
-						if (Utils.isBuildingYieldAny(pLoopBuilding.meType))
+						if (Utils.isBuildingYield(pLoopBuilding.meType, pInfo.meType))
 						{
 							bCanProduce = true;
 							break;
@@ -699,8 +699,6 @@ public partial class PlayerServer : PlayerClient, IPlayerServer
 					}
 				}
 
-				// Every resource gets the same value, since the building check does not depend on
-				// the resource.
 				mabCanProduceResource[pInfo.miType] = bCanProduce;
 			}
 		}
